@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class BtnCM : SimpleEventHandler {
+	
+	public override void onEvent( SimpleGUIElement elem ) {
+	}
+}
