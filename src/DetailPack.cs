@@ -28,7 +28,7 @@ public class DetailPack : GameBehaviour
 		// Devices below GEN2 always get 0, whatever the chosen detail setting.
 		if (GameMgr.DEVICE_GEN < GameMgr.DEVICE_GEN2)
 			detailLevel = 0.0f;
-		else if (MyGameMgr.detailLevel == MyGameMgr.DetailLevel.Off)
+		else if (MyGameMgr.detailLevel == MyGameMgr.DetailLevel.Very_Low)
 			detailLevel = 0.0f;
 		else if (MyGameMgr.detailLevel == MyGameMgr.DetailLevel.Low)
 			detailLevel = 0.2f;

@@ -212,7 +212,7 @@ public class GameActorNpc : GameActor
 					int xpVal = MyGameMgr.calcXpNpcKill(PlayerInterface.instance.currentActor.level, level);
 					PlayerInterface.instance.currentActor.addXP(xpVal);
 					LogMgr.log(MyGameMgr.LOG_COMBAT, gameObject.name+" died, hits to kill: "+ listTimeHit.Count);
-					stateMgr.callForHelp();
+					this.stateMgr.callForHelp();
 				}
 
 				PlayerDataMgr.instance.achievementMgr.onNpcKilled(npcId);

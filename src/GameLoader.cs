@@ -37,7 +37,7 @@ public class GameLoader : MonoBehaviour {
 			MyGameMgr.globalState = MyGameMgr.GlobalState.PLAY;
 			GameMgr.setRunUpdate(true);
 			
-			WorldLightMgr.instance.worldLightMode = WorldLightMgr.LightMode.OUTDOOR;
+			WorldLightMgr.instance.worldLightMode = WorldLightMgr.WorldLightMode.OUTDOOR;
 			
 			MyGameMgr.getInstance().loadScene(PlayerDataMgr.instance.currentScene);
 		}

@@ -97,6 +97,7 @@ public class GuiDialogOptionPanel: SimpleEventHandler, ContainerListener, Dialog
 	/// isDone takes the listener's result, so a listener that returns false keeps the panel open.
 	/// </summary>
 	public override void onEvent(SimpleGUIElement elem) {
+		if (elem.elemData1 == "DialogOption") { onSelectDialogOption((DialogOption)elem.getDataObject()); return; }
 		if (optionListener != null) {
 			isDone = optionListener.onGUIEvent(elem);
 		}

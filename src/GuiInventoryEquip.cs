@@ -377,7 +377,7 @@ public class GuiInventoryEquip : GuiInventory {
 		// The applied item is used up only after the target has changed.
 		inventoryToDisplay.consumeItemInstance(itemToApply);
 		SimpleGUIElement slot = getSlotElement(inventoryToDisplay.getItemInstanceEquipSlot(itemDest));
-		StartCoroutine(doFlash(slot));
+		StartCoroutine(doFlash((SimpleGUIMesh)slot));
 		refreshContents();
 	}
 

@@ -35,7 +35,7 @@ public class IndoorLightingArea : MonoBehaviour {
 	// that the player is in an indoor area
 	public void activateArea() {
 		// Light mode is switched on every entry even when neither light nor fog is adjusted.
-		WorldLightMgr.instance.worldLightMode = WorldLightMgr.LightMode.INDOOR;
+		WorldLightMgr.instance.worldLightMode = WorldLightMgr.WorldLightMode.INDOOR;
 		if (this.adjustAmbientLight) {
 			RenderSettings.ambientLight = this.ambientLight;
 		}
@@ -60,7 +60,7 @@ public class IndoorLightingArea : MonoBehaviour {
 	public void deactivateArea() {
 		// Leaving always reverts to outdoor mode, so two overlapping areas can reset settings
 		// while the player is still inside the other.
-		WorldLightMgr.instance.worldLightMode = WorldLightMgr.LightMode.OUTDOOR;
+		WorldLightMgr.instance.worldLightMode = WorldLightMgr.WorldLightMode.OUTDOOR;
 		if (this.adjustAmbientLight) {
 			RenderSettings.ambientLight = this.originalAmbientLight;
 		}

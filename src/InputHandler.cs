@@ -15,7 +15,8 @@ public class InputHandler
         MOUSE_AND_KEY,
         TOUCH,
         TOUCH_SIMULATE,
-        CONTROLLER
+        CONTROLLER,
+        NONE
     };
     
     public enum InputControllerType
@@ -71,6 +72,7 @@ public class InputHandler
     public enum ControllerInput
     {
         None,
+        BTN_UNDEF = None,
         LStickX, 
         LStickY, 
         RStickX, 

@@ -90,7 +90,7 @@ public class LootChestAuto : GameBehaviourPersistent
                 {
                     ItemDef itemDef = ItemDefMgr.getItemDef(id);
                     itemDef.getGuiIconTexture();
-                    if (itemDef.slot != ItemDef.ItemSlot.NONE && itemDef.hasPrefabs())
+                    if (itemDef.slot != Inventory.EquipSlot.NONE && itemDef.hasPrefabs())
                     {
                         foreach (PrefabDef prefabDef in itemDef.prefabDefs)
                         {
@@ -319,7 +319,7 @@ public class LootChestAuto : GameBehaviourPersistent
 
                     // Auto-equip only fills an empty slot, and only with a slotted item that has
                     // power above 0 and is not a bow.
-                    if (forceAutoEquip && item.slot != ItemDef.ItemSlot.NONE && item.power > 0 && item.type != ItemDef.ItemType.BOW)
+                    if (forceAutoEquip && item.slot != Inventory.EquipSlot.NONE && item.power > 0 && item.type != ItemDef.ItemType.BOW)
                     {
                         if (actor.inventory.getEquippedItem(item.slot) == null)
                         {

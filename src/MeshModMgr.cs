@@ -92,9 +92,12 @@ public class MeshModMgr : MonoBehaviour {
 	}
 }
 
+// The build uses the fuller VertexInfo declared in MeshModifier.cs; this copy is left out.
+#if MESHMODMGR_OWN_VERTEXINFO
 [Serializable]
 public class VertexInfo{
 	public int index;
 	public float weight;
 	public Vector3 modDir;
 }
+#endif

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Engine;
-using Engine.Utility;
+// using Engine;
+// using Engine.Utility;
 
 public class PlayerDataMgr : GameBehaviourPersistent 
 {			
@@ -348,7 +348,7 @@ public class PlayerDataMgr : GameBehaviourPersistent
 			foreach( string itemDefId in itemDefIds ) {
 				ItemDef newItemDef = ItemDefMgr.getItemDef( itemDefId );
 				// if it can be equipped, equip it if the slot is empty
-				if( newItemDef.slot != ItemDef.Slot.NONE ) {
+				if( newItemDef.slot != Inventory.EquipSlot.NONE ) {
 					// An item is only added and equipped when its slot is still empty, so the
 					// first generated item per slot wins and later ones are discarded, not kept in
 					// the inventory.

@@ -1,3 +1,4 @@
+#pragma warning disable SYSLIB0011 // BinaryFormatter: obsolete on .NET, kept as written
 using UnityEngine;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;

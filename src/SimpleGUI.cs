@@ -127,9 +127,8 @@ public class SimpleGUI : MonoBehaviour {
         this.transform.rotation = Quaternion.identity;
         this.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
 
-        // isAndroidTv makes Android Java calls with no platform check, so Awake relies on running
-        // inside the Android player.
-        if (this.isAndroidTv()) {
+        // isAndroidTv makes Android Java calls, so it is asked only inside the Android player.
+        if (Application.platform == RuntimePlatform.Android && this.isAndroidTv()) {
             Debug.Log("Android TV detected");
             SimpleText.buttonImageFactor = 0.075f;
         }
@@ -353,7 +352,7 @@ public class SimpleGUI : MonoBehaviour {
     /// The add is deferred until the next LateUpdate, so an element added during event dispatch
     /// does not change the list being enumerated. The layer is still set at once.
     /// </summary>
-    public void addElement(SimpleGUIElement elem, bool receiveEvents) {
+    public void addElement(SimpleGUIElement elem, bool receiveEvents = false) {
         this.setElementLayer(elem);
 
         if (receiveEvents == false) {

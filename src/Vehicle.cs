@@ -95,13 +95,13 @@ public class Vehicle : GameBehaviourPersistent {
         Vector3 posStart = CameraMgr.instance.tCamMain.position + (CameraMgr.instance.tCamMain.forward * -5);
         gameModelRidable.transform.position = posStart;
 
-        TransformMoverAnimator tma = TransformMoverAnimator.configure(gameModelRidable.gameObject, gameModelRidable.rideSpeed, true);
+        TransformMoverAnimator tma = TransformMoverAnimator.configure(gameModelRidable.gameObject, gameModelRidable.rideSpeed, true, null);
         Vector3 pos = PlayerInterface.instance.currentActor.myTransform.position;
         gameModelRidable.animator.SetBool("Flying", true);
 
         List<Vector3> list = new List<Vector3>();
         list.Add(pos);
-        tma.startMove(list);
+        tma.startMove(list, 0);
 
         yield return null;
 

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 /// <summary>
 /// Toggles the outdoor lights between modes and sets the layers those lights affect.
 /// </summary>
-public class LightMgr : MonoBehaviour
+public class WorldLightMgr : MonoBehaviour
 {
     public enum WorldLightMode
     {
@@ -12,7 +12,7 @@ public class LightMgr : MonoBehaviour
         INDOOR
     }
 
-    public static LightMgr instance = null;
+    public static WorldLightMgr instance = null;
 
     public WorldLightMode worldLightMode;
     public Light[] outdoorLights;
@@ -76,6 +76,26 @@ public class LightMgr : MonoBehaviour
             // Indoor mode only switches the lights off. It leaves their masks and the fog
             // unchanged.
             setLightState(outdoorLights, false);
+        }
+    }
+
+    /// <summary>
+    /// Applies worldLightMode to the outdoor lights. Callers set worldLightMode directly, so a
+    /// change is also applied on the next Update.
+    /// </summary>
+    public void updateLighting()
+    {
+        setLightMode(worldLightMode);
+        appliedLightMode = worldLightMode;
+    }
+
+    protected WorldLightMode appliedLightMode;
+
+    private void Update()
+    {
+        if (worldLightMode != appliedLightMode)
+        {
+            updateLighting();
         }
     }
 

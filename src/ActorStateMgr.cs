@@ -1,0 +1,532 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Runs an NPC's behaviour as states (see ActorState.StateId). The NPC starts in its default state
+/// (guard, patrol or wander), turns on enemies that come within aggroRange and on anyone who hurts
+/// it, chases and fights its target, flees when badly hurt if it is set to, and falls back to its
+/// default state when the fight is over. It steers through the ActorController beside it.
+/// </summary>
+public class ActorStateMgr : GameBehaviour
+{
+	/// <summary>
+	/// Seconds a corpse stays before it is removed, once the player is not near it.
+	/// </summary>
+	public static float DEAD_REMOVE_SECONDS = 120.0f;
+
+	public ActorState.StateId defaultStateId = ActorState.StateId.GUARD;
+	public BasicStateData[] basicStateData;
+	public List<CustomStateData> listCustomStateData = new List<CustomStateData>();
+
+	public float aggroRange = 12.0f;
+	public float helpRange = 15.0f;
+	public float attackInterval = 2.0f;
+	/// <summary>
+	/// Flee when health falls below this percent of the maximum; 0 never flees.
+	/// </summary>
+	public float fleeHealthPercent = 0;
+
+	protected GameActor m_actor;
+	protected ActorController m_actorController;
+	protected ActorState currentState;
+	protected Dictionary<ActorState.StateId, ActorStateDataSimple> dictStateData = new Dictionary<ActorState.StateId, ActorStateDataSimple>();
+	protected Dictionary<GameActor, int> dictWounds = new Dictionary<GameActor, int>();
+	protected Vector3 homePos;
+	protected bool homeSet;
+	protected int routeIndex;
+	protected float timeArrived = -1;
+	protected bool deadRemoveStarted;
+	protected Vector3 vScratch;
+
+	void Awake()
+	{
+		listCustomStateData = new List<CustomStateData>();
+		dictStateData = new Dictionary<ActorState.StateId, ActorStateDataSimple>();
+		dictWounds = new Dictionary<GameActor, int>();
+		GameMgr.registerGameBehaviour(this, 0.25f);
+		updateFrame = true;
+	}
+
+	public GameActor actor
+	{
+		get {
+			if(m_actor == null) m_actor = GetComponent<GameActor>();
+			return m_actor;
+		}
+	}
+
+	public ActorController getActorController()
+	{
+		if(m_actorController == null) m_actorController = GetComponent<ActorController>();
+		return m_actorController;
+	}
+
+	public ActorState getCurrentState()
+	{
+		return currentState;
+	}
+
+	public ActorState.StateId getCurrentStateId()
+	{
+		if(currentState == null) return ActorState.StateId.NONE;
+		return currentState.id;
+	}
+
+	public void setStateData(ActorState.StateId stateId, ActorStateDataSimple data)
+	{
+		dictStateData[stateId] = data;
+	}
+
+	/// <summary>
+	/// Data set for the state, else the custom data the NPC was spawned with, else null.
+	/// </summary>
+	public ActorStateDataSimple getStateData(ActorState.StateId stateId)
+	{
+		ActorStateDataSimple data;
+		if(dictStateData.TryGetValue(stateId, out data) && data != null) {
+			return data;
+		}
+		foreach(CustomStateData custom in listCustomStateData) {
+			if(custom.stateId == stateId) return custom.data;
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// The spawner's range for the state when it gives one, else defaultRange.
+	/// </summary>
+	public float getStateRange(ActorState.StateId stateId, float defaultRange)
+	{
+		if(basicStateData != null) {
+			foreach(BasicStateData basic in basicStateData) {
+				if(basic != null && basic.stateId == stateId && basic.range > 0) return basic.range;
+			}
+		}
+		return defaultRange;
+	}
+
+	/// <summary>
+	/// Enters the state at once.
+	/// </summary>
+	public void setCurrentStateId(ActorState.StateId stateId)
+	{
+		if(currentState != null) {
+			onExitState(currentState);
+		}
+		currentState = new ActorState(stateId, getStateData(stateId));
+		onEnterState(currentState);
+	}
+
+	/// <summary>
+	/// Back to the default state.
+	/// </summary>
+	public void readyState()
+	{
+		readyState(defaultStateId);
+	}
+
+	/// <summary>
+	/// Moves to the state; a dead NPC stays dead.
+	/// </summary>
+	public void readyState(ActorState.StateId stateId)
+	{
+		if(getCurrentStateId() == ActorState.StateId.DEAD && stateId != ActorState.StateId.DEAD) {
+			return;
+		}
+		if(actor != null && actor.isDead && stateId != ActorState.StateId.DEAD) {
+			return;
+		}
+		setCurrentStateId(stateId);
+	}
+
+	public bool isIdleState()
+	{
+		ActorState.StateId id = getCurrentStateId();
+		return id == ActorState.StateId.GUARD || id == ActorState.StateId.PATROL || id == ActorState.StateId.WANDER || id == ActorState.StateId.NONE;
+	}
+
+	protected virtual void onEnterState(ActorState state)
+	{
+		timeArrived = -1;
+		switch(state.id) {
+		case ActorState.StateId.GREET:
+			GameActor player = PlayerInterface.instance.currentActor;
+			if(player != null && actor != null) {
+				actor.actorTarget = player;
+				actor.facePos(player.myTransform.position);
+			}
+			GameActorNpc npc = actor as GameActorNpc;
+			if(npc != null && CutSceneDialog.instance != null) {
+				CutSceneDialog.instance.initDialog(npc);
+			}
+			break;
+		case ActorState.StateId.DEAD:
+			deadRemoveStarted = false;
+			stopMoving();
+			break;
+		case ActorState.StateId.PATROL:
+			routeIndex = 0;
+			break;
+		}
+	}
+
+	protected virtual void onExitState(ActorState state)
+	{
+		if(state.id == ActorState.StateId.GREET && actor != null && actor.actorTarget != null && !actor.isEnemy(actor.actorTarget)) {
+			actor.actorTarget = null;
+		}
+	}
+
+	/// <summary>
+	/// Records who hurt the NPC and how much, and makes it fight back (or flee).
+	/// </summary>
+	public void onHit(GameActor srcActor, int amt)
+	{
+		if(srcActor == null || actor == null || srcActor == actor || actor.isDead) return;
+		int wounds;
+		dictWounds.TryGetValue(srcActor, out wounds);
+		dictWounds[srcActor] = wounds + Mathf.Abs(amt);
+
+		ActorState.StateId id = getCurrentStateId();
+		if(id == ActorState.StateId.DEAD || id == ActorState.StateId.EXIT_WORLD || srcActor.isDead) return;
+		if(shouldFlee()) {
+			actor.actorTarget = srcActor;
+			if(id != ActorState.StateId.FLEE) readyState(ActorState.StateId.FLEE);
+		}else if(id != ActorState.StateId.ATTACK) {
+			actor.actorTarget = srcActor;
+			readyState(ActorState.StateId.ATTACK);
+		}
+	}
+
+	public int getWounds(GameActor srcActor)
+	{
+		int wounds;
+		dictWounds.TryGetValue(srcActor, out wounds);
+		return wounds;
+	}
+
+	/// <summary>
+	/// The actor that did this NPC the most harm, else the player.
+	/// </summary>
+	public GameActor getWorstAttacker()
+	{
+		GameActor worst = null;
+		int most = 0;
+		foreach(KeyValuePair<GameActor, int> entry in dictWounds) {
+			if(entry.Key != null && !entry.Key.isDead && entry.Value > most) {
+				worst = entry.Key;
+				most = entry.Value;
+			}
+		}
+		if(worst == null) worst = PlayerInterface.instance.currentActor;
+		return worst;
+	}
+
+	/// <summary>
+	/// Living NPCs of the same faction within helpRange that are not busy fighting turn on this
+	/// NPC's worst attacker.
+	/// </summary>
+	public void callForHelp()
+	{
+		if(actor == null || actor.primaryFaction == FactionMgr.FactionId.NONE) return;
+		GameActor attacker = getWorstAttacker();
+		if(attacker == null || attacker.isDead) return;
+		foreach(GameActorNpc npc in GameActorNpc.listAllNpc.ToArray()) {
+			if(npc == null || npc == actor || npc.isDead) continue;
+			if(npc.primaryFaction != actor.primaryFaction) continue;
+			if(!npc.isInRangePosition(actor.myTransform.position, helpRange)) continue;
+			ActorStateMgr helper = npc.getStateMgr();
+			if(helper == null || !helper.isIdleState()) continue;
+			npc.actorTarget = attacker;
+			helper.readyState(ActorState.StateId.ATTACK);
+		}
+	}
+
+	protected bool shouldFlee()
+	{
+		if(fleeHealthPercent <= 0) return false;
+		return actor.currentHealth * 100.0f < fleeHealthPercent * actor.getMaxHealth();
+	}
+
+	/// <summary>
+	/// Attacks start fights on their own unless the NPC is friendly.
+	/// </summary>
+	protected virtual bool isAggressive()
+	{
+		return true;
+	}
+
+	/// <summary>
+	/// The nearest enemy within range that the NPC can see (a sneaking one only from half the
+	/// range), or null.
+	/// </summary>
+	public GameActor findEnemy(float range)
+	{
+		GameActor best = null;
+		float bestDist = range;
+		List<GameActor> candidates = new List<GameActor>();
+		if(PlayerInterface.instance != null && PlayerInterface.instance.currentActor != null) {
+			candidates.Add(PlayerInterface.instance.currentActor);
+		}
+		foreach(GameActorNpc npc in GameActorNpc.listAllNpc) {
+			candidates.Add(npc);
+		}
+		foreach(GameActor other in candidates) {
+			if(other == null || other == actor || !actor.isEnemy(other)) continue;
+			float dist = Vector3.Distance(actor.myTransform.position, other.myTransform.position);
+			float maxDist = other.isSneaking ? range * 0.5f : range;
+			if(dist > maxDist || dist > bestDist) continue;
+			vScratch = other.myTransform.position - actor.myTransform.position;
+			if(dist > 0.1f && Physics.Raycast(actor.myTransform.position + Vector3.up, vScratch.normalized, dist, MyGameMgr.layerMaskWorld)) {
+				continue;
+			}
+			best = other;
+			bestDist = dist;
+		}
+		return best;
+	}
+
+	/// <summary>
+	/// One melee (or ranged) attack of the attacker on its target with the weapon in its primary
+	/// slot, by the combat rules of GameEventMgr. False when it cannot attack: no weapon, no living
+	/// target, out of weapon range, or stunned, frozen or knocked down.
+	/// </summary>
+	public static bool attackTarget(GameActor attacker)
+	{
+		if(attacker == null || !attacker.canAttack()) return false;
+		GameActor target = attacker.actorTarget;
+		if(target == null || target.isDead) return false;
+		ItemInstance weapon = attacker.inventory.getEquippedItem(Inventory.EquipSlot.PRIMARY);
+		if(weapon == null || !weapon.def.isWeapon()) return false;
+		if(!GameEventMgr.isInWeaponRange(attacker, target)) return false;
+
+		attacker.isCombatReady = true;
+		attacker.timeInCombat = Time.time + 7f;
+		attacker.recordAttackTime();
+		CombatEvent evt = new CombatEvent(attacker, weapon);
+		attacker.gameEffectMgr.onAttackStart(evt);
+		if(weapon.def.isRangedWeapon()) {
+			GameEventMgr.onAttackHit(evt, target);
+		}else{
+			GameEventMgr.onAttackRelease(evt, target);
+		}
+		return true;
+	}
+
+	protected void setSeekPos(Vector3 pos)
+	{
+		ActorController ac = getActorController();
+		if(ac != null) ac.seekPos = pos;
+	}
+
+	protected void stopMoving()
+	{
+		if(actor != null && actor.myTransform != null) setSeekPos(actor.myTransform.position);
+	}
+
+	protected bool isAtSeekPos()
+	{
+		ActorController ac = getActorController();
+		if(ac == null) return true;
+		return ac.isAtSeekPos();
+	}
+
+	/// <summary>
+	/// Looks for enemies at the update interval while the NPC is idle.
+	/// </summary>
+	public override void onUpdate()
+	{
+		if(actor == null || actor.isDead || CutScene.cutSceneIsRunning) return;
+		if(isIdleState() && isAggressive()) {
+			GameActor enemy = findEnemy(getStateRange(getCurrentStateId(), aggroRange));
+			if(enemy != null) {
+				actor.actorTarget = enemy;
+				readyState(ActorState.StateId.ATTACK);
+			}
+		}
+	}
+
+	public override void onFrame()
+	{
+		if(actor == null || actor.myTransform == null) return;
+		if(!homeSet) {
+			homePos = actor.myTransform.position;
+			homeSet = true;
+		}
+		if(currentState == null) {
+			setCurrentStateId(defaultStateId);
+		}
+		if(actor.isDead && getCurrentStateId() != ActorState.StateId.DEAD) {
+			setCurrentStateId(ActorState.StateId.DEAD);
+		}
+		if(CutScene.cutSceneIsRunning && getCurrentStateId() != ActorState.StateId.GREET) {
+			return;
+		}
+		switch(getCurrentStateId()) {
+		case ActorState.StateId.GUARD:
+			updateGuard();
+			break;
+		case ActorState.StateId.PATROL:
+			updatePatrol();
+			break;
+		case ActorState.StateId.WANDER:
+			updateWander();
+			break;
+		case ActorState.StateId.ATTACK:
+			updateAttack();
+			break;
+		case ActorState.StateId.FLEE:
+			updateFlee();
+			break;
+		case ActorState.StateId.GREET:
+			updateGreet();
+			break;
+		case ActorState.StateId.MOVE_TO_POS:
+			updateMoveToPos();
+			break;
+		case ActorState.StateId.EXIT_WORLD:
+			updateExitWorld();
+			break;
+		case ActorState.StateId.DEAD:
+			updateDead();
+			break;
+		}
+	}
+
+	protected void updateGuard()
+	{
+		setSeekPos(homePos);
+	}
+
+	protected void updatePatrol()
+	{
+		ActorStateDataPatrol patrol = currentState.data as ActorStateDataPatrol;
+		if(patrol == null || patrol.tRoutePoints == null || patrol.tRoutePoints.Length == 0) {
+			updateGuard();
+			return;
+		}
+		if(routeIndex >= patrol.tRoutePoints.Length) routeIndex = 0;
+		setSeekPos(patrol.tRoutePoints[routeIndex].position);
+		if(isAtSeekPos()) {
+			if(timeArrived < 0) timeArrived = Time.time;
+			if(Time.time - timeArrived >= patrol.waitSeconds) {
+				routeIndex = (routeIndex + 1) % patrol.tRoutePoints.Length;
+				timeArrived = -1;
+			}
+		}
+	}
+
+	protected void updateWander()
+	{
+		if(isAtSeekPos()) {
+			if(timeArrived < 0) timeArrived = Time.time;
+			if(Time.time - timeArrived >= 3.0f) {
+				float range = getStateRange(ActorState.StateId.WANDER, 5.0f);
+				Vector3 offset = Random.insideUnitSphere * range;
+				setSeekPos(homePos + new Vector3(offset.x, 0, offset.z));
+				timeArrived = -1;
+			}
+		}
+	}
+
+	/// <summary>
+	/// Chases the target until within weapon range, then attacks every attackInterval seconds. A
+	/// dead target, one that is no longer an enemy, or one that got three times aggroRange away ends
+	/// the fight.
+	/// </summary>
+	protected void updateAttack()
+	{
+		GameActor target = actor.actorTarget;
+		if(target == null || target.isDead || !actor.isEnemy(target) || actor.getDistance(target) > aggroRange * 3) {
+			actor.actorTarget = null;
+			readyState();
+			return;
+		}
+		actor.isCombatReady = true;
+		if(GameEventMgr.isInWeaponRange(actor, target)) {
+			stopMoving();
+			actor.turnTowardsTargetPos();
+			if(actor.hasTimeElapsedSinceAttack(attackInterval)) {
+				attackTarget(actor);
+			}
+		}else{
+			setSeekPos(target.myTransform.position);
+		}
+	}
+
+	/// <summary>
+	/// Runs straight away from the target; once twice aggroRange away (or the target is gone) it
+	/// gives up and goes back to its default state.
+	/// </summary>
+	protected void updateFlee()
+	{
+		GameActor target = actor.actorTarget;
+		if(target == null || target.isDead || !actor.isInRangePosition(target.myTransform.position, aggroRange * 2)) {
+			actor.actorTarget = null;
+			readyState();
+			return;
+		}
+		vScratch = actor.myTransform.position - target.myTransform.position;
+		vScratch.y = 0;
+		setSeekPos(actor.myTransform.position + vScratch.normalized * 5.0f);
+	}
+
+	/// <summary>
+	/// Waits for the dialog; without one running it returns to the default state after a second.
+	/// </summary>
+	protected void updateGreet()
+	{
+		stopMoving();
+		if(!CutScene.cutSceneIsRunning && currentState.getTimeInState() > 1.0f) {
+			readyState();
+		}
+	}
+
+	protected Vector3 getDataPos(ActorStateDataSimple data)
+	{
+		if(data == null) return homePos;
+		if(data.tTarget != null) return data.tTarget.position;
+		ActorStateDataPos dataPos = data as ActorStateDataPos;
+		if(dataPos != null) return dataPos.pos1;
+		return homePos;
+	}
+
+	protected void updateMoveToPos()
+	{
+		setSeekPos(getDataPos(currentState.data));
+		if(currentState.data != null && currentState.data.duration > 0 && currentState.getTimeInState() > currentState.data.duration) {
+			readyState();
+		}
+	}
+
+	/// <summary>
+	/// Walks to the exit and leaves the world there.
+	/// </summary>
+	protected void updateExitWorld()
+	{
+		setSeekPos(getDataPos(currentState.data));
+		if(isAtSeekPos()) {
+			GameActorNpc npc = actor as GameActorNpc;
+			setCurrentStateId(ActorState.StateId.NONE);
+			if(npc != null) {
+				npc.preRemoveFromWorld();
+				npc.removeFromWorld();
+			}
+		}
+	}
+
+	/// <summary>
+	/// The corpse is removed after DEAD_REMOVE_SECONDS, once the player is more than 10 units
+	/// away.
+	/// </summary>
+	protected void updateDead()
+	{
+		if(deadRemoveStarted) return;
+		if(currentState.getTimeInState() < DEAD_REMOVE_SECONDS) return;
+		GameActor player = PlayerInterface.instance != null ? PlayerInterface.instance.currentActor : null;
+		if(player != null && actor.isInRangePosition(player.myTransform.position, 10)) return;
+		deadRemoveStarted = true;
+		actor.notifyStartDeadRemove();
+		actor.notifyFinishDeadRemove();
+	}
+}

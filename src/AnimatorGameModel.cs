@@ -1,0 +1,336 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Runs a GameModel's Mecanim actions (hits, dodges, parries, using things) by crossfading to the
+/// animator state named after the ActionID, keeps the action's timing, and feeds the actor's state
+/// (moving, sneaking, swimming, ...) to the animator parameters every frame.
+/// </summary>
+[RequireComponent(typeof(Animator))]
+public class AnimatorGameModel : MonoBehaviour
+{
+	/// <summary>
+	/// Each value but NONE is also the name of the animator state that plays the action.
+	/// </summary>
+	public enum ActionID
+	{
+		NONE,
+		Attack,
+		Cast,
+		Hit,
+		HitForward,
+		HitBig,
+		HitBigForward,
+		Knockdown,
+		KnockdownForward,
+		Stun,
+		Interrupt,
+		Dodge,
+		JumpOver,
+		Parry,
+		Block,
+		Grab,
+		Use,
+		Loot,
+		StepActivate,
+	}
+
+	public static string PARAM_SPEED = "Speed";
+	/// <summary>
+	/// Scales how fast the actor may turn: 1 while free to act, lower during an action.
+	/// </summary>
+	public static string PARAM_TURN_SPEED = "TurnSpeed";
+	public static string PARAM_SNEAKING = "Sneaking";
+	public static string PARAM_SWIMMING = "Swimming";
+	public static string PARAM_CLIMBING = "Climbing";
+	public static string PARAM_FLYING = "Flying";
+	public static string PARAM_FALLING = "Falling";
+	public static string PARAM_COMBAT_READY = "CombatReady";
+	public static string PARAM_DEAD = "Dead";
+
+	public static string STATE_LOCOMOTION = "Locomotion";
+	public static string STATE_SWIM = "Swim";
+	public static string STATE_CLIMB = "Climb";
+	public static string STATE_DEAD = "Dead";
+
+	/// <summary>
+	/// Full-path hashes of base layer states, as AnimatorStateInfo.nameHash gives them.
+	/// </summary>
+	public static string BASE_LAYER = "Base Layer.";
+	public static readonly int STATE_HASH_STUN = Animator.StringToHash(BASE_LAYER + ActionID.Stun);
+	public static readonly int STATE_HASH_KNOCKDOWN = Animator.StringToHash(BASE_LAYER + ActionID.Knockdown);
+	public static readonly int STATE_HASH_KNOCKDOWN_FORWARD = Animator.StringToHash(BASE_LAYER + ActionID.KnockdownForward);
+
+	/// <summary>
+	/// Seconds an action whose state has no clip length holds the model before another may start
+	/// (see isActionReadyState).
+	/// </summary>
+	public float actionTime = 0.8f;
+	/// <summary>
+	/// Seconds a knockdown or stun holds the model.
+	/// </summary>
+	public float actionTimeLong = 2.0f;
+	public float turnSpeedInAction = 0.25f;
+
+	protected Animator animator;
+	protected GameModel gameModel;
+	protected ActionID currentAction = ActionID.NONE;
+	protected float timeLastAction = -1000.0f;
+	protected float timeActionDone = -1000.0f;
+
+	protected Transform tIKTarget;
+	protected float timeIKStart;
+	protected Vector3 vIKTime;
+	protected float ikWeight;
+
+	void Awake()
+	{
+		animator = GetComponent<Animator>();
+		gameModel = GetComponent<GameModel>();
+	}
+
+	public ActionID getCurrentAction()
+	{
+		return currentAction;
+	}
+
+	public bool runAction(ActionID actionId)
+	{
+		return runAction(actionId, false);
+	}
+
+	public bool runAction(ActionID actionId, bool force)
+	{
+		return runAction(actionId, force, 0.2f);
+	}
+
+	/// <summary>
+	/// Starts the action unless the model is still busy with another one; force starts it anyway.
+	/// Returns whether it started. NONE never starts.
+	/// </summary>
+	public bool runAction(ActionID actionId, bool force, float blendTime)
+	{
+		if (actionId == ActionID.NONE)
+		{
+			return false;
+		}
+		if (!force && !isActionReadyState())
+		{
+			return false;
+		}
+		currentAction = actionId;
+		timeLastAction = Time.time;
+		animator.speed = 1;
+		animator.CrossFade(actionId.ToString(), blendTime);
+		// The action lasts as long as its clip when the state has one, else its default time.
+		float length = animator.GetCurrentAnimatorStateInfo(0).length;
+		timeActionDone = Time.time + ((length > 0.0f) ? length : getActionTime(actionId));
+		return true;
+	}
+
+	/// <summary>
+	/// Breaks off the current action (the attacker was parried or blocked) with a short stagger.
+	/// </summary>
+	public void runInterrupt()
+	{
+		runAction(ActionID.Interrupt, true, 0.1f);
+	}
+
+	/// <summary>
+	/// True once the last action has run its time; a model that has run none is ready.
+	/// </summary>
+	public bool isActionReadyState()
+	{
+		if (currentAction == ActionID.NONE)
+		{
+			return true;
+		}
+		if (Time.time >= timeActionDone)
+		{
+			currentAction = ActionID.NONE;
+			return true;
+		}
+		return false;
+	}
+
+	/// <summary>
+	/// A hit may cut short any action but knockdowns, stuns, big hits, dodges, jumps and grabs.
+	/// </summary>
+	public bool canInterruptState()
+	{
+		if (isActionReadyState())
+		{
+			return true;
+		}
+		switch (currentAction)
+		{
+			case ActionID.Knockdown:
+			case ActionID.KnockdownForward:
+			case ActionID.Stun:
+			case ActionID.HitBig:
+			case ActionID.HitBigForward:
+			case ActionID.Dodge:
+			case ActionID.JumpOver:
+			case ActionID.Grab:
+				return false;
+			default:
+				return true;
+		}
+	}
+
+	public bool hasTimeElapsedSinceAction(float time)
+	{
+		return Time.time - timeLastAction >= time;
+	}
+
+	/// <summary>
+	/// Drops any running action and puts the animator in the base state that matches the actor:
+	/// dead, swimming, climbing or moving about.
+	/// </summary>
+	public void resetAnimationState()
+	{
+		currentAction = ActionID.NONE;
+		timeActionDone = Time.time;
+		tIKTarget = null;
+		ikWeight = 0;
+		if (animator == null)
+		{
+			return;
+		}
+		animator.speed = 1;
+		updateParams();
+		animator.CrossFade(getBaseStateName(), 0.1f);
+	}
+
+	protected string getBaseStateName()
+	{
+		GameActor actor = (gameModel != null) ? gameModel.actor : null;
+		if (actor == null)
+		{
+			return STATE_LOCOMOTION;
+		}
+		if (actor.isDead)
+		{
+			return STATE_DEAD;
+		}
+		if (actor.isSwimming)
+		{
+			return STATE_SWIM;
+		}
+		if (actor.isClimbing)
+		{
+			return STATE_CLIMB;
+		}
+		return STATE_LOCOMOTION;
+	}
+
+	protected float getActionTime(ActionID actionId)
+	{
+		switch (actionId)
+		{
+			case ActionID.Knockdown:
+			case ActionID.KnockdownForward:
+			case ActionID.Stun:
+				return actionTimeLong;
+			default:
+				return actionTime;
+		}
+	}
+
+	/// <summary>
+	/// Moves the right hand onto tTarget: the weight rises from timeStart to timePeak and falls
+	/// back to zero at timeEnd, in seconds from now.
+	/// </summary>
+	public void setIKTarget(Transform tTarget, float timeStart, float timePeak, float timeEnd)
+	{
+		tIKTarget = tTarget;
+		timeIKStart = Time.time;
+		vIKTime = new Vector3(timeStart, timePeak, timeEnd);
+		ikWeight = 0;
+	}
+
+	void Update()
+	{
+		updateParams();
+		updateIK();
+	}
+
+	protected void updateParams()
+	{
+		if (animator == null)
+		{
+			return;
+		}
+		animator.SetFloat(PARAM_TURN_SPEED, isActionReadyState() ? 1.0f : turnSpeedInAction);
+		GameActor actor = (gameModel != null) ? gameModel.actor : null;
+		if (actor == null || gameModel.isEquipModel)
+		{
+			return;
+		}
+		animator.SetFloat(PARAM_SPEED, actor.moveDir.magnitude);
+		animator.SetBool(PARAM_SNEAKING, actor.isSneaking);
+		animator.SetBool(PARAM_SWIMMING, actor.isSwimming);
+		animator.SetBool(PARAM_CLIMBING, actor.isClimbing);
+		animator.SetBool(PARAM_FLYING, actor.isFlying);
+		animator.SetBool(PARAM_FALLING, actor.isFalling);
+		animator.SetBool(PARAM_COMBAT_READY, actor.isCombatReady);
+		animator.SetBool(PARAM_DEAD, actor.isDead);
+	}
+
+	protected void updateIK()
+	{
+		if (tIKTarget == null)
+		{
+			return;
+		}
+		float t = Time.time - timeIKStart;
+		if (t < vIKTime.x)
+		{
+			ikWeight = 0;
+		}
+		else if (t < vIKTime.y)
+		{
+			ikWeight = (t - vIKTime.x) / Mathf.Max(vIKTime.y - vIKTime.x, 0.001f);
+		}
+		else if (t < vIKTime.z)
+		{
+			ikWeight = 1.0f - (t - vIKTime.y) / Mathf.Max(vIKTime.z - vIKTime.y, 0.001f);
+		}
+		else
+		{
+			ikWeight = 0;
+			tIKTarget = null;
+		}
+	}
+
+	void OnAnimatorIK(int layerIndex)
+	{
+		if (tIKTarget == null)
+		{
+			animator.SetIKPositionWeight(AvatarIKGoal.RightHand, 0);
+			return;
+		}
+		animator.SetIKPositionWeight(AvatarIKGoal.RightHand, ikWeight);
+		animator.SetIKPosition(AvatarIKGoal.RightHand, tIKTarget.position);
+	}
+
+	/// <summary>
+	/// Matches the enum name without regard to case, so the data's "None" gives NONE; an unknown
+	/// name also gives NONE.
+	/// </summary>
+	public static ActionID convertActionID(string s)
+	{
+		if (s == null)
+		{
+			return ActionID.NONE;
+		}
+		foreach (ActionID id in Enum.GetValues(typeof(ActionID)))
+		{
+			if (string.Equals(s, id.ToString(), StringComparison.OrdinalIgnoreCase))
+			{
+				return id;
+			}
+		}
+		return ActionID.NONE;
+	}
+}

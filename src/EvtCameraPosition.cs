@@ -1,0 +1,63 @@
+using UnityEngine;
+
+/// <summary>
+/// Puts the main camera at the position and rotation of an object found by name, or of a given
+/// transform when no such object is active.
+/// </summary>
+public class EvtCameraPosition : CutSceneEvent {
+	protected string objPositionName;
+	protected Transform tPositionFallback;
+
+	public EvtCameraPosition() {
+	}
+
+	public static EvtCameraPosition create(string objPositionName) {
+		return create(objPositionName, null);
+	}
+
+	public static EvtCameraPosition create(string objPositionName, Transform tPositionFallback) {
+		EvtCameraPosition evt = (EvtCameraPosition) ScriptableObject.CreateInstance(typeof(EvtCameraPosition));
+		evt.objPositionName = objPositionName;
+		evt.tPositionFallback = tPositionFallback;
+		return evt;
+	}
+
+	public override void onActivate(CutScene cs) {
+		Transform tPos = tPositionFallback;
+		if (Util.isValid(objPositionName)) {
+			GameObject go = GameObject.Find(objPositionName);
+			if (go != null) {
+				tPos = go.transform;
+			}
+		}
+		moveCamera(tPos);
+		setComplete();
+	}
+
+	/// <summary>
+	/// The camera CameraMgr drives, else Camera.main's; null without a camera.
+	/// </summary>
+	public static Transform getCameraTransform() {
+		if (CameraMgr.instance != null && CameraMgr.instance.tCamMain != null) {
+			return CameraMgr.instance.tCamMain;
+		}
+		if (Camera.main != null) {
+			return Camera.main.transform;
+		}
+		return null;
+	}
+
+	public static void moveCamera(Transform tPos) {
+		Transform tCam = getCameraTransform();
+		if (tCam == null || tPos == null) {
+			return;
+		}
+		// A pan left on the camera would put it straight back.
+		Animation anim = tCam.GetComponent<Animation>();
+		if (anim != null) {
+			anim.Stop();
+		}
+		tCam.position = tPos.position;
+		tCam.rotation = tPos.rotation;
+	}
+}

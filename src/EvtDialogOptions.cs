@@ -1,0 +1,44 @@
+using UnityEngine;
+
+/// <summary>
+/// Shows a dialog's options on the option panel and waits until the player picks one (or presses
+/// Bye or another panel button that ends the options).
+/// </summary>
+public class EvtDialogOptions : CutSceneEvent {
+	protected DialogDef def;
+
+	public EvtDialogOptions() {
+	}
+
+	public static EvtDialogOptions create(DialogDef def) {
+		EvtDialogOptions evt = (EvtDialogOptions) ScriptableObject.CreateInstance(typeof(EvtDialogOptions));
+		evt.def = def;
+		return evt;
+	}
+
+	public DialogDef getDialogDef() {
+		return def;
+	}
+
+	public override void onActivate(CutScene cs) {
+		if (def == null || GuiDialogOptionPanel.instance == null) {
+			setComplete();
+			return;
+		}
+		GuiDialogOptionPanel.instance.setCurrentDialogDef(def);
+		// Showing the panel lays out the options (the panel refreshes as its container shows).
+		SimpleGUI.instance.showElementsWithTag(MyGameMgr.TAG_GUI_DIALOG_OPTIONS);
+	}
+
+	public override void onUpdate(CutScene cs) {
+		if (GuiDialogOptionPanel.instance == null || GuiDialogOptionPanel.instance.isDone) {
+			setComplete();
+		}
+	}
+
+	public override void onDeactivate(CutScene cs) {
+		if (SimpleGUI.instance != null) {
+			SimpleGUI.instance.hideElementsWithTag(MyGameMgr.TAG_GUI_DIALOG_OPTIONS);
+		}
+	}
+}

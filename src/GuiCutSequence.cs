@@ -1,0 +1,74 @@
+using UnityEngine;
+
+/// <summary>
+/// The cut scene text panel: a title (the speaker) and a line of text over the scene, shown with the
+/// elements tagged CutScene.TAG_GUI_CUT_SEQUENCE. Its buttons (a full-screen one to tap anywhere,
+/// optionally one with elemData1 "Skip") send their events here: a tap continues the running scene,
+/// Skip skips it.
+/// </summary>
+public class GuiCutSequence : SimpleEventHandler
+{
+	/// <summary>
+	/// Set in Awake.
+	/// </summary>
+	public static GuiCutSequence instance;
+
+	public SimpleText txtTitle;
+	public SimpleText txtMain;
+
+	protected string currentTitle = string.Empty;
+	protected string currentText = string.Empty;
+
+	private void Awake()
+	{
+		instance = this;
+	}
+
+	public void showText(string title, string txt)
+	{
+		currentTitle = (title == null) ? string.Empty : title;
+		currentText = (txt == null) ? string.Empty : txt;
+		if (txtTitle != null)
+		{
+			txtTitle.setText(currentTitle);
+		}
+		if (txtMain != null)
+		{
+			txtMain.setText(currentText);
+		}
+	}
+
+	public void hideText()
+	{
+		showText(string.Empty, string.Empty);
+	}
+
+	/// <summary>
+	/// The text shown now; empty when hidden.
+	/// </summary>
+	public string getText()
+	{
+		return currentText;
+	}
+
+	public string getTitle()
+	{
+		return currentTitle;
+	}
+
+	public override void onEvent(SimpleGUIElement elem)
+	{
+		if (CutScene.currentCutScene == null)
+		{
+			return;
+		}
+		if (elem != null && elem.elemData1 == "Skip")
+		{
+			CutScene.currentCutScene.skipCutScene();
+		}
+		else
+		{
+			CutScene.currentCutScene.continueCutScene();
+		}
+	}
+}

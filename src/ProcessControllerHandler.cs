@@ -1,0 +1,4 @@
+/// <summary>
+/// Called once a frame by InputHandler to let the GUI poll the controller.
+/// </summary>
+public delegate void ProcessControllerHandler();

@@ -1,0 +1,56 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// The sounds an actor's body makes when struck, one set per kind of body. A model picks its set
+/// by combatTargetPoolId.
+/// </summary>
+[Serializable]
+public class SoundPoolCombatTarget
+{
+	public enum PoolId
+	{
+		NONE,
+		FLESH,
+		ARMOR,
+		WOOD,
+		STONE,
+	}
+
+	public enum EventId
+	{
+		NONE,
+		HIT,
+	}
+
+	public PoolId poolId = PoolId.NONE;
+	public AudioClip[] clipsHit = new AudioClip[0];
+
+	public SoundPoolCombatTarget()
+	{
+	}
+
+	public SoundPoolCombatTarget(PoolId poolId)
+	{
+		this.poolId = poolId;
+	}
+
+	public AudioClip[] getClips(EventId eventId)
+	{
+		if (eventId == EventId.HIT)
+		{
+			return clipsHit;
+		}
+		return null;
+	}
+
+	public void playPoolClip(GameObject obj, EventId eventId)
+	{
+		playPoolClip(obj, eventId, 0.0f);
+	}
+
+	public void playPoolClip(GameObject obj, EventId eventId, float delay)
+	{
+		SoundPoolMgr.instance.playRandomClip(obj, getClips(eventId), delay);
+	}
+}

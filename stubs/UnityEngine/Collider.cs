@@ -1,0 +1,104 @@
+// Stand-in for UnityEngine.Collider (the Unity engine cannot be had here): a world-space axis-aligned box around
+// its transform (the shape's local box with the transform's position, rotation and scale applied), which the
+// Physics stand-in's queries and trigger messages test.
+namespace UnityEngine
+{
+	public class Collider : Component
+	{
+		private bool isEnabled = true;
+
+		public bool isTrigger;
+		public float contactOffset = 0.01f;
+
+		public bool enabled
+		{
+			get { return isEnabled; }
+			set { isEnabled = value; }
+		}
+
+		internal override void onAttached()
+		{
+			Physics.register(this);
+		}
+
+		internal override void onDestroyed()
+		{
+			Physics.unregister(this);
+		}
+
+		/// <summary>The shape's box in the transform's local space (center and size).</summary>
+		internal virtual void localBox(out Vector3 center, out Vector3 size)
+		{
+			center = Vector3.zero;
+			size = Vector3.one;
+		}
+
+		/// <summary>Takes part in queries and triggers: enabled, not destroyed, its object active.</summary>
+		internal bool isLive
+		{
+			get { return isEnabled && !destroyed && !ReferenceEquals(gameObject, null) && gameObject.activeInHierarchy; }
+		}
+
+		/// <summary>World axis-aligned bounds of the shape.</summary>
+		public Bounds bounds
+		{
+			get
+			{
+				Transform t = transform;
+				Vector3 lc, ls;
+				localBox(out lc, out ls);
+				if(ReferenceEquals(t, null)) {
+					return new Bounds(lc, ls);
+				}
+				Vector3 le = ls * 0.5f;
+				Vector3 min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
+				Vector3 max = new Vector3(float.MinValue, float.MinValue, float.MinValue);
+				for(int i = 0; i < 8; i++) {
+					Vector3 corner = new Vector3(
+						lc.x + ((i & 1) == 0 ? -le.x : le.x),
+						lc.y + ((i & 2) == 0 ? -le.y : le.y),
+						lc.z + ((i & 4) == 0 ? -le.z : le.z));
+					Vector3 w = t.TransformPoint(corner);
+					min = Vector3.Min(min, w);
+					max = Vector3.Max(max, w);
+				}
+				return new Bounds((min + max) * 0.5f, max - min);
+			}
+		}
+
+		/// <summary>The Rigidbody this collider moves with: on its own object or the nearest parent.</summary>
+		public Rigidbody attachedRigidbody
+		{
+			get
+			{
+				for(Transform t = transform; !ReferenceEquals(t, null); t = t.parent) {
+					Rigidbody rb = t.gameObject.GetComponent<Rigidbody>();
+					if(rb != null) {
+						return rb;
+					}
+				}
+				return null;
+			}
+		}
+
+		public Vector3 ClosestPointOnBounds(Vector3 position)
+		{
+			return bounds.ClosestPoint(position);
+		}
+
+		public Vector3 ClosestPoint(Vector3 position)
+		{
+			return bounds.ClosestPoint(position);
+		}
+
+		/// <summary>A ray against this collider alone (any layer, trigger or not); false while disabled.</summary>
+		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+		{
+			hitInfo = new RaycastHit();
+			if(!isLive) {
+				return false;
+			}
+			return Physics.rayBox(this, bounds, ray.origin, ray.direction, maxDistance, out hitInfo);
+		}
+	}
+}

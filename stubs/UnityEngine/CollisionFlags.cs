@@ -1,0 +1,18 @@
+// Stand-in for UnityEngine.CollisionFlags (the Unity engine cannot be had here): what a CharacterController.Move
+// touched.
+using System;
+
+namespace UnityEngine
+{
+	[Flags]
+	public enum CollisionFlags
+	{
+		None = 0,
+		Sides = 1,
+		CollidedSides = 1,
+		Above = 2,
+		CollidedAbove = 2,
+		Below = 4,
+		CollidedBelow = 4
+	}
+}

@@ -1,0 +1,37 @@
+// Stand-in for UnityEngine.GUI (the Unity engine cannot be had here): the immediate-mode GUI draws nothing and
+// is never clicked, so buttons answer false.
+namespace UnityEngine
+{
+	public static class GUI
+	{
+		public static Color color = Color.white;
+		public static int depth;
+		public static bool enabled = true;
+
+		public static bool Button(Rect position, string text)
+		{
+			return false;
+		}
+
+		public static bool Button(Rect position, Texture image)
+		{
+			return false;
+		}
+
+		public static void Label(Rect position, string text)
+		{
+		}
+
+		public static void Label(Rect position, Texture image)
+		{
+		}
+
+		public static void Box(Rect position, string text)
+		{
+		}
+
+		public static void DrawTexture(Rect position, Texture image)
+		{
+		}
+	}
+}

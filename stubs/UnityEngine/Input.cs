@@ -1,0 +1,462 @@
+// Stand-in for UnityEngine.Input (the Unity engine cannot be had here): touches, mouse, keys, axes and buttons
+// as a device would report them, fed by simulated events (simulateTap, simulateDrag, simulateKey) that play out
+// over the next frames. Screen pixels, Y up from the bottom, as in Unity.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public static class Input
+	{
+		/// <summary>Moved frames a simulated drag takes between its Began and Ended frames.</summary>
+		public const int DRAG_MOVE_FRAMES = 5;
+		/// <summary>A tap that begins this soon after the last tap ended, this close to it, counts on (double tap).</summary>
+		private const float MULTI_TAP_TIME = 0.3f;
+		private const float MULTI_TAP_DISTANCE = 25f;
+		/// <summary>Unity's default sensitivity of the "Mouse X"/"Mouse Y" axes (per pixel moved).</summary>
+		private const float MOUSE_AXIS_SENSITIVITY = 0.1f;
+
+		/// <summary>What the device shows in one frame.</summary>
+		private class FrameState
+		{
+			public bool hasTouch;
+			public TouchPhase phase;
+			public Vector2 touchPos;
+			public bool isTap;
+			public bool hasMouse;
+			public Vector3 mousePos;
+			public readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
+			public string typed = "";
+		}
+
+		private static readonly List<FrameState> queue = new List<FrameState>();
+
+		private static HashSet<KeyCode> held = new HashSet<KeyCode>();
+		private static HashSet<KeyCode> pressed = new HashSet<KeyCode>();
+		private static HashSet<KeyCode> released = new HashSet<KeyCode>();
+		private static Vector3 mousePos;
+		private static Vector3 mouseDelta;
+		private static Touch[] touchList = new Touch[0];
+		private static string typedNow = "";
+		// the finger currently down, for deltaPosition and tapCount
+		private static Vector2 lastTouchPos;
+		private static int currentTapCount;
+		private static int lastTapCount;
+		private static float lastTapEndTime = -1000f;
+		private static Vector2 lastTapPos;
+
+		static Input()
+		{
+			Player.beforeFrame += advance;
+			Player.onReset += clear;
+		}
+
+		// ---- feeding ----
+
+		/// <summary>A finger tap and left click at screen pixel (x, y): touch Began and mouse button 0 down in
+		/// the first frame, touch Ended and the button up in the next.</summary>
+		public static void simulateTap(float x, float y)
+		{
+			Vector2 p = new Vector2(x, y);
+			FrameState down = new FrameState();
+			down.hasTouch = true;
+			down.phase = TouchPhase.Began;
+			down.touchPos = p;
+			down.isTap = true;
+			down.hasMouse = true;
+			down.mousePos = new Vector3(x, y, 0f);
+			down.held.Add(KeyCode.Mouse0);
+			queue.Add(down);
+			FrameState up = new FrameState();
+			up.hasTouch = true;
+			up.phase = TouchPhase.Ended;
+			up.touchPos = p;
+			up.isTap = true;
+			up.hasMouse = true;
+			up.mousePos = down.mousePos;
+			queue.Add(up);
+		}
+
+		/// <summary>A finger drag (and left-button mouse drag) from (x1, y1) to (x2, y2): Began at the start,
+		/// DRAG_MOVE_FRAMES Moved frames along the line, Ended at the end; the mouse button is held until the
+		/// Ended frame.</summary>
+		public static void simulateDrag(float x1, float y1, float x2, float y2)
+		{
+			for(int i = 0; i <= DRAG_MOVE_FRAMES + 1; i++) {
+				float k = Math.Min(1f, (float)i / DRAG_MOVE_FRAMES);
+				Vector2 p = new Vector2(x1 + (x2 - x1) * k, y1 + (y2 - y1) * k);
+				FrameState f = new FrameState();
+				f.hasTouch = true;
+				f.phase = i == 0 ? TouchPhase.Began : (i <= DRAG_MOVE_FRAMES ? TouchPhase.Moved : TouchPhase.Ended);
+				f.touchPos = p;
+				f.hasMouse = true;
+				f.mousePos = new Vector3(p.x, p.y, 0f);
+				if(i <= DRAG_MOVE_FRAMES) {
+					f.held.Add(KeyCode.Mouse0);
+				}
+				queue.Add(f);
+			}
+		}
+
+		/// <summary>A key pressed for one frame (down and held that frame, up the next); printable keys also
+		/// type their character into inputString.</summary>
+		public static void simulateKey(KeyCode key)
+		{
+			FrameState down = new FrameState();
+			down.held.Add(key);
+			down.typed = typedChar(key);
+			queue.Add(down);
+			queue.Add(new FrameState());
+		}
+
+		/// <summary>True while simulated input is still waiting to play out.</summary>
+		public static bool simulationPending
+		{
+			get { return queue.Count > 0; }
+		}
+
+		private static string typedChar(KeyCode key)
+		{
+			if(key >= KeyCode.A && key <= KeyCode.Z) {
+				return ((char)key).ToString();
+			}
+			if(key >= KeyCode.Alpha0 && key <= KeyCode.Alpha9) {
+				return ((char)key).ToString();
+			}
+			if(key >= KeyCode.Keypad0 && key <= KeyCode.Keypad9) {
+				return ((char)('0' + (key - KeyCode.Keypad0))).ToString();
+			}
+			switch(key) {
+				case KeyCode.Space: return " ";
+				case KeyCode.Return: return "\n";
+				case KeyCode.KeypadEnter: return "\n";
+				case KeyCode.Backspace: return "\b";
+				default:
+					if((int)key > 32 && (int)key < 127) {
+						return ((char)key).ToString();
+					}
+					return "";
+			}
+		}
+
+		/// <summary>Start of a frame (Player.beforeFrame): the next simulated frame becomes what the device shows;
+		/// with nothing queued, no touch, no key or button held, and the mouse where it was.</summary>
+		private static void advance()
+		{
+			FrameState f;
+			if(queue.Count > 0) {
+				f = queue[0];
+				queue.RemoveAt(0);
+			} else {
+				f = new FrameState();
+			}
+			HashSet<KeyCode> now = new HashSet<KeyCode>(f.held);
+			pressed = new HashSet<KeyCode>();
+			released = new HashSet<KeyCode>();
+			foreach(KeyCode k in now) {
+				if(!held.Contains(k)) {
+					pressed.Add(k);
+				}
+			}
+			foreach(KeyCode k in held) {
+				if(!now.Contains(k)) {
+					released.Add(k);
+				}
+			}
+			held = now;
+			Vector3 oldMouse = mousePos;
+			if(f.hasMouse) {
+				mousePos = f.mousePos;
+			}
+			mouseDelta = mousePos - oldMouse;
+			typedNow = f.typed;
+			if(f.hasTouch) {
+				Touch t = new Touch();
+				t.fingerId = 0;
+				t.position = f.touchPos;
+				t.rawPosition = f.touchPos;
+				t.phase = f.phase;
+				t.deltaTime = Time.deltaTime;
+				t.pressure = 1f;
+				t.maximumPossiblePressure = 1f;
+				if(f.phase == TouchPhase.Began) {
+					t.deltaPosition = Vector2.zero;
+					if(f.isTap && Time.time - lastTapEndTime <= MULTI_TAP_TIME &&
+						Vector2.Distance(lastTapPos, f.touchPos) <= MULTI_TAP_DISTANCE) {
+						currentTapCount = lastTapCount + 1;
+					} else {
+						currentTapCount = f.isTap ? 1 : 0;
+					}
+				} else {
+					t.deltaPosition = f.touchPos - lastTouchPos;
+				}
+				t.tapCount = currentTapCount;
+				if(f.phase == TouchPhase.Ended && f.isTap) {
+					lastTapEndTime = Time.time;
+					lastTapPos = f.touchPos;
+					lastTapCount = currentTapCount;
+				}
+				lastTouchPos = f.touchPos;
+				touchList = new Touch[] { t };
+			} else {
+				touchList = new Touch[0];
+			}
+		}
+
+		/// <summary>Player.onReset: nothing queued, nothing held, the mouse at the origin.</summary>
+		private static void clear()
+		{
+			queue.Clear();
+			held = new HashSet<KeyCode>();
+			pressed = new HashSet<KeyCode>();
+			released = new HashSet<KeyCode>();
+			mousePos = Vector3.zero;
+			mouseDelta = Vector3.zero;
+			touchList = new Touch[0];
+			typedNow = "";
+			lastTouchPos = Vector2.zero;
+			currentTapCount = 0;
+			lastTapCount = 0;
+			lastTapEndTime = -1000f;
+			lastTapPos = Vector2.zero;
+		}
+
+		// ---- touches ----
+
+		public static bool multiTouchEnabled { get; set; } = true;
+		public static bool simulateMouseWithTouches { get; set; } = true;
+		public static bool touchSupported { get { return true; } }
+
+		public static int touchCount
+		{
+			get { return touchList.Length; }
+		}
+
+		public static Touch[] touches
+		{
+			get { return (Touch[])touchList.Clone(); }
+		}
+
+		public static Touch GetTouch(int index)
+		{
+			if(index < 0 || index >= touchList.Length) {
+				throw new ArgumentException("Index out of bounds.");
+			}
+			return touchList[index];
+		}
+
+		// ---- mouse ----
+
+		public static bool mousePresent { get { return true; } }
+
+		public static Vector3 mousePosition
+		{
+			get { return mousePos; }
+		}
+
+		public static Vector2 mouseScrollDelta
+		{
+			get { return Vector2.zero; }
+		}
+
+		public static bool GetMouseButton(int button)
+		{
+			return GetKey(mouseKey(button));
+		}
+
+		public static bool GetMouseButtonDown(int button)
+		{
+			return GetKeyDown(mouseKey(button));
+		}
+
+		public static bool GetMouseButtonUp(int button)
+		{
+			return GetKeyUp(mouseKey(button));
+		}
+
+		private static KeyCode mouseKey(int button)
+		{
+			if(button < 0 || button > 6) {
+				throw new ArgumentException("Invalid mouse button index.");
+			}
+			return KeyCode.Mouse0 + button;
+		}
+
+		// ---- keys ----
+
+		public static bool GetKey(KeyCode key) { return held.Contains(key); }
+		public static bool GetKeyDown(KeyCode key) { return pressed.Contains(key); }
+		public static bool GetKeyUp(KeyCode key) { return released.Contains(key); }
+		public static bool GetKey(string name) { return held.Contains(keyNamed(name)); }
+		public static bool GetKeyDown(string name) { return pressed.Contains(keyNamed(name)); }
+		public static bool GetKeyUp(string name) { return released.Contains(keyNamed(name)); }
+
+		/// <summary>Any key or mouse button held this frame.</summary>
+		public static bool anyKey
+		{
+			get { return held.Count > 0; }
+		}
+
+		/// <summary>Any key or mouse button went down this frame.</summary>
+		public static bool anyKeyDown
+		{
+			get { return pressed.Count > 0; }
+		}
+
+		/// <summary>The characters typed this frame ("\n" for Return, "\b" for Backspace).</summary>
+		public static string inputString
+		{
+			get { return typedNow; }
+		}
+
+		/// <summary>Unity's key names ("a", "1", "space", "up", "left shift", "f1", "[1]", "mouse 0", ...).</summary>
+		private static KeyCode keyNamed(string name)
+		{
+			string n = name == null ? "" : name.Trim().ToLowerInvariant();
+			if(n.Length == 1) {
+				char c = n[0];
+				if((c >= 'a' && c <= 'z') || (c >= '0' && c <= '9')) {
+					return (KeyCode)c;
+				}
+			}
+			if(n.Length == 3 && n[0] == '[' && n[2] == ']' && n[1] >= '0' && n[1] <= '9') {
+				return KeyCode.Keypad0 + (n[1] - '0');
+			}
+			if(n.Length >= 2 && n[0] == 'f') {
+				int f;
+				if(int.TryParse(n.Substring(1), out f) && f >= 1 && f <= 15) {
+					return KeyCode.F1 + (f - 1);
+				}
+			}
+			if(n.StartsWith("mouse ")) {
+				int b;
+				if(int.TryParse(n.Substring(6), out b) && b >= 0 && b <= 6) {
+					return KeyCode.Mouse0 + b;
+				}
+			}
+			switch(n) {
+				case "space": return KeyCode.Space;
+				case "escape": return KeyCode.Escape;
+				case "return": return KeyCode.Return;
+				case "enter": return KeyCode.KeypadEnter;
+				case "tab": return KeyCode.Tab;
+				case "backspace": return KeyCode.Backspace;
+				case "delete": return KeyCode.Delete;
+				case "up": return KeyCode.UpArrow;
+				case "down": return KeyCode.DownArrow;
+				case "left": return KeyCode.LeftArrow;
+				case "right": return KeyCode.RightArrow;
+				case "left shift": return KeyCode.LeftShift;
+				case "right shift": return KeyCode.RightShift;
+				case "left ctrl": return KeyCode.LeftControl;
+				case "right ctrl": return KeyCode.RightControl;
+				case "left alt": return KeyCode.LeftAlt;
+				case "right alt": return KeyCode.RightAlt;
+				case "home": return KeyCode.Home;
+				case "end": return KeyCode.End;
+				case "page up": return KeyCode.PageUp;
+				case "page down": return KeyCode.PageDown;
+				case "insert": return KeyCode.Insert;
+			}
+			throw new ArgumentException("Input Key named: " + name + " is unknown");
+		}
+
+		// ---- axes and buttons (Unity's default Input Manager set-up) ----
+
+		/// <summary>Horizontal/Vertical from the arrow and WASD keys (-1, 0 or 1), Mouse X/Y from the mouse's
+		/// movement this frame; an axis that is not set up (a game pad's, with none attached) reads 0.</summary>
+		public static float GetAxis(string axisName)
+		{
+			switch(axisName) {
+				case "Horizontal":
+					return keyAxis(KeyCode.RightArrow, KeyCode.D, KeyCode.LeftArrow, KeyCode.A);
+				case "Vertical":
+					return keyAxis(KeyCode.UpArrow, KeyCode.W, KeyCode.DownArrow, KeyCode.S);
+				case "Mouse X":
+					return mouseDelta.x * MOUSE_AXIS_SENSITIVITY;
+				case "Mouse Y":
+					return mouseDelta.y * MOUSE_AXIS_SENSITIVITY;
+				default:
+					return 0f;
+			}
+		}
+
+		public static float GetAxisRaw(string axisName)
+		{
+			float v = GetAxis(axisName);
+			if(axisName == "Mouse X" || axisName == "Mouse Y") {
+				return v;
+			}
+			return v > 0f ? 1f : (v < 0f ? -1f : 0f);
+		}
+
+		private static float keyAxis(KeyCode pos1, KeyCode pos2, KeyCode neg1, KeyCode neg2)
+		{
+			float v = 0f;
+			if(held.Contains(pos1) || held.Contains(pos2)) {
+				v += 1f;
+			}
+			if(held.Contains(neg1) || held.Contains(neg2)) {
+				v -= 1f;
+			}
+			return v;
+		}
+
+		private static KeyCode[] buttonKeys(string buttonName)
+		{
+			switch(buttonName) {
+				case "Fire1": return new KeyCode[] { KeyCode.LeftControl, KeyCode.Mouse0 };
+				case "Fire2": return new KeyCode[] { KeyCode.LeftAlt, KeyCode.Mouse1 };
+				case "Fire3": return new KeyCode[] { KeyCode.LeftShift, KeyCode.Mouse2 };
+				case "Jump": return new KeyCode[] { KeyCode.Space };
+				case "Submit": return new KeyCode[] { KeyCode.Return, KeyCode.KeypadEnter, KeyCode.Space };
+				case "Cancel": return new KeyCode[] { KeyCode.Escape };
+				default: return new KeyCode[0];
+			}
+		}
+
+		public static bool GetButton(string buttonName)
+		{
+			foreach(KeyCode k in buttonKeys(buttonName)) {
+				if(held.Contains(k)) {
+					return true;
+				}
+			}
+			return false;
+		}
+
+		public static bool GetButtonDown(string buttonName)
+		{
+			bool any = false;
+			foreach(KeyCode k in buttonKeys(buttonName)) {
+				if(pressed.Contains(k)) {
+					any = true;
+				} else if(held.Contains(k)) {
+					return false;
+				}
+			}
+			return any;
+		}
+
+		public static bool GetButtonUp(string buttonName)
+		{
+			bool any = false;
+			foreach(KeyCode k in buttonKeys(buttonName)) {
+				if(held.Contains(k)) {
+					return false;
+				}
+				if(released.Contains(k)) {
+					any = true;
+				}
+			}
+			return any;
+		}
+
+		public static void ResetInputAxes()
+		{
+			pressed = new HashSet<KeyCode>();
+			released = new HashSet<KeyCode>();
+			mouseDelta = Vector3.zero;
+		}
+	}
+}

@@ -1,0 +1,259 @@
+// Stand-in for UnityEngine.Mesh (the Unity engine cannot be had here): vertex, colour, uv and triangle arrays as
+// set, with real bounds and normals recalculation; nothing is drawn.
+using System;
+
+namespace UnityEngine
+{
+	public class Mesh : Object
+	{
+		private Vector3[] meshVertices = new Vector3[0];
+		private Vector3[] meshNormals = new Vector3[0];
+		private Vector4[] meshTangents = new Vector4[0];
+		private Vector2[] meshUv = new Vector2[0];
+		private Vector2[] meshUv2 = new Vector2[0];
+		private Color[] meshColors = new Color[0];
+		private int[][] subMeshes = new int[][] { new int[0] };
+		private Bounds meshBounds;
+
+		/// <summary>The mesh filter that made this mesh as its own copy (see MeshFilter.mesh).</summary>
+		internal MeshFilter ownerFilter;
+
+		public Mesh()
+		{
+			name = "";
+		}
+
+		internal Mesh copy()
+		{
+			Mesh m = new Mesh();
+			m.name = name + " Instance";
+			m.meshVertices = (Vector3[])meshVertices.Clone();
+			m.meshNormals = (Vector3[])meshNormals.Clone();
+			m.meshTangents = (Vector4[])meshTangents.Clone();
+			m.meshUv = (Vector2[])meshUv.Clone();
+			m.meshUv2 = (Vector2[])meshUv2.Clone();
+			m.meshColors = (Color[])meshColors.Clone();
+			m.subMeshes = new int[subMeshes.Length][];
+			for(int i = 0; i < subMeshes.Length; i++) {
+				m.subMeshes[i] = (int[])subMeshes[i].Clone();
+			}
+			m.meshBounds = meshBounds;
+			return m;
+		}
+
+		private static T[] copyOf<T>(T[] a)
+		{
+			return a == null ? new T[0] : (T[])a.Clone();
+		}
+
+		/// <summary>Setting the vertices recalculates the bounds, as in Unity.</summary>
+		public Vector3[] vertices
+		{
+			get { return copyOf(meshVertices); }
+			set
+			{
+				meshVertices = copyOf(value);
+				RecalculateBounds();
+			}
+		}
+
+		public Vector3[] normals
+		{
+			get { return copyOf(meshNormals); }
+			set { meshNormals = copyOf(value); }
+		}
+
+		public Vector4[] tangents
+		{
+			get { return copyOf(meshTangents); }
+			set { meshTangents = copyOf(value); }
+		}
+
+		public Vector2[] uv
+		{
+			get { return copyOf(meshUv); }
+			set { meshUv = copyOf(value); }
+		}
+
+		public Vector2[] uv2
+		{
+			get { return copyOf(meshUv2); }
+			set { meshUv2 = copyOf(value); }
+		}
+
+		public Color[] colors
+		{
+			get { return copyOf(meshColors); }
+			set { meshColors = copyOf(value); }
+		}
+
+		public Color32[] colors32
+		{
+			get
+			{
+				Color32[] c = new Color32[meshColors.Length];
+				for(int i = 0; i < c.Length; i++) {
+					c[i] = meshColors[i];
+				}
+				return c;
+			}
+			set
+			{
+				Color32[] v = copyOf(value);
+				meshColors = new Color[v.Length];
+				for(int i = 0; i < v.Length; i++) {
+					meshColors[i] = v[i];
+				}
+			}
+		}
+
+		/// <summary>All sub-meshes' triangles; setting it makes a single sub-mesh.</summary>
+		public int[] triangles
+		{
+			get
+			{
+				int n = 0;
+				foreach(int[] s in subMeshes) {
+					n += s.Length;
+				}
+				int[] all = new int[n];
+				int o = 0;
+				foreach(int[] s in subMeshes) {
+					Array.Copy(s, 0, all, o, s.Length);
+					o += s.Length;
+				}
+				return all;
+			}
+			set
+			{
+				int[] t = copyOf(value);
+				if(checkTriangles(t)) {
+					subMeshes = new int[][] { t };
+				}
+			}
+		}
+
+		public int vertexCount
+		{
+			get { return meshVertices.Length; }
+		}
+
+		public int subMeshCount
+		{
+			get { return subMeshes.Length; }
+			set
+			{
+				if(value < 0) {
+					throw new ArgumentException("subMeshCount can not be negative");
+				}
+				int[][] next = new int[value][];
+				for(int i = 0; i < value; i++) {
+					next[i] = i < subMeshes.Length ? subMeshes[i] : new int[0];
+				}
+				subMeshes = next;
+			}
+		}
+
+		public Bounds bounds
+		{
+			get { return meshBounds; }
+			set { meshBounds = value; }
+		}
+
+		// As Unity: bad triangles are reported and not taken.
+		private bool checkTriangles(int[] t)
+		{
+			if(t.Length % 3 != 0) {
+				Debug.LogError("Failed setting triangles. The number of supplied triangle indices must be a multiple of 3.");
+				return false;
+			}
+			foreach(int i in t) {
+				if(i < 0 || i >= meshVertices.Length) {
+					Debug.LogError("Failed setting triangles. Some indices are referencing out of bounds vertices. IndexCount: "
+						+ t.Length + ", VertexCount: " + meshVertices.Length);
+					return false;
+				}
+			}
+			return true;
+		}
+
+		public void SetTriangles(int[] triangles, int submesh)
+		{
+			if(submesh < 0 || submesh >= subMeshes.Length) {
+				throw new ArgumentException("SetTriangles: sub-mesh " + submesh + " out of range (" + subMeshes.Length + ")");
+			}
+			int[] t = copyOf(triangles);
+			if(checkTriangles(t)) {
+				subMeshes[submesh] = t;
+			}
+		}
+
+		public int[] GetTriangles(int submesh)
+		{
+			if(submesh < 0 || submesh >= subMeshes.Length) {
+				throw new ArgumentException("GetTriangles: sub-mesh " + submesh + " out of range (" + subMeshes.Length + ")");
+			}
+			return (int[])subMeshes[submesh].Clone();
+		}
+
+		/// <summary>Empties the mesh's arrays.</summary>
+		public void Clear()
+		{
+			meshVertices = new Vector3[0];
+			meshNormals = new Vector3[0];
+			meshTangents = new Vector4[0];
+			meshUv = new Vector2[0];
+			meshUv2 = new Vector2[0];
+			meshColors = new Color[0];
+			subMeshes = new int[][] { new int[0] };
+			meshBounds = new Bounds(Vector3.zero, Vector3.zero);
+		}
+
+		public void Clear(bool keepVertexLayout)
+		{
+			Clear();
+		}
+
+		/// <summary>Bounds of the vertices (in the mesh's own space).</summary>
+		public void RecalculateBounds()
+		{
+			if(meshVertices.Length == 0) {
+				meshBounds = new Bounds(Vector3.zero, Vector3.zero);
+				return;
+			}
+			Vector3 min = meshVertices[0];
+			Vector3 max = meshVertices[0];
+			foreach(Vector3 v in meshVertices) {
+				min = Vector3.Min(min, v);
+				max = Vector3.Max(max, v);
+			}
+			meshBounds = new Bounds((min + max) * 0.5f, max - min);
+		}
+
+		/// <summary>Each vertex's normal: the normalised sum of the normals of the triangles that use it.</summary>
+		public void RecalculateNormals()
+		{
+			Vector3[] n = new Vector3[meshVertices.Length];
+			foreach(int[] s in subMeshes) {
+				for(int i = 0; i + 2 < s.Length; i += 3) {
+					Vector3 a = meshVertices[s[i]];
+					Vector3 b = meshVertices[s[i + 1]];
+					Vector3 c = meshVertices[s[i + 2]];
+					Vector3 face = Vector3.Cross(b - a, c - a);
+					n[s[i]] += face;
+					n[s[i + 1]] += face;
+					n[s[i + 2]] += face;
+				}
+			}
+			for(int i = 0; i < n.Length; i++) {
+				n[i] = n[i].normalized;
+			}
+			meshNormals = n;
+		}
+
+		/// <summary>Marks the mesh as often changed (a drawing hint in Unity).</summary>
+		public void MarkDynamic()
+		{
+		}
+	}
+}

@@ -1,0 +1,34 @@
+// Stand-in for UnityEngine.SkinnedMeshRenderer and SkinQuality (the Unity engine cannot be had here): the
+// skinned mesh, its bones and settings, kept as set; nothing is skinned or drawn.
+namespace UnityEngine
+{
+	public class SkinnedMeshRenderer : Renderer
+	{
+		private Transform[] boneList = new Transform[0];
+
+		public Mesh sharedMesh;
+		public Transform rootBone;
+		public SkinQuality quality = SkinQuality.Auto;
+		public bool updateWhenOffscreen;
+
+		/// <summary>A copy of the bones; assign a new array to change them.</summary>
+		public Transform[] bones
+		{
+			get { return (Transform[])boneList.Clone(); }
+			set { boneList = value == null ? new Transform[0] : (Transform[])value.Clone(); }
+		}
+
+		internal override Mesh boundsMesh()
+		{
+			return sharedMesh;
+		}
+	}
+
+	public enum SkinQuality
+	{
+		Auto = 0,
+		Bone1 = 1,
+		Bone2 = 2,
+		Bone4 = 4
+	}
+}

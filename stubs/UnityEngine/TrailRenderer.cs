@@ -1,0 +1,16 @@
+// Stand-in for UnityEngine.TrailRenderer (the Unity engine cannot be had here): the trail's settings, kept as
+// set; no trail is drawn.
+namespace UnityEngine
+{
+	public class TrailRenderer : Renderer
+	{
+		public float time = 5f;
+		public float startWidth = 1f;
+		public float endWidth = 1f;
+		public bool autodestruct;
+
+		public void Clear()
+		{
+		}
+	}
+}

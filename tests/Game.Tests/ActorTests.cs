@@ -1,0 +1,153 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Fighting, NPC states, equipment, quests and reputation through the actor classes as the game joins
+/// them, in a world scene built by the project's scene setup, with test definitions read by the game's
+/// own DefinitionLoader.
+/// </summary>
+public class ActorTests : GameTest
+{
+	const string DATA_ITEMS = "<Items>"
+		+ "<Item id='T_sword' name='Test Sword' type='LONG_BLADE' slot='PRIMARY' power='20' variance='0' range='2.5'/>"
+		+ "<Item id='T_ring' name='Test Ring' type='GENERIC' slot='RING'><AttEffect att='STRENGTH' value='3'/></Item>"
+		+ "</Items>";
+	const string DATA_NPCS = "<Npcs><Npc id='T_bandit' name='Test Bandit' minLevel='5' maxLevel='5' autoLevelFactor='0' lootId=''/></Npcs>";
+	const string DATA_QUESTS = "<Quests><Quest id='T_quest' name='Test Quest' autoComplete='true'>"
+		+ "<Step name='kill'><Condition type='KILL' sData='T_bandit' nData='1'/></Step>"
+		+ "</Quest></Quests>";
+
+	GameActor player;
+
+	/// <summary>
+	/// Loads the world, the test definitions, and arms the player with the test sword.
+	/// </summary>
+	void startWorld()
+	{
+		Player.sceneBuilder = SceneSetup.build;
+		Application.LoadLevel(GameConfig.DEBUG_GAME_START_SCENE);
+		Player.runFrames(3);
+		DefinitionLoader.parseItemXML(DATA_ITEMS);
+		DefinitionLoader.parseNpcXML(DATA_NPCS);
+		DefinitionLoader.parseQuestXML(DATA_QUESTS);
+		player = PlayerInterface.instance.currentActor;
+		Assert.NotNull(player);
+		player.primaryFaction = FactionMgr.FactionId.PLAYER;
+		player.level = 1;
+		player.xp = 0;
+		player.equipItem(player.inventory.addItemInstance(ItemDefMgr.getItemDef("T_sword")));
+		Player.runFrames(2);
+	}
+
+	/// <summary>
+	/// A bandit NPC as a spawner makes one: state manager, the NPC, then its controller.
+	/// </summary>
+	GameActorNpc spawnBandit(Vector3 offset)
+	{
+		GameObject obj = new GameObject("T_bandit");
+		obj.SetActive(false);
+		obj.layer = MyGameMgr.LAYER_ACTOR;
+		obj.transform.position = player.myTransform.position + offset;
+		obj.AddComponent<CharacterController>();
+		obj.AddComponent<ActorStateMgr>();
+		GameActorNpc npc = obj.AddComponent<GameActorNpc>();
+		obj.AddComponent<ActorControllerDefault>();
+		npc.npcId = "T_bandit";
+		npc.defaultModelId = player.defaultModelId;
+		npc.primaryFaction = FactionMgr.FactionId.BANDIT;
+		obj.SetActive(true);
+		Player.runFrames(2);
+		return npc;
+	}
+
+	[Fact]
+	public void attackTakesHealthByTheRulesAndAKillGivesXpAndALevel()
+	{
+		startWorld();
+		GameActorNpc npc = spawnBandit(player.myTransform.forward * 1.5f);
+		Assert.Equal(5, npc.level);
+		player.actorTarget = npc;
+
+		int before = npc.currentHealth;
+		Vector2 range;
+		GameEventMgr.getDamageRange(player.inventory.getEquippedItem(Inventory.EquipSlot.PRIMARY), player, npc, out range);
+		Assert.True(ActorStateMgr.attackTarget(player));
+		int taken = before - npc.currentHealth;
+		// A hit takes the rolled damage (twice that on a critical) unless the bandit parried.
+		Assert.True(taken == 0 || (taken >= (int)range.x && taken <= 2 * (int)range.y), "damage " + taken);
+
+		for(int i = 0; i < 60 && !npc.isDead; i++) {
+			PlayerInterface.instance.onPlayerCommand(PlayerInterface.PlayerCommand.Attack);
+			Player.runFrames(31);
+		}
+		Assert.True(npc.isDead);
+		// Killing a level 5 NPC at level 1 gives 200 XP, exactly what level 2 needs.
+		Assert.Equal(MyGameMgr.calcXpNpcKill(1, 5), player.xp);
+		Assert.Equal(2, player.level);
+		Assert.True(PlayerDataMgr.instance.achievementMgr.verifyAchievement("KILL_T_bandit"));
+	}
+
+	[Fact]
+	public void hostileNpcGoesFromGuardToAttackingThePlayer()
+	{
+		startWorld();
+		GameActorNpc npc = spawnBandit(new Vector3(6, 0, 0));
+		ActorStateMgr stateMgr = npc.getStateMgr();
+		Assert.Equal(ActorState.StateId.GUARD, stateMgr.getCurrentStateId());
+		Player.runFrames(15);
+		Assert.Equal(ActorState.StateId.ATTACK, stateMgr.getCurrentStateId());
+		Assert.Same(player, npc.actorTarget);
+
+		// Friendly again: the fight ends and the NPC goes back to guarding.
+		FactionMgr.instance.setFactionRating(FactionMgr.FactionId.PLAYER, FactionMgr.FactionId.BANDIT, 0);
+		npc.actorTarget = player;
+		Player.runFrames(2);
+		Assert.Equal(ActorState.StateId.GUARD, stateMgr.getCurrentStateId());
+	}
+
+	[Fact]
+	public void equippingAnItemChangesItsAttributeAndUnequippingRestoresIt()
+	{
+		startWorld();
+		int strength = player.attMgr.getAttributeValue(Attribute.AttributeId.STRENGTH);
+		ItemInstance ring = player.inventory.addItemInstance(ItemDefMgr.getItemDef("T_ring"));
+		player.equipItem(ring);
+		Assert.Equal(strength + 3, player.attMgr.getAttributeValue(Attribute.AttributeId.STRENGTH));
+		player.unequipItem(ring);
+		Assert.Equal(strength, player.attMgr.getAttributeValue(Attribute.AttributeId.STRENGTH));
+	}
+
+	[Fact]
+	public void killingTheStepsNpcCompletesTheStepAndTheQuest()
+	{
+		startWorld();
+		QuestMgr questMgr = PlayerDataMgr.instance.questMgr;
+		questMgr.addQuest("T_quest");
+		Assert.True(questMgr.isStepActive("T_quest", "kill"));
+		GameActorNpc npc = spawnBandit(new Vector3(30, 0, 0));
+		npc.applyHealthChange(-10000, player);
+		Assert.True(npc.isDead);
+		Assert.False(questMgr.isStepActive("T_quest", "kill"));
+		Assert.True(questMgr.getQuestInstance("T_quest").isStepComplete("kill"));
+		Assert.True(questMgr.isComplete("T_quest"));
+	}
+
+	[Fact]
+	public void reputationChangesAndIsSavedAndLoadedWithThePlayersData()
+	{
+		startWorld();
+		FactionMgr.FactionId law = FactionMgr.FactionId.CALLAHEIM_LAW;
+		Assert.False(FactionMgr.instance.isFactionHostile(FactionMgr.FactionId.PLAYER, law));
+		// A quest reward of reputation, as a dialog gives it.
+		new ActionDef(ActionDef.ADD_FACTION, law.ToString(), "-60").postProcessAction(null);
+		Assert.Equal(-60, FactionMgr.instance.getFactionRating(FactionMgr.FactionId.PLAYER, law));
+		Assert.True(FactionMgr.instance.isFactionHostile(law, FactionMgr.FactionId.PLAYER));
+
+		GameState.saveGame("actortest");
+		FactionMgr.instance.reset();
+		Assert.Equal(0, FactionMgr.instance.getFactionRating(FactionMgr.FactionId.PLAYER, law));
+		GameState.loadGame("actortest");
+		Player.runFrames(3);
+		Assert.Equal(-60, FactionMgr.instance.getFactionRating(FactionMgr.FactionId.PLAYER, law));
+	}
+}

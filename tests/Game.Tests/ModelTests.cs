@@ -1,0 +1,155 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Models, camera, light and object pools, through the game's own classes.
+/// </summary>
+public class ModelTests : GameTest
+{
+	/// <summary>
+	/// A model with a Head mount and one hair choice of two parts.
+	/// </summary>
+	private GameModel makeModel(out Transform head)
+	{
+		foreach (string name in new string[] { "HairA", "HairB" }) {
+			GameObject part = Resources.newPrefab(GameModel.CUSTOMIZE_MODEL_BASE + name);
+			part.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Diffuse"));
+		}
+		GameModel model = new GameObject("Hero").AddComponent<GameModel>();
+		head = new GameObject("Head").transform;
+		head.parent = model.transform;
+		model.mountHead = head;
+		GameModelPrefabCustomization hair = new GameModelPrefabCustomization();
+		hair.prefabNames = new string[] { "HairA", "HairB" };
+		hair.mountPoint = GameModel.MountPointID.Head;
+		model.listPrefabCustomize.Add(hair);
+		return model;
+	}
+
+	[Fact]
+	public void savedCustomisationAttachesChosenPartInItsColourAndANewChoiceReplacesIt()
+	{
+		Transform head;
+		GameModel model = makeModel(out head);
+		DataTable dt = new DataTable();
+		dt.setInt("GameModelPrefabOption0", 1);
+		dt.setVector3("GameModelPrefabColor0", new Vector3(1, 0, 0));
+
+		model.restoreCustomizationData(dt);
+
+		Assert.Equal(1, head.childCount);
+		Assert.StartsWith("HairB", head.GetChild(0).name);
+		Assert.Equal(Color.red, head.GetChild(0).GetComponent<Renderer>().material.color);
+
+		model.setCustomizationPrefab(0, 0);
+		Player.runFrames(1);
+		Assert.Equal(1, head.childCount);
+		Assert.StartsWith("HairA", head.GetChild(0).name);
+		Assert.Equal(Color.red, head.GetChild(0).GetComponent<Renderer>().material.color);
+
+		// Option -1 means no part; an option past the list keeps the current part.
+		model.setCustomizationPrefab(0, 5);
+		Player.runFrames(1);
+		Assert.Equal(1, head.childCount);
+		model.setCustomizationPrefab(0, -1);
+		Player.runFrames(1);
+		Assert.Equal(0, head.childCount);
+	}
+
+	[Fact]
+	public void pausingKeepsThirdPersonAndUnpausingRestoresItOrRideWhenMounted()
+	{
+		GameObject camObj = new GameObject("Main Camera");
+		camObj.tag = "MainCamera";
+		camObj.AddComponent<Camera>();
+		CameraMgr cameraMgr = camObj.AddComponent<CameraMgr>();
+		PlayerInterface pi = new GameObject("PlayerInterface").AddComponent<PlayerInterface>();
+		GameObject heroObj = new GameObject("Hero");
+		heroObj.SetActive(false);
+		pi.currentActor = heroObj.AddComponent<GameActorPlayer>();
+		// Only the camera-mode memory of the game manager is used here, so it is never woken.
+		GameObject mgrObj = new GameObject("MyGameMgr");
+		mgrObj.SetActive(false);
+		MyGameMgr gameMgr = mgrObj.AddComponent<MyGameMgr>();
+
+		cameraMgr.cameraModeId = CameraMgr.Mode.First;
+		Assert.IsType<CameraModeFirst>(cameraMgr.cameraMode);
+		gameMgr.pushCameraMode();
+		cameraMgr.cameraModeId = CameraMgr.Mode.Free;
+		Assert.Equal(CameraMgr.Mode.Free, cameraMgr.cameraModeId);
+
+		gameMgr.popCameraMode();
+		Assert.Equal(CameraMgr.Mode.Third, cameraMgr.cameraModeId);
+		Assert.IsType<CameraModeThird>(cameraMgr.cameraMode);
+		Assert.Same(camObj.transform, cameraMgr.tCamMain);
+	}
+
+	[Fact]
+	public void objectPoolHandsOutTakesBackAndReusesAnInstance()
+	{
+		new GameObject("WarmupCam").AddComponent<Camera>().gameObject.AddComponent<WarmupCam>();
+		GameObject poolObj = new GameObject("ObjectPoolMgr");
+		poolObj.SetActive(false);
+		ObjectPoolMgr pool = poolObj.AddComponent<ObjectPoolMgr>();
+		pool.prefabWarmup = new GameObject[0];
+		poolObj.SetActive(true);
+		Resources.newPrefab("effects/Spark");
+		Player.runFrames(5);
+
+		GameObject spark = pool.retrieveAutoObject("effects/Spark");
+		Assert.True(spark.activeInHierarchy);
+		Assert.Null(spark.transform.parent);
+		GameObject second = pool.retrieveAutoObject("effects/Spark");
+		Assert.NotSame(spark, second);
+
+		pool.returnObject(spark);
+		Assert.False(spark.activeInHierarchy);
+		Assert.Same(pool.tPoolRoot, spark.transform.parent);
+		Assert.Same(spark, pool.retrieveAutoObject("effects/Spark"));
+
+		// A delayed return stays out of the pool until its time is up.
+		pool.returnObject(spark, 1.0f);
+		Player.runFrames(3);
+		Assert.NotSame(spark, pool.retrieveAutoObject("effects/Spark"));
+		Player.runFrames(40);
+		Assert.False(spark.activeInHierarchy);
+		Assert.Same(spark, pool.retrieveAutoObject("effects/Spark"));
+	}
+
+	/// <summary>
+	/// Enters a play scene as the game does: MyGameMgr, CameraMgr, MusicMgr, WorldLightMgr and
+	/// PlayerInterface with the player (CharacterController, tag Player) come from the scene setup.
+	/// </summary>
+	private void enterPlayScene()
+	{
+		Program.run(new System.IO.StringReader("frames 10\n"));
+		Application.LoadLevel("GameLoader");
+		Player.runFrames(20);
+	}
+
+	[Fact]
+	public void indoorAreaSwitchesLightsToIndoorWhilePlayerIsInsideAndBackOnLeaving()
+	{
+		enterPlayScene();
+		GameActor player = PlayerInterface.instance.currentActor;
+		Light sun = new GameObject("Sun").AddComponent<Light>();
+		WorldLightMgr.instance.outdoorLights = new Light[] { sun };
+		WorldLightMgr.instance.updateLighting();
+		GameObject area = new GameObject("Cellar");
+		area.transform.position = player.myTransform.position + new Vector3(20, 0, 0);
+		area.AddComponent<BoxCollider>().isTrigger = true;
+		area.AddComponent<IndoorLightingArea>();
+		Player.runFrames(2);
+		Assert.Equal(WorldLightMgr.WorldLightMode.OUTDOOR, WorldLightMgr.instance.worldLightMode);
+
+		player.myTransform.position = area.transform.position;
+		Player.runFrames(2);
+		Assert.Equal(WorldLightMgr.WorldLightMode.INDOOR, WorldLightMgr.instance.worldLightMode);
+		Assert.False(sun.enabled);
+
+		player.myTransform.position = area.transform.position + new Vector3(20, 0, 0);
+		Player.runFrames(2);
+		Assert.Equal(WorldLightMgr.WorldLightMode.OUTDOOR, WorldLightMgr.instance.worldLightMode);
+		Assert.True(sun.enabled);
+	}
+}

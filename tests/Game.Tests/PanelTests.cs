@@ -1,0 +1,155 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The crafting, reading, resting and karma panels in the world scene that the project's scene setup
+/// builds, reached the way the game reaches them: a station or bed activated, a book read from the
+/// inventory, the karma panel's buy button.
+/// </summary>
+public class PanelTests : GameTest
+{
+	GameActor player;
+
+	void startWorld()
+	{
+		Player.sceneBuilder = SceneSetup.build;
+		Application.LoadLevel(GameConfig.DEBUG_GAME_START_SCENE);
+		Player.runFrames(3);
+		player = PlayerInterface.instance.currentActor;
+		Assert.NotNull(player);
+		// Stations and beds ignore activations in the first second of play.
+		Player.runFrames(31);
+	}
+
+	/// <summary>
+	/// A button press as the GUI delivers it: the handler's onEvent with the button's data.
+	/// </summary>
+	static void press(SimpleEventHandler handler, string data, int elemInt = 0)
+	{
+		SimpleGUIElement btn = new GameObject("Btn" + data).AddComponent<SimpleGUIElement>();
+		btn.elemData1 = data;
+		btn.elemInt = elemInt;
+		handler.onEvent(btn);
+	}
+
+	static string gameMessage()
+	{
+		return MyGameMgr.getInstance().elemGameMessage.getTextElement().text;
+	}
+
+	/// <summary>
+	/// Opens the work table's panel and selects the healing potion's recipe in its list.
+	/// </summary>
+	GuiCraftRecipePanel openWorkTableAtHealingPotion()
+	{
+		PlayerDataMgr.instance.recipeMgr.addRecipe("I240");
+		CraftingStation station = new GameObject("station").AddComponent<CraftingStation>();
+		station.type = CraftingStation.StationType.WorkTable;
+		station.isLit = true;
+		Player.runFrames(2);
+		station.SendMessage("onActivate");
+		Player.runFrames(2);
+
+		GuiCraftRecipePanel recipes = GuiCraftStationPanel.instance.guiRecipes;
+		SimpleGUIContainer list = recipes.GetComponent<SimpleGUIContainer>();
+		Assert.True(list.isEnabled);
+		SimpleGUIElement entry = list.getChildren().Find(e => e.getDataObject() is RecipeDef && ((RecipeDef)e.getDataObject()).itemId == "I240");
+		Assert.NotNull(entry);
+		// A cooking recipe is not listed at the work table.
+		Assert.DoesNotContain(list.getChildren(), e => e.getDataObject() is RecipeDef && ((RecipeDef)e.getDataObject()).attId == Attribute.AttributeId.COOKING);
+		list.setSelection(entry);
+		return recipes;
+	}
+
+	[Fact]
+	public void craftingTakesTheIngredientsAndAddsTheProduct()
+	{
+		startWorld();
+		Inventory inv = player.inventory;
+		inv.addItemInstances(ItemDefMgr.getItemDef("I17_willow_leaf"), 3);
+		inv.addItemInstance(ItemDefMgr.getItemDef("I19_water_flask"));
+		int potions = inv.getItemCount("I240");
+
+		press(openWorkTableAtHealingPotion(), "Craft");
+
+		Assert.Equal(1, inv.getItemCount("I17_willow_leaf"));
+		Assert.Equal(0, inv.getItemCount("I19_water_flask"));
+		Assert.Equal(potions + 1, inv.getItemCount("I240"));
+	}
+
+	[Fact]
+	public void craftingWithAnIngredientMissingIsRefusedWithAMessage()
+	{
+		startWorld();
+		Inventory inv = player.inventory;
+		inv.addItemInstances(ItemDefMgr.getItemDef("I17_willow_leaf"), 2);
+		int potions = inv.getItemCount("I240");
+
+		press(openWorkTableAtHealingPotion(), "Craft");
+
+		Assert.Equal("You need 1 Flask of Water.", gameMessage());
+		Assert.Equal(2, inv.getItemCount("I17_willow_leaf"));
+		Assert.Equal(potions, inv.getItemCount("I240"));
+	}
+
+	[Fact]
+	public void readingABookShowsItsTextPageByPage()
+	{
+		startWorld();
+		GuiInventoryEquip equip = Object.FindObjectOfType<GuiInventoryEquip>();
+		ItemInstance book = player.inventory.addItemInstance(ItemDefMgr.getItemDef("I900_book_aralon"));
+		SimpleGUI.instance.showOnlyElementsWithTags("GuiMenuTabs", equip.tag);
+		Player.runFrames(2);
+		SimpleGUIContainer list = equip.GetComponent<SimpleGUIContainer>();
+		list.setSelection(list.getChildren().Find(e => e.getDataObject() == book));
+		Assert.Equal("ReadItem", equip.btnAction.elemData1);
+
+		equip.onEvent(equip.btnAction);
+
+		GuiReadPanel read = GuiReadPanel.instance;
+		Assert.StartsWith("A History of Aralon.", read.txtPage.text);
+		Assert.True(read.txtPage.isEnabled);
+		press(read, "NextPage");
+		Assert.StartsWith("The elves of the west", read.txtPage.text);
+	}
+
+	[Fact]
+	public void restingMovesTheGameClockByTheChosenHoursAndHeals()
+	{
+		startWorld();
+		Bed bed = new GameObject("bed").AddComponent<Bed>();
+		Player.runFrames(2);
+		bed.SendMessage("onActivate");
+		Player.runFrames(2);
+		GuiRestPanel rest = GuiRestPanel.instance;
+		press(rest, "AddHour");
+		press(rest, "AddHour");
+		press(rest, "AddHour");
+		player.currentHealth = 1;
+		int tick = MyGameMgr.gameTick;
+
+		press(rest, "Rest");
+
+		Assert.Equal(tick + 4 * MyGameMgr.getTicksPerHour(), MyGameMgr.gameTick);
+		Assert.True(player.currentHealth > 1);
+	}
+
+	[Fact]
+	public void karmaIsGrantedOnlyForAPurchaseTheStoreAnswersPaid()
+	{
+		startWorld();
+		GuiPanelBuyKarma buy = new GameObject("buyKarma").AddComponent<GuiPanelBuyKarma>();
+		int karma = GuiInventoryTradeSpecial.getKarma();
+
+		press(buy, "BuyKarma", 0);
+		Assert.Equal(karma, GuiInventoryTradeSpecial.getKarma());
+		Assert.Equal("Purchase not completed", gameMessage());
+
+		StoreBilling.markPaid(IAPMgr.instance.productIds[0]);
+		press(buy, "BuyKarma", 0);
+		Assert.Equal(karma + IAPMgr.instance.productKarma[0], GuiInventoryTradeSpecial.getKarma());
+		// The mark served one purchase: the next is unpaid again.
+		press(buy, "BuyKarma", 0);
+		Assert.Equal(karma + IAPMgr.instance.productKarma[0], GuiInventoryTradeSpecial.getKarma());
+	}
+}
