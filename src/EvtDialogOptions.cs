@@ -26,7 +26,12 @@ public class EvtDialogOptions : CutSceneEvent {
 			return;
 		}
 		GuiDialogOptionPanel.instance.setCurrentDialogDef(def);
-		// Showing the panel lays out the options (the panel refreshes as its container shows).
+		// Showing the panel lays out the options (the panel refreshes as its container shows); a
+		// panel still shown is refreshed here.
+		SimpleGUIContainer container = GuiDialogOptionPanel.instance.GetComponent<SimpleGUIContainer>();
+		if (container != null && container.isEnabled) {
+			GuiDialogOptionPanel.instance.refreshContents();
+		}
 		SimpleGUI.instance.showElementsWithTag(MyGameMgr.TAG_GUI_DIALOG_OPTIONS);
 	}
 

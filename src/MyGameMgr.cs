@@ -388,7 +388,7 @@ public class MyGameMgr : GameMgr {
 		// Saved effects and lighting are restored only for play scenes. Main menu and loading
 		// scenes skip this.
 		if (globalState == MyGameMgr.GlobalState.PLAY) {
-			DataTable table = GameDataMgr.dataMgr.getDataTable(GAME_MGR_TABLE);
+			DataTable table = GameDataMgr.dataMgr.getDataTable(GAME_MGR_TABLE, true);
 			gameEffectMgr.restoreData(table);
 			
 			updateLightingQuality();
@@ -606,7 +606,7 @@ public class MyGameMgr : GameMgr {
 	}
 	
 	public override void onGameSave() {
-		DataTable dt = GameDataMgr.dataMgr.getDataTable(GAME_MGR_TABLE);
+		DataTable dt = GameDataMgr.dataMgr.getDataTable(GAME_MGR_TABLE, true);
 		dt.setInt(PROP_TICK_COUNT, gameTick);
 		dt.setString(PROP_ID_PREFIX, GameBehaviourPersistent.ID_PREFIX);
 		

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Reflection;
+using System.Reflection.Emit;
 using UnityEngine;
 using Xunit;
 
@@ -21,6 +23,34 @@ public abstract class GameTest : IDisposable
 		oldOut = Console.Out;
 		Console.SetOut(output);
 		Player.reset(saveDir);
+		resetGameStatics();
+	}
+
+	/// <summary>
+	/// The game keeps its state in statics, as a process of its own would start them: each test gets
+	/// them fresh, every static field cleared and every static initializer run again.
+	/// </summary>
+	static void resetGameStatics()
+	{
+		foreach(Type type in typeof(Program).Assembly.GetTypes()) {
+			if(type.IsGenericTypeDefinition) {
+				continue;
+			}
+			foreach(FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+				if(!field.IsLiteral && !field.IsInitOnly) {
+					field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+				}
+			}
+		}
+		foreach(Type type in typeof(Program).Assembly.GetTypes()) {
+			if(!type.IsGenericTypeDefinition && type.TypeInitializer != null) {
+				// TypeInitializer.Invoke does not run an initializer a second time; a call made in IL does.
+				DynamicMethod rerun = new DynamicMethod("rerunTypeInitializer", null, Type.EmptyTypes, type.Module, true);
+				rerun.GetILGenerator().Emit(OpCodes.Call, type.TypeInitializer);
+				rerun.GetILGenerator().Emit(OpCodes.Ret);
+				rerun.Invoke(null, null);
+			}
+		}
 	}
 
 	/// <summary>

@@ -1,9 +1,40 @@
+using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
 
 public class StartTests : GameTest
 {
+	/// <summary>
+	/// The game's statics that the first session leaves changed, set back to the values a started
+	/// program has (Player.reset drops the objects without OnDestroy).
+	/// </summary>
+	class ProgramStart : GameMgr
+	{
+		public static void clear()
+		{
+			listGb.Clear();
+			listGbNeedInit.Clear();
+			isPaused = false;
+			runUpdate = true;
+			MyGameMgr.globalState = MyGameMgr.GlobalState.MAIN_MENU;
+			CutScene.currentCutScene = null;
+			CutScene.cutSceneIsRunning = false;
+			Tutorial.currentTutorial = null;
+			GameConfig.clearLinkTarget();
+		}
+	}
+
+	/// <summary>
+	/// Plays a command file from tests/Game.Tests/Data as the start reads it.
+	/// </summary>
+	static void playFile(string name)
+	{
+		using (TextReader reader = File.OpenText(Path.Combine(AppContext.BaseDirectory, "Data", name))) {
+			Program.run(reader);
+		}
+	}
+
 	[Fact]
 	public void logoInitLoadsStartGame()
 	{
@@ -12,5 +43,50 @@ public class StartTests : GameTest
 		Assert.Contains("Loading version 2.41 build 18", log);
 		Assert.Contains("Setting quality level to index: 3", log);
 		Assert.Equal("StartGame", Application.loadedLevelName);
+	}
+
+	/// <summary>
+	/// The job from the start: tap to begin, new game, the character creation panels in turn,
+	/// the Intro scene with the chosen race, class and name, a save from the in-game menu; after quit
+	/// and a fresh start the main menu's game list shows the save and loading it restores the player.
+	/// </summary>
+	[Fact]
+	public void newUserCreatesACharacterSavesAndLoadsTheGameBackAfterAFreshStart()
+	{
+		playFile("start_newgame_save.txt");
+		string log = output.ToString();
+		Assert.Contains("Tap to begin . . .", log);
+		Assert.Contains("\"New Game\"", log);
+		Assert.Contains("\"Half-Elf Female\"", log);
+		Assert.Contains("\"Mage\"", log);
+		Assert.Contains("\"Welcome to / Aralon: Forge and Flame\"", log);
+		Assert.Contains("\"Game Saved\"", log);
+		Assert.Equal(GameConfig.INTRO_SCENE, Application.loadedLevelName);
+		GameActor actor = PlayerDataMgr.instance.mainActor;
+		Assert.Equal("Aria", actor.name);
+		Assert.Equal("elfFemale", actor.modelId);
+		Assert.Equal("Mage", actor.classId);
+		Assert.True(actor.talentMgr.hasTalent("fireball"));
+		Vector3 pos = actor.transform.position;
+		Assert.Equal(2, Directory.GetFiles(saveDir, "*.sav").Length);
+
+		// A fresh start of the program on the same save folder.
+		Player.reset(saveDir);
+		ProgramStart.clear();
+		output.GetStringBuilder().Clear();
+		playFile("start_loadgame.txt");
+		log = output.ToString();
+		Assert.Contains("\"Aria / Day 1, Noon\"", log);
+		Assert.Contains("\"Aria / Day 1, Noon  (Auto Save)\"", log);
+		Assert.Contains("\"Level 1 / Intro\"", log);
+		Assert.Equal(GameConfig.INTRO_SCENE, Application.loadedLevelName);
+		Assert.Equal(MyGameMgr.GlobalState.PLAY, MyGameMgr.globalState);
+		actor = PlayerDataMgr.instance.mainActor;
+		Assert.Equal("Aria", actor.name);
+		Assert.Equal("elfFemale", actor.modelId);
+		Assert.Equal("Mage", actor.classId);
+		Assert.True(actor.talentMgr.hasTalent("fireball"));
+		Assert.NotNull(PlayerDataMgr.instance.questMgr.getQuestInstance("Q0_main"));
+		Assert.True(Vector3.Distance(pos, actor.transform.position) < 0.01f);
 	}
 }

@@ -1,0 +1,521 @@
+using UnityEngine;
+
+/// <summary>
+/// The GUI root of the first scene, built in code for SceneSetup: a SimpleGUI with every panel that
+/// the code shows by tag, and in each panel the elements its handler's fields point to. Sizes and
+/// positions are screen fractions (relPos from the upper left). Panels other than the opening text
+/// start hidden.
+/// </summary>
+public class SceneSetupGui
+{
+	public static string PREFAB_LIST_ENTRY = "Gui/ListEntry";
+	public static string PREFAB_LIST_BUTTON = "Gui/ListButton";
+	public static string PREFAB_STATUS_TEXT = "Gui/StatusText";
+
+	protected static SimpleGUI gui;
+
+	// elements that the managers and the player interface point to, wired once those exist
+	protected static SimpleQuad elemGameMessage;
+	protected static SimpleText txtGameMessage;
+	protected static ActionWheel actionWheel;
+	protected static SimpleGUIElement actionBtn;
+	protected static SimpleGUIElement btnDodge;
+	protected static SimpleGUIElement btnInventory;
+	protected static SimpleGUIElement stick;
+	protected static SimpleGUIElement elemCompass;
+
+	/// <summary>
+	/// The GUI root with all panels; needs the main camera and the text style prefabs.
+	/// </summary>
+	public static SimpleGUI buildGui()
+	{
+		GameObject entry = Resources.newPrefab(PREFAB_LIST_ENTRY);
+		SimpleQuad entryQuad = entry.AddComponent<SimpleQuad>();
+		entryQuad.sizeIsScreenRel = true;
+		entryQuad.size = new Vector2(0.4f, 0.07f);
+
+		GameObject entryButton = Resources.newPrefab(PREFAB_LIST_BUTTON);
+		SimplePushButton entryBtn = entryButton.AddComponent<SimplePushButton>();
+		entryBtn.sizeIsScreenRel = true;
+		entryBtn.size = new Vector2(0.5f, 0.07f);
+		Resources.newPrefab(PREFAB_STATUS_TEXT).AddComponent<SimpleText>();
+
+		gui = new GameObject("SimpleGUI").AddComponent<SimpleGUI>();
+
+		buildBackgroundFade();
+		buildCutSequence();
+		buildMainMenu();
+		buildCharacterCreation();
+		buildGame();
+		buildGameMenu();
+		buildConfirmDialog();
+		buildMapOverlay();
+		buildDialogOptions();
+		buildLoot();
+		buildStationPanels();
+		return gui;
+	}
+
+	/// <summary>
+	/// The full-screen quad MyGameMgr fades with (found by name).
+	/// </summary>
+	protected static void buildBackgroundFade()
+	{
+		SimpleQuad fade = quad(gui.gameObject, "BackgroundFade", MyGameMgr.TAG_GUI_UNTAGGED, Vector2.zero, Vector2.one);
+		fade.gameObject.AddComponent<GuiFader>();
+		fade.guiLayer = 3;
+		fade.isEnabled = false;
+	}
+
+	/// <summary>
+	/// The cut scene text panel: a tap anywhere continues the running scene. Shown at the start,
+	/// since the opening's "Tap to begin" asks for it before the GUI has registered its elements.
+	/// </summary>
+	protected static void buildCutSequence()
+	{
+		SimpleGUIContainer panel = container("CutSequence", CutScene.TAG_GUI_CUT_SEQUENCE, Vector2.zero, Vector2.one);
+		panel.layoutMode = SimpleGUIContainer.LayoutMode.FIXED;
+		GuiCutSequence handler = panel.gameObject.AddComponent<GuiCutSequence>();
+		SimplePushButton tapAnywhere = button(panel.gameObject, "TapAnywhere", "Continue", null, Vector2.one, 0, panel.gameObject);
+		tapAnywhere.useAutoLayout = false;
+		handler.txtTitle = text(panel.gameObject, "Title", "", new Vector2(0.5f, 0.65f));
+		handler.txtMain = text(panel.gameObject, "Text", "", new Vector2(0.5f, 0.8f));
+	}
+
+	/// <summary>
+	/// The main menu and the list of saved games to load.
+	/// </summary>
+	protected static void buildMainMenu()
+	{
+		SimpleGUIContainer menu = container("MainMenu", MyGameMgr.TAG_GUI_MAIN_MENU, new Vector2(0.35f, 0.3f), new Vector2(0.3f, 0.4f));
+		GuiMainMenu handler = menu.gameObject.AddComponent<GuiMainMenu>();
+		button(menu.gameObject, "BtnNewGame", "NewGame", "New Game", new Vector2(0.3f, 0.1f), 0, menu.gameObject);
+		button(menu.gameObject, "BtnLoadGame", "LoadGame", "Load Game", new Vector2(0.3f, 0.1f), 1, menu.gameObject);
+		hideAll(menu);
+
+		SimpleGUIContainer list = listContainer("LoadGameList", GuiMainMenu.TAG_GUI_LOAD_GAME, new Vector2(0.05f, 0.1f), new Vector2(0.45f, 0.8f));
+		GuiGameList gameList = list.gameObject.AddComponent<GuiGameList>();
+		handler.gameList = gameList;
+		hideAll(list);
+
+		SimpleGUIContainer side = container("LoadGameButtons", GuiMainMenu.TAG_GUI_LOAD_GAME, new Vector2(0.6f, 0.1f), new Vector2(0.35f, 0.8f));
+		side.layoutMode = SimpleGUIContainer.LayoutMode.FIXED;
+		gameList.txtInfo = text(side.gameObject, "Info", "", new Vector2(0.15f, 0.02f));
+		gameList.quadScreenshot = screenshotQuad(side.gameObject, new Vector2(0.0f, 0.12f));
+		gameList.elemLoadButton = fixedButton(side.gameObject, "BtnLoad", "Load", "Load", new Vector2(0.0f, 0.35f), menu.gameObject);
+		gameList.elemDeleteButton = fixedButton(side.gameObject, "BtnDelete", "DeleteGame", "Delete", new Vector2(0.0f, 0.45f), list.gameObject);
+		gameList.elemUploadButton = fixedButton(side.gameObject, "BtnUpload", "UploadGame", "Upload", new Vector2(0.0f, 0.55f), list.gameObject);
+		gameList.elemDownloadButton = fixedButton(side.gameObject, "BtnDownload", "DownloadGame", "Download", new Vector2(0.0f, 0.65f), list.gameObject);
+		fixedButton(side.gameObject, "BtnBack", "Back", "Back", new Vector2(0.0f, 0.75f), menu.gameObject);
+		hideAll(side);
+	}
+
+	/// <summary>
+	/// The character creation steps: race, class, customise, name. Each list panel has its Next and
+	/// Prev buttons (and description) in a second panel of the same tag, so a button press does not
+	/// count as a choice in the list.
+	/// </summary>
+	protected static void buildCharacterCreation()
+	{
+		SimpleGUIContainer races = listContainer("ChooseRace", "GuiChooseRace", new Vector2(0.05f, 0.1f), new Vector2(0.45f, 0.6f));
+		PanelChooseRace panelRace = races.gameObject.AddComponent<PanelChooseRace>();
+		panelRace.txtDesc = stepButtons("ChooseRaceButtons", "GuiChooseRace", races.gameObject, false);
+		hideAll(races);
+
+		SimpleGUIContainer classes = listContainer("ChooseClass", "GuiChooseClass", new Vector2(0.05f, 0.1f), new Vector2(0.45f, 0.6f));
+		PanelChooseClass panelClass = classes.gameObject.AddComponent<PanelChooseClass>();
+		panelClass.txtDesc = stepButtons("ChooseClassButtons", "GuiChooseClass", classes.gameObject, true);
+		hideAll(classes);
+
+		SimpleGUIContainer customize = container("Customize", "GuiCustomize", new Vector2(0.05f, 0.1f), new Vector2(0.45f, 0.6f));
+		PanelCustomize panelCustomize = customize.gameObject.AddComponent<PanelCustomize>();
+		panelCustomize.txtDesc = stepButtons("CustomizeButtons", "GuiCustomize", customize.gameObject, true);
+		hideAll(customize);
+
+		SimpleGUIContainer name = container("ChooseName", "GuiChooseName", new Vector2(0.3f, 0.3f), new Vector2(0.4f, 0.4f));
+		PanelChooseName panelName = name.gameObject.AddComponent<PanelChooseName>();
+		SimplePushButton enterName = button(name.gameObject, "BtnEnterName", "EnterName", "Player", new Vector2(0.4f, 0.1f), 0, null);
+		enterName.gameObject.AddComponent<BtnKeyboardInput>();
+		panelName.elemEnterName = enterName;
+		button(name.gameObject, "BtnDone", "Done", "Done", new Vector2(0.2f, 0.08f), 1, name.gameObject);
+		button(name.gameObject, "BtnPrev", "Prev", "Back", new Vector2(0.2f, 0.08f), 2, name.gameObject);
+		hideAll(name);
+	}
+
+	/// <summary>
+	/// A panel with the step's description and its Next (and Prev) buttons, sending to handlerObj.
+	/// </summary>
+	protected static SimpleText stepButtons(string name, string guiTag, GameObject handlerObj, bool withPrev)
+	{
+		SimpleGUIContainer panel = container(name, guiTag, new Vector2(0.55f, 0.1f), new Vector2(0.4f, 0.8f));
+		panel.layoutMode = SimpleGUIContainer.LayoutMode.FIXED;
+		SimpleText desc = text(panel.gameObject, "Desc", "", new Vector2(0.2f, 0.05f));
+		fixedButton(panel.gameObject, "BtnNext", "Next", "Next", new Vector2(0.05f, 0.6f), handlerObj);
+		if (withPrev) {
+			fixedButton(panel.gameObject, "BtnPrev", "Prev", "Back", new Vector2(0.05f, 0.7f), handlerObj);
+		}
+		hideAll(panel);
+		return desc;
+	}
+
+	/// <summary>
+	/// The play GUI (tag GuiGame): menu button, action wheel and buttons, movement stick, compass,
+	/// game message, event log and the swipe-to-look area.
+	/// </summary>
+	protected static void buildGame()
+	{
+		SimpleGUIContainer hud = container("GameHud", MyGameMgr.TAG_GUI_GAME, Vector2.zero, Vector2.one);
+		hud.layoutMode = SimpleGUIContainer.LayoutMode.FIXED;
+		GameObject objMenu = hud.gameObject;
+		objMenu.AddComponent<GuiGameMenu>();
+		fixedButton(objMenu, "BtnMenu", "Menu", "Menu", new Vector2(0.85f, 0.02f), objMenu);
+		actionBtn = fixedActorButton(objMenu, "BtnAttack", "Attack", new Vector2(0.85f, 0.75f), PlayerInterface.PlayerCommand.Attack);
+		btnDodge = fixedActorButton(objMenu, "BtnDodge", "Dodge", new Vector2(0.7f, 0.85f), PlayerInterface.PlayerCommand.Dodge);
+		btnInventory = fixedButton(objMenu, "BtnInventory", "Inventory", "Inventory", new Vector2(0.02f, 0.02f), objMenu);
+		stick = quad(objMenu, "Stick", MyGameMgr.TAG_GUI_GAME, new Vector2(0.05f, 0.7f), new Vector2(0.15f, 0.2f));
+		stick.useAutoLayout = false;
+		elemCompass = quad(objMenu, "Compass", MyGameMgr.TAG_GUI_GAME, new Vector2(0.4f, 0.02f), new Vector2(0.2f, 0.05f));
+		elemCompass.useAutoLayout = false;
+		hideAll(hud);
+
+		SimpleGUIContainer wheel = container("ActionButtons", MyGameMgr.TAG_GUI_GAME, new Vector2(0.3f, 0.88f), new Vector2(0.4f, 0.1f));
+		wheel.layoutMode = SimpleGUIContainer.LayoutMode.HORIZONTAL;
+		SimpleGUIElement[] buttons = new SimpleGUIElement[6];
+		for (int i = 0; i < buttons.Length; i++) {
+			SimplePushButton btn = button(wheel.gameObject, "ActionBtn" + i, string.Empty, null, new Vector2(0.06f, 0.08f), i, null);
+			btn.gameObject.AddComponent<BtnActorAction>();
+			buttons[i] = btn;
+		}
+		hideAll(wheel);
+		actionWheel = new GameObject("ActionWheel").AddComponent<ActionWheel>();
+		actionWheel.transform.parent = gui.transform;
+		actionWheel.tag = MyGameMgr.TAG_GUI_GAME;
+		actionWheel.actionButtons = buttons;
+		actionWheel.elemInfo = quad(gui.gameObject, "ActionInfo", MyGameMgr.TAG_GUI_UNTAGGED, new Vector2(0.4f, 0.7f), new Vector2(0.2f, 0.05f));
+		actionWheel.elemHilight = quad(gui.gameObject, "ActionHilight", MyGameMgr.TAG_GUI_UNTAGGED, new Vector2(0.4f, 0.7f), new Vector2(0.06f, 0.08f));
+		actionWheel.isEnabled = false;
+		actionWheel.elemInfo.isEnabled = false;
+		actionWheel.elemHilight.isEnabled = false;
+
+		SimpleText txtMessageLabel = text(gui.gameObject, "GameMessageText", "", Vector2.zero);
+		elemGameMessage = quad(gui.gameObject, "GameMessage", MyGameMgr.TAG_GUI_UNTAGGED, new Vector2(0.3f, 0.3f), new Vector2(0.4f, 0.08f));
+		elemGameMessage.guiLayer = 2;
+		txtMessageLabel.transform.parent = elemGameMessage.transform;
+		hideAll(elemGameMessage);
+		txtGameMessage = text(gui.gameObject, "TxtGameMessage", "", new Vector2(0.5f, 0.2f));
+		txtGameMessage.guiLayer = 2;
+		txtGameMessage.isEnabled = false;
+
+		SimpleGUIContainer log = container("GameEventLog", MyGameMgr.TAG_GUI_GAME, new Vector2(0.02f, 0.15f), new Vector2(0.3f, 0.3f));
+		GameEventLog eventLog = log.gameObject.AddComponent<GameEventLog>();
+		eventLog.texEmpty = new Texture2D(4, 4);
+		eventLog.elemEvents = new SimpleGUIElement[3];
+		for (int i = 0; i < eventLog.elemEvents.Length; i++) {
+			eventLog.elemEvents[i] = quad(log.gameObject, "Event" + i, MyGameMgr.TAG_GUI_GAME, Vector2.zero, new Vector2(0.05f, 0.05f));
+		}
+		hideAll(log);
+
+		SwipeLook swipeLook = new GameObject("SwipeLook").AddComponent<SwipeLook>();
+		swipeLook.transform.parent = gui.transform;
+		swipeLook.tag = MyGameMgr.TAG_GUI_GAME;
+		swipeLook.labelLookAt = text(gui.gameObject, "LookAtLabel", "", new Vector2(0.5f, 0.45f));
+		swipeLook.labelLookAt.isEnabled = false;
+	}
+
+	/// <summary>
+	/// The in-game menu: the tabs (resume, main menu), the game page (save) and the list of saves.
+	/// </summary>
+	protected static void buildGameMenu()
+	{
+		SimpleGUIContainer tabs = container("MenuTabs", GuiCommon.TAG_GUI_MENU_TABS, new Vector2(0.05f, 0.02f), new Vector2(0.9f, 0.1f));
+		tabs.layoutMode = SimpleGUIContainer.LayoutMode.HORIZONTAL;
+		tabs.gameObject.AddComponent<GuiGameMenu>();
+		button(tabs.gameObject, "BtnResume", "Resume", "Resume", new Vector2(0.2f, 0.08f), 0, tabs.gameObject);
+		button(tabs.gameObject, "BtnGame", "Menu", "Game", new Vector2(0.2f, 0.08f), 1, tabs.gameObject);
+		button(tabs.gameObject, "BtnOptions", "Options", "Options", new Vector2(0.2f, 0.08f), 2, null).gameObject.AddComponent<BtnGameOptions>();
+		hideAll(tabs);
+
+		SimpleGUIContainer page = container("GameMenu", GuiGameMenu.TAG_GUI_GAME_MENU, new Vector2(0.35f, 0.3f), new Vector2(0.3f, 0.4f));
+		page.gameObject.AddComponent<GuiGameMenu>();
+		button(page.gameObject, "BtnSaveGame", "SaveGame", "Save Game", new Vector2(0.3f, 0.1f), 0, page.gameObject);
+		button(page.gameObject, "BtnMainMenu", "MainMenu", "Main Menu", new Vector2(0.3f, 0.1f), 1, page.gameObject);
+		hideAll(page);
+
+		SimpleGUIContainer list = listContainer("SaveGameList", GuiGameMenu.TAG_GUI_SAVE_GAME, new Vector2(0.05f, 0.15f), new Vector2(0.45f, 0.8f));
+		GuiGameListSave saveList = list.gameObject.AddComponent<GuiGameListSave>();
+		hideAll(list);
+		SimpleGUIContainer side = container("SaveGameButtons", GuiGameMenu.TAG_GUI_SAVE_GAME, new Vector2(0.6f, 0.15f), new Vector2(0.35f, 0.8f));
+		side.layoutMode = SimpleGUIContainer.LayoutMode.FIXED;
+		saveList.txtInfo = text(side.gameObject, "Info", "", new Vector2(0.15f, 0.02f));
+		saveList.quadScreenshot = screenshotQuad(side.gameObject, new Vector2(0.0f, 0.12f));
+		saveList.elemSaveButton = fixedButton(side.gameObject, "BtnSave", "Save", "Save", new Vector2(0.0f, 0.5f), list.gameObject);
+		fixedButton(side.gameObject, "BtnCancel", "Cancel", "Cancel", new Vector2(0.0f, 0.6f), list.gameObject);
+		hideAll(side);
+
+		SimpleGUIContainer options = container("OptionsGame", "GuiOptionsGame", new Vector2(0.35f, 0.3f), new Vector2(0.3f, 0.4f));
+		options.gameObject.AddComponent<GuiOptionsPanel>();
+		button(options.gameObject, "BtnApply", "Apply", "Done", new Vector2(0.3f, 0.1f), 0, null).gameObject.AddComponent<BtnApplyOptions>();
+		hideAll(options);
+	}
+
+	/// <summary>
+	/// The yes/no dialog (GuiConfirmDialog), e.g. before a save overwrites another.
+	/// </summary>
+	protected static void buildConfirmDialog()
+	{
+		SimpleGUIContainer panel = container("ConfirmDialog", GuiConfirmDialog.TAG_GUI_CONFIRM, new Vector2(0.3f, 0.35f), new Vector2(0.4f, 0.3f));
+		panel.layoutMode = SimpleGUIContainer.LayoutMode.FIXED;
+		panel.guiLayer = 2;
+		GuiConfirmDialog dialog = panel.gameObject.AddComponent<GuiConfirmDialog>();
+		dialog.elemBackground = quad(panel.gameObject, "Background", GuiConfirmDialog.TAG_GUI_CONFIRM, Vector2.zero, new Vector2(0.4f, 0.3f));
+		dialog.elemBackground.useAutoLayout = false;
+		dialog.txtConfirmMsg = text(panel.gameObject, "Msg", "", new Vector2(0.2f, 0.05f));
+		dialog.btnOK = fixedButton(panel.gameObject, "BtnOK", "OK", "OK", new Vector2(0.02f, 0.18f), panel.gameObject);
+		dialog.btnCancel = fixedButton(panel.gameObject, "BtnCancel", "Cancel", "Cancel", new Vector2(0.2f, 0.18f), panel.gameObject);
+		dialog.btnOK.guiLayer = 2;
+		dialog.btnCancel.guiLayer = 2;
+		hideAll(panel);
+	}
+
+	/// <summary>
+	/// The local map overlay; PlayerDataMgr gives it the map of a loaded game.
+	/// </summary>
+	protected static void buildMapOverlay()
+	{
+		SimpleGUIContainer panel = container("MapOverlay", "GuiMap", new Vector2(0.2f, 0.1f), new Vector2(0.6f, 0.8f));
+		panel.layoutMode = SimpleGUIContainer.LayoutMode.FIXED;
+		GuiMapLocalOverlay overlay = panel.gameObject.AddComponent<GuiMapLocalOverlay>();
+		overlay.mapElem = quad(panel.gameObject, "Map", "GuiMap", Vector2.zero, new Vector2(0.6f, 0.8f));
+		overlay.playerElem = quad(panel.gameObject, "MapPlayer", "GuiMap", Vector2.zero, new Vector2(0.02f, 0.02f));
+		overlay.questMarkerElem = quad(panel.gameObject, "MapQuest", "GuiMap", Vector2.zero, new Vector2(0.02f, 0.02f));
+		overlay.elemTime = text(panel.gameObject, "MapTime", "", new Vector2(0.3f, 0.75f));
+		hideAll(panel);
+	}
+
+	/// <summary>
+	/// The NPC dialog's options (pooled buttons), with Bye and Trade shown by the panel itself.
+	/// </summary>
+	protected static void buildDialogOptions()
+	{
+		SimpleGUIContainer panel = container("DialogOptions", MyGameMgr.TAG_GUI_DIALOG_OPTIONS, new Vector2(0.25f, 0.45f), new Vector2(0.5f, 0.45f));
+		panel.prefabPoolGuiElement = (GameObject)Resources.Load(PREFAB_LIST_BUTTON);
+		GuiDialogOptionPanel options = panel.gameObject.AddComponent<GuiDialogOptionPanel>();
+		hideAll(panel);
+		options.quadBackground = quad(gui.gameObject, "DialogBackground", MyGameMgr.TAG_GUI_UNTAGGED, new Vector2(0.25f, 0.45f), new Vector2(0.5f, 0.45f));
+		options.quadBackground.isEnabled = false;
+		options.elemBye = button(gui.gameObject, "BtnBye", "Bye", "Bye", new Vector2(0.15f, 0.07f), 0, panel.gameObject);
+		options.elemBye.relPos = new Vector2(0.8f, 0.8f);
+		options.elemBye.isEnabled = false;
+		options.elemTrade = button(gui.gameObject, "BtnTrade", "Trade", "Trade", new Vector2(0.15f, 0.07f), 0, panel.gameObject);
+		options.elemTrade.relPos = new Vector2(0.8f, 0.7f);
+		options.elemTrade.isEnabled = false;
+	}
+
+	/// <summary>
+	/// The loot window: the container's items and the player's backpack, with take and put.
+	/// </summary>
+	protected static void buildLoot()
+	{
+		SimpleGUIContainer loot = listContainer("Loot", MyGameMgr.TAG_GUI_LOOT, new Vector2(0.05f, 0.15f), new Vector2(0.4f, 0.7f));
+		GuiInventoryLoot guiLoot = loot.gameObject.AddComponent<GuiInventoryLoot>();
+		hideAll(loot);
+		guiLoot.containerBackpack = listContainer("LootBackpack", MyGameMgr.TAG_GUI_LOOT, new Vector2(0.55f, 0.15f), new Vector2(0.4f, 0.7f));
+		hideAll(guiLoot.containerBackpack);
+		SimpleGUIContainer actions = container("LootActions", MyGameMgr.TAG_GUI_LOOT, new Vector2(0.05f, 0.02f), new Vector2(0.9f, 0.1f));
+		actions.layoutMode = SimpleGUIContainer.LayoutMode.FIXED;
+		guiLoot.txtTitle = text(actions.gameObject, "Title", "", new Vector2(0.45f, 0.02f));
+		guiLoot.btnTake = fixedButton(actions.gameObject, "BtnTake", "TakeItem", "Take", new Vector2(0.0f, 0.0f), loot.gameObject);
+		guiLoot.btnPut = fixedButton(actions.gameObject, "BtnPut", "PutItem", "Put", new Vector2(0.75f, 0.0f), loot.gameObject);
+		fixedButton(actions.gameObject, "BtnDone", "Done", "Done", new Vector2(0.75f, 0.88f), loot.gameObject);
+		guiLoot.actionContainer = actions;
+		hideAll(actions);
+	}
+
+	/// <summary>
+	/// The panels that world objects open: crafting at a station, resting at a bed, reading a book,
+	/// the play GUI's floating status texts; and the store manager the karma panel buys through.
+	/// </summary>
+	protected static void buildStationPanels()
+	{
+		SimpleGUIContainer station = container("CraftingStation", "GuiCraftingStation", new Vector2(0.55f, 0.15f), new Vector2(0.4f, 0.7f));
+		station.layoutMode = SimpleGUIContainer.LayoutMode.FIXED;
+		GuiCraftStationPanel stationPanel = station.gameObject.AddComponent<GuiCraftStationPanel>();
+		stationPanel.txtStation = text(station.gameObject, "Station", "", new Vector2(0.2f, 0.0f));
+		SimpleGUIContainer recipes = listContainer("CraftRecipes", "GuiCraftingStation", new Vector2(0.05f, 0.15f), new Vector2(0.45f, 0.7f));
+		GuiCraftRecipePanel recipePanel = recipes.gameObject.AddComponent<GuiCraftRecipePanel>();
+		recipePanel.txtRecipeInfo = text(station.gameObject, "RecipeInfo", "", new Vector2(0.2f, 0.1f));
+		fixedButton(station.gameObject, "BtnCraft", "Craft", "Craft", new Vector2(0.0f, 0.6f), recipes.gameObject);
+		fixedButton(station.gameObject, "BtnClose", "Close", "Close", new Vector2(0.2f, 0.6f), station.gameObject);
+		stationPanel.guiRecipes = recipePanel;
+		hideAll(station);
+		hideAll(recipes);
+
+		SimpleGUIContainer rest = container("Rest", "GuiRest", new Vector2(0.3f, 0.3f), new Vector2(0.4f, 0.4f));
+		rest.layoutMode = SimpleGUIContainer.LayoutMode.FIXED;
+		GuiRestPanel restPanel = rest.gameObject.AddComponent<GuiRestPanel>();
+		restPanel.txtHours = text(rest.gameObject, "Hours", "", new Vector2(0.2f, 0.05f));
+		restPanel.txtTime = text(rest.gameObject, "Time", "", new Vector2(0.2f, 0.12f));
+		fixedButton(rest.gameObject, "BtnAddHour", "AddHour", "+", new Vector2(0.0f, 0.2f), rest.gameObject);
+		fixedButton(rest.gameObject, "BtnSubtractHour", "SubtractHour", "-", new Vector2(0.2f, 0.2f), rest.gameObject);
+		fixedButton(rest.gameObject, "BtnRest", "Rest", "Rest", new Vector2(0.0f, 0.3f), rest.gameObject);
+		fixedButton(rest.gameObject, "BtnCancel", "Cancel", "Cancel", new Vector2(0.2f, 0.3f), rest.gameObject);
+		hideAll(rest);
+
+		SimpleGUIContainer read = container("Read", "GuiRead", new Vector2(0.2f, 0.15f), new Vector2(0.6f, 0.7f));
+		read.layoutMode = SimpleGUIContainer.LayoutMode.FIXED;
+		GuiReadPanel readPanel = read.gameObject.AddComponent<GuiReadPanel>();
+		readPanel.txtPage = text(read.gameObject, "Page", "", new Vector2(0.3f, 0.05f));
+		readPanel.txtPageNumber = text(read.gameObject, "PageNumber", "", new Vector2(0.3f, 0.5f));
+		fixedButton(read.gameObject, "BtnPrevPage", "PrevPage", "<", new Vector2(0.0f, 0.58f), read.gameObject);
+		fixedButton(read.gameObject, "BtnNextPage", "NextPage", ">", new Vector2(0.45f, 0.58f), read.gameObject);
+		fixedButton(read.gameObject, "BtnClose", "Close", "Close", new Vector2(0.22f, 0.58f), read.gameObject);
+		hideAll(read);
+
+		SimpleGUIContainer status = container("GamePanel", MyGameMgr.TAG_GUI_GAME, Vector2.zero, Vector2.one);
+		status.layoutMode = SimpleGUIContainer.LayoutMode.FIXED;
+		status.prefabPoolGuiElement = (GameObject)Resources.Load(PREFAB_STATUS_TEXT);
+		status.gameObject.AddComponent<GamePanel>();
+		hideAll(status);
+
+		new GameObject("IAPMgr").AddComponent<IAPMgr>().transform.parent = gui.transform;
+	}
+
+	/// <summary>
+	/// Gives MyGameMgr the game message elements.
+	/// </summary>
+	public static void wireGameManager(MyGameMgr mgr)
+	{
+		mgr.elemGameMessage = elemGameMessage;
+		mgr.txtGameMessage = txtGameMessage;
+	}
+
+	public static void wirePlayerInterface(PlayerInterface pi)
+	{
+		pi.actionWheel = actionWheel;
+		pi.actionBtn = actionBtn;
+		pi.btnDodge = btnDodge;
+		pi.btnInventory = btnInventory;
+		pi.stick = stick;
+		pi.elemCompass = elemCompass;
+	}
+
+	//
+	// element helpers
+	//
+
+	/// <summary>
+	/// A top-level panel (child of the GUI root) with the tag that shows it.
+	/// </summary>
+	public static SimpleGUIContainer container(string name, string guiTag, Vector2 relPos, Vector2 relSize)
+	{
+		GameObject obj = new GameObject(name);
+		obj.tag = guiTag;
+		obj.transform.parent = gui.transform;
+		SimpleGUIContainer c = obj.AddComponent<SimpleGUIContainer>();
+		c.relPos = relPos;
+		c.relSize = relSize;
+		c.vRelPadding = new Vector2(0.01f, 0.01f);
+		return c;
+	}
+
+	/// <summary>
+	/// A panel listing pooled entries, one of which can be selected.
+	/// </summary>
+	public static SimpleGUIContainer listContainer(string name, string guiTag, Vector2 relPos, Vector2 relSize)
+	{
+		SimpleGUIContainer c = container(name, guiTag, relPos, relSize);
+		c.prefabPoolGuiElement = (GameObject)Resources.Load(PREFAB_LIST_ENTRY);
+		c.enableSelection = true;
+		return c;
+	}
+
+	/// <summary>
+	/// A push button with a label, sending its events to the handlers on handlerObj (and its own).
+	/// </summary>
+	public static SimplePushButton button(GameObject parent, string name, string data, string label, Vector2 relSize, int order, GameObject handlerObj)
+	{
+		// The label is made first: SimpleGUI initialises elements in the order they were made, and a
+		// button measures its label as it initialises.
+		SimpleText txtLabel = null;
+		if (label != null) {
+			txtLabel = text(parent, name + "Label", label, Vector2.zero);
+		}
+		GameObject obj = new GameObject(name);
+		obj.tag = parent.tag;
+		obj.transform.parent = parent.transform;
+		if (txtLabel != null) {
+			txtLabel.transform.parent = obj.transform;
+		}
+		SimplePushButton btn = obj.AddComponent<SimplePushButton>();
+		btn.sizeIsScreenRel = true;
+		btn.size = relSize;
+		btn.elemData1 = data;
+		btn.containerOrder = order;
+		btn.objHandler = handlerObj;
+		return btn;
+	}
+
+	/// <summary>
+	/// A button placed at relPos inside a panel that does not lay out its elements.
+	/// </summary>
+	public static SimplePushButton fixedButton(GameObject parent, string name, string data, string label, Vector2 relPos, GameObject handlerObj)
+	{
+		SimplePushButton btn = button(parent, name, data, label, new Vector2(0.15f, 0.08f), 0, handlerObj);
+		btn.useAutoLayout = false;
+		btn.relPos = relPos;
+		return btn;
+	}
+
+	protected static SimplePushButton fixedActorButton(GameObject parent, string name, string label, Vector2 relPos, PlayerInterface.PlayerCommand command)
+	{
+		SimplePushButton btn = fixedButton(parent, name, string.Empty, label, relPos, null);
+		btn.gameObject.AddComponent<BtnActorAction>().command = command;
+		return btn;
+	}
+
+	public static SimpleQuad quad(GameObject parent, string name, string guiTag, Vector2 relPos, Vector2 relSize)
+	{
+		GameObject obj = new GameObject(name);
+		obj.tag = guiTag;
+		obj.transform.parent = parent.transform;
+		SimpleQuad q = obj.AddComponent<SimpleQuad>();
+		q.sizeIsScreenRel = true;
+		q.size = relSize;
+		q.relPos = relPos;
+		return q;
+	}
+
+	/// <summary>
+	/// A quad whose material holds a texture that a saved game's screenshot is loaded into.
+	/// </summary>
+	protected static SimpleQuad screenshotQuad(GameObject parent, Vector2 relPos)
+	{
+		SimpleQuad q = quad(parent, "Screenshot", parent.tag, relPos, new Vector2(0.26f, 0.2f));
+		q.useAutoLayout = false;
+		q.mat = new Material(Shader.Find("Unlit/Texture"));
+		q.mat.mainTexture = new Texture2D(256, 192);
+		return q;
+	}
+
+	public static SimpleText text(GameObject parent, string name, string txt, Vector2 relPos)
+	{
+		GameObject obj = new GameObject(name);
+		obj.tag = parent.tag;
+		obj.transform.parent = parent.transform;
+		SimpleText t = obj.AddComponent<SimpleText>();
+		t.text = txt;
+		t.relPos = relPos;
+		t.useAutoLayout = false;
+		return t;
+	}
+
+	/// <summary>
+	/// Marks a panel and everything in it hidden until it is shown.
+	/// </summary>
+	public static void hideAll(SimpleGUIElement panel)
+	{
+		foreach (SimpleGUIElement elem in panel.GetComponentsInChildren<SimpleGUIElement>(true)) {
+			elem.isEnabled = false;
+		}
+	}
+}

@@ -1,0 +1,175 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Cut scenes, dialogs and tutorials as the game plays them: a scene's event components queue their
+/// events, the scene plays them over the frame loop, a dialog with an NPC shows its options and a
+/// chosen option's rewards and quest step take effect, a tutorial moves through its steps.
+/// </summary>
+public class CutSceneTests : GameTest
+{
+	const string DATA_ITEMS = "<Items><Item id='T_key' name='Test Key' type='GENERIC' slot='NONE'/></Items>";
+	const string DATA_QUESTS = "<Quests><Quest id='T_quest' name='Test Quest'><Step name='ask'/><Step name='fetch'/></Quest></Quests>";
+	const string DATA_DIALOGS = "<Dialogs><Dialog id='T_hello'><Section><Text>Hello there.</Text></Section>"
+		+ "<Option><Text>Any work?</Text><Action actionId='ADD_GOLD' sData='50'/>"
+		+ "<Action actionId='QUEST_STEP_ACTIVE' sData='T_quest' sData2='fetch'/>"
+		+ "<Dialog id='T_work' enableBye='true'><Section><Text>Fetch my hammer.</Text></Section></Dialog></Option>"
+		+ "</Dialog></Dialogs>";
+	const string DATA_NPCS = "<Npcs><Npc id='T_smith' name='Test Smith' minLevel='1' maxLevel='1' autoLevelFactor='0' lootId=''>"
+		+ "<DialogConfig id='T_hello'/></Npc></Npcs>";
+
+	GameActor player;
+
+	/// <summary>
+	/// Player.reset sends no OnDestroy, so a scene cut short by an earlier test still holds the game.
+	/// </summary>
+	public CutSceneTests()
+	{
+		CutScene.cutSceneIsRunning = false;
+		CutScene.currentCutScene = null;
+		Tutorial.currentTutorial = null;
+	}
+
+	void startWorld()
+	{
+		Player.sceneBuilder = SceneSetup.build;
+		Application.LoadLevel(GameConfig.DEBUG_GAME_START_SCENE);
+		Player.runFrames(3);
+		DefinitionLoader.parseItemXML(DATA_ITEMS);
+		DefinitionLoader.parseQuestXML(DATA_QUESTS);
+		player = PlayerInterface.instance.currentActor;
+		Assert.NotNull(player);
+	}
+
+	GameObject addStep(GameObject scene, string name)
+	{
+		GameObject obj = new GameObject(name);
+		obj.transform.parent = scene.transform;
+		return obj;
+	}
+
+	[Fact]
+	public void walkingIntoASceneTriggerPlaysItsEventsInNameOrder()
+	{
+		startWorld();
+		GameObject door = new GameObject("T_door");
+		door.SetActive(false);
+
+		// As the scene file holds it: inactive while its step objects are put under it.
+		GameObject scene = new GameObject("T_scene");
+		scene.SetActive(false);
+		scene.transform.position = player.myTransform.position;
+		BoxCollider trigger = scene.AddComponent<BoxCollider>();
+		trigger.isTrigger = true;
+		trigger.size = new Vector3(4, 4, 4);
+		CutSceneSimple cs = scene.AddComponent<CutSceneSimple>();
+		cs.objFinalEvents = new GameObject[0];
+		addStep(scene, "Step03").AddComponent<EventAddItem>().itemId = "T_key";
+		addStep(scene, "Step02").AddComponent<EventActivate>().objTarget = door;
+		addStep(scene, "Step01").AddComponent<EventDelay>().duration = 1.0f;
+		scene.SetActive(true);
+
+		Player.runFrames(3);
+		Assert.True(CutScene.cutSceneIsRunning);
+		Assert.Same(cs, CutScene.currentCutScene);
+		Assert.False(door.activeSelf);
+		Player.runFrames(20);
+		Assert.False(door.activeSelf);
+		Assert.True(CutScene.cutSceneIsRunning);
+
+		Player.runFrames(15);
+		Assert.True(door.activeSelf);
+		Assert.NotNull(player.inventory.findItembyId("T_key"));
+		Assert.False(CutScene.cutSceneIsRunning);
+		Assert.Null(CutScene.currentCutScene);
+		// Played once: staying in the trigger does not start it again.
+		Player.runFrames(5);
+		Assert.False(CutScene.cutSceneIsRunning);
+		Assert.Equal(1, player.inventory.getItemCount("T_key"));
+	}
+
+	[Fact]
+	public void dialogOptionGivesItsGoldAndQuestStepThenByeEndsTheTalk()
+	{
+		startWorld();
+		DefinitionLoader.parseDialogXML(DATA_DIALOGS);
+		DefinitionLoader.parseNpcXML(DATA_NPCS);
+		QuestMgr questMgr = PlayerDataMgr.instance.questMgr;
+		questMgr.addQuest("T_quest");
+		Assert.True(questMgr.isStepActive("T_quest", "ask"));
+
+		GameObject obj = new GameObject("T_smith");
+		obj.SetActive(false);
+		obj.layer = MyGameMgr.LAYER_ACTOR;
+		obj.transform.position = player.myTransform.position + player.myTransform.forward * 2;
+		obj.AddComponent<CharacterController>();
+		obj.AddComponent<ActorStateMgr>();
+		GameActorNpc npc = obj.AddComponent<GameActorNpc>();
+		obj.AddComponent<ActorControllerDefault>();
+		npc.npcId = "T_smith";
+		npc.defaultModelId = player.defaultModelId;
+		npc.primaryFaction = FactionMgr.FactionId.PLAYER;
+		obj.SetActive(true);
+		Player.runFrames(2);
+		int gold = player.inventory.getGold();
+
+		// Talking to the NPC, as a tap on it does.
+		npc.getStateMgr().readyState(ActorState.StateId.GREET);
+		Assert.True(CutScene.cutSceneIsRunning);
+		Assert.Same(npc, CutSceneDialog.instance.currentNpc);
+		Player.runFrames(20);
+		Assert.Equal("Hello there.", GuiCutSequence.instance.getText());
+		Assert.Equal("Test Smith", GuiCutSequence.instance.getTitle());
+		// A tap on the text goes on to the options.
+		GuiCutSequence.instance.onEvent(null);
+		Player.runFrames(3);
+
+		GuiDialogOptionPanel panel = GuiDialogOptionPanel.instance;
+		Assert.IsType<EvtDialogOptions>(CutSceneDialog.instance.getCurrentEvent());
+		SimpleGUIElement btnWork = null;
+		foreach (SimpleGUIElement elem in panel.GetComponent<SimpleGUIContainer>().getChildren()) {
+			if (elem.elemData1 == "DialogOption" && ((DialogOption)elem.getDataObject()).getText() == "Any work?") {
+				btnWork = elem;
+			}
+		}
+		Assert.NotNull(btnWork);
+		Assert.True(btnWork.isEnabled);
+
+		// What the option button sends when tapped.
+		panel.onEvent(btnWork);
+		Assert.Equal(gold + 50, player.inventory.getGold());
+		Player.runFrames(3);
+		Assert.Equal("Fetch my hammer.", GuiCutSequence.instance.getText());
+		GuiCutSequence.instance.onEvent(null);
+		Player.runFrames(3);
+		Assert.Equal("You received 50 gold.", GuiCutSequence.instance.getText());
+		GuiCutSequence.instance.onEvent(null);
+		Player.runFrames(3);
+		Assert.True(questMgr.isStepActive("T_quest", "fetch"));
+		Assert.IsType<EvtDialogOptions>(CutSceneDialog.instance.getCurrentEvent());
+
+		panel.onEvent(panel.elemBye);
+		Player.runFrames(60);
+		Assert.False(CutScene.cutSceneIsRunning);
+		Assert.Equal(CutSceneState.WAITING, CutSceneDialog.instance.state);
+		Assert.True(PlayerDataMgr.instance.achievementMgr.verifyAchievement("DIALOG_T_hello"));
+	}
+
+	[Fact]
+	public void tutorialShowsEachStepUntilItsTimeIsUpAndIsRecordedWhenDone()
+	{
+		startWorld();
+		TutorialFishing tutorial = new GameObject("T_tutorial").AddComponent<TutorialFishing>();
+		Player.runFrames(2);
+		Assert.Equal(0, tutorial.getCurrentStepIndex());
+		Assert.Equal("You can catch fish and use them in recipes.", tutorial.getCurrentStep().txt);
+		Player.runFrames((int)(TutorialStep.DEFAULT_DURATION * 30) - 10);
+		Assert.Equal(0, tutorial.getCurrentStepIndex());
+		Player.runFrames(12);
+		Assert.Equal(1, tutorial.getCurrentStepIndex());
+
+		Player.runFrames((int)(TutorialStep.DEFAULT_DURATION * 30) * 2 + 5);
+		Assert.True(tutorial.isTutorialDone());
+		Assert.True(PlayerDataMgr.instance.achievementMgr.verifyAchievement("TutorialFishing"));
+	}
+}

@@ -1,0 +1,660 @@
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The objects a world scene places (gates, locks, chests, spawners, doorways, switches, water, ...) in the
+/// world that the project's scene setup builds, driven by the frame loop while the player's actor walks into
+/// their triggers and activates them as SwipeLook does (the onActivate message).
+/// </summary>
+public class WorldTests : GameTest
+{
+	GameActor player;
+
+	void startWorld()
+	{
+		Player.sceneBuilder = SceneSetup.build;
+		Application.LoadLevel(GameConfig.DEBUG_GAME_START_SCENE);
+		Player.runFrames(3);
+		player = PlayerInterface.instance.currentActor;
+		Assert.NotNull(player);
+		Player.runFrames(31);
+	}
+
+	/// <summary>
+	/// An inactive object at pos: its components wake when the caller activates it, after their fields are set,
+	/// as a loaded scene's objects do.
+	/// </summary>
+	static GameObject placeObject(string name, Vector3 pos)
+	{
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		go.transform.position = pos;
+		return go;
+	}
+
+	static Transform marker(string name, Vector3 pos)
+	{
+		Transform t = new GameObject(name).transform;
+		t.position = pos;
+		return t;
+	}
+
+	/// <summary>
+	/// Adds a component with its fields as a scene file gives them: arrays, strings and [Serializable] classes
+	/// are never null.
+	/// </summary>
+	static T place<T>(GameObject go) where T : Component
+	{
+		T c = go.AddComponent<T>();
+		for (Type t = typeof(T); t != typeof(MonoBehaviour); t = t.BaseType) {
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly)) {
+				Type ft = f.FieldType;
+				if (f.IsInitOnly || f.GetValue(c) != null) {
+					continue;
+				}
+				if (ft.IsArray) {
+					f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+				} else if (ft == typeof(string)) {
+					f.SetValue(c, "");
+				} else if (ft.IsSerializable && !ft.IsAbstract && !typeof(UnityEngine.Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null) {
+					f.SetValue(c, Activator.CreateInstance(ft));
+				}
+			}
+		}
+		return c;
+	}
+
+	static GameObject box(GameObject go, Vector3 size, bool trigger)
+	{
+		BoxCollider b = go.AddComponent<BoxCollider>();
+		b.size = size;
+		b.isTrigger = trigger;
+		return go;
+	}
+
+	/// <summary>
+	/// The player's actor walks to pos with its character controller, and a few frames pass.
+	/// </summary>
+	void walkTo(Vector3 pos)
+	{
+		player.getCharacterController().Move(pos - player.myTransform.position);
+		Player.runFrames(3);
+	}
+
+	static void activate(Component c)
+	{
+		c.SendMessage(SwipeLook.MSG_ACTIVATE);
+	}
+
+	static string gameMessage()
+	{
+		return MyGameMgr.getInstance().elemGameMessage.getTextElement().text;
+	}
+
+	/// <summary>
+	/// A gate whose door slides 3 up to its open marker; still inactive.
+	/// </summary>
+	static Gate placeGate(Vector3 pos)
+	{
+		GameObject go = box(placeObject("CellarGate", pos), new Vector3(2, 3, 0.5f), false);
+		GatePiece piece = new GatePiece();
+		piece.tObj = marker("Door", pos);
+		piece.tObj.parent = go.transform;
+		piece.tOpen = marker("DoorOpen", pos + Vector3.up * 3);
+		piece.tOpen.parent = go.transform;
+		Gate gate = place<Gate>(go);
+		gate.gatePieces = new GatePiece[] { piece };
+		return gate;
+	}
+
+	[Fact]
+	public void walkingIntoTheTriggerOpensTheGateAndTheSavedGameKeepsItOpen()
+	{
+		startWorld();
+		Vector3 at = player.myTransform.position + new Vector3(8, 0, 0);
+		Gate gate = placeGate(at);
+		gate.gameObject.SetActive(true);
+		GateTrigger trigger = place<GateTrigger>(box(new GameObject("GatePlate"), new Vector3(2, 4, 2), true));
+		trigger.transform.position = player.myTransform.position + new Vector3(4, 0, 0);
+		trigger.gate = gate;
+		Player.runFrames(2);
+		Assert.False(gate.isOpen);
+
+		walkTo(trigger.transform.position);
+		Player.runFrames(35);
+		Assert.True(gate.isOpen);
+		Assert.Equal(at + Vector3.up * 3, gate.gatePieces[0].tObj.position);
+		Assert.False(gate.GetComponent<Collider>().enabled);
+
+		GameState.saveGame("worldtest");
+		UnityEngine.Object.Destroy(gate.gameObject);
+		Player.runFrames(1);
+		Assert.True(GameState.loadGame("worldtest"));
+		// The scene places the same gate again on the next visit: it comes up open at once.
+		Gate again = placeGate(at);
+		again.gameObject.SetActive(true);
+		Player.runFrames(2);
+		Assert.True(again.isOpen);
+		Assert.Equal(at + Vector3.up * 3, again.gatePieces[0].tObj.position);
+	}
+
+	[Fact]
+	public void lockedDoorRefusesWithoutTheKeyAndOpensWithIt()
+	{
+		startWorld();
+		Gate door = placeGate(player.myTransform.position + new Vector3(2, 0, 0));
+		KeyLock keyLock = place<KeyLock>(door.gameObject);
+		keyLock.keyItemId = "I902_cellar_key";
+		keyLock.consumeKey = true;
+		door.gameObject.SetActive(true);
+		Player.runFrames(2);
+
+		activate(door);
+		Player.runFrames(40);
+		Assert.False(door.isOpen);
+		Assert.Equal("You need a lockpick or a key.", gameMessage());
+
+		player.inventory.addItemInstance(ItemDefMgr.getItemDef("I902_cellar_key"));
+		// The key turns in the lock and is used up; the next activation opens the door.
+		activate(door);
+		Assert.False(keyLock.isLocked());
+		Assert.Equal(0, player.inventory.getItemCount("I902_cellar_key"));
+		Assert.False(door.isOpen);
+		Player.runFrames(40);
+		activate(door);
+		Player.runFrames(35);
+		Assert.True(door.isOpen);
+	}
+
+	[Fact]
+	public void takingFromAnOpenedChestMovesItsLootToTheInventory()
+	{
+		startWorld();
+		LootChest chest = place<LootChest>(box(placeObject("Old Chest", player.myTransform.position + Vector3.forward), Vector3.one, false));
+		chest.lootId = "Wolf";
+		chest.gameObject.SetActive(true);
+		Player.runFrames(2);
+		int pelts = player.inventory.getItemCount("I901_wolf_pelt");
+
+		activate(chest);
+		Player.runFrames(2);
+		GuiInventoryLoot loot = GuiInventoryLoot.instanceLoot;
+		SimpleGUIContainer list = loot.GetComponent<SimpleGUIContainer>();
+		Assert.True(list.isEnabled);
+		SimpleGUIElement pelt = list.getChildren().Find(e => e.getDataObject() is ItemInstance && ((ItemInstance)e.getDataObject()).def.id == "I901_wolf_pelt");
+		Assert.NotNull(pelt);
+		list.setSelection(pelt);
+		loot.onEvent(loot.btnTake);
+
+		Assert.Equal(pelts + 1, player.inventory.getItemCount("I901_wolf_pelt"));
+		Assert.DoesNotContain(list.getChildren(), e => e.isEnabled && e.getDataObject() is ItemInstance);
+	}
+
+	[Fact]
+	public void autoChestAndWorldItemGiveTheirLootOnce()
+	{
+		startWorld();
+		Vector3 pos = player.myTransform.position;
+		LootChestAuto chest = place<LootChestAuto>(box(placeObject("Chest", pos + Vector3.forward), Vector3.one, false));
+		chest.lootId = "Wolf";
+		chest.gameObject.SetActive(true);
+		LootWorld berry = place<LootWorld>(box(placeObject("berry", pos + Vector3.right), Vector3.one * 0.3f, false));
+		berry.itemId = "I18_red_berry";
+		berry.gameObject.SetActive(true);
+		Player.runFrames(2);
+		int pelts = player.inventory.getItemCount("I901_wolf_pelt");
+		int berries = player.inventory.getItemCount("I18_red_berry");
+
+		activate(chest);
+		Player.runFrames(60);
+		Assert.Equal(pelts + 1, player.inventory.getItemCount("I901_wolf_pelt"));
+		Assert.True(chest.isOpen);
+		activate(chest);
+		Player.runFrames(60);
+		Assert.Equal(pelts + 1, player.inventory.getItemCount("I901_wolf_pelt"));
+
+		activate(berry);
+		Assert.Equal(berries + 1, player.inventory.getItemCount("I18_red_berry"));
+		Assert.False(berry.gameObject.activeSelf);
+		berry.takeItem();
+		Assert.Equal(berries + 1, player.inventory.getItemCount("I18_red_berry"));
+	}
+
+	/// <summary>
+	/// A wolf as the npcs prefabs are made: a state manager, the NPC, then its controller.
+	/// </summary>
+	GameObject wolfPrefab()
+	{
+		GameObject prefab = Resources.newPrefab("npcs/T_wolf");
+		prefab.layer = MyGameMgr.LAYER_ACTOR;
+		prefab.AddComponent<CharacterController>();
+		prefab.AddComponent<ActorStateMgr>();
+		GameActorNpc npc = prefab.AddComponent<GameActorNpc>();
+		prefab.AddComponent<ActorControllerDefault>();
+		npc.npcId = "N2_wolf";
+		npc.defaultModelId = player.defaultModelId;
+		return prefab;
+	}
+
+	static int countWolves()
+	{
+		return Array.FindAll(UnityEngine.Object.FindObjectsOfType<GameActorNpc>(), n => n.name == "T_wolf" && !n.isDead).Length;
+	}
+
+	[Fact]
+	public void spawnersMakeTheirNpcsUpToTheirLimit()
+	{
+		startWorld();
+		Vector3 pos = player.myTransform.position + new Vector3(30, 0, 0);
+		SpawnNpc spawner = place<SpawnNpc>(placeObject("WolfDen", pos));
+		spawner.spawns = new GameObject[] { wolfPrefab() };
+		spawner.gameObject.SetActive(true);
+		Player.runFrames(3);
+
+		GameActorNpc wolf = Array.Find(UnityEngine.Object.FindObjectsOfType<GameActorNpc>(), n => n.name == "T_wolf");
+		Assert.NotNull(wolf);
+		Assert.Equal(pos, wolf.myTransform.position);
+		Assert.InRange(wolf.level, 1, 2);
+
+		// An area keeps up to two alive, one more each game tick (2 s), at its spawn points.
+		SpawnArea area = place<SpawnArea>(placeObject("WolfArea", pos + new Vector3(0, 0, 20)));
+		area.spawns = spawner.spawns;
+		area.maxActiveSpawns = 2;
+		area.tSpawnPositions = new Transform[] { marker("p1", pos + new Vector3(-5, 0, 20)), marker("p2", pos + new Vector3(5, 0, 20)) };
+		area.gameObject.SetActive(true);
+		Player.runFrames(5 * 61);
+		Assert.Equal(3, countWolves());
+	}
+
+	[Fact]
+	public void walkingThroughADoorwaySavesAndLoadsItsScene()
+	{
+		startWorld();
+		Vector3 pos = player.myTransform.position;
+		ZoneConnection door = place<ZoneConnection>(box(placeObject("ShopDoor", pos + new Vector3(4, 0, 0)), new Vector3(2, 4, 2), true));
+		door.targetSceneName = "taryn_shop";
+		door.targetObjectName = "ShopEntrance";
+		door.tSaveWorldPos = marker("ShopDoorReturn", pos + new Vector3(2, 0, 0));
+		ZoneData loot = new ZoneData();
+		loot.zoneTag = ZoneData.ZoneTag.LOOT1;
+		loot.data = "Chest";
+		door.zoneData = new ZoneData[] { loot };
+		door.gameObject.SetActive(true);
+		Player.runFrames(2);
+
+		// A doorway ignores the player for its first two seconds.
+		walkTo(door.transform.position);
+		Player.runFrames(30);
+		walkTo(pos);
+		Assert.Equal(GameConfig.DEBUG_GAME_START_SCENE, Application.loadedLevelName);
+
+		Player.runFrames(40);
+		walkTo(door.transform.position);
+		Player.runFrames(60);
+		Assert.Equal("taryn_shop", Application.loadedLevelName);
+		Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, FileMgr.instance.getAutoSaveFilename())));
+		// The doorway hands its zone data and the way back to the next scene.
+		DataTable zone = GameDataMgr.dataMgr.getDataTable(MyGameMgr.GAME_MGR_TABLE, true);
+		Assert.Equal("Chest", zone.getString("LOOT1"));
+		Assert.Equal("ShopDoorReturn", zone.getString(ZoneData.PROP_WORLD_RETURN_OBJECT));
+	}
+
+	[Fact]
+	public void levelTriggerLoadsItsLevelOnlyForThePlayer()
+	{
+		startWorld();
+		LevelTrigger trigger = place<LevelTrigger>(box(placeObject("CaveMouth", player.myTransform.position + new Vector3(4, 0, 0)), new Vector3(2, 4, 2), true));
+		trigger.levelToLoad = "T_cave";
+		trigger.gameObject.SetActive(true);
+		GameObject rock = placeObject("rock", trigger.transform.position + Vector3.up * 10);
+		rock.AddComponent<Rigidbody>();
+		box(rock, Vector3.one, false).SetActive(true);
+		Player.runFrames(2);
+		rock.transform.position = trigger.transform.position;
+		Player.runFrames(3);
+		Assert.Equal(GameConfig.DEBUG_GAME_START_SCENE, Application.loadedLevelName);
+
+		walkTo(trigger.transform.position);
+		Assert.Equal("T_cave", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void leverMovesItsHandleAndRunsThePlatformUntilSwitchedOff()
+	{
+		startWorld();
+		Vector3 pos = player.myTransform.position + new Vector3(0, 0, 10);
+		MovingObject platform = place<MovingObject>(placeObject("Platform", pos));
+		platform.t = new Transform[] { marker("far", pos + new Vector3(10, 0, 0)), marker("near", pos) };
+		platform.gameObject.SetActive(true);
+
+		GameObject go = placeObject("Lever", player.myTransform.position + Vector3.forward);
+		Transform handle = marker("Handle", go.transform.position);
+		MovingObjectSwitch lever = place<MovingObjectSwitch>(go);
+		lever.tTarget = new Transform[] { handle };
+		lever.tSwitchOn = new Transform[] { marker("HandleOn", go.transform.position + Vector3.up) };
+		lever.animateTime = 0.5f;
+		lever.movingObjects = new MovingObject[] { platform };
+		lever.moveSpeedOn = 2;
+		GameObject light = new GameObject("LeverLight");
+		lever.objSwitchOn = new GameObject[] { light };
+		go.SetActive(true);
+		Player.runFrames(3);
+		// Off at start: the platform stands and the light is out.
+		Assert.Equal(pos, platform.transform.position);
+		Assert.False(light.activeSelf);
+
+		activate(lever);
+		Player.runFrames(31);
+		Assert.True(lever.state);
+		Assert.Equal(go.transform.position + Vector3.up, handle.position);
+		Assert.True(light.activeSelf);
+		Player.runFrames(30);
+		float moved = platform.transform.position.x - pos.x;
+		Assert.InRange(moved, 1.5f, 4f);
+
+		activate(lever);
+		Player.runFrames(31);
+		Assert.False(lever.state);
+		Vector3 stopped = platform.transform.position;
+		Player.runFrames(30);
+		Assert.Equal(stopped, platform.transform.position);
+	}
+
+	/// <summary>
+	/// An ice barrier that needs a fire hit, and the bridge it uncovers.
+	/// </summary>
+	static WorldTarget placeIceBarrier(Vector3 pos, GameObject bridge)
+	{
+		GameObject go = box(placeObject("IceBarrier", pos), new Vector3(3, 3, 1), false);
+		go.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Diffuse"));
+		WorldTarget target = place<WorldTarget>(go);
+		target.hitsToDestroy = 1;
+		target.damageTypesRequired = new GameEventMgr.DamageType[] { GameEventMgr.DamageType.Fire };
+		place<WorldTargetIceBarrier>(go);
+		place<WorldTargetActivator>(go).objToActivate = bridge;
+		go.SetActive(true);
+		return target;
+	}
+
+	[Fact]
+	public void fireMeltsTheIceBarrierAndItStaysGoneAfterSaveAndLoad()
+	{
+		startWorld();
+		Vector3 pos = player.myTransform.position + new Vector3(0, 0, 6);
+		GameObject bridge = new GameObject("Bridge");
+		bridge.SetActive(false);
+		WorldTarget ice = placeIceBarrier(pos, bridge);
+		Player.runFrames(2);
+
+		ice.onHit(pos, GameEventMgr.DamageType.Ice);
+		Player.runFrames(60);
+		Assert.True(ice.gameObject.activeSelf);
+
+		ice.onHit(pos, GameEventMgr.DamageType.Fire);
+		Player.runFrames(10);
+		Assert.True(ice.gameObject.activeSelf);
+		Player.runFrames(50);
+		Assert.False(ice.gameObject.activeSelf);
+		Assert.True(bridge.activeSelf);
+
+		GameState.saveGame("worldtest");
+		UnityEngine.Object.Destroy(ice.gameObject);
+		Player.runFrames(1);
+		GameState.loadGame("worldtest");
+		WorldTarget again = placeIceBarrier(pos, new GameObject("Bridge2"));
+		Assert.False(again.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void climbingPutsThePlayerOnTheLadderAndDeepWaterMakesItSwim()
+	{
+		startWorld();
+		Vector3 pos = player.myTransform.position;
+		Climbable ladder = place<Climbable>(placeObject("Ladder", pos + Vector3.forward));
+		ladder.tStart = marker("LadderStart", pos + new Vector3(0, 0.5f, 0.8f));
+		ladder.gameObject.SetActive(true);
+		Player.runFrames(2);
+		activate(ladder);
+		Player.runFrames(3);
+		Assert.True(player.isClimbing);
+		Assert.Equal(ladder.tStart.position, player.myTransform.position);
+		player.isClimbing = false;
+		player.gravity = GameActor.DEFAULT_GRAVITY;
+
+		// A pool 4 deep: water from 2 above the player's feet down to a floor 2 below them.
+		Vector3 pool = pos + new Vector3(20, 0, 0);
+		GameObject floor = box(placeObject("PoolFloor", pool + Vector3.down * 2.5f), new Vector3(10, 1, 10), false);
+		floor.layer = MyGameMgr.LAYER_WORLD;
+		floor.SetActive(true);
+		GameObject water = box(placeObject("Pool", pool), new Vector3(10, 4, 10), true);
+		water.layer = MyGameMgr.LAYER_WATER;
+		EnvironmentEffectWater effect = place<EnvironmentEffectWater>(water);
+		effect.prefabWaterRing = Resources.newPrefab("T_waterRing");
+		effect.prefabWaterRing.AddComponent<ParticleEmitter>();
+		water.SetActive(true);
+		Player.runFrames(2);
+
+		walkTo(pool);
+		Player.runFrames(10);
+		Assert.True(player.isSwimming);
+		walkTo(pos);
+		Player.runFrames(10);
+		Assert.False(player.isSwimming);
+	}
+
+	[Fact]
+	public void conditionalObjectAppearsOnceTheConditionHolds()
+	{
+		startWorld();
+		GameObject bridge = new GameObject("SecretBridge");
+		ConditionalObject cond = place<ConditionalObject>(placeObject("BridgeCondition", Vector3.zero));
+		cond.objTarget = bridge;
+		cond.activeConditions = new ConditionDef[] { new ConditionDef(ConditionDef.ConditionType.HAS_ITEM_WITH_ID, "I902_cellar_key", null, 0) };
+		cond.gameObject.SetActive(true);
+		Player.runFrames(2);
+		Assert.False(bridge.activeSelf);
+
+		player.inventory.addItemInstance(ItemDefMgr.getItemDef("I902_cellar_key"));
+		Player.runFrames(65);
+		Assert.True(bridge.activeSelf);
+	}
+
+	[Fact]
+	public void jailTakesThePlayersItemsAndLocksTheCellUntilReleased()
+	{
+		startWorld();
+		LootChest chest = place<LootChest>(placeObject("JailChest", player.myTransform.position + new Vector3(5, 0, 0)));
+		chest.gameObject.SetActive(true);
+		KeyLock cell = place<KeyLock>(placeObject("CellDoor", player.myTransform.position + new Vector3(3, 0, 0)));
+		cell.lockLevel = KeyLock.LockLevel.Unlocked;
+		cell.gameObject.SetActive(true);
+		Jail jail = place<Jail>(new GameObject("Jail"));
+		jail.chest = chest;
+		jail.cellLock = cell;
+		Player.runFrames(2);
+		player.inventory.addItemInstance(ItemDefMgr.getItemDef("I13_silver_ring")).isStolen = true;
+		player.inventory.addItemInstance(ItemDefMgr.getItemDef("I18_red_berry"));
+
+		jail.onSendToJail();
+		Assert.Equal(KeyLock.LockLevel.Impossible, cell.lockLevel);
+		Assert.Equal(0, player.inventory.getAllItems().Count);
+		// The stolen ring is gone; the rest waits in the jail chest.
+		chest.transferContents(player.inventory);
+		Assert.Equal(1, player.inventory.getItemCount("I18_red_berry"));
+		Assert.Equal(0, player.inventory.getItemCount("I13_silver_ring"));
+
+		new ActionDef(ActionDef.RELEASE_JAIL, "", "").postProcessAction(null);
+		Assert.False(cell.isLocked());
+	}
+
+	[Fact]
+	public void aMountNeedsItsDeedThenCarriesThePlayer()
+	{
+		startWorld();
+		GameObject go = placeObject("Horse", player.myTransform.position + new Vector3(3, 0, 0));
+		GameModelRidable horse = place<GameModelRidable>(go);
+		horse.mountBack = marker("Saddle", go.transform.position + Vector3.up);
+		horse.mountBack.parent = go.transform;
+		Vehicle vehicle = place<Vehicle>(go);
+		vehicle.itemUnlock = "I902_cellar_key";
+		go.SetActive(true);
+		Player.runFrames(2);
+
+		activate(vehicle);
+		Player.runFrames(30);
+		Assert.False(player.isRiding);
+		Assert.Equal("You need to purchase a deed.", gameMessage());
+
+		player.inventory.addItemInstance(ItemDefMgr.getItemDef("I902_cellar_key"));
+		activate(vehicle);
+		Player.runFrames(30);
+		Assert.True(player.isRiding);
+		Assert.Equal(0, player.inventory.getItemCount("I902_cellar_key"));
+		Assert.Same(player, horse.actor);
+	}
+
+	[Fact]
+	public void sceneMusicPlaysAndCombatMusicComesAndGoes()
+	{
+		startWorld();
+		AudioClip town = new AudioClip();
+		AudioClip fight = MusicMgr.instance.clipCombatMusic = new AudioClip();
+		place<MusicConfig>(new GameObject("Music")).musicClip = town;
+		Player.runFrames(65);
+		AudioSource music = MusicMgr.instance.GetComponent<AudioSource>();
+		Assert.Same(town, music.clip);
+		Assert.True(music.isPlaying);
+
+		// A swing puts the player in combat for 7 s; the next tick starts the fight music.
+		player.recordAttackTime();
+		Player.runFrames(130);
+		Assert.Same(fight, music.clip);
+		Player.runFrames(8 * 30);
+		Assert.Same(town, music.clip);
+	}
+
+	[Fact]
+	public void footstepsPlayTheirClipsInTurn()
+	{
+		startWorld();
+		AudioClip left = new AudioClip(), right = new AudioClip();
+		Footstep steps = place<Footstep>(new GameObject("Walker"));
+		steps.clipsFootstep = new AudioClip[] { left, right };
+		Player.runFrames(1);
+		AudioSource source = steps.GetComponentInChildren<AudioSource>();
+		foreach (AudioClip expected in new AudioClip[] { left, right, left }) {
+			// The walk animation's event.
+			steps.SendMessage("onFootstep");
+			Assert.Same(expected, source.clip);
+			Assert.True(source.isPlaying);
+		}
+	}
+
+	[Fact]
+	public void hudShowsHeadingFrameRateAndAPassingWorldText()
+	{
+		startWorld();
+		SimpleText compass = SimpleText.create("");
+		compass.gameObject.AddComponent<GuiCompass>();
+		SimpleText fps = SimpleText.create("");
+		fps.gameObject.AddComponent<GuiFpsCounter>();
+		player.myTransform.rotation = Quaternion.Euler(0, 90, 0);
+		Player.runFrames(40);
+		Assert.Equal("E", compass.text);
+		Assert.Equal("FPS: 30", fps.text);
+
+		GameObject label = new GameObject("Label");
+		WorldText text = place<WorldText>(label);
+		text.txtMesh = new GameObject("Text").AddComponent<TextMesh>();
+		text.txtMeshShadow = new GameObject("Shadow").AddComponent<TextMesh>();
+		text.setInfo(player.myTransform, Vector3.up * 2, "Wolf Pelt");
+		walkTo(player.myTransform.position + Vector3.right);
+		Assert.Equal(player.myTransform.position + Vector3.up * 2, label.transform.position);
+		Assert.Equal("Wolf Pelt", text.txtMesh.text);
+		Player.runFrames(90);
+		Assert.False(label.activeSelf);
+	}
+
+	[Fact]
+	public void enteringAMapRegionTracksThePlayersPlaceOnTheLocalMap()
+	{
+		startWorld();
+		Vector3 pos = player.myTransform.position;
+		GameObject go = box(placeObject("TownRegion", pos + new Vector3(10, 0, 0)), new Vector3(40, 10, 40), true);
+		MapLocalRegion region = place<MapLocalRegion>(go);
+		region.groupId = "aralon";
+		go.SetActive(true);
+		Player.runFrames(2);
+
+		walkTo(pos + new Vector3(20, 0, 0));
+		Player.runFrames(35);
+		Assert.Equal(Application.loadedLevelName, PlayerDataMgr.instance.mapScene);
+		Assert.Equal(0.75f, PlayerDataMgr.instance.mapPos.x, 2);
+		Assert.Equal(0.5f, PlayerDataMgr.instance.mapPos.y, 2);
+	}
+
+	[Fact]
+	public void screenshotToolLeavesThePlayerAndEncodeToPngWritesARealPng()
+	{
+		GameObject cam = new GameObject("Main Camera");
+		cam.tag = "MainCamera";
+		cam.AddComponent<Camera>();
+		ScreenshotTool tool = cam.AddComponent<ScreenshotTool>();
+		Player.runFrames(2);
+		// An editor tool: outside the editor it removes itself, and F1 takes nothing.
+		Assert.True(tool == null);
+		Input.simulateKey(KeyCode.F1);
+		Player.runFrames(3);
+		Assert.False(Directory.Exists(Application.dataPath + "/../screenshots"));
+
+		Texture2D tex = new Texture2D(4, 2);
+		tex.name = "T_worldtest";
+		tex.SetPixel(1, 0, Color.red);
+		tex.Apply();
+		string file = Application.dataPath + "/T_worldtest_PNG.png";
+		try {
+			cam.AddComponent<EncodeToPNG>().tex = tex;
+			Player.runFrames(1);
+			byte[] png = File.ReadAllBytes(file);
+			Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10 }, png[0..8]);
+			Texture2D back = new Texture2D(1, 1);
+			Assert.True(back.LoadImage(png));
+			Assert.Equal(4, back.width);
+			Assert.Equal(Color.red, back.GetPixel(1, 0));
+		} finally {
+			File.Delete(file);
+		}
+	}
+
+	[Fact]
+	public void aSceneOpenedOnItsOwnRecordsItsStartAndGoesToStartGame()
+	{
+		FieldInfo[] config = typeof(GameConfig).GetFields(BindingFlags.Static | BindingFlags.Public);
+		object[] kept = Array.ConvertAll(config, f => f.GetValue(null));
+		try {
+			Player.sceneBuilder = name => {
+				if (name == "T_dungeon") {
+					GameObject marker = placeObject("DebugGame", new Vector3(5, 0, 7));
+					place<DebugGame>(marker).startLevel = 4;
+					marker.SetActive(true);
+				}
+			};
+			Application.LoadLevel("T_dungeon");
+			Player.runFrames(50);
+			Assert.Equal("T_dungeon", GameConfig.DEBUG_GAME_START_SCENE);
+			Assert.Equal(new Vector3(5, 0, 7), GameConfig.DEBUG_GAME_START_POS);
+			Assert.Equal("T_dungeon", Application.loadedLevelName);
+			Player.runFrames(60);
+			Assert.Equal("StartGame", Application.loadedLevelName);
+		} finally {
+			for (int i = 0; i < config.Length; i++) {
+				if (!config[i].IsInitOnly && !config[i].IsLiteral) {
+					config[i].SetValue(null, kept[i]);
+				}
+			}
+		}
+	}
+}
