@@ -71,6 +71,13 @@ public class AnimatorGameModel : MonoBehaviour
 	/// </summary>
 	public float actionTimeLong = 2.0f;
 	public float turnSpeedInAction = 0.25f;
+	/// <summary>
+	/// Metres a second that the locomotion states carry the model at Speed 1: running, sneaking and
+	/// swimming. The clips' root motion would give these; the engine stand-in has no clips.
+	/// </summary>
+	public float runSpeed = 4.0f;
+	public float sneakSpeed = 1.5f;
+	public float swimSpeed = 2.0f;
 
 	protected Animator animator;
 	protected GameModel gameModel;
@@ -275,6 +282,33 @@ public class AnimatorGameModel : MonoBehaviour
 		animator.SetBool(PARAM_FALLING, actor.isFalling);
 		animator.SetBool(PARAM_COMBAT_READY, actor.isCombatReady);
 		animator.SetBool(PARAM_DEAD, actor.isDead);
+	}
+
+	/// <summary>
+	/// Moves the actor's CharacterController once the animator has run, as root motion would: along
+	/// moveDir by Speed times the locomotion speed of its state (none while an action plays), scaled
+	/// by the actor's speedFactor (0, unset, counts as 1) and the animator's speed; plus the drift
+	/// towards a ledge while climbing and the vertical speed moveY. Only the actor's own model moves
+	/// it (not an equip preview or a mount), and only in play: in the menus and while loading the
+	/// lasting player stays where it is (its saved position is restored there).
+	/// </summary>
+	void OnAnimatorMove()
+	{
+		GameActor actor = (gameModel != null) ? gameModel.actor : null;
+		if (actor == null || actor.gameModel != gameModel || MyGameMgr.globalState != MyGameMgr.GlobalState.PLAY || actor.getCharacterController() == null || !actor.getCharacterController().enabled)
+		{
+			return;
+		}
+		float speed = actor.isSwimming ? swimSpeed : (actor.isSneaking ? sneakSpeed : runSpeed);
+		float factor = (actor.speedFactor > 0) ? actor.speedFactor : 1.0f;
+		Vector3 motion = new Vector3(actor.moveDir.x, 0, actor.moveDir.z).normalized;
+		motion *= isActionReadyState() ? animator.GetFloat(PARAM_SPEED) * speed * factor * animator.speed * Time.deltaTime : 0;
+		if (actor.isClimbing)
+		{
+			motion += actor.climbMove;
+		}
+		motion.y += actor.moveY * Time.deltaTime;
+		actor.getCharacterController().Move(motion);
 	}
 
 	protected void updateIK()

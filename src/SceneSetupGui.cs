@@ -23,6 +23,7 @@ public class SceneSetupGui
 	protected static SimpleGUIElement btnInventory;
 	protected static SimpleGUIElement stick;
 	protected static SimpleGUIElement elemCompass;
+	protected static GameObject objGameMenu;
 
 	/// <summary>
 	/// The GUI root with all panels; needs the main camera and the text style prefabs.
@@ -53,6 +54,13 @@ public class SceneSetupGui
 		buildDialogOptions();
 		buildLoot();
 		buildStationPanels();
+		buildItemInfo();
+		buildInventory();
+		buildTrade();
+		buildTradeSpecial();
+		buildStats();
+		buildGameOver();
+		buildCustomizeFace();
 		return gui;
 	}
 
@@ -168,6 +176,7 @@ public class SceneSetupGui
 		hud.layoutMode = SimpleGUIContainer.LayoutMode.FIXED;
 		GameObject objMenu = hud.gameObject;
 		objMenu.AddComponent<GuiGameMenu>();
+		objGameMenu = objMenu;
 		fixedButton(objMenu, "BtnMenu", "Menu", "Menu", new Vector2(0.85f, 0.02f), objMenu);
 		actionBtn = fixedActorButton(objMenu, "BtnAttack", "Attack", new Vector2(0.85f, 0.75f), PlayerInterface.PlayerCommand.Attack);
 		btnDodge = fixedActorButton(objMenu, "BtnDodge", "Dodge", new Vector2(0.7f, 0.85f), PlayerInterface.PlayerCommand.Dodge);
@@ -230,9 +239,12 @@ public class SceneSetupGui
 		SimpleGUIContainer tabs = container("MenuTabs", GuiCommon.TAG_GUI_MENU_TABS, new Vector2(0.05f, 0.02f), new Vector2(0.9f, 0.1f));
 		tabs.layoutMode = SimpleGUIContainer.LayoutMode.HORIZONTAL;
 		tabs.gameObject.AddComponent<GuiGameMenu>();
-		button(tabs.gameObject, "BtnResume", "Resume", "Resume", new Vector2(0.2f, 0.08f), 0, tabs.gameObject);
-		button(tabs.gameObject, "BtnGame", "Menu", "Game", new Vector2(0.2f, 0.08f), 1, tabs.gameObject);
-		button(tabs.gameObject, "BtnOptions", "Options", "Options", new Vector2(0.2f, 0.08f), 2, null).gameObject.AddComponent<BtnGameOptions>();
+		button(tabs.gameObject, "BtnResume", "Resume", "Resume", new Vector2(0.14f, 0.08f), 0, tabs.gameObject);
+		button(tabs.gameObject, "BtnGame", "Menu", "Game", new Vector2(0.14f, 0.08f), 1, tabs.gameObject);
+		button(tabs.gameObject, "BtnOptions", "Options", "Options", new Vector2(0.14f, 0.08f), 2, null).gameObject.AddComponent<BtnGameOptions>();
+		button(tabs.gameObject, "BtnInventoryTab", "Inventory", "Inventory", new Vector2(0.14f, 0.08f), 3, tabs.gameObject);
+		button(tabs.gameObject, "BtnStats", "Stats", "Stats", new Vector2(0.14f, 0.08f), 4, tabs.gameObject);
+		button(tabs.gameObject, "BtnShop", "Shop", "Shop", new Vector2(0.14f, 0.08f), 5, tabs.gameObject);
 		hideAll(tabs);
 
 		SimpleGUIContainer page = container("GameMenu", GuiGameMenu.TAG_GUI_GAME_MENU, new Vector2(0.35f, 0.3f), new Vector2(0.3f, 0.4f));
@@ -321,14 +333,16 @@ public class SceneSetupGui
 		hideAll(loot);
 		guiLoot.containerBackpack = listContainer("LootBackpack", MyGameMgr.TAG_GUI_LOOT, new Vector2(0.55f, 0.15f), new Vector2(0.4f, 0.7f));
 		hideAll(guiLoot.containerBackpack);
-		SimpleGUIContainer actions = container("LootActions", MyGameMgr.TAG_GUI_LOOT, new Vector2(0.05f, 0.02f), new Vector2(0.9f, 0.1f));
-		actions.layoutMode = SimpleGUIContainer.LayoutMode.FIXED;
-		guiLoot.txtTitle = text(actions.gameObject, "Title", "", new Vector2(0.45f, 0.02f));
-		guiLoot.btnTake = fixedButton(actions.gameObject, "BtnTake", "TakeItem", "Take", new Vector2(0.0f, 0.0f), loot.gameObject);
-		guiLoot.btnPut = fixedButton(actions.gameObject, "BtnPut", "PutItem", "Put", new Vector2(0.75f, 0.0f), loot.gameObject);
-		fixedButton(actions.gameObject, "BtnDone", "Done", "Done", new Vector2(0.75f, 0.88f), loot.gameObject);
-		guiLoot.actionContainer = actions;
-		hideAll(actions);
+		SimpleGUIContainer title = container("LootTitle", MyGameMgr.TAG_GUI_LOOT, new Vector2(0.05f, 0.02f), new Vector2(0.9f, 0.1f));
+		title.layoutMode = SimpleGUIContainer.LayoutMode.FIXED;
+		guiLoot.txtTitle = text(title.gameObject, "Title", "", new Vector2(0.45f, 0.02f));
+		fixedButton(title.gameObject, "BtnDone", "Resume", "Done", new Vector2(0.75f, 0.0f), objGameMenu);
+		hideAll(title);
+		// The action row is emptied on each selection and given the button that applies.
+		guiLoot.actionContainer = actionRow("LootActions", MyGameMgr.TAG_GUI_LOOT);
+		guiLoot.btnTake = actionButton("BtnTake", "TakeItem", "Take", loot.gameObject);
+		guiLoot.btnPut = actionButton("BtnPut", "PutItem", "Put", loot.gameObject);
+		guiLoot.filterContainer = filterBar("LootFilter", MyGameMgr.TAG_GUI_LOOT, new Vector2(0.05f, 0.88f));
 	}
 
 	/// <summary>
@@ -378,6 +392,213 @@ public class SceneSetupGui
 		hideAll(status);
 
 		new GameObject("IAPMgr").AddComponent<IAPMgr>().transform.parent = gui.transform;
+	}
+
+	/// <summary>
+	/// The item details the inventory panels share (ItemInfoPanel): name and icon, the item's text,
+	/// and up to three icons for its talent, rune and enchantment. Shown by the panels themselves.
+	/// </summary>
+	protected static void buildItemInfo()
+	{
+		SimpleGUIContainer panel = container("ItemInfo", MyGameMgr.TAG_GUI_UNTAGGED, new Vector2(0.68f, 0.22f), new Vector2(0.3f, 0.6f));
+		panel.layoutMode = SimpleGUIContainer.LayoutMode.FIXED;
+		ItemInfoPanel info = panel.gameObject.AddComponent<ItemInfoPanel>();
+		info.quadBackground = fixedQuad(panel.gameObject, "Background", Vector2.zero, new Vector2(0.3f, 0.6f));
+		info.elemIcon = fixedQuad(panel.gameObject, "Icon", new Vector2(0.01f, 0.01f), new Vector2(0.06f, 0.08f));
+		info.txt = text(panel.gameObject, "Info", "", new Vector2(0.15f, 0.12f));
+		info.elemMiscText = text(panel.gameObject, "Misc", "", new Vector2(0.15f, 0.5f));
+		info.elemIcon2 = fixedQuad(panel.gameObject, "Icon2", new Vector2(0.01f, 0.3f), new Vector2(0.06f, 0.08f));
+		info.elemIcon3 = fixedQuad(panel.gameObject, "Icon3", new Vector2(0.01f, 0.38f), new Vector2(0.06f, 0.08f));
+		info.elemIcon4 = fixedQuad(panel.gameObject, "Icon4", new Vector2(0.01f, 0.46f), new Vector2(0.06f, 0.08f));
+		hideAll(panel);
+	}
+
+	/// <summary>
+	/// The inventory (GuiInventoryEquip, opened by the portrait button and the menu tab): the item
+	/// list, its category filter and action row, the ten equip slots with gold, weight and armor,
+	/// and what the apply and link actions show (slot picker, slot names, slot highlight).
+	/// </summary>
+	protected static void buildInventory()
+	{
+		SimpleGUIContainer list = listContainer("Inventory", GuiGameMenu.TAG_GUI_INVENTORY, new Vector2(0.05f, 0.22f), new Vector2(0.3f, 0.7f));
+		GuiInventoryEquip equip = list.gameObject.AddComponent<GuiInventoryEquip>();
+		hideAll(list);
+		GameObject objLight = new GameObject("InventoryLight");
+		objLight.transform.parent = list.transform;
+		equip.inventoryLight = objLight.AddComponent<Light>();
+		equip.inventoryLight.enabled = false;
+		equip.relPosEquipModel = new Vector2(0.52f, 0.5f);
+		equip.filterContainer = filterBar("InventoryFilter", GuiGameMenu.TAG_GUI_INVENTORY, new Vector2(0.05f, 0.13f));
+		equip.actionContainer = actionRow("InventoryActions", GuiGameMenu.TAG_GUI_INVENTORY);
+		equip.btnAction = actionButton("BtnItemAction", string.Empty, "Use", list.gameObject);
+		equip.btnAction2 = actionButton("BtnItemAction2", string.Empty, "Link", list.gameObject);
+
+		SimpleGUIContainer slots = container("EquipSlots", GuiGameMenu.TAG_GUI_INVENTORY, new Vector2(0.38f, 0.22f), new Vector2(0.28f, 0.75f));
+		slots.layoutMode = SimpleGUIContainer.LayoutMode.FIXED;
+		equip.elemHead = slotButton(slots.gameObject, equip, Inventory.EquipSlot.HEAD, new Vector2(0.0f, 0.0f));
+		equip.elemChest = slotButton(slots.gameObject, equip, Inventory.EquipSlot.CHEST, new Vector2(0.0f, 0.1f));
+		equip.elemPrimary = slotButton(slots.gameObject, equip, Inventory.EquipSlot.PRIMARY, new Vector2(0.0f, 0.2f));
+		equip.elemHands = slotButton(slots.gameObject, equip, Inventory.EquipSlot.GLOVES, new Vector2(0.0f, 0.3f));
+		equip.elemLegs = slotButton(slots.gameObject, equip, Inventory.EquipSlot.PANTS, new Vector2(0.0f, 0.4f));
+		equip.elemNeck = slotButton(slots.gameObject, equip, Inventory.EquipSlot.NECK, new Vector2(0.2f, 0.0f));
+		equip.elemBack = slotButton(slots.gameObject, equip, Inventory.EquipSlot.SHOULDERS, new Vector2(0.2f, 0.1f));
+		equip.elemSecondary = slotButton(slots.gameObject, equip, Inventory.EquipSlot.SECONDARY, new Vector2(0.2f, 0.2f));
+		equip.elemFinger = slotButton(slots.gameObject, equip, Inventory.EquipSlot.RING, new Vector2(0.2f, 0.3f));
+		equip.elemFeet = slotButton(slots.gameObject, equip, Inventory.EquipSlot.BOOTS, new Vector2(0.2f, 0.4f));
+		equip.elemGold = text(slots.gameObject, "Gold", "", new Vector2(0.0f, 0.55f));
+		equip.elemPlayerWeight = text(slots.gameObject, "Weight", "", new Vector2(0.0f, 0.62f));
+		equip.elemPlayerArmor = text(slots.gameObject, "Armor", "", new Vector2(0.0f, 0.69f));
+		hideAll(slots);
+
+		// shown by the panel itself, so not tagged with it
+		equip.elemChooseSlot = text(gui.gameObject, "ChooseSlot", "Choose a slot", new Vector2(0.5f, 0.1f));
+		equip.elemSlotName = text(gui.gameObject, "SlotName", "", Vector2.zero);
+		equip.quadHilightSlot = fixedQuad(gui.gameObject, "SlotHilight", Vector2.zero, new Vector2(0.08f, 0.08f));
+		GameObject objSlotSelect = new GameObject("SlotSelect");
+		objSlotSelect.transform.parent = gui.transform;
+		equip.controllerSlotSelect = objSlotSelect.AddComponent<SimplePushButtonSlotSelect>();
+		equip.controllerSlotSelect.sizeIsScreenRel = true;
+		equip.controllerSlotSelect.size = new Vector2(0.08f, 0.08f);
+		equip.controllerSlotSelect.objHandler = list.gameObject;
+		hideAll(equip.elemChooseSlot);
+		hideAll(equip.elemSlotName);
+		hideAll(equip.quadHilightSlot);
+		hideAll(equip.controllerSlotSelect);
+	}
+
+	/// <summary>
+	/// An equip slot: shows the item in the slot and filters the list to it, or picks the slot as
+	/// the target of an item being applied.
+	/// </summary>
+	protected static SimplePushButton slotButton(GameObject parent, GuiInventoryEquip equip, Inventory.EquipSlot slot, Vector2 relPos)
+	{
+		SimplePushButton btn = fixedButton(parent, "Slot" + slot, "Slot", null, relPos, null);
+		btn.size = new Vector2(0.08f, 0.08f);
+		BtnSlotFilter filter = btn.gameObject.AddComponent<BtnSlotFilter>();
+		filter.guiInventory = equip;
+		filter.slot = slot;
+		return btn;
+	}
+
+	/// <summary>
+	/// Trading with a merchant (GuiInventoryTrade, shown by EvtNpcTrade): the merchant's stock, the
+	/// player's backpack, buy and sell with the price, and Done.
+	/// </summary>
+	protected static void buildTrade()
+	{
+		SimpleGUIContainer shop = listContainer("Trade", MyGameMgr.TAG_GUI_TRADE, new Vector2(0.05f, 0.15f), new Vector2(0.3f, 0.7f));
+		GuiInventoryTrade trade = shop.gameObject.AddComponent<GuiInventoryTrade>();
+		trade.shopInventory = newInventory("ShopInventory", shop.gameObject);
+		hideAll(shop);
+		trade.containerBackpack = listContainer("TradeBackpack", MyGameMgr.TAG_GUI_TRADE, new Vector2(0.38f, 0.15f), new Vector2(0.3f, 0.7f));
+		hideAll(trade.containerBackpack);
+		SimpleGUIContainer title = container("TradeTitle", MyGameMgr.TAG_GUI_TRADE, new Vector2(0.05f, 0.02f), new Vector2(0.9f, 0.1f));
+		title.layoutMode = SimpleGUIContainer.LayoutMode.FIXED;
+		trade.txtTitle = text(title.gameObject, "Title", "Trade", new Vector2(0.45f, 0.02f));
+		fixedButton(title.gameObject, "BtnDone", DialogOption.CMD_TRADE_DONE, "Done", new Vector2(0.75f, 0.0f), shop.gameObject);
+		hideAll(title);
+		trade.actionContainer = actionRow("TradeActions", MyGameMgr.TAG_GUI_TRADE);
+		trade.btnTake = actionButton("BtnBuy", DialogOption.CMD_BUY, "Buy", shop.gameObject);
+		trade.btnPut = actionButton("BtnSell", DialogOption.CMD_SELL, "Sell", shop.gameObject);
+		trade.elemTradeValue = fixedQuad(gui.gameObject, "TradeValue", Vector2.zero, new Vector2(0.12f, 0.07f));
+		hideAll(trade.elemTradeValue);
+		trade.filterContainer = filterBar("TradeFilter", MyGameMgr.TAG_GUI_TRADE, new Vector2(0.05f, 0.88f));
+	}
+
+	/// <summary>
+	/// The karma shop (GuiInventoryTradeSpecial, menu tab Shop) and the karma store it sends the
+	/// player to (GuiPanelBuyKarma): three karma packs by product index.
+	/// </summary>
+	protected static void buildTradeSpecial()
+	{
+		SimpleGUIContainer shop = listContainer("TradeSpecial", MyGameMgr.TAG_GUI_TRADE_SPECIAL, new Vector2(0.05f, 0.22f), new Vector2(0.4f, 0.7f));
+		GuiInventoryTradeSpecial special = shop.gameObject.AddComponent<GuiInventoryTradeSpecial>();
+		special.shopInventory = newInventory("KarmaShopInventory", shop.gameObject);
+		hideAll(shop);
+		SimpleGUIContainer side = container("TradeSpecialInfo", MyGameMgr.TAG_GUI_TRADE_SPECIAL, new Vector2(0.5f, 0.13f), new Vector2(0.45f, 0.1f));
+		side.layoutMode = SimpleGUIContainer.LayoutMode.FIXED;
+		special.elemKarma = text(side.gameObject, "Karma", "", new Vector2(0.1f, 0.02f));
+		special.btnGetKarma = fixedButton(side.gameObject, "BtnGetKarma", "GetKarma", "Get Karma", new Vector2(0.25f, 0.0f), shop.gameObject);
+		hideAll(side);
+		special.actionContainer = actionRow("TradeSpecialActions", MyGameMgr.TAG_GUI_TRADE_SPECIAL);
+		special.btnAction = actionButton("BtnPurchase", "PurchaseItem", "Purchase", shop.gameObject);
+		special.btnAction2 = actionButton("BtnPurchase2", string.Empty, string.Empty, shop.gameObject);
+
+		SimpleGUIContainer karma = container("BuyKarma", "GuiBuyKarma", new Vector2(0.35f, 0.2f), new Vector2(0.3f, 0.5f));
+		GuiPanelBuyKarma buy = karma.gameObject.AddComponent<GuiPanelBuyKarma>();
+		buy.elemKarma = text(karma.gameObject, "Karma", "", new Vector2(0.15f, 0.0f));
+		float[] amounts = { 1000, 3000, 7500 };
+		for (int i = 0; i < amounts.Length; i++) {
+			SimplePushButton btn = button(karma.gameObject, "BtnBuyKarma" + i, "BuyKarma", amounts[i] + " Karma", new Vector2(0.25f, 0.08f), i + 1, karma.gameObject);
+			btn.elemInt = i;
+			btn.elemFloat = amounts[i];
+		}
+		hideAll(karma);
+	}
+
+	/// <summary>
+	/// The stats page (menu tab Stats) with the button to spend attribute points, shown while there
+	/// are points; and the panel that spends them (GuiIncreaseAttsPanel) on the primary attributes.
+	/// </summary>
+	protected static void buildStats()
+	{
+		SimpleGUIContainer stats = container("Stats", GuiGameMenu.TAG_GUI_STATS, new Vector2(0.35f, 0.3f), new Vector2(0.3f, 0.4f));
+		stats.layoutMode = SimpleGUIContainer.LayoutMode.FIXED;
+		fixedButton(stats.gameObject, "BtnAttPoints", "IncreaseAtts", "Attribute Points", new Vector2(0.0f, 0.0f), objGameMenu).gameObject.AddComponent<BtnAttPointsListener>();
+		hideAll(stats);
+
+		SimpleGUIContainer atts = listContainer("IncreaseAtts", GuiGameMenu.TAG_GUI_INCREASE_ATTS, new Vector2(0.05f, 0.22f), new Vector2(0.4f, 0.6f));
+		GuiIncreaseAttsPanel panel = atts.gameObject.AddComponent<GuiIncreaseAttsPanel>();
+		panel.atts = new Attribute.AttributeId[] { Attribute.AttributeId.STRENGTH, Attribute.AttributeId.AGILITY, Attribute.AttributeId.ENDURANCE, Attribute.AttributeId.INTELLECT, Attribute.AttributeId.SPIRIT };
+		hideAll(atts);
+		SimpleGUIContainer side = container("IncreaseAttsInfo", GuiGameMenu.TAG_GUI_INCREASE_ATTS, new Vector2(0.5f, 0.22f), new Vector2(0.45f, 0.6f));
+		side.layoutMode = SimpleGUIContainer.LayoutMode.FIXED;
+		panel.txtAttDesc = text(side.gameObject, "Desc", "", new Vector2(0.2f, 0.05f));
+		panel.txtPointsRemaining = text(side.gameObject, "Points", "", new Vector2(0.2f, 0.4f));
+		panel.elemBtnIncrease = fixedButton(side.gameObject, "BtnIncrease", "IncreaseAtt", "+", new Vector2(0.0f, 0.0f), atts.gameObject);
+		hideAll(side);
+	}
+
+	/// <summary>
+	/// The game over panel: continue from the most recent save, or stay.
+	/// </summary>
+	protected static void buildGameOver()
+	{
+		SimpleGUIContainer panel = container("GameOver", MyGameMgr.TAG_GUI_GAME_OVER, new Vector2(0.3f, 0.3f), new Vector2(0.4f, 0.4f));
+		panel.layoutMode = SimpleGUIContainer.LayoutMode.FIXED;
+		GameOverPanel gameOver = panel.gameObject.AddComponent<GameOverPanel>();
+		gameOver.txtAction = text(panel.gameObject, "Action", "You have died.", new Vector2(0.2f, 0.05f));
+		fixedButton(panel.gameObject, "BtnContinue", "Continue", "Continue", new Vector2(0.0f, 0.2f), panel.gameObject);
+		fixedButton(panel.gameObject, "BtnCancel", "Cancel", "Cancel", new Vector2(0.2f, 0.2f), panel.gameObject);
+		hideAll(panel);
+	}
+
+	/// <summary>
+	/// The face sliders of the customise step (PanelCustomizeFace), shown with it.
+	/// </summary>
+	protected static void buildCustomizeFace()
+	{
+		SimpleGUIContainer panel = container("CustomizeFace", "GuiCustomize", new Vector2(0.05f, 0.72f), new Vector2(0.45f, 0.26f));
+		PanelCustomizeFace face = panel.gameObject.AddComponent<PanelCustomizeFace>();
+		face.sliderBrow = faceSlider(panel.gameObject, "Brow", 0);
+		face.sliderNose = faceSlider(panel.gameObject, "Nose", 1);
+		face.sliderMouth = faceSlider(panel.gameObject, "Mouth", 2);
+		face.sliderJawWidth = faceSlider(panel.gameObject, "JawWidth", 3);
+		face.sliderJawLength = faceSlider(panel.gameObject, "JawLength", 4);
+		hideAll(panel);
+	}
+
+	protected static BtnMeshModSlider faceSlider(GameObject parent, string name, int order)
+	{
+		GameObject obj = new GameObject("Slider" + name);
+		obj.tag = parent.tag;
+		obj.transform.parent = parent.transform;
+		BtnMeshModSlider handler = obj.AddComponent<BtnMeshModSlider>();
+		SimpleSlider slider = obj.AddComponent<SimpleSlider>();
+		slider.sizeIsScreenRel = true;
+		slider.size = new Vector2(0.3f, 0.04f);
+		slider.containerOrder = order;
+		return handler;
 	}
 
 	/// <summary>
@@ -471,6 +692,62 @@ public class SceneSetupGui
 		SimplePushButton btn = fixedButton(parent, name, string.Empty, label, relPos, null);
 		btn.gameObject.AddComponent<BtnActorAction>().command = command;
 		return btn;
+	}
+
+	/// <summary>
+	/// A row of category buttons for an inventory panel (all, weapons, armor, other); the panel
+	/// points their BtnInventoryFilter at itself.
+	/// </summary>
+	protected static SimpleGUIContainer filterBar(string name, string guiTag, Vector2 relPos)
+	{
+		SimpleGUIContainer bar = container(name, guiTag, relPos, new Vector2(0.6f, 0.08f));
+		bar.layoutMode = SimpleGUIContainer.LayoutMode.HORIZONTAL;
+		string[] labels = { "All", "Weapons", "Armor", "Other" };
+		for (int i = 0; i < labels.Length; i++) {
+			SimplePushButton btn = button(bar.gameObject, name + labels[i], "Filter", labels[i], new Vector2(0.12f, 0.07f), i, null);
+			btn.elemInt = i - 1;
+			btn.gameObject.AddComponent<BtnInventoryFilter>();
+		}
+		hideAll(bar);
+		return bar;
+	}
+
+	/// <summary>
+	/// The row under an item's details that an inventory panel fills with the buttons that apply.
+	/// </summary>
+	protected static SimpleGUIContainer actionRow(string name, string guiTag)
+	{
+		SimpleGUIContainer row = container(name, guiTag, new Vector2(0.68f, 0.85f), new Vector2(0.3f, 0.08f));
+		row.layoutMode = SimpleGUIContainer.LayoutMode.HORIZONTAL;
+		hideAll(row);
+		return row;
+	}
+
+	/// <summary>
+	/// A button that a panel moves into its action row: untagged, so it shows only from there.
+	/// </summary>
+	protected static SimplePushButton actionButton(string name, string data, string label, GameObject handlerObj)
+	{
+		SimplePushButton btn = button(gui.gameObject, name, data, label, new Vector2(0.12f, 0.07f), 0, handlerObj);
+		hideAll(btn);
+		return btn;
+	}
+
+	/// <summary>
+	/// The stock of a shop panel.
+	/// </summary>
+	protected static Inventory newInventory(string name, GameObject parent)
+	{
+		GameObject obj = new GameObject(name);
+		obj.transform.parent = parent.transform;
+		return obj.AddComponent<Inventory>();
+	}
+
+	protected static SimpleQuad fixedQuad(GameObject parent, string name, Vector2 relPos, Vector2 relSize)
+	{
+		SimpleQuad q = quad(parent, name, parent.tag, relPos, relSize);
+		q.useAutoLayout = false;
+		return q;
 	}
 
 	public static SimpleQuad quad(GameObject parent, string name, string guiTag, Vector2 relPos, Vector2 relSize)

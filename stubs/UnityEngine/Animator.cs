@@ -2,7 +2,9 @@
 // parameters set on it and the state each layer is in (Play and CrossFade switch at once: no transitions).
 // A state's length is that of the controller's clip of the same name (0 without one); a state of no length is at
 // normalized time 0 on the frame it starts and at 1 (finished) after. GetBoneTransform finds the child whose
-// name ends with the bone's name.
+// name ends with the bone's name. After the Update pass of every frame an enabled animator on an active object sends
+// OnAnimatorMove to the enabled scripts on its object, as Unity does once it has evaluated the animation; with no
+// clip curves applied there is no root motion of its own, so the script that takes the message moves the object.
 using System.Collections.Generic;
 using System.Text;
 
@@ -32,6 +34,39 @@ namespace UnityEngine
 		public RuntimeAnimatorController runtimeAnimatorController;
 		public float speed = 1f;
 		public bool applyRootMotion;
+
+		private static readonly List<Animator> animators = new List<Animator>();
+
+		static Animator()
+		{
+			Player.afterUpdate += sendAnimatorMove;
+			Player.onReset += () => animators.Clear();
+		}
+
+		internal override void onAttached()
+		{
+			animators.Add(this);
+		}
+
+		internal override void onDestroyed()
+		{
+			animators.Remove(this);
+		}
+
+		private static void sendAnimatorMove()
+		{
+			foreach(Animator a in animators.ToArray()) {
+				if(!a.isActiveAndEnabled) {
+					continue;
+				}
+				foreach(Component c in a.gameObject.componentList.ToArray()) {
+					MonoBehaviour b = c as MonoBehaviour;
+					if(b != null && b.isActiveAndEnabled) {
+						Messages.call(b, "OnAnimatorMove");
+					}
+				}
+			}
+		}
 
 		public int layerCount
 		{

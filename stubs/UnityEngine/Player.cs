@@ -30,6 +30,9 @@ namespace UnityEngine
 		/// <summary>Raised after the FixedUpdate pass (physics sends trigger messages here).</summary>
 		public static event Action afterFixedUpdate;
 
+		/// <summary>Raised after the Update pass and coroutines, before LateUpdate (animators send OnAnimatorMove here).</summary>
+		public static event Action afterUpdate;
+
 		/// <summary>Raised at the end of reset: engine parts clear their own state.</summary>
 		public static event Action onReset;
 
@@ -100,6 +103,9 @@ namespace UnityEngine
 			}
 			runCoroutines(false);
 			runInvokes();
+			if(afterUpdate != null) {
+				afterUpdate();
+			}
 			foreach(MonoBehaviour b in liveBehaviours()) {
 				if(b.started && b.isActiveAndEnabled) {
 					Messages.call(b, "LateUpdate");

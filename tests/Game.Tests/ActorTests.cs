@@ -48,7 +48,11 @@ public class ActorTests : GameTest
 		obj.SetActive(false);
 		obj.layer = MyGameMgr.LAYER_ACTOR;
 		obj.transform.position = player.myTransform.position + offset;
-		obj.AddComponent<CharacterController>();
+		CharacterController cc = obj.AddComponent<CharacterController>();
+		// Shaped as the player's: standing on its position.
+		cc.radius = 0.25f;
+		cc.height = 1.8f;
+		cc.center = new Vector3(0, 0.9f, 0);
 		obj.AddComponent<ActorStateMgr>();
 		GameActorNpc npc = obj.AddComponent<GameActorNpc>();
 		obj.AddComponent<ActorControllerDefault>();
@@ -149,5 +153,45 @@ public class ActorTests : GameTest
 		GameState.loadGame("actortest");
 		Player.runFrames(3);
 		Assert.Equal(-60, FactionMgr.instance.getFactionRating(FactionMgr.FactionId.PLAYER, law));
+	}
+
+	[Fact]
+	public void playerWalksWhileAMovementKeyIsDownAndStaysOnTheGround()
+	{
+		startWorld();
+		Vector3 start = player.myTransform.position;
+		Vector3 forward = Camera.main.transform.forward;
+		forward.y = 0;
+		// A key command holds W for one frame of its five.
+		for(int i = 0; i < 10; i++) {
+			play("key W");
+		}
+		Vector3 walked = player.myTransform.position - start;
+		float ahead = Vector3.Dot(walked, forward.normalized);
+		Assert.True(ahead > 1.0f, "walked " + walked);
+		Assert.True(player.getCharacterController().isGrounded);
+		Assert.Equal(start.y, player.myTransform.position.y, 3);
+
+		// Let go: the player stops where it is and does not sink.
+		Vector3 stopped = player.myTransform.position;
+		play("frames 30");
+		Assert.Equal(stopped, player.myTransform.position);
+		Assert.True(player.getCharacterController().isGrounded);
+	}
+
+	[Fact]
+	public void attackingNpcRunsUpToThePlayer()
+	{
+		startWorld();
+		GameActorNpc npc = spawnBandit(new Vector3(8, 0, 0));
+		float distance = npc.getDistance(player);
+		Player.runFrames(15);
+		Assert.Equal(ActorState.StateId.ATTACK, npc.getStateMgr().getCurrentStateId());
+		Player.runFrames(60);
+		// It runs until the player is within its weapon's reach.
+		Assert.True(GameEventMgr.isInWeaponRange(npc, player), "distance " + npc.getDistance(player));
+		Assert.True(npc.getDistance(player) < distance - 4);
+		Assert.True(npc.getCharacterController().isGrounded);
+		Assert.Equal(player.myTransform.position.y, npc.myTransform.position.y, 3);
 	}
 }

@@ -123,7 +123,9 @@ public class ModelTests : GameTest
 	private void enterPlayScene()
 	{
 		Program.run(new System.IO.StringReader("frames 10\n"));
-		Application.LoadLevel("GameLoader");
+		// A new game, as the main menu starts it: the loader then loads the Intro scene.
+		GameConfig.createNewGame();
+		GameConfig.launchGameLoader();
 		Player.runFrames(20);
 	}
 

@@ -43,6 +43,8 @@ public class PanelTests : GameTest
 	GuiCraftRecipePanel openWorkTableAtHealingPotion()
 	{
 		PlayerDataMgr.instance.recipeMgr.addRecipe("I240");
+		// The scene was loaded without a new game: the skill a new game starts with (initForNewNormalGame).
+		player.attMgr.setAttribute(Attribute.AttributeId.ALCHEMY, 1);
 		CraftingStation station = new GameObject("station").AddComponent<CraftingStation>();
 		station.type = CraftingStation.StationType.WorkTable;
 		station.isLit = true;

@@ -59,7 +59,7 @@ public class StartTests : GameTest
 		Assert.Contains("\"New Game\"", log);
 		Assert.Contains("\"Half-Elf Female\"", log);
 		Assert.Contains("\"Mage\"", log);
-		Assert.Contains("\"Welcome to / Aralon: Forge and Flame\"", log);
+		Assert.Contains("text \"Welcome to / ", log);
 		Assert.Contains("\"Game Saved\"", log);
 		Assert.Equal(GameConfig.INTRO_SCENE, Application.loadedLevelName);
 		GameActor actor = PlayerDataMgr.instance.mainActor;

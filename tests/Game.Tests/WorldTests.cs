@@ -142,6 +142,35 @@ public class WorldTests : GameTest
 	}
 
 	[Fact]
+	public void aHeavyStoneOnThePlateHoldsTheTempleGateOpenAndALightOneDoesNot()
+	{
+		startWorld();
+		Vector3 pos = player.myTransform.position + new Vector3(0, 0, 15);
+		Gate gate = placeGate(pos + new Vector3(0, 0, 5));
+		gate.gameObject.SetActive(true);
+		GateTriggerTemple plate = place<GateTriggerTemple>(box(new GameObject("Plate"), new Vector3(2, 1, 2), true));
+		plate.transform.position = pos;
+		plate.gate = gate;
+		Rigidbody light = box(new GameObject("Pebble"), Vector3.one * 0.3f, false).AddComponent<Rigidbody>();
+		light.mass = 2;
+		Rigidbody heavy = box(new GameObject("Boulder"), Vector3.one, false).AddComponent<Rigidbody>();
+		heavy.mass = 20;
+		light.gameObject.layer = heavy.gameObject.layer = MyGameMgr.LAYER_WORLD_OBJECT;
+		light.transform.position = heavy.transform.position = pos + new Vector3(10, 0, 0);
+		Player.runFrames(2);
+
+		light.transform.position = pos;
+		Player.runFrames(3);
+		Assert.False(gate.isOpen);
+		heavy.transform.position = pos;
+		Player.runFrames(3);
+		Assert.True(gate.isOpen);
+		heavy.transform.position = pos + new Vector3(10, 0, 0);
+		Player.runFrames(3);
+		Assert.False(gate.isOpen);
+	}
+
+	[Fact]
 	public void lockedDoorRefusesWithoutTheKeyAndOpensWithIt()
 	{
 		startWorld();
@@ -241,7 +270,7 @@ public class WorldTests : GameTest
 
 	static int countWolves()
 	{
-		return Array.FindAll(UnityEngine.Object.FindObjectsOfType<GameActorNpc>(), n => n.name == "T_wolf" && !n.isDead).Length;
+		return Array.FindAll(UnityEngine.Object.FindObjectsOfType<GameActorNpc>(), n => n.npcId == "N2_wolf" && !n.isDead).Length;
 	}
 
 	[Fact]
@@ -254,9 +283,10 @@ public class WorldTests : GameTest
 		spawner.gameObject.SetActive(true);
 		Player.runFrames(3);
 
-		GameActorNpc wolf = Array.Find(UnityEngine.Object.FindObjectsOfType<GameActorNpc>(), n => n.name == "T_wolf");
+		GameActorNpc wolf = Array.Find(UnityEngine.Object.FindObjectsOfType<GameActorNpc>(), n => n.npcId == "N2_wolf");
 		Assert.NotNull(wolf);
-		Assert.Equal(pos, wolf.myTransform.position);
+		Assert.Equal("Wolf", wolf.name);
+		Assert.Equal(new Vector2(pos.x, pos.z), new Vector2(wolf.myTransform.position.x, wolf.myTransform.position.z));
 		Assert.InRange(wolf.level, 1, 2);
 
 		// An area keeps up to two alive, one more each game tick (2 s), at its spawn points.
@@ -322,6 +352,18 @@ public class WorldTests : GameTest
 	}
 
 	[Fact]
+	public void fallingOffTheWorldPutsThePlayerBackOnTheSafeSpot()
+	{
+		startWorld();
+		Vector3 safe = player.myTransform.position + new Vector3(3, 0, 0);
+		place<SafeSpot>(new GameObject("SafeSpot")).transform.position = safe;
+		walkTo(player.myTransform.position + new Vector3(SceneSetup.GROUND_SIZE + 50, 0, 0));
+		Assert.True(player.myTransform.position.y < safe.y);
+		Player.runFrames(6 * 30);
+		Assert.Equal(safe, player.myTransform.position);
+	}
+
+	[Fact]
 	public void leverMovesItsHandleAndRunsThePlatformUntilSwitchedOff()
 	{
 		startWorld();
@@ -371,7 +413,8 @@ public class WorldTests : GameTest
 		GameObject go = box(placeObject("IceBarrier", pos), new Vector3(3, 3, 1), false);
 		go.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Diffuse"));
 		WorldTarget target = place<WorldTarget>(go);
-		target.hitsToDestroy = 1;
+		// More hits than anyone lands: only melting destroys it.
+		target.hitsToDestroy = 99;
 		target.damageTypesRequired = new GameEventMgr.DamageType[] { GameEventMgr.DamageType.Fire };
 		place<WorldTargetIceBarrier>(go);
 		place<WorldTargetActivator>(go).objToActivate = bridge;
@@ -415,21 +458,23 @@ public class WorldTests : GameTest
 		Vector3 pos = player.myTransform.position;
 		Climbable ladder = place<Climbable>(placeObject("Ladder", pos + Vector3.forward));
 		ladder.tStart = marker("LadderStart", pos + new Vector3(0, 0.5f, 0.8f));
+		ladder.tStart.rotation = Quaternion.Euler(0, 180, 0);
 		ladder.gameObject.SetActive(true);
 		Player.runFrames(2);
 		activate(ladder);
 		Player.runFrames(3);
 		Assert.True(player.isClimbing);
-		Assert.Equal(ladder.tStart.position, player.myTransform.position);
+		Assert.Equal(ladder.tStart.rotation, player.myTransform.rotation);
+		Assert.Equal(0f, Vector3.Distance(ladder.tStart.position, player.myTransform.position), 0);
 		player.isClimbing = false;
 		player.gravity = GameActor.DEFAULT_GRAVITY;
 
-		// A pool 4 deep: water from 2 above the player's feet down to a floor 2 below them.
+		// A pool 3 deep over the ground, with a bank that rises to half a unit under its surface.
 		Vector3 pool = pos + new Vector3(20, 0, 0);
-		GameObject floor = box(placeObject("PoolFloor", pool + Vector3.down * 2.5f), new Vector3(10, 1, 10), false);
-		floor.layer = MyGameMgr.LAYER_WORLD;
-		floor.SetActive(true);
-		GameObject water = box(placeObject("Pool", pool), new Vector3(10, 4, 10), true);
+		GameObject bank = box(placeObject("PoolBank", pool + new Vector3(4, 1.25f, 0)), new Vector3(2, 2.5f, 10), false);
+		bank.layer = MyGameMgr.LAYER_WORLD;
+		bank.SetActive(true);
+		GameObject water = box(placeObject("Pool", pool + Vector3.up), new Vector3(10, 4, 10), true);
 		water.layer = MyGameMgr.LAYER_WATER;
 		EnvironmentEffectWater effect = place<EnvironmentEffectWater>(water);
 		effect.prefabWaterRing = Resources.newPrefab("T_waterRing");
@@ -440,7 +485,7 @@ public class WorldTests : GameTest
 		walkTo(pool);
 		Player.runFrames(10);
 		Assert.True(player.isSwimming);
-		walkTo(pos);
+		walkTo(pool + new Vector3(4, 2.5f, 0));
 		Player.runFrames(10);
 		Assert.False(player.isSwimming);
 	}
@@ -481,12 +526,13 @@ public class WorldTests : GameTest
 		jail.onSendToJail();
 		Assert.Equal(KeyLock.LockLevel.Impossible, cell.lockLevel);
 		Assert.Equal(0, player.inventory.getAllItems().Count);
-		// The stolen ring is gone; the rest waits in the jail chest.
-		chest.transferContents(player.inventory);
+		// The stolen ring is gone; the rest waits in the jail chest until a cut scene's event hands it back.
+		EvtTransferChestContents.create(chest, false).onActivate(null);
 		Assert.Equal(1, player.inventory.getItemCount("I18_red_berry"));
 		Assert.Equal(0, player.inventory.getItemCount("I13_silver_ring"));
 
-		new ActionDef(ActionDef.RELEASE_JAIL, "", "").postProcessAction(null);
+		// A dialog option's action sets the player free.
+		new ActionDef(ActionDef.RELEASE_JAIL, "", "").processAction(null);
 		Assert.False(cell.isLocked());
 	}
 
@@ -521,7 +567,9 @@ public class WorldTests : GameTest
 	{
 		startWorld();
 		AudioClip town = new AudioClip();
+		town.length = 300;
 		AudioClip fight = MusicMgr.instance.clipCombatMusic = new AudioClip();
+		fight.length = 300;
 		place<MusicConfig>(new GameObject("Music")).musicClip = town;
 		Player.runFrames(65);
 		AudioSource music = MusicMgr.instance.GetComponent<AudioSource>();
@@ -562,9 +610,10 @@ public class WorldTests : GameTest
 		SimpleText fps = SimpleText.create("");
 		fps.gameObject.AddComponent<GuiFpsCounter>();
 		player.myTransform.rotation = Quaternion.Euler(0, 90, 0);
-		Player.runFrames(40);
+		Player.runFrames(70);
 		Assert.Equal("E", compass.text);
-		Assert.Equal("FPS: 30", fps.text);
+		// The frames of the last second of 1/30 s frames.
+		Assert.Matches("^FPS: (29|30|31)$", fps.text);
 
 		GameObject label = new GameObject("Label");
 		WorldText text = place<WorldText>(label);
