@@ -123,11 +123,6 @@ public class AchievementMgr : MonoBehaviour
 		incrementAchievement(COUNTER_PLAYER_KILLS);
 	}
 
-	public bool isUnlocked(string achievementId)
-	{
-		return listUnlocked.Contains(achievementId);
-	}
-
 	protected int getCounterValue(string counterId)
 	{
 		if(counterId.EndsWith("_")) {
@@ -180,11 +175,6 @@ public class AchievementMgr : MonoBehaviour
 		}
 	}
 
-	public List<string> getPendingReports()
-	{
-		return new List<string>(listPendingReports);
-	}
-
 	public void clear()
 	{
 		dictCounts.Clear();
@@ -206,8 +196,8 @@ public class AchievementMgr : MonoBehaviour
 			dt.setInt(getBaseDataId(i, "count"), entry.Value);
 			i++;
 		}
-		dt.setString(PROP_ACH_UNLOCKED, string.Join("|", listUnlocked.ToArray()));
-		dt.setString(PROP_ACH_PENDING, string.Join("|", listPendingReports.ToArray()));
+		dt.setDataStringList(PROP_ACH_UNLOCKED, new DataStringList(listUnlocked));
+		dt.setDataStringList(PROP_ACH_PENDING, new DataStringList(listPendingReports));
 	}
 
 	public void loadData(DataTable dt)
@@ -220,15 +210,7 @@ public class AchievementMgr : MonoBehaviour
 				dictCounts[id] = dt.getInt(getBaseDataId(i, "count"), 0);
 			}
 		}
-		split(dt.getString(PROP_ACH_UNLOCKED), listUnlocked);
-		split(dt.getString(PROP_ACH_PENDING), listPendingReports);
-	}
-
-	protected void split(string s, List<string> list)
-	{
-		if(!Util.isValid(s)) return;
-		foreach(string id in s.Split('|')) {
-			if(id.Length > 0) list.Add(id);
-		}
+		listUnlocked.AddRange(dt.getDataStringList(PROP_ACH_UNLOCKED));
+		listPendingReports.AddRange(dt.getDataStringList(PROP_ACH_PENDING));
 	}
 }

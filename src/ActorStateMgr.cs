@@ -61,11 +61,6 @@ public class ActorStateMgr : GameBehaviour
 		return m_actorController;
 	}
 
-	public ActorState getCurrentState()
-	{
-		return currentState;
-	}
-
 	public ActorState.StateId getCurrentStateId()
 	{
 		if(currentState == null) return ActorState.StateId.NONE;
@@ -196,13 +191,6 @@ public class ActorStateMgr : GameBehaviour
 			actor.actorTarget = srcActor;
 			readyState(ActorState.StateId.ATTACK);
 		}
-	}
-
-	public int getWounds(GameActor srcActor)
-	{
-		int wounds;
-		dictWounds.TryGetValue(srcActor, out wounds);
-		return wounds;
 	}
 
 	/// <summary>

@@ -96,11 +96,6 @@ public class AnimatorGameModel : MonoBehaviour
 		gameModel = GetComponent<GameModel>();
 	}
 
-	public ActionID getCurrentAction()
-	{
-		return currentAction;
-	}
-
 	public bool runAction(ActionID actionId)
 	{
 		return runAction(actionId, false);

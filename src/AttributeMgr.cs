@@ -35,11 +35,6 @@ public class AttributeMgr : MonoBehaviour
 		}
 	}
 
-	public void removeModifier(AttributeModifier modifier)
-	{
-		listModifiers.Remove(modifier);
-	}
-
 	/// <summary>
 	/// An attribute never set reads as a base of 0.
 	/// </summary>

@@ -9,4 +9,8 @@ public class DataStringList : List<string>
 	public DataStringList()
 	{
 	}
+
+	public DataStringList(IEnumerable<string> items) : base(items)
+	{
+	}
 }

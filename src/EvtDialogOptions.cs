@@ -16,10 +16,6 @@ public class EvtDialogOptions : CutSceneEvent {
 		return evt;
 	}
 
-	public DialogDef getDialogDef() {
-		return def;
-	}
-
 	public override void onActivate(CutScene cs) {
 		if (def == null || GuiDialogOptionPanel.instance == null) {
 			setComplete();

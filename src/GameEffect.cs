@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 
 /// <summary>
 /// One effect of a talent level on an actor for a number of game ticks: the level's attribute

@@ -30,11 +30,6 @@ public class GameEffectMgr : MonoBehaviour, AttributeModifier
 		}
 	}
 
-	public static void removeListener(GameEffectListener listener)
-	{
-		listListeners.Remove(listener);
-	}
-
 	protected void notifyChange()
 	{
 		// Listeners whose objects were destroyed are dropped here.
@@ -42,11 +37,6 @@ public class GameEffectMgr : MonoBehaviour, AttributeModifier
 		foreach(GameEffectListener listener in listListeners.ToArray()) {
 			listener.onGameEffectChange(this);
 		}
-	}
-
-	public GameActor getActor()
-	{
-		return actor;
 	}
 
 	/// <summary>
@@ -67,14 +57,6 @@ public class GameEffectMgr : MonoBehaviour, AttributeModifier
 			listGameEffects.Add(gameEffect);
 		}
 		notifyChange();
-	}
-
-	public bool hasGameEffect(string talentId)
-	{
-		foreach(GameEffect gameEffect in listGameEffects) {
-			if(gameEffect.talentId == talentId && !gameEffect.remove) return true;
-		}
-		return false;
 	}
 
 	protected void removeFlaggedEffects()

@@ -76,11 +76,6 @@ public class GameModelPrefabCustomization
 		}
 	}
 
-	public List<GameObject> getCurrent()
-	{
-		return listCurrent;
-	}
-
 	protected void applyColor(GameObject obj)
 	{
 		if (obj == null)

@@ -5,7 +5,7 @@ public class GameVarMgr
 {
 	public static int boolToInt(bool b)
 	{
-		return b ? 1 : 0;
+		return GameUtil.convertBoolToInt(b);
 	}
 
 	/// <summary>
@@ -13,6 +13,6 @@ public class GameVarMgr
 	/// </summary>
 	public static bool intToBool(int n)
 	{
-		return n != 0;
+		return GameUtil.convertIntToBool(n);
 	}
 }

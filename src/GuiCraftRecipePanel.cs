@@ -86,7 +86,7 @@ ContainerListener {
 			if (ItemDefMgr.getItemDef(recipe.itemId) == null) { continue; }
 			list.Add(recipe);
 		}
-		list.Sort(CompareRecipes);
+		Util.InsertionSort(list, CompareRecipes);
 		return list;
 	}
 

@@ -4,9 +4,10 @@ using System.Collections.Generic;
 /// <summary>
 /// The player's side of the game: which actor the player controls, the game GUI's action wheel and
 /// buttons, the camera distance, moving the actor from the keys or to a tapped position, and the
-/// commands the buttons give (attack, dodge, use an item or a talent).
+/// commands the buttons give (attack, dodge, use an item or a talent). Listens to the actor it
+/// controls, and shows the game-over panel when that actor dies.
 /// </summary>
-public class PlayerInterface : MonoBehaviour
+public class PlayerInterface : MonoBehaviour, ActorListener
 {
 	/// <summary>
 	/// What an action button does. Saved as its number, so new commands go at the end.
@@ -60,7 +61,8 @@ public class PlayerInterface : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The actor the player controls; unless set, the actor of the object tagged Player.
+	/// The actor the player controls; unless set, the actor of the object tagged Player. The player
+	/// interface listens to it.
 	/// </summary>
 	public GameActor currentActor
 	{
@@ -70,11 +72,17 @@ public class PlayerInterface : MonoBehaviour
 				if(obj != null) {
 					m_currentActor = obj.GetComponent<GameActor>();
 				}
+				if(m_currentActor != null) {
+					m_currentActor.addListener(this);
+				}
 			}
 			return m_currentActor;
 		}
 		set {
 			m_currentActor = value;
+			if(value != null) {
+				value.addListener(this);
+			}
 		}
 	}
 
@@ -346,5 +354,26 @@ public class PlayerInterface : MonoBehaviour
 				actor.equipItem(item);
 			}
 		}
+	}
+
+	public void onActorFrame(GameActor actor)
+	{
+	}
+
+	public void onActorUpdate(GameActor actor)
+	{
+	}
+
+	public void onActorTargetChanged(GameActor actor, GameActor previousTarget)
+	{
+	}
+
+	/// <summary>
+	/// The player's actor has died: only the game-over panel shows (continue from the most recent
+	/// save, or stay).
+	/// </summary>
+	public void onDeath(GameActor actor)
+	{
+		SimpleGUI.instance.showOnlyElementsWithTag(MyGameMgr.TAG_GUI_GAME_OVER);
 	}
 }

@@ -36,11 +36,6 @@ public class QuadNode
 		return children == null;
 	}
 
-	public Vector3 getCenter()
-	{
-		return new Vector3(min.x + size * 0.5f, 0.0f, min.y + size * 0.5f);
-	}
-
 	/// <summary>
 	/// Whether any part of the square lies within radius of pos on the x/z plane.
 	/// </summary>

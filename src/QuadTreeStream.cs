@@ -45,7 +45,6 @@ public class QuadTreeStream
 	protected List<SourceMesh> listMeshes = new List<SourceMesh>();
 	protected List<MeshInstance> listInstances = new List<MeshInstance>();
 	protected QuadNode root;
-	protected bool fadeIn;
 
 	/// <summary>
 	/// Loads the pack, keeping an even share detailLevel (0 to 1) of its instances, and builds the
@@ -53,7 +52,6 @@ public class QuadTreeStream
 	/// </summary>
 	public void loadFromResourceFile(string packName, float detailLevel, bool fadeIn, QuadTreeStreamHandler handler)
 	{
-		this.fadeIn = fadeIn;
 		listMeshes.Clear();
 		listInstances.Clear();
 		root = null;

@@ -28,11 +28,6 @@ public class QuestMgr : GameBehaviour
 		checkQuestSteps();
 	}
 
-	public List<QuestInstance> getQuests()
-	{
-		return listQuests;
-	}
-
 	public QuestInstance getQuestInstance(string questId)
 	{
 		foreach(QuestInstance qi in listQuests) {
@@ -188,8 +183,8 @@ public class QuestMgr : GameBehaviour
 			dt.setString(getBaseDataId(i, "id"), qi.questId);
 			dt.setBool(getBaseDataId(i, "ended"), qi.isEnded);
 			dt.setBool(getBaseDataId(i, "complete"), qi.isComplete);
-			dt.setString(getBaseDataId(i, "active"), string.Join("|", qi.getListActiveQuestSteps().ToArray()));
-			dt.setString(getBaseDataId(i, "done"), string.Join("|", qi.getListCompletedQuestSteps().ToArray()));
+			dt.setDataStringList(getBaseDataId(i, "active"), new DataStringList(qi.getListActiveQuestSteps()));
+			dt.setDataStringList(getBaseDataId(i, "done"), new DataStringList(qi.getListCompletedQuestSteps()));
 			i++;
 		}
 	}
@@ -202,20 +197,10 @@ public class QuestMgr : GameBehaviour
 			QuestDef def = QuestDefMgr.getQuestDef(dt.getString(getBaseDataId(i, "id")));
 			if(def == null) continue;
 			QuestInstance qi = new QuestInstance(def);
-			qi.setSteps(splitSteps(dt.getString(getBaseDataId(i, "active"))), splitSteps(dt.getString(getBaseDataId(i, "done"))));
+			qi.setSteps(new List<string>(dt.getDataStringList(getBaseDataId(i, "active"))), new List<string>(dt.getDataStringList(getBaseDataId(i, "done"))));
 			qi.isEnded = dt.getBool(getBaseDataId(i, "ended"), false);
 			qi.isComplete = dt.getBool(getBaseDataId(i, "complete"), false);
 			listQuests.Add(qi);
 		}
-	}
-
-	protected List<string> splitSteps(string s)
-	{
-		List<string> list = new List<string>();
-		if(!Util.isValid(s)) return list;
-		foreach(string name in s.Split('|')) {
-			if(name.Length > 0) list.Add(name);
-		}
-		return list;
 	}
 }

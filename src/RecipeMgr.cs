@@ -30,11 +30,6 @@ public class RecipeMgr : MonoBehaviour
 		return listRecipeIds.Contains(itemId);
 	}
 
-	public List<string> getRecipeIds()
-	{
-		return new List<string>(listRecipeIds);
-	}
-
 	public void clear()
 	{
 		listRecipeIds.Clear();

@@ -119,8 +119,11 @@ public class SceneSetup
 	{
 		if (MyGameMgr.getInstance() == null) {
 			buildPersistent();
-			// Entered without the start and the loader (tests): play at once.
+			// Entered without the start and the loader (tests): play at once, in this scene as the
+			// player's current one, without the opening's tap-anywhere panel over the game.
 			MyGameMgr.globalState = MyGameMgr.GlobalState.PLAY;
+			Object.FindObjectOfType<PlayerDataMgr>().currentScene = sceneName;
+			SceneSetupGui.hideAll(GameObject.Find("CutSequence").GetComponent<SimpleGUIContainer>());
 			if (sceneName == GameConfig.DEBUG_GAME_START_SCENE) {
 				PlayerInterface.instance.currentActor.transform.position = GameConfig.DEBUG_GAME_START_POS;
 			}

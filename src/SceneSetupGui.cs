@@ -24,6 +24,7 @@ public class SceneSetupGui
 	protected static SimpleGUIElement stick;
 	protected static SimpleGUIElement elemCompass;
 	protected static GameObject objGameMenu;
+	protected static GuiProgressBar progressBar;
 
 	/// <summary>
 	/// The GUI root with all panels; needs the main camera and the text style prefabs.
@@ -193,6 +194,9 @@ public class SceneSetupGui
 		for (int i = 0; i < buttons.Length; i++) {
 			SimplePushButton btn = button(wheel.gameObject, "ActionBtn" + i, string.Empty, null, new Vector2(0.06f, 0.08f), i, null);
 			btn.gameObject.AddComponent<BtnActorAction>();
+			// Its renderer is there from the scene, before the GUI initialises: the player's
+			// OnLevelWasLoaded sets the wheel's alpha on it when a play scene is the first loaded.
+			btn.gameObject.AddComponent<MeshRenderer>();
 			buttons[i] = btn;
 		}
 		hideAll(wheel);
@@ -214,6 +218,12 @@ public class SceneSetupGui
 		txtGameMessage = text(gui.gameObject, "TxtGameMessage", "", new Vector2(0.5f, 0.2f));
 		txtGameMessage.guiLayer = 2;
 		txtGameMessage.isEnabled = false;
+
+		// The loot bar (GuiProgressBar): the bar grows over its background, both shown while in use.
+		progressBar = quad(gui.gameObject, "ProgressBar", MyGameMgr.TAG_GUI_UNTAGGED, new Vector2(0.35f, 0.6f), new Vector2(0.3f, 0.03f)).gameObject.AddComponent<GuiProgressBar>();
+		progressBar.quadBackground = quad(gui.gameObject, "ProgressBackground", MyGameMgr.TAG_GUI_UNTAGGED, new Vector2(0.35f, 0.6f), new Vector2(0.3f, 0.03f));
+		hideAll(progressBar.GetComponent<SimpleQuad>());
+		hideAll(progressBar.quadBackground);
 
 		SimpleGUIContainer log = container("GameEventLog", MyGameMgr.TAG_GUI_GAME, new Vector2(0.02f, 0.15f), new Vector2(0.3f, 0.3f));
 		GameEventLog eventLog = log.gameObject.AddComponent<GameEventLog>();
@@ -602,12 +612,13 @@ public class SceneSetupGui
 	}
 
 	/// <summary>
-	/// Gives MyGameMgr the game message elements.
+	/// Gives MyGameMgr the game message elements and the loot bar.
 	/// </summary>
 	public static void wireGameManager(MyGameMgr mgr)
 	{
 		mgr.elemGameMessage = elemGameMessage;
 		mgr.txtGameMessage = txtGameMessage;
+		mgr.guiProgressBar = progressBar;
 	}
 
 	public static void wirePlayerInterface(PlayerInterface pi)

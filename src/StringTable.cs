@@ -123,7 +123,7 @@ public class StringTable
 		LinkedList<string> list = new LinkedList<string>();
 		foreach (KeyValuePair<string, string> pair in dictStrings)
 		{
-			if (string.IsNullOrEmpty(pair.Value))
+			if (!Util.isValid(pair.Value))
 			{
 				list.AddLast(pair.Key);
 			}

@@ -772,7 +772,7 @@ public class SwipeLook : SimpleGUIElement {
                 }
             }
 
-            if (Physics.Raycast(ray, out hitInfo, PlayerInterface.instance.cameraDistance + 40.0f, MyGameMgr.layerMaskActivatable)) {
+            if (Physics.Raycast(ray, out hitInfo, PlayerInterface.instance.cameraDistance + 40.0f, MyGameMgr.layerMaskWorldAndActivatableWithWater)) {
                 if (hitInfo.collider.gameObject.layer == MyGameMgr.LAYER_ACTIVATABLE) {
                     if (hitInfo.collider.gameObject == objLookAt) {
                         objLookAt.SendMessage(MSG_ACTIVATE, SendMessageOptions.DontRequireReceiver);

@@ -128,37 +128,11 @@ public class TalentDef
 		return TalentDefMgr.getGuiIconTexture(iconName);
 	}
 
-	public void setText(string txt)
-	{
-		setText(LanguageMgr.ENGLISH, txt);
-	}
-
 	/// <summary>
 	/// Dictionary.Add throws if this language already has text.
 	/// </summary>
 	public void setText(string language, string txt)
 	{
 		dictText.Add(language, txt);
-	}
-
-	public string getText()
-	{
-		return LanguageMgr.getString(getText(LanguageMgr.currentLanguage));
-	}
-
-	/// <summary>
-	/// Falls back to English and then to null.
-	/// </summary>
-	public string getText(string lang)
-	{
-		if (dictText.ContainsKey(lang))
-		{
-			return dictText[lang];
-		}
-		if (dictText.ContainsKey(LanguageMgr.ENGLISH))
-		{
-			return dictText[LanguageMgr.ENGLISH];
-		}
-		return null;
 	}
 }

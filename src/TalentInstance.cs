@@ -67,14 +67,4 @@ public class TalentInstance
 	{
 		gameTimeReset = MyGameMgr.gameTimeSeconds;
 	}
-
-	/// <summary>
-	/// 0 just after use, 1 when ready again.
-	/// </summary>
-	public float getReadyFactor()
-	{
-		float cooldown = getCooldown();
-		if(cooldown <= 0) return 1;
-		return 1 - Mathf.Clamp((gameTimeReady - MyGameMgr.gameTimeSeconds) / cooldown, 0, 1);
-	}
 }

@@ -63,26 +63,6 @@ public class TalentMgr : MonoBehaviour, AttributeModifier
 		return true;
 	}
 
-	/// <summary>
-	/// Spends one talent point to raise the rank; nothing happens without a point to spend.
-	/// </summary>
-	public bool trainTalent(string talentId)
-	{
-		if(talentPointsToSpend < 1) return false;
-		if(!increaseTalentRank(talentId)) return false;
-		talentPointsToSpend--;
-		return true;
-	}
-
-	public List<TalentInstance> getTrainedTalents()
-	{
-		List<TalentInstance> list = new List<TalentInstance>();
-		foreach(TalentInstance ti in dictTalents.Values) {
-			if(ti.rank > 0) list.Add(ti);
-		}
-		return list;
-	}
-
 	public void modifyValue(AttributeModifierInfo modInfo)
 	{
 		foreach(TalentInstance ti in dictTalents.Values) {

@@ -12,11 +12,6 @@ namespace InControl
 		{
 			get { return InputDevice.Null; }
 		}
-
-		public static IList<InputDevice> Devices
-		{
-			get { return new List<InputDevice>().AsReadOnly(); }
-		}
 	}
 
 	public class InputDevice
@@ -29,7 +24,6 @@ namespace InControl
 		public string Name { get; private set; }
 		/// <summary>Whether a known profile matched the device (the Null device is not one).</summary>
 		public bool IsKnown { get; private set; }
-		public bool IsAttached { get; private set; }
 
 		public InputDevice(string name)
 		{
@@ -45,11 +39,6 @@ namespace InControl
 				controls[controlType] = c;
 			}
 			return c;
-		}
-
-		public InputControl this[InputControlType controlType]
-		{
-			get { return GetControl(controlType); }
 		}
 
 		public InputControl LeftStickX { get { return GetControl(InputControlType.LeftStickX); } }
@@ -84,16 +73,10 @@ namespace InControl
 		public bool IsPressed { get { return Value != 0f; } }
 		public bool WasPressed { get { return false; } }
 		public bool WasReleased { get { return false; } }
-		public bool HasChanged { get { return false; } }
 
 		public static implicit operator float(InputControl control)
 		{
 			return control.Value;
-		}
-
-		public static implicit operator bool(InputControl control)
-		{
-			return control.IsPressed;
 		}
 	}
 

@@ -12,7 +12,6 @@ public class KGFMapIcon : MonoBehaviour
 		public float itsIconScale = 1f;
 		public Color itsColor = Color.white;
 		public Texture2D itsTextureIcon;
-		public bool itsVisible = true;
 	}
 
 	public KGFDataMapIcon itsDataMapIcon = new KGFDataMapIcon();
@@ -25,10 +24,5 @@ public class KGFMapIcon : MonoBehaviour
 	public void SetTextureIcon(Texture2D texture)
 	{
 		itsDataMapIcon.itsTextureIcon = texture;
-	}
-
-	public void SetVisibility(bool visible)
-	{
-		itsDataMapIcon.itsVisible = visible;
 	}
 }

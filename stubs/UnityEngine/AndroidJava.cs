@@ -26,25 +26,7 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public void Call(string methodName, params object[] args)
-		{
-		}
-
 		public T Call<T>(string methodName, params object[] args)
-		{
-			return nothing<T>();
-		}
-
-		public void CallStatic(string methodName, params object[] args)
-		{
-		}
-
-		public T CallStatic<T>(string methodName, params object[] args)
-		{
-			return nothing<T>();
-		}
-
-		public T Get<T>(string fieldName)
 		{
 			return nothing<T>();
 		}

@@ -17,7 +17,6 @@ namespace UnityEngine
 		public bool playAutomatically = true;
 		/// <summary>Wrap mode of states whose own is Default.</summary>
 		public WrapMode wrapMode = WrapMode.Default;
-		public bool animatePhysics;
 
 		/// <summary>The state of that name, or null when the Animation has no such clip.</summary>
 		public AnimationState this[string name]
@@ -80,20 +79,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isPlaying
-		{
-			get
-			{
-				refreshQueue();
-				foreach(AnimationState s in states) {
-					if(s.enabled) {
-						return true;
-					}
-				}
-				return queued.Count > 0;
-			}
-		}
-
 		public bool IsPlaying(string name)
 		{
 			refreshQueue();
@@ -126,26 +111,6 @@ namespace UnityEngine
 		{
 			AnimationState s = find(name);
 			return s == null ? null : s.clip;
-		}
-
-		public int GetClipCount()
-		{
-			ownStates();
-			return states.Count;
-		}
-
-		public void RemoveClip(string clipName)
-		{
-			AnimationState s = find(clipName);
-			if(s != null) {
-				states.Remove(s);
-			}
-		}
-
-		public void RemoveClip(AnimationClip clip)
-		{
-			ownStates();
-			states.RemoveAll(s => s.clip == clip);
 		}
 
 		private void stopLayer(int layer, AnimationState except)
@@ -219,11 +184,6 @@ namespace UnityEngine
 			playState(s);
 		}
 
-		public AnimationState CrossFadeQueued(string animation)
-		{
-			return CrossFadeQueued(animation, 0.3f);
-		}
-
 		/// <summary>A copy of the named state that plays once everything else on its layer has finished; null
 		/// without such a clip.</summary>
 		public AnimationState CrossFadeQueued(string animation, float fadeLength)
@@ -237,11 +197,6 @@ namespace UnityEngine
 			queued.Add(q);
 			refreshQueue();
 			return q;
-		}
-
-		public void Blend(string animation)
-		{
-			Blend(animation, 1f, 0.3f);
 		}
 
 		public void Blend(string animation, float targetWeight)
@@ -288,25 +243,12 @@ namespace UnityEngine
 			queued.RemoveAll(q => q.clip == (s == null ? null : s.clip));
 		}
 
-		public void Rewind()
-		{
-			ownStates();
-			foreach(AnimationState s in states) {
-				s.time = 0f;
-			}
-		}
-
 		public void Rewind(string name)
 		{
 			AnimationState s = find(name);
 			if(s != null) {
 				s.time = 0f;
 			}
-		}
-
-		/// <summary>Applies the current pose in Unity; curves are not applied here.</summary>
-		public void Sample()
-		{
 		}
 
 		/// <summary>The named states (Unity's enumeration of an Animation).</summary>

@@ -13,7 +13,6 @@ namespace UnityEngine
 
 		public bool legacy;
 		public WrapMode wrapMode = WrapMode.Default;
-		public float frameRate = 60f;
 
 		/// <summary>Seconds: the length set, or the time of the last key of its curves (0 without either).</summary>
 		public float length
@@ -41,11 +40,6 @@ namespace UnityEngine
 			} else {
 				curves[key] = curve;
 			}
-		}
-
-		public void ClearCurves()
-		{
-			curves.Clear();
 		}
 	}
 }

@@ -21,8 +21,6 @@ namespace UnityEngine
 				sortKeys();
 			}
 		}
-		public int length { get { return m_Keys.Count; } }
-		public Keyframe this[int index] { get { return m_Keys[index]; } }
 
 		private void sortKeys() {
 			// stable by time
@@ -50,19 +48,6 @@ namespace UnityEngine
 			if (idx >= 0) recalculateSlope(idx, 0f);
 			return idx;
 		}
-		/// <summary>Adds the key as given; returns its index, or -1 if a key exists at that time.</summary>
-		public int AddKey(Keyframe key) { return insertKey(key); }
-
-		public int MoveKey(int index, Keyframe key) {
-			m_Keys.RemoveAt(index);
-			int idx = insertKey(key);
-			if (idx < 0) {
-				// a key already sits at that time: keep the old key instead
-				return -1;
-			}
-			return idx;
-		}
-		public void RemoveKey(int index) { m_Keys.RemoveAt(index); }
 
 		public void SmoothTangents(int index, float weight) { recalculateSlope(index, weight); }
 
@@ -90,39 +75,9 @@ namespace UnityEngine
 			return 0f;
 		}
 
-		public float Evaluate(float time) {
-			int n = m_Keys.Count;
-			if (n == 0) return 0f;
-			if (n == 1 || time <= m_Keys[0].time) return m_Keys[0].value;
-			if (time >= m_Keys[n - 1].time) return m_Keys[n - 1].value;
-			int i = 0;
-			while (i < n - 2 && time >= m_Keys[i + 1].time) i++;
-			Keyframe lhs = m_Keys[i], rhs = m_Keys[i + 1];
-			float dx = rhs.time - lhs.time;
-			if (dx <= 0f) return rhs.value;
-			if (float.IsInfinity(lhs.outTangent) || float.IsInfinity(rhs.inTangent)) return lhs.value;
-			float t = (time - lhs.time) / dx;
-			float m1 = lhs.outTangent * dx;
-			float m2 = rhs.inTangent * dx;
-			float t2 = t * t, t3 = t2 * t;
-			float a = 2f * t3 - 3f * t2 + 1f;
-			float b = t3 - 2f * t2 + t;
-			float c = t3 - t2;
-			float d = -2f * t3 + 3f * t2;
-			return a * lhs.value + b * m1 + c * m2 + d * rhs.value;
-		}
-
-		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd) {
-			if (timeStart == timeEnd) return new AnimationCurve(new Keyframe(timeStart, valueStart));
-			float tangent = (valueEnd - valueStart) / (timeEnd - timeStart);
-			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, tangent), new Keyframe(timeEnd, valueEnd, tangent, 0f));
-		}
 		public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd) {
 			if (timeStart == timeEnd) return new AnimationCurve(new Keyframe(timeStart, valueStart));
 			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
-		}
-		public static AnimationCurve Constant(float timeStart, float timeEnd, float value) {
-			return Linear(timeStart, value, timeEnd, value);
 		}
 	}
 }

@@ -171,10 +171,5 @@ namespace UnityEngine
 				mixing.Add(mix);
 			}
 		}
-
-		public void RemoveMixingTransform(Transform mix)
-		{
-			mixing.Remove(mix);
-		}
 	}
 }

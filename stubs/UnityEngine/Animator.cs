@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine.Animator and AvatarIKGoal (the Unity engine cannot be had here): keeps the
 // parameters set on it and the state each layer is in (Play and CrossFade switch at once: no transitions).
-// A state's length is that of the controller's clip of the same name (0 without one); a state of no length is at
-// normalized time 0 on the frame it starts and at 1 (finished) after. GetBoneTransform finds the child whose
+// A state's length is that of the controller's clip of the same name (0 without one). GetBoneTransform finds the child whose
 // name ends with the bone's name. After the Update pass of every frame an enabled animator on an active object sends
 // OnAnimatorMove to the enabled scripts on its object, as Unity does once it has evaluated the animation; with no
 // clip curves applied there is no root motion of its own, so the script that takes the message moves the object.
@@ -17,15 +16,10 @@ namespace UnityEngine
 		{
 			public int fullHash;
 			public int shortHash;
-			public float startNormalized;
-			public float startedAt;
 			public float length;
-			public bool looping;
-			public float weight;
 		}
 
 		private readonly Dictionary<int, float> floats = new Dictionary<int, float>();
-		private readonly Dictionary<int, int> ints = new Dictionary<int, int>();
 		private readonly Dictionary<int, bool> bools = new Dictionary<int, bool>();
 		private readonly Dictionary<int, LayerState> layers = new Dictionary<int, LayerState>();
 		private readonly Dictionary<AvatarIKGoal, float> ikWeights = new Dictionary<AvatarIKGoal, float>();
@@ -33,7 +27,6 @@ namespace UnityEngine
 
 		public RuntimeAnimatorController runtimeAnimatorController;
 		public float speed = 1f;
-		public bool applyRootMotion;
 
 		private static readonly List<Animator> animators = new List<Animator>();
 
@@ -65,20 +58,6 @@ namespace UnityEngine
 						Messages.call(b, "OnAnimatorMove");
 					}
 				}
-			}
-		}
-
-		public int layerCount
-		{
-			get
-			{
-				int n = 1;
-				foreach(int l in layers.Keys) {
-					if(l + 1 > n) {
-						n = l + 1;
-					}
-				}
-				return n;
 			}
 		}
 
@@ -116,24 +95,11 @@ namespace UnityEngine
 
 		public void SetFloat(string name, float value) { SetFloat(StringToHash(name), value); }
 		public void SetFloat(int id, float value) { floats[id] = value; }
-		public void SetFloat(string name, float value, float dampTime, float deltaTime) { SetFloat(StringToHash(name), value); }
 		public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
 		public float GetFloat(int id) { float f; return floats.TryGetValue(id, out f) ? f : 0f; }
 
-		public void SetInteger(string name, int value) { SetInteger(StringToHash(name), value); }
-		public void SetInteger(int id, int value) { ints[id] = value; }
-		public int GetInteger(string name) { return GetInteger(StringToHash(name)); }
-		public int GetInteger(int id) { int i; return ints.TryGetValue(id, out i) ? i : 0; }
-
 		public void SetBool(string name, bool value) { SetBool(StringToHash(name), value); }
 		public void SetBool(int id, bool value) { bools[id] = value; }
-		public bool GetBool(string name) { return GetBool(StringToHash(name)); }
-		public bool GetBool(int id) { bool b; return bools.TryGetValue(id, out b) && b; }
-
-		public void SetTrigger(string name) { SetBool(name, true); }
-		public void SetTrigger(int id) { SetBool(id, true); }
-		public void ResetTrigger(string name) { SetBool(name, false); }
-		public void ResetTrigger(int id) { SetBool(id, false); }
 
 		// ---- states ----
 
@@ -164,27 +130,21 @@ namespace UnityEngine
 			return layers.TryGetValue(layerIndex, out s) && (s.fullHash == stateID || s.shortHash == stateID);
 		}
 
-		private void enter(int layer, int fullHash, int shortHash, float normalizedTime)
+		private void enter(int layer, int fullHash, int shortHash)
 		{
 			if(layer < 0) {
 				layer = 0;
 			}
 			LayerState s;
-			if(!layers.TryGetValue(layer, out s)) {
-				s = new LayerState();
-				s.weight = layer == 0 ? 1f : 0f;
-			}
+			layers.TryGetValue(layer, out s);
 			s.fullHash = fullHash;
 			s.shortHash = shortHash;
-			s.startNormalized = float.IsInfinity(normalizedTime) || float.IsNaN(normalizedTime) ? 0f : normalizedTime;
-			s.startedAt = Time.time;
 			AnimationClip clip = clipFor(shortHash);
 			s.length = clip == null ? 0f : clip.length;
-			s.looping = clip != null && (clip.wrapMode == WrapMode.Loop || clip.wrapMode == WrapMode.PingPong);
 			layers[layer] = s;
 		}
 
-		private void enter(string stateName, int layer, float normalizedTime)
+		private void enter(string stateName, int layer)
 		{
 			string shortName = stateName;
 			string fullName;
@@ -195,60 +155,34 @@ namespace UnityEngine
 			} else {
 				fullName = layerName(layer < 0 ? 0 : layer) + "." + stateName;
 			}
-			enter(layer, StringToHash(fullName), StringToHash(shortName), normalizedTime);
+			enter(layer, StringToHash(fullName), StringToHash(shortName));
 		}
 
 		public void Play(string stateName) { Play(stateName, -1, float.NegativeInfinity); }
-		public void Play(string stateName, int layer) { Play(stateName, layer, float.NegativeInfinity); }
 
-		/// <summary>Switches the layer (-1: the base layer) to the state, at the normalized time given (else 0).</summary>
+		/// <summary>Switches the layer (-1: the base layer) to the state.</summary>
 		public void Play(string stateName, int layer, float normalizedTime)
 		{
-			enter(stateName, layer, normalizedTime);
-		}
-
-		public void Play(int stateNameHash) { Play(stateNameHash, -1, float.NegativeInfinity); }
-		public void Play(int stateNameHash, int layer) { Play(stateNameHash, layer, float.NegativeInfinity); }
-		public void Play(int stateNameHash, int layer, float normalizedTime)
-		{
-			enter(layer, stateNameHash, stateNameHash, normalizedTime);
+			enter(stateName, layer);
 		}
 
 		public void CrossFade(string stateName, float transitionDuration) { CrossFade(stateName, transitionDuration, -1, float.NegativeInfinity); }
-		public void CrossFade(string stateName, float transitionDuration, int layer) { CrossFade(stateName, transitionDuration, layer, float.NegativeInfinity); }
 
 		/// <summary>Switches to the state at once (no transition here).</summary>
 		public void CrossFade(string stateName, float transitionDuration, int layer, float normalizedTime)
 		{
-			enter(stateName, layer, normalizedTime);
-		}
-
-		public void CrossFade(int stateNameHash, float transitionDuration) { CrossFade(stateNameHash, transitionDuration, -1, float.NegativeInfinity); }
-		public void CrossFade(int stateNameHash, float transitionDuration, int layer) { CrossFade(stateNameHash, transitionDuration, layer, float.NegativeInfinity); }
-		public void CrossFade(int stateNameHash, float transitionDuration, int layer, float normalizedTime)
-		{
-			enter(layer, stateNameHash, stateNameHash, normalizedTime);
+			enter(stateName, layer);
 		}
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
 			AnimatorStateInfo info = new AnimatorStateInfo();
-			info.stateSpeed = 1f;
 			LayerState s;
 			if(!layers.TryGetValue(layerIndex, out s)) {
 				return info;
 			}
 			info.fullHash = s.fullHash;
-			info.shortHash = s.shortHash;
 			info.stateLength = s.length;
-			info.looping = s.looping;
-			float elapsed = (Time.time - s.startedAt) * speed;
-			if(s.length > 0f) {
-				float n = s.startNormalized + elapsed / s.length;
-				info.normalized = n;
-			} else {
-				info.normalized = Time.time > s.startedAt ? System.Math.Max(s.startNormalized, 1f) : s.startNormalized;
-			}
 			return info;
 		}
 
@@ -262,20 +196,6 @@ namespace UnityEngine
 		public bool IsInTransition(int layerIndex)
 		{
 			return false;
-		}
-
-		public void SetLayerWeight(int layerIndex, float weight)
-		{
-			LayerState s;
-			layers.TryGetValue(layerIndex, out s);
-			s.weight = weight;
-			layers[layerIndex] = s;
-		}
-
-		public float GetLayerWeight(int layerIndex)
-		{
-			LayerState s;
-			return layers.TryGetValue(layerIndex, out s) ? s.weight : (layerIndex == 0 ? 1f : 0f);
 		}
 
 		// ---- bones and IK ----
@@ -312,21 +232,9 @@ namespace UnityEngine
 			ikWeights[goal] = value;
 		}
 
-		public float GetIKPositionWeight(AvatarIKGoal goal)
-		{
-			float w;
-			return ikWeights.TryGetValue(goal, out w) ? w : 0f;
-		}
-
 		public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition)
 		{
 			ikPositions[goal] = goalPosition;
-		}
-
-		public Vector3 GetIKPosition(AvatarIKGoal goal)
-		{
-			Vector3 p;
-			return ikPositions.TryGetValue(goal, out p) ? p : Vector3.zero;
 		}
 	}
 

@@ -12,8 +12,6 @@ namespace UnityEngine
 
 		public static string loadedLevelName { get; private set; } = "";
 		public static int loadedLevel { get; private set; }
-		public static int levelCount { get { return Player.sceneNames.Count; } }
-		public static bool isLoadingLevel { get { return Player.loadingLevel; } }
 
 		public static bool isEditor
 		{
@@ -25,27 +23,12 @@ namespace UnityEngine
 			get { return true; }
 		}
 
-		public static bool isMobilePlatform
-		{
-			get { return runningPlatform == RuntimePlatform.Android || runningPlatform == RuntimePlatform.IPhonePlayer; }
-		}
-
 		public static RuntimePlatform platform
 		{
 			get { return runningPlatform; }
 		}
 
-		/// <summary>For the start or a test: the platform that the game believes it runs on (LinuxPlayer by default).</summary>
-		public static void setPlatform(RuntimePlatform p)
-		{
-			runningPlatform = p;
-		}
-
 		public static int targetFrameRate { get; set; } = -1;
-		public static bool runInBackground { get; set; }
-		public static string unityVersion { get { return "4.6.0f3"; } }
-		public static string version { get { return "2.41"; } }
-		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
 
 		/// <summary>The folder for saved files; made when first asked for.</summary>
 		public static string persistentDataPath
@@ -71,11 +54,6 @@ namespace UnityEngine
 			get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); }
 		}
 
-		public static string streamingAssetsPath
-		{
-			get { return Path.Combine(dataPath, "StreamingAssets"); }
-		}
-
 		public static string temporaryCachePath
 		{
 			get {
@@ -90,29 +68,11 @@ namespace UnityEngine
 			Player.requestLevel(name, null);
 		}
 
-		public static void LoadLevel(int index)
-		{
-			LoadLevel(levelName(index));
-		}
-
 		public static AsyncOperation LoadLevelAsync(string name)
 		{
 			AsyncOperation op = new AsyncOperation();
 			Player.requestLevel(name, op);
 			return op;
-		}
-
-		public static AsyncOperation LoadLevelAsync(int index)
-		{
-			return LoadLevelAsync(levelName(index));
-		}
-
-		private static string levelName(int index)
-		{
-			if(index >= 0 && index < Player.sceneNames.Count) {
-				return Player.sceneNames[index];
-			}
-			return "Level" + index;
 		}
 
 		internal static void setLoadedLevel(string name, int index)
@@ -139,11 +99,6 @@ namespace UnityEngine
 			// Nothing is drawn: the picture is blank.
 			int scale = Math.Max(1, superSize);
 			File.WriteAllBytes(path, new Texture2D(Screen.width * scale, Screen.height * scale).EncodeToPNG());
-		}
-
-		public static void OpenURL(string url)
-		{
-			Debug.Log("OpenURL: " + url);
 		}
 
 		internal static void reset(string persistentPath)

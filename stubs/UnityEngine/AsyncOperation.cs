@@ -15,9 +15,5 @@ namespace UnityEngine
 		{
 			get { return finished ? 1f : 0f; }
 		}
-
-		public int priority { get; set; }
-
-		public bool allowSceneActivation { get; set; } = true;
 	}
 }

@@ -9,45 +9,14 @@ namespace UnityEngine
 		private bool sounding;
 		private bool paused;
 		private float startAt;
-		private float pausedTime;
 
 		public AudioClip clip;
 		public float volume = 1f;
-		public float pitch = 1f;
 		public bool loop;
 		public bool playOnAwake = true;
-		public bool mute;
 		public float spatialBlend;
-		public float minDistance = 1f;
 		public float maxDistance = 500f;
 		public AudioRolloffMode rolloffMode = AudioRolloffMode.Logarithmic;
-		public float priority = 128;
-		public bool ignoreListenerPause;
-
-		/// <summary>Seconds into the clip being played.</summary>
-		public float time
-		{
-			get
-			{
-				if(!sounding) {
-					return 0f;
-				}
-				float t = paused ? pausedTime : Time.time - startAt;
-				if(t < 0f) {
-					return 0f;
-				}
-				float len = clip == null ? 0f : clip.length;
-				return loop && len > 0f ? t % len : System.Math.Min(t, len);
-			}
-			set
-			{
-				if(paused) {
-					pausedTime = value;
-				} else {
-					startAt = Time.time - value;
-				}
-			}
-		}
 
 		public bool isPlaying
 		{
@@ -84,35 +53,10 @@ namespace UnityEngine
 			startAt = Time.time + (delay > 0f ? delay : 0f);
 		}
 
-		/// <summary>Plays the clip once over whatever is playing; makes no sound here, so nothing to keep.</summary>
-		public void PlayOneShot(AudioClip clip)
-		{
-		}
-
-		public void PlayOneShot(AudioClip clip, float volumeScale)
-		{
-		}
-
 		public void Stop()
 		{
 			sounding = false;
 			paused = false;
-		}
-
-		public void Pause()
-		{
-			if(sounding && !paused) {
-				pausedTime = Time.time - startAt;
-				paused = true;
-			}
-		}
-
-		public void UnPause()
-		{
-			if(sounding && paused) {
-				startAt = Time.time - pausedTime;
-				paused = false;
-			}
 		}
 	}
 

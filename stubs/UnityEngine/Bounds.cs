@@ -22,16 +22,10 @@ namespace UnityEngine
 			center = min + extents;
 		}
 
-		public void Encapsulate(Vector3 point) { SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point)); }
-		public void Encapsulate(Bounds bounds) {
-			Encapsulate(bounds.center - bounds.extents);
-			Encapsulate(bounds.center + bounds.extents);
-		}
 		public void Expand(float amount) {
 			amount *= 0.5f;
 			extents += new Vector3(amount, amount, amount);
 		}
-		public void Expand(Vector3 amount) { extents += amount * 0.5f; }
 
 		public bool Intersects(Bounds bounds) {
 			Vector3 aMin = min, aMax = max, bMin = bounds.min, bMax = bounds.max;
@@ -47,39 +41,10 @@ namespace UnityEngine
 		}
 		public float SqrDistance(Vector3 point) { return (ClosestPoint(point) - point).sqrMagnitude; }
 
-		public bool IntersectRay(Ray ray) {
-			float d;
-			return IntersectRay(ray, out d);
-		}
-		/// <summary>Slab test; distance is negative when the ray starts inside the box.</summary>
-		public bool IntersectRay(Ray ray, out float distance) {
-			Vector3 o = ray.origin, dir = ray.direction, mn = min, mx = max;
-			float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
-			for (int i = 0; i < 3; i++) {
-				if (MathF.Abs(dir[i]) < 1E-12f) {
-					if (o[i] < mn[i] || o[i] > mx[i]) { distance = 0f; return false; }
-				} else {
-					float inv = 1f / dir[i];
-					float t1 = (mn[i] - o[i]) * inv, t2 = (mx[i] - o[i]) * inv;
-					if (t1 > t2) { float t = t1; t1 = t2; t2 = t; }
-					if (t1 > tmin) tmin = t1;
-					if (t2 < tmax) tmax = t2;
-					if (tmin > tmax) { distance = 0f; return false; }
-				}
-			}
-			if (tmax < 0f) { distance = 0f; return false; }
-			distance = tmin;
-			return true;
-		}
-
-		public static bool operator ==(Bounds lhs, Bounds rhs) { return lhs.center == rhs.center && lhs.extents == rhs.extents; }
-		public static bool operator !=(Bounds lhs, Bounds rhs) { return !(lhs == rhs); }
-
 		public override bool Equals(object other) { return other is Bounds && Equals((Bounds)other); }
 		public bool Equals(Bounds other) { return center.Equals(other.center) && extents.Equals(other.extents); }
 		public override int GetHashCode() { return center.GetHashCode() ^ (extents.GetHashCode() << 2); }
 
 		public override string ToString() { return "Center: " + m_Center + ", Extents: " + m_Extents; }
-		public string ToString(string format) { return "Center: " + m_Center.ToString(format) + ", Extents: " + m_Extents.ToString(format); }
 	}
 }

@@ -17,15 +17,11 @@ namespace UnityEngine
 		public float orthographicSize = 5f;
 		public float depth;
 		public int cullingMask = -1;
-		public int eventMask = -1;
 		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
 		public Color backgroundColor = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0f);
 		/// <summary>The viewport on the screen, in 0..1 of the screen's width and height.</summary>
 		public Rect rect = new Rect(0f, 0f, 1f, 1f);
 		public RenderTexture targetTexture;
-		public bool useOcclusionCulling = true;
-		public float[] layerCullDistances = new float[32];
-		public bool hdr;
 
 		private bool hasCustomAspect;
 		private float customAspect;
@@ -74,22 +70,6 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>The camera rendering right now: none here (nothing renders).</summary>
-		public static Camera current
-		{
-			get { return null; }
-		}
-
-		public static Camera[] allCameras
-		{
-			get { return liveCameras().ToArray(); }
-		}
-
-		public static int allCamerasCount
-		{
-			get { return liveCameras().Count; }
-		}
-
 		// ---- sizes ----
 
 		/// <summary>The viewport in screen pixels (of the target texture when there is one).</summary>
@@ -111,16 +91,6 @@ namespace UnityEngine
 			}
 		}
 
-		public int pixelWidth
-		{
-			get { return (int)pixelRect.width; }
-		}
-
-		public int pixelHeight
-		{
-			get { return (int)pixelRect.height; }
-		}
-
 		/// <summary>Width over height of the viewport unless set.</summary>
 		public float aspect
 		{
@@ -137,11 +107,6 @@ namespace UnityEngine
 				hasCustomAspect = true;
 				customAspect = value;
 			}
-		}
-
-		public void ResetAspect()
-		{
-			hasCustomAspect = false;
 		}
 
 		// ---- matrices ----
@@ -184,11 +149,6 @@ namespace UnityEngine
 				hasCustomProjection = true;
 				customProjection = value;
 			}
-		}
-
-		public void ResetProjectionMatrix()
-		{
-			hasCustomProjection = false;
 		}
 
 		// ---- conversions ----
@@ -255,18 +215,6 @@ namespace UnityEngine
 		// ---- rendering (nothing is drawn) ----
 
 		public void Render()
-		{
-		}
-
-		public void RenderWithShader(Shader shader, string replacementTag)
-		{
-		}
-
-		public void SetReplacementShader(Shader shader, string replacementTag)
-		{
-		}
-
-		public void ResetReplacementShader()
 		{
 		}
 	}

@@ -9,16 +9,10 @@ namespace UnityEngine
 		public Vector3 center = Vector3.zero;
 		public float radius = 0.5f;
 		public float height = 2f;
-		public float slopeLimit = 45f;
 		public float stepOffset = 0.3f;
 		public float skinWidth = 0.08f;
-		public float minMoveDistance = 0.001f;
-		public bool detectCollisions = true;
-		public bool enableOverlapRecovery = true;
 
 		private bool grounded;
-		private CollisionFlags lastFlags = CollisionFlags.None;
-		private Vector3 lastVelocity = Vector3.zero;
 
 		internal override void localBox(out Vector3 c, out Vector3 s)
 		{
@@ -29,17 +23,6 @@ namespace UnityEngine
 		public bool isGrounded
 		{
 			get { return grounded; }
-		}
-
-		public CollisionFlags collisionFlags
-		{
-			get { return lastFlags; }
-		}
-
-		/// <summary>The speed of the last Move (its motion over that frame's Time.deltaTime).</summary>
-		public Vector3 velocity
-		{
-			get { return lastVelocity; }
 		}
 
 		/// <summary>Moves the transform by motion; a downward move lands on the highest solid top that lies between
@@ -63,21 +46,8 @@ namespace UnityEngine
 				}
 			}
 			t.position = target;
-			lastFlags = flags;
 			grounded = (flags & CollisionFlags.Below) != 0;
-			lastVelocity = Time.deltaTime > 0f ? (target - start) / Time.deltaTime : Vector3.zero;
 			return flags;
-		}
-
-		/// <summary>Moves at speed (units a second) along the ground, falling when there is none; true when
-		/// grounded afterwards.</summary>
-		public bool SimpleMove(Vector3 speed)
-		{
-			float dt = Time.deltaTime;
-			Vector3 m = new Vector3(speed.x, 0f, speed.z) * dt;
-			m.y = grounded ? -skinWidth : Physics.gravity.y * dt * dt;
-			Move(m);
-			return grounded;
 		}
 
 		private bool findGround(Vector3 footCenter, Vector3 extents, float highest, float lowest, out float top)

@@ -8,7 +8,6 @@ namespace UnityEngine
 		private bool isEnabled = true;
 
 		public bool isTrigger;
-		public float contactOffset = 0.01f;
 
 		public bool enabled
 		{
@@ -82,11 +81,6 @@ namespace UnityEngine
 		}
 
 		public Vector3 ClosestPointOnBounds(Vector3 position)
-		{
-			return bounds.ClosestPoint(position);
-		}
-
-		public Vector3 ClosestPoint(Vector3 position)
 		{
 			return bounds.ClosestPoint(position);
 		}

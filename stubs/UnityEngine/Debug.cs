@@ -15,8 +15,6 @@ namespace UnityEngine
 			get { return false; }
 		}
 
-		public static bool developerConsoleVisible { get; set; }
-
 		private static string text(object message)
 		{
 			return message == null ? "Null" : message.ToString();
@@ -27,24 +25,9 @@ namespace UnityEngine
 			Console.WriteLine(text(message));
 		}
 
-		public static void Log(object message, Object context)
-		{
-			Log(message);
-		}
-
-		public static void LogFormat(string format, params object[] args)
-		{
-			Log(string.Format(format, args));
-		}
-
 		public static void LogWarning(object message)
 		{
 			Console.WriteLine("Warning: " + text(message));
-		}
-
-		public static void LogWarning(object message, Object context)
-		{
-			LogWarning(message);
 		}
 
 		public static void LogError(object message)
@@ -54,16 +37,6 @@ namespace UnityEngine
 				errors.Add(line);
 			}
 			Console.WriteLine(line);
-		}
-
-		public static void LogError(object message, Object context)
-		{
-			LogError(message);
-		}
-
-		public static void LogErrorFormat(string format, params object[] args)
-		{
-			LogError(string.Format(format, args));
 		}
 
 		public static void LogException(Exception exception)
@@ -85,13 +58,8 @@ namespace UnityEngine
 		}
 
 		public static void DrawLine(Vector3 start, Vector3 end) {}
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) {}
-		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) {}
-		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration, bool depthTest) {}
 		public static void DrawRay(Vector3 start, Vector3 dir) {}
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color) {}
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) {}
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration, bool depthTest) {}
 
 		internal static void reset()
 		{

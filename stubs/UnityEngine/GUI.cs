@@ -4,16 +4,7 @@ namespace UnityEngine
 {
 	public static class GUI
 	{
-		public static Color color = Color.white;
-		public static int depth;
-		public static bool enabled = true;
-
 		public static bool Button(Rect position, string text)
-		{
-			return false;
-		}
-
-		public static bool Button(Rect position, Texture image)
 		{
 			return false;
 		}
@@ -23,14 +14,6 @@ namespace UnityEngine
 		}
 
 		public static void Label(Rect position, Texture image)
-		{
-		}
-
-		public static void Box(Rect position, string text)
-		{
-		}
-
-		public static void DrawTexture(Rect position, Texture image)
 		{
 		}
 	}

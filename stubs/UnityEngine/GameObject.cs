@@ -97,27 +97,12 @@ namespace UnityEngine
 			}
 		}
 
-		public bool active
-		{
-			get { return activeInHierarchy; }
-			set { SetActive(value); }
-		}
-
 		public void SetActive(bool value)
 		{
 			if(destroyed) {
 				return;
 			}
 			selfActive = value;
-			Player.refreshActivation(this);
-		}
-
-		/// <summary>Sets the object and all its children active or inactive (old Unity call).</summary>
-		public void SetActiveRecursively(bool state)
-		{
-			foreach(Transform t in ownTransform.subtree()) {
-				t.gameObject.selfActive = state;
-			}
 			Player.refreshActivation(this);
 		}
 
@@ -173,16 +158,6 @@ namespace UnityEngine
 			return (T)AddComponent(typeof(T));
 		}
 
-		public Component AddComponent(string className)
-		{
-			Type t = Player.findType(className);
-			if(t == null || !typeof(Component).IsAssignableFrom(t)) {
-				Debug.LogError("AddComponent: class '" + className + "' can not be found");
-				return null;
-			}
-			return AddComponent(t);
-		}
-
 		public Component GetComponent(Type type)
 		{
 			foreach(Component c in componentList) {
@@ -203,23 +178,6 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public Component GetComponent(string type)
-		{
-			foreach(Component c in componentList) {
-				if(!c.destroyed && (c.GetType().Name == type || c.GetType().FullName == type)) {
-					return c;
-				}
-			}
-			return null;
-		}
-
-		public Component[] GetComponents(Type type)
-		{
-			List<Component> list = new List<Component>();
-			collect(type, list);
-			return typedArray(type, list);
-		}
-
 		public T[] GetComponents<T>()
 		{
 			List<T> list = new List<T>();
@@ -229,12 +187,6 @@ namespace UnityEngine
 				}
 			}
 			return list.ToArray();
-		}
-
-		public void GetComponents<T>(List<T> results)
-		{
-			results.Clear();
-			results.AddRange(GetComponents<T>());
 		}
 
 		private void collect(Type type, List<Component> list)
@@ -268,11 +220,6 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>()
 		{
 			return (T)(object)GetComponentInChildren(typeof(T), false);
-		}
-
-		public T GetComponentInChildren<T>(bool includeInactive)
-		{
-			return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
 		}
 
 		public Component[] GetComponentsInChildren(Type type)
@@ -318,62 +265,11 @@ namespace UnityEngine
 			return result;
 		}
 
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
-		{
-			results.Clear();
-			results.AddRange(GetComponentsInChildren<T>(includeInactive));
-		}
-
-		public Component GetComponentInParent(Type type)
-		{
-			for(Transform t = ownTransform; !ReferenceEquals(t, null); t = t.parent) {
-				if(!t.gameObject.activeInHierarchy) {
-					continue;
-				}
-				Component c = t.gameObject.GetComponent(type);
-				if(c != null) {
-					return c;
-				}
-			}
-			return null;
-		}
-
-		public T GetComponentInParent<T>()
-		{
-			return (T)(object)GetComponentInParent(typeof(T));
-		}
-
-		public Component[] GetComponentsInParent(Type type, bool includeInactive = false)
-		{
-			List<Component> list = new List<Component>();
-			for(Transform t = ownTransform; !ReferenceEquals(t, null); t = t.parent) {
-				if(includeInactive || t.gameObject.activeInHierarchy) {
-					t.gameObject.collect(type, list);
-				}
-			}
-			return typedArray(type, list);
-		}
-
-		public T[] GetComponentsInParent<T>(bool includeInactive = false)
-		{
-			Component[] all = GetComponentsInParent(typeof(T), includeInactive);
-			T[] result = new T[all.Length];
-			for(int i = 0; i < all.Length; i++) {
-				result[i] = (T)(object)all[i];
-			}
-			return result;
-		}
-
 		// ---- messages ----
 
 		public void SendMessage(string methodName)
 		{
 			SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
-		public void SendMessage(string methodName, object value)
-		{
-			SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
 		}
 
 		public void SendMessage(string methodName, SendMessageOptions options)
@@ -386,62 +282,6 @@ namespace UnityEngine
 			bool received = Messages.sendToObject(this, methodName, value, true);
 			if(!received && options == SendMessageOptions.RequireReceiver) {
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-			}
-		}
-
-		public void BroadcastMessage(string methodName)
-		{
-			BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter)
-		{
-			BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
-		}
-
-		public void BroadcastMessage(string methodName, SendMessageOptions options)
-		{
-			BroadcastMessage(methodName, null, options);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-		{
-			bool received = false;
-			foreach(Transform t in ownTransform.subtree()) {
-				if(Messages.sendToObject(t.gameObject, methodName, parameter, true)) {
-					received = true;
-				}
-			}
-			if(!received && options == SendMessageOptions.RequireReceiver) {
-				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-			}
-		}
-
-		public void SendMessageUpwards(string methodName)
-		{
-			SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
-		public void SendMessageUpwards(string methodName, object value)
-		{
-			SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver);
-		}
-
-		public void SendMessageUpwards(string methodName, SendMessageOptions options)
-		{
-			SendMessageUpwards(methodName, null, options);
-		}
-
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-		{
-			bool received = false;
-			for(Transform t = ownTransform; !ReferenceEquals(t, null); t = t.parent) {
-				if(Messages.sendToObject(t.gameObject, methodName, value, true)) {
-					received = true;
-				}
-			}
-			if(!received && options == SendMessageOptions.RequireReceiver) {
-				Debug.LogError("SendMessageUpwards " + methodName + " has no receiver!");
 			}
 		}
 

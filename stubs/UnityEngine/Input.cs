@@ -26,7 +26,6 @@ namespace UnityEngine
 			public bool hasMouse;
 			public Vector3 mousePos;
 			public readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
-			public string typed = "";
 		}
 
 		private static readonly List<FrameState> queue = new List<FrameState>();
@@ -37,7 +36,6 @@ namespace UnityEngine
 		private static Vector3 mousePos;
 		private static Vector3 mouseDelta;
 		private static Touch[] touchList = new Touch[0];
-		private static string typedNow = "";
 		// the finger currently down, for deltaPosition and tapCount
 		private static Vector2 lastTouchPos;
 		private static int currentTapCount;
@@ -98,45 +96,13 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>A key pressed for one frame (down and held that frame, up the next); printable keys also
-		/// type their character into inputString.</summary>
+		/// <summary>A key pressed for one frame (down and held that frame, up the next).</summary>
 		public static void simulateKey(KeyCode key)
 		{
 			FrameState down = new FrameState();
 			down.held.Add(key);
-			down.typed = typedChar(key);
 			queue.Add(down);
 			queue.Add(new FrameState());
-		}
-
-		/// <summary>True while simulated input is still waiting to play out.</summary>
-		public static bool simulationPending
-		{
-			get { return queue.Count > 0; }
-		}
-
-		private static string typedChar(KeyCode key)
-		{
-			if(key >= KeyCode.A && key <= KeyCode.Z) {
-				return ((char)key).ToString();
-			}
-			if(key >= KeyCode.Alpha0 && key <= KeyCode.Alpha9) {
-				return ((char)key).ToString();
-			}
-			if(key >= KeyCode.Keypad0 && key <= KeyCode.Keypad9) {
-				return ((char)('0' + (key - KeyCode.Keypad0))).ToString();
-			}
-			switch(key) {
-				case KeyCode.Space: return " ";
-				case KeyCode.Return: return "\n";
-				case KeyCode.KeypadEnter: return "\n";
-				case KeyCode.Backspace: return "\b";
-				default:
-					if((int)key > 32 && (int)key < 127) {
-						return ((char)key).ToString();
-					}
-					return "";
-			}
 		}
 
 		/// <summary>Start of a frame (Player.beforeFrame): the next simulated frame becomes what the device shows;
@@ -169,7 +135,6 @@ namespace UnityEngine
 				mousePos = f.mousePos;
 			}
 			mouseDelta = mousePos - oldMouse;
-			typedNow = f.typed;
 			if(f.hasTouch) {
 				Touch t = new Touch();
 				t.fingerId = 0;
@@ -213,7 +178,6 @@ namespace UnityEngine
 			mousePos = Vector3.zero;
 			mouseDelta = Vector3.zero;
 			touchList = new Touch[0];
-			typedNow = "";
 			lastTouchPos = Vector2.zero;
 			currentTapCount = 0;
 			lastTapCount = 0;
@@ -223,18 +187,9 @@ namespace UnityEngine
 
 		// ---- touches ----
 
-		public static bool multiTouchEnabled { get; set; } = true;
-		public static bool simulateMouseWithTouches { get; set; } = true;
-		public static bool touchSupported { get { return true; } }
-
 		public static int touchCount
 		{
 			get { return touchList.Length; }
-		}
-
-		public static Touch[] touches
-		{
-			get { return (Touch[])touchList.Clone(); }
 		}
 
 		public static Touch GetTouch(int index)
@@ -247,16 +202,9 @@ namespace UnityEngine
 
 		// ---- mouse ----
 
-		public static bool mousePresent { get { return true; } }
-
 		public static Vector3 mousePosition
 		{
 			get { return mousePos; }
-		}
-
-		public static Vector2 mouseScrollDelta
-		{
-			get { return Vector2.zero; }
 		}
 
 		public static bool GetMouseButton(int button)
@@ -287,79 +235,6 @@ namespace UnityEngine
 		public static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return pressed.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return released.Contains(key); }
-		public static bool GetKey(string name) { return held.Contains(keyNamed(name)); }
-		public static bool GetKeyDown(string name) { return pressed.Contains(keyNamed(name)); }
-		public static bool GetKeyUp(string name) { return released.Contains(keyNamed(name)); }
-
-		/// <summary>Any key or mouse button held this frame.</summary>
-		public static bool anyKey
-		{
-			get { return held.Count > 0; }
-		}
-
-		/// <summary>Any key or mouse button went down this frame.</summary>
-		public static bool anyKeyDown
-		{
-			get { return pressed.Count > 0; }
-		}
-
-		/// <summary>The characters typed this frame ("\n" for Return, "\b" for Backspace).</summary>
-		public static string inputString
-		{
-			get { return typedNow; }
-		}
-
-		/// <summary>Unity's key names ("a", "1", "space", "up", "left shift", "f1", "[1]", "mouse 0", ...).</summary>
-		private static KeyCode keyNamed(string name)
-		{
-			string n = name == null ? "" : name.Trim().ToLowerInvariant();
-			if(n.Length == 1) {
-				char c = n[0];
-				if((c >= 'a' && c <= 'z') || (c >= '0' && c <= '9')) {
-					return (KeyCode)c;
-				}
-			}
-			if(n.Length == 3 && n[0] == '[' && n[2] == ']' && n[1] >= '0' && n[1] <= '9') {
-				return KeyCode.Keypad0 + (n[1] - '0');
-			}
-			if(n.Length >= 2 && n[0] == 'f') {
-				int f;
-				if(int.TryParse(n.Substring(1), out f) && f >= 1 && f <= 15) {
-					return KeyCode.F1 + (f - 1);
-				}
-			}
-			if(n.StartsWith("mouse ")) {
-				int b;
-				if(int.TryParse(n.Substring(6), out b) && b >= 0 && b <= 6) {
-					return KeyCode.Mouse0 + b;
-				}
-			}
-			switch(n) {
-				case "space": return KeyCode.Space;
-				case "escape": return KeyCode.Escape;
-				case "return": return KeyCode.Return;
-				case "enter": return KeyCode.KeypadEnter;
-				case "tab": return KeyCode.Tab;
-				case "backspace": return KeyCode.Backspace;
-				case "delete": return KeyCode.Delete;
-				case "up": return KeyCode.UpArrow;
-				case "down": return KeyCode.DownArrow;
-				case "left": return KeyCode.LeftArrow;
-				case "right": return KeyCode.RightArrow;
-				case "left shift": return KeyCode.LeftShift;
-				case "right shift": return KeyCode.RightShift;
-				case "left ctrl": return KeyCode.LeftControl;
-				case "right ctrl": return KeyCode.RightControl;
-				case "left alt": return KeyCode.LeftAlt;
-				case "right alt": return KeyCode.RightAlt;
-				case "home": return KeyCode.Home;
-				case "end": return KeyCode.End;
-				case "page up": return KeyCode.PageUp;
-				case "page down": return KeyCode.PageDown;
-				case "insert": return KeyCode.Insert;
-			}
-			throw new ArgumentException("Input Key named: " + name + " is unknown");
-		}
 
 		// ---- axes and buttons (Unity's default Input Manager set-up) ----
 
@@ -379,15 +254,6 @@ namespace UnityEngine
 				default:
 					return 0f;
 			}
-		}
-
-		public static float GetAxisRaw(string axisName)
-		{
-			float v = GetAxis(axisName);
-			if(axisName == "Mouse X" || axisName == "Mouse Y") {
-				return v;
-			}
-			return v > 0f ? 1f : (v < 0f ? -1f : 0f);
 		}
 
 		private static float keyAxis(KeyCode pos1, KeyCode pos2, KeyCode neg1, KeyCode neg2)
@@ -450,13 +316,6 @@ namespace UnityEngine
 				}
 			}
 			return any;
-		}
-
-		public static void ResetInputAxes()
-		{
-			pressed = new HashSet<KeyCode>();
-			released = new HashSet<KeyCode>();
-			mouseDelta = Vector3.zero;
 		}
 	}
 }

@@ -5,12 +5,7 @@ namespace UnityEngine
 	public class Light : Behaviour
 	{
 		public LightType type = LightType.Point;
-		public Color color = Color.white;
-		public float intensity = 1f;
-		public float range = 10f;
-		public float spotAngle = 30f;
 		public LightShadows shadows = LightShadows.None;
-		public float shadowStrength = 1f;
 		public LightRenderMode renderMode = LightRenderMode.Auto;
 		/// <summary>Layers the light lights (all by default).</summary>
 		public int cullingMask = -1;

@@ -52,30 +52,11 @@ namespace UnityEngine
 			set { SetTexture("_MainTex", value); }
 		}
 
-		public Vector2 mainTextureOffset
-		{
-			get { return GetTextureOffset("_MainTex"); }
-			set { SetTextureOffset("_MainTex", value); }
-		}
-
-		public Vector2 mainTextureScale
-		{
-			get { return GetTextureScale("_MainTex"); }
-			set { SetTextureScale("_MainTex", value); }
-		}
-
 		/// <summary>The queue set on the material, else the shader's.</summary>
 		public int renderQueue
 		{
 			get { return queue >= 0 ? queue : (shader == null ? 2000 : shader.renderQueue); }
 			set { queue = value; }
-		}
-
-		/// <summary>True for the usual "_Color" and "_MainTex" and for every property set on the material.</summary>
-		public bool HasProperty(string propertyName)
-		{
-			return propertyName == "_Color" || propertyName == "_MainTex" || colors.ContainsKey(propertyName)
-				|| floats.ContainsKey(propertyName) || vectors.ContainsKey(propertyName) || textures.ContainsKey(propertyName);
 		}
 
 		public void SetColor(string propertyName, Color value)
@@ -94,31 +75,9 @@ namespace UnityEngine
 			floats[propertyName] = value;
 		}
 
-		public float GetFloat(string propertyName)
-		{
-			float f;
-			return floats.TryGetValue(propertyName, out f) ? f : 0f;
-		}
-
-		public void SetInt(string propertyName, int value)
-		{
-			floats[propertyName] = value;
-		}
-
-		public int GetInt(string propertyName)
-		{
-			return (int)GetFloat(propertyName);
-		}
-
 		public void SetVector(string propertyName, Vector4 value)
 		{
 			vectors[propertyName] = value;
-		}
-
-		public Vector4 GetVector(string propertyName)
-		{
-			Vector4 v;
-			return vectors.TryGetValue(propertyName, out v) ? v : Vector4.zero;
 		}
 
 		public void SetTexture(string propertyName, Texture value)
@@ -130,28 +89,6 @@ namespace UnityEngine
 		{
 			Texture t;
 			return textures.TryGetValue(propertyName, out t) ? t : null;
-		}
-
-		public void SetTextureOffset(string propertyName, Vector2 value)
-		{
-			texOffsets[propertyName] = value;
-		}
-
-		public Vector2 GetTextureOffset(string propertyName)
-		{
-			Vector2 v;
-			return texOffsets.TryGetValue(propertyName, out v) ? v : Vector2.zero;
-		}
-
-		public void SetTextureScale(string propertyName, Vector2 value)
-		{
-			texScales[propertyName] = value;
-		}
-
-		public Vector2 GetTextureScale(string propertyName)
-		{
-			Vector2 v;
-			return texScales.TryGetValue(propertyName, out v) ? v : Vector2.one;
 		}
 	}
 }

@@ -12,13 +12,6 @@ namespace UnityEngine
 		public float m02, m12, m22, m32;
 		public float m03, m13, m23, m33;
 
-		public Matrix4x4(Vector4 column0, Vector4 column1, Vector4 column2, Vector4 column3) {
-			m00 = column0.x; m01 = column1.x; m02 = column2.x; m03 = column3.x;
-			m10 = column0.y; m11 = column1.y; m12 = column2.y; m13 = column3.y;
-			m20 = column0.z; m21 = column1.z; m22 = column2.z; m23 = column3.z;
-			m30 = column0.w; m31 = column1.w; m32 = column2.w; m33 = column3.w;
-		}
-
 		public float this[int row, int column] {
 			get { return this[row + column * 4]; }
 			set { this[row + column * 4] = value; }
@@ -55,13 +48,6 @@ namespace UnityEngine
 		}
 
 		public Vector4 GetColumn(int index) { return new Vector4(this[0, index], this[1, index], this[2, index], this[3, index]); }
-		public Vector4 GetRow(int index) { return new Vector4(this[index, 0], this[index, 1], this[index, 2], this[index, 3]); }
-		public void SetColumn(int index, Vector4 column) {
-			this[0, index] = column.x; this[1, index] = column.y; this[2, index] = column.z; this[3, index] = column.w;
-		}
-		public void SetRow(int index, Vector4 row) {
-			this[index, 0] = row.x; this[index, 1] = row.y; this[index, 2] = row.z; this[index, 3] = row.w;
-		}
 
 		public static Matrix4x4 operator *(Matrix4x4 lhs, Matrix4x4 rhs) {
 			Matrix4x4 r = new Matrix4x4();
@@ -100,14 +86,6 @@ namespace UnityEngine
 			r.z = m20 * point.x + m21 * point.y + m22 * point.z + m23;
 			return r;
 		}
-		/// <summary>Transforms a direction (no translation).</summary>
-		public Vector3 MultiplyVector(Vector3 vector) {
-			Vector3 r;
-			r.x = m00 * vector.x + m01 * vector.y + m02 * vector.z;
-			r.y = m10 * vector.x + m11 * vector.y + m12 * vector.z;
-			r.z = m20 * vector.x + m21 * vector.y + m22 * vector.z;
-			return r;
-		}
 
 		public static Matrix4x4 Translate(Vector3 vector) {
 			Matrix4x4 m = identity;
@@ -140,7 +118,6 @@ namespace UnityEngine
 			m.m03 = pos.x; m.m13 = pos.y; m.m23 = pos.z;
 			return m;
 		}
-		public void SetTRS(Vector3 pos, Quaternion q, Vector3 s) { this = TRS(pos, q, s); }
 
 		/// <summary>OpenGL-style perspective projection (fov in degrees, vertical).</summary>
 		public static Matrix4x4 Perspective(float fov, float aspect, float zNear, float zFar) {
@@ -163,45 +140,6 @@ namespace UnityEngine
 			m.m13 = -(top + bottom) / (top - bottom);
 			m.m23 = -(zFar + zNear) / (zFar - zNear);
 			return m;
-		}
-		public static Matrix4x4 Frustum(float left, float right, float bottom, float top, float zNear, float zFar) {
-			Matrix4x4 m = new Matrix4x4();
-			m.m00 = 2f * zNear / (right - left);
-			m.m02 = (right + left) / (right - left);
-			m.m11 = 2f * zNear / (top - bottom);
-			m.m12 = (top + bottom) / (top - bottom);
-			m.m22 = -(zFar + zNear) / (zFar - zNear);
-			m.m23 = -2f * zFar * zNear / (zFar - zNear);
-			m.m32 = -1f;
-			return m;
-		}
-		/// <summary>Matrix placing an object at from, its +z looking at to.</summary>
-		public static Matrix4x4 LookAt(Vector3 from, Vector3 to, Vector3 up) {
-			return TRS(from, Quaternion.LookRotation(to - from, up), Vector3.one);
-		}
-
-		public Matrix4x4 transpose { get { return Transpose(this); } }
-		public static Matrix4x4 Transpose(Matrix4x4 m) {
-			Matrix4x4 r = new Matrix4x4();
-			for (int i = 0; i < 4; i++) for (int j = 0; j < 4; j++) r[i, j] = m[j, i];
-			return r;
-		}
-
-		public float determinant { get { return Determinant(this); } }
-		public static float Determinant(Matrix4x4 m) {
-			float s0 = m.m00 * m.m11 - m.m10 * m.m01;
-			float s1 = m.m00 * m.m12 - m.m10 * m.m02;
-			float s2 = m.m00 * m.m13 - m.m10 * m.m03;
-			float s3 = m.m01 * m.m12 - m.m11 * m.m02;
-			float s4 = m.m01 * m.m13 - m.m11 * m.m03;
-			float s5 = m.m02 * m.m13 - m.m12 * m.m03;
-			float c5 = m.m22 * m.m33 - m.m32 * m.m23;
-			float c4 = m.m21 * m.m33 - m.m31 * m.m23;
-			float c3 = m.m21 * m.m32 - m.m31 * m.m22;
-			float c2 = m.m20 * m.m33 - m.m30 * m.m23;
-			float c1 = m.m20 * m.m32 - m.m30 * m.m22;
-			float c0 = m.m20 * m.m31 - m.m30 * m.m21;
-			return s0 * c5 - s1 * c4 + s2 * c3 + s3 * c2 - s4 * c1 + s5 * c0;
 		}
 
 		public Matrix4x4 inverse { get { return Inverse(this); } }
@@ -241,29 +179,6 @@ namespace UnityEngine
 			r.m33 = (m.m20 * s3 - m.m21 * s1 + m.m22 * s0) * inv;
 			return r;
 		}
-
-		public bool isIdentity { get { return this == identity; } }
-
-		/// <summary>Rotation part (assumes no shear).</summary>
-		public Quaternion rotation {
-			get {
-				Vector3 r = new Vector3(m00, m10, m20).normalized;
-				Vector3 u = new Vector3(m01, m11, m21).normalized;
-				Vector3 f = new Vector3(m02, m12, m22).normalized;
-				return Quaternion.FromBasis(r, u, f);
-			}
-		}
-		public Vector3 lossyScale {
-			get {
-				return new Vector3(new Vector3(m00, m10, m20).magnitude, new Vector3(m01, m11, m21).magnitude, new Vector3(m02, m12, m22).magnitude);
-			}
-		}
-
-		public static bool operator ==(Matrix4x4 lhs, Matrix4x4 rhs) {
-			return lhs.GetColumn(0) == rhs.GetColumn(0) && lhs.GetColumn(1) == rhs.GetColumn(1)
-				&& lhs.GetColumn(2) == rhs.GetColumn(2) && lhs.GetColumn(3) == rhs.GetColumn(3);
-		}
-		public static bool operator !=(Matrix4x4 lhs, Matrix4x4 rhs) { return !(lhs == rhs); }
 
 		public override bool Equals(object other) { return other is Matrix4x4 && Equals((Matrix4x4)other); }
 		public bool Equals(Matrix4x4 other) {

@@ -57,54 +57,16 @@ namespace UnityEngine
 			}
 		}
 
-		public Vector3[] normals
-		{
-			get { return copyOf(meshNormals); }
-			set { meshNormals = copyOf(value); }
-		}
-
-		public Vector4[] tangents
-		{
-			get { return copyOf(meshTangents); }
-			set { meshTangents = copyOf(value); }
-		}
-
 		public Vector2[] uv
 		{
 			get { return copyOf(meshUv); }
 			set { meshUv = copyOf(value); }
 		}
 
-		public Vector2[] uv2
-		{
-			get { return copyOf(meshUv2); }
-			set { meshUv2 = copyOf(value); }
-		}
-
 		public Color[] colors
 		{
 			get { return copyOf(meshColors); }
 			set { meshColors = copyOf(value); }
-		}
-
-		public Color32[] colors32
-		{
-			get
-			{
-				Color32[] c = new Color32[meshColors.Length];
-				for(int i = 0; i < c.Length; i++) {
-					c[i] = meshColors[i];
-				}
-				return c;
-			}
-			set
-			{
-				Color32[] v = copyOf(value);
-				meshColors = new Color[v.Length];
-				for(int i = 0; i < v.Length; i++) {
-					meshColors[i] = v[i];
-				}
-			}
 		}
 
 		/// <summary>All sub-meshes' triangles; setting it makes a single sub-mesh.</summary>
@@ -131,11 +93,6 @@ namespace UnityEngine
 					subMeshes = new int[][] { t };
 				}
 			}
-		}
-
-		public int vertexCount
-		{
-			get { return meshVertices.Length; }
 		}
 
 		public int subMeshCount
@@ -188,14 +145,6 @@ namespace UnityEngine
 			}
 		}
 
-		public int[] GetTriangles(int submesh)
-		{
-			if(submesh < 0 || submesh >= subMeshes.Length) {
-				throw new ArgumentException("GetTriangles: sub-mesh " + submesh + " out of range (" + subMeshes.Length + ")");
-			}
-			return (int[])subMeshes[submesh].Clone();
-		}
-
 		/// <summary>Empties the mesh's arrays.</summary>
 		public void Clear()
 		{
@@ -207,11 +156,6 @@ namespace UnityEngine
 			meshColors = new Color[0];
 			subMeshes = new int[][] { new int[0] };
 			meshBounds = new Bounds(Vector3.zero, Vector3.zero);
-		}
-
-		public void Clear(bool keepVertexLayout)
-		{
-			Clear();
 		}
 
 		/// <summary>Bounds of the vertices (in the mesh's own space).</summary>
@@ -228,32 +172,6 @@ namespace UnityEngine
 				max = Vector3.Max(max, v);
 			}
 			meshBounds = new Bounds((min + max) * 0.5f, max - min);
-		}
-
-		/// <summary>Each vertex's normal: the normalised sum of the normals of the triangles that use it.</summary>
-		public void RecalculateNormals()
-		{
-			Vector3[] n = new Vector3[meshVertices.Length];
-			foreach(int[] s in subMeshes) {
-				for(int i = 0; i + 2 < s.Length; i += 3) {
-					Vector3 a = meshVertices[s[i]];
-					Vector3 b = meshVertices[s[i + 1]];
-					Vector3 c = meshVertices[s[i + 2]];
-					Vector3 face = Vector3.Cross(b - a, c - a);
-					n[s[i]] += face;
-					n[s[i + 1]] += face;
-					n[s[i + 2]] += face;
-				}
-			}
-			for(int i = 0; i < n.Length; i++) {
-				n[i] = n[i].normalized;
-			}
-			meshNormals = n;
-		}
-
-		/// <summary>Marks the mesh as often changed (a drawing hint in Unity).</summary>
-		public void MarkDynamic()
-		{
 		}
 	}
 }

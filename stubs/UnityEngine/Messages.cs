@@ -42,12 +42,6 @@ namespace UnityEngine
 			return found;
 		}
 
-		/// <summary>Does the target's class have a message of that name?</summary>
-		internal static bool has(object target, string name)
-		{
-			return methods(target.GetType(), name).Length > 0;
-		}
-
 		private static MethodInfo choose(MethodInfo[] candidates, object arg, bool hasArg)
 		{
 			MethodInfo none = null;

@@ -7,8 +7,6 @@ namespace UnityEngine
 {
 	public class MonoBehaviour : Behaviour
 	{
-		public bool useGUILayout { get; set; } = true;
-
 		public static void print(object message)
 		{
 			Debug.Log(message);
@@ -17,11 +15,6 @@ namespace UnityEngine
 		// ---- coroutines ----
 
 		public Coroutine StartCoroutine(IEnumerator routine)
-		{
-			return startRoutine(routine, null);
-		}
-
-		public Coroutine StartCoroutine_Auto(IEnumerator routine)
 		{
 			return startRoutine(routine, null);
 		}
@@ -78,11 +71,6 @@ namespace UnityEngine
 			Player.stopCoroutines(this, c => c.methodName == methodName);
 		}
 
-		public void StopCoroutine(IEnumerator routine)
-		{
-			Player.stopCoroutines(this, c => c.routine == routine);
-		}
-
 		public void StopCoroutine(Coroutine routine)
 		{
 			Player.stopCoroutines(this, c => c == routine);
@@ -103,26 +91,6 @@ namespace UnityEngine
 		public void InvokeRepeating(string methodName, float time, float repeatRate)
 		{
 			Player.addInvoke(this, methodName, time, repeatRate);
-		}
-
-		public void CancelInvoke()
-		{
-			Player.cancelInvokes(this, null);
-		}
-
-		public void CancelInvoke(string methodName)
-		{
-			Player.cancelInvokes(this, methodName);
-		}
-
-		public bool IsInvoking()
-		{
-			return Player.isInvoking(this, null);
-		}
-
-		public bool IsInvoking(string methodName)
-		{
-			return Player.isInvoking(this, methodName);
 		}
 	}
 }

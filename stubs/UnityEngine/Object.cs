@@ -24,8 +24,6 @@ namespace UnityEngine
 			set { objectName = value; }
 		}
 
-		public HideFlags hideFlags { get; set; }
-
 		public int GetInstanceID()
 		{
 			return instanceId;
@@ -92,33 +90,6 @@ namespace UnityEngine
 			Destroy(obj, 0f);
 		}
 
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
-		{
-			DestroyImmediate(obj);
-		}
-
-		public static void DestroyImmediate(Object obj)
-		{
-			if(!isAlive(obj)) {
-				return;
-			}
-			if(obj is Transform) {
-				Debug.LogError("Can't destroy Transform component of '" + obj.name + "'. Destroy the GameObject instead.");
-				return;
-			}
-			obj.destroyNow();
-		}
-
-		public static void DestroyObject(Object obj, float t)
-		{
-			Destroy(obj, t);
-		}
-
-		public static void DestroyObject(Object obj)
-		{
-			Destroy(obj, 0f);
-		}
-
 		/// <summary>Really destroys the object: messages, unlinking, marking as destroyed.</summary>
 		internal virtual void destroyNow()
 		{
@@ -142,11 +113,6 @@ namespace UnityEngine
 		public static Object Instantiate(Object original)
 		{
 			return Cloner.instantiate(original, false, Vector3.zero, Quaternion.identity);
-		}
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			return Cloner.instantiate(original, true, position, rotation);
 		}
 
 		public static T Instantiate<T>(T original) where T : Object
@@ -218,24 +184,5 @@ namespace UnityEngine
 			}
 			return result;
 		}
-
-		public static Object[] FindObjectsOfTypeAll(Type type)
-		{
-			return FindObjectsOfType(type);
-		}
-	}
-
-	[Flags]
-	public enum HideFlags
-	{
-		None = 0,
-		HideInHierarchy = 1,
-		HideInInspector = 2,
-		DontSaveInEditor = 4,
-		NotEditable = 8,
-		DontSaveInBuild = 16,
-		DontUnloadUnusedAsset = 32,
-		DontSave = 52,
-		HideAndDontSave = 61
 	}
 }

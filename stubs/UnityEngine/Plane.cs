@@ -13,40 +13,8 @@ namespace UnityEngine
 			m_Normal = Vector3.Normalize(inNormal);
 			m_Distance = -Vector3.Dot(m_Normal, inPoint);
 		}
-		public Plane(Vector3 inNormal, float d) {
-			m_Normal = Vector3.Normalize(inNormal);
-			m_Distance = d;
-		}
-		public Plane(Vector3 a, Vector3 b, Vector3 c) {
-			m_Normal = Vector3.Normalize(Vector3.Cross(b - a, c - a));
-			m_Distance = -Vector3.Dot(m_Normal, a);
-		}
 
-		public Vector3 normal { get { return m_Normal; } set { m_Normal = value; } }
-		public float distance { get { return m_Distance; } set { m_Distance = value; } }
-		public Plane flipped { get { return new Plane(-m_Normal, -m_Distance); } }
-
-		public void SetNormalAndPosition(Vector3 inNormal, Vector3 inPoint) {
-			m_Normal = Vector3.Normalize(inNormal);
-			m_Distance = -Vector3.Dot(m_Normal, inPoint);
-		}
-		public void Set3Points(Vector3 a, Vector3 b, Vector3 c) {
-			m_Normal = Vector3.Normalize(Vector3.Cross(b - a, c - a));
-			m_Distance = -Vector3.Dot(m_Normal, a);
-		}
-		public void Flip() { m_Normal = -m_Normal; m_Distance = -m_Distance; }
 		public void Translate(Vector3 translation) { m_Distance += Vector3.Dot(m_Normal, translation); }
-
-		public Vector3 ClosestPointOnPlane(Vector3 point) {
-			float d = Vector3.Dot(m_Normal, point) + m_Distance;
-			return point - m_Normal * d;
-		}
-		public float GetDistanceToPoint(Vector3 point) { return Vector3.Dot(m_Normal, point) + m_Distance; }
-		public bool GetSide(Vector3 point) { return Vector3.Dot(m_Normal, point) + m_Distance > 0f; }
-		public bool SameSide(Vector3 inPt0, Vector3 inPt1) {
-			float d0 = GetDistanceToPoint(inPt0), d1 = GetDistanceToPoint(inPt1);
-			return (d0 > 0f && d1 > 0f) || (d0 <= 0f && d1 <= 0f);
-		}
 
 		/// <summary>Distance along the ray to the plane; false when parallel or the hit lies behind the origin
 		/// (enter is then negative for a hit behind, 0 for parallel).</summary>

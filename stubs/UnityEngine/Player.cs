@@ -291,11 +291,6 @@ namespace UnityEngine
 			}
 		}
 
-		internal static bool loadingLevel
-		{
-			get { return pendingLevel != null; }
-		}
-
 		/// <summary>Sends OnApplicationQuit to every script on an active object.</summary>
 		public static void sendApplicationQuit()
 		{
@@ -506,16 +501,6 @@ namespace UnityEngine
 					inv.cancelled = true;
 				}
 			}
-		}
-
-		internal static bool isInvoking(MonoBehaviour owner, string methodName)
-		{
-			foreach(Invocation inv in invokes) {
-				if(!inv.cancelled && inv.owner == (object)owner && (methodName == null || inv.methodName == methodName)) {
-					return true;
-				}
-			}
-			return false;
 		}
 
 		private static readonly Dictionary<string, Type> typeCache = new Dictionary<string, Type>();

@@ -107,10 +107,6 @@ namespace UnityEngine
 		public static void SetFloat(string key, float value) { set(key, value); }
 		public static void SetString(string key, string value) { set(key, value ?? ""); }
 
-		public static int GetInt(string key) { return GetInt(key, 0); }
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
-		public static string GetString(string key) { return GetString(key, ""); }
-
 		public static int GetInt(string key, int defaultValue)
 		{
 			object v;
@@ -127,24 +123,6 @@ namespace UnityEngine
 		{
 			object v;
 			return key != null && prefs.TryGetValue(key, out v) && v is string ? (string)v : defaultValue;
-		}
-
-		public static bool HasKey(string key)
-		{
-			return key != null && prefs.ContainsKey(key);
-		}
-
-		public static void DeleteKey(string key)
-		{
-			if(key != null && prefs.Remove(key)) {
-				write();
-			}
-		}
-
-		public static void DeleteAll()
-		{
-			prefs.Clear();
-			write();
 		}
 
 		public static void Save()

@@ -7,7 +7,6 @@ namespace UnityEngine
 	{
 		public const int defaultSeed = 12345;
 
-		private static int s_Seed = defaultSeed;
 		private static System.Random s_Rng = new System.Random(defaultSeed);
 
 		static Random() {
@@ -15,13 +14,7 @@ namespace UnityEngine
 		}
 
 		public static void InitState(int seed) {
-			s_Seed = seed;
 			s_Rng = new System.Random(seed);
-		}
-
-		public static int seed {
-			get { return s_Seed; }
-			set { InitState(value); }
 		}
 
 		/// <summary>Uniform in [0, 1], both ends included.</summary>
@@ -37,14 +30,6 @@ namespace UnityEngine
 			return (int)(min - (long)(s_Rng.NextDouble() * ((long)min - max)));
 		}
 
-		public static Vector2 insideUnitCircle {
-			get {
-				while (true) {
-					float x = Range(-1f, 1f), y = Range(-1f, 1f);
-					if (x * x + y * y <= 1f) return new Vector2(x, y);
-				}
-			}
-		}
 		public static Vector3 insideUnitSphere {
 			get {
 				while (true) {
@@ -52,32 +37,6 @@ namespace UnityEngine
 					if (x * x + y * y + z * z <= 1f) return new Vector3(x, y, z);
 				}
 			}
-		}
-		public static Vector3 onUnitSphere {
-			get {
-				while (true) {
-					Vector3 v = insideUnitSphere;
-					float sq = v.sqrMagnitude;
-					if (sq > 1E-06f) return v / Mathf.Sqrt(sq);
-				}
-			}
-		}
-		public static Quaternion rotation {
-			get {
-				while (true) {
-					Quaternion q = new Quaternion(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f));
-					float sq = Quaternion.Dot(q, q);
-					if (sq > 1E-06f && sq <= 1f) return Quaternion.Normalize(q);
-				}
-			}
-		}
-		public static Quaternion rotationUniform { get { return rotation; } }
-
-		public static Color ColorHSV() { return ColorHSV(0f, 1f, 0f, 1f, 0f, 1f, 1f, 1f); }
-		public static Color ColorHSV(float hueMin, float hueMax, float saturationMin, float saturationMax, float valueMin, float valueMax, float alphaMin, float alphaMax) {
-			Color c = Color.HSVToRGB(Mathf.Lerp(hueMin, hueMax, value), Mathf.Lerp(saturationMin, saturationMax, value), Mathf.Lerp(valueMin, valueMax, value));
-			c.a = Mathf.Lerp(alphaMin, alphaMax, value);
-			return c;
 		}
 	}
 }

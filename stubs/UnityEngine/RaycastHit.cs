@@ -9,7 +9,6 @@ namespace UnityEngine
 		public Collider collider { get; internal set; }
 		/// <summary>No texture mapping on a box: always zero.</summary>
 		public Vector2 textureCoord { get; internal set; }
-		public int triangleIndex { get { return -1; } }
 
 		public Transform transform
 		{
@@ -20,11 +19,6 @@ namespace UnityEngine
 				Rigidbody rb = collider.attachedRigidbody;
 				return rb != null ? rb.transform : collider.transform;
 			}
-		}
-
-		public Rigidbody rigidbody
-		{
-			get { return collider == null ? null : collider.attachedRigidbody; }
 		}
 	}
 }

@@ -7,7 +7,6 @@ namespace UnityEngine
 		public static bool fog;
 		public static FogMode fogMode;
 		public static Color fogColor;
-		public static float fogDensity;
 		public static float fogStartDistance;
 		public static float fogEndDistance;
 		public static Color ambientLight;
@@ -23,7 +22,6 @@ namespace UnityEngine
 			fog = false;
 			fogMode = FogMode.ExponentialSquared;
 			fogColor = new Color(0.5f, 0.5f, 0.5f, 1f);
-			fogDensity = 0.01f;
 			fogStartDistance = 0f;
 			fogEndDistance = 300f;
 			ambientLight = new Color(0.2f, 0.2f, 0.2f, 1f);

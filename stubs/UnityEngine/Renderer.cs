@@ -11,8 +11,6 @@ namespace UnityEngine
 
 		public bool receiveShadows = true;
 		public UnityEngine.Rendering.ShadowCastingMode shadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.On;
-		public int lightmapIndex = -1;
-		public int sortingOrder;
 
 		public bool enabled
 		{
@@ -24,12 +22,6 @@ namespace UnityEngine
 		{
 			get { return shadowCastingMode != UnityEngine.Rendering.ShadowCastingMode.Off; }
 			set { shadowCastingMode = value ? UnityEngine.Rendering.ShadowCastingMode.On : UnityEngine.Rendering.ShadowCastingMode.Off; }
-		}
-
-		/// <summary>Enabled, on an active object (nothing is culled here).</summary>
-		public bool isVisible
-		{
-			get { return isEnabled && gameObject != null && gameObject.activeInHierarchy; }
 		}
 
 		public Material sharedMaterial

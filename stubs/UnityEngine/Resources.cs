@@ -116,43 +116,11 @@ namespace UnityEngine
 			return caseless;
 		}
 
-		public static Object[] LoadAll(string path)
-		{
-			return LoadAll(path, typeof(Object));
-		}
-
-		public static Object[] LoadAll(string path, Type systemTypeInstance)
-		{
-			List<Object> list = new List<Object>();
-			string key = normalise(path);
-			foreach(KeyValuePair<string, Object> p in registered) {
-				if((key.Length == 0 || p.Key.StartsWith(key + "/", StringComparison.OrdinalIgnoreCase) || string.Equals(p.Key, key, StringComparison.OrdinalIgnoreCase))
-						&& p.Value != null && systemTypeInstance.IsInstanceOfType(p.Value)) {
-					list.Add(p.Value);
-				}
-			}
-			return list.ToArray();
-		}
-
-		public static T[] LoadAll<T>(string path) where T : Object
-		{
-			Object[] all = LoadAll(path, typeof(T));
-			T[] result = new T[all.Length];
-			for(int i = 0; i < all.Length; i++) {
-				result[i] = (T)all[i];
-			}
-			return result;
-		}
-
 		public static AsyncOperation UnloadUnusedAssets()
 		{
 			AsyncOperation op = new AsyncOperation();
 			op.finished = true;
 			return op;
-		}
-
-		public static void UnloadAsset(Object assetToUnload)
-		{
 		}
 
 		internal static void reset()

@@ -10,27 +10,10 @@ namespace UnityEngine
 		public static int width { get; private set; } = DEFAULT_WIDTH;
 		public static int height { get; private set; } = DEFAULT_HEIGHT;
 		public static float dpi { get; set; } = 160f;
-		public static bool fullScreen { get; set; } = true;
 		public static bool lockCursor { get; set; }
 		public static bool showCursor { get; set; } = true;
 		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
 		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
-		public static bool autorotateToPortrait { get; set; }
-		public static bool autorotateToPortraitUpsideDown { get; set; }
-		public static bool autorotateToLandscapeLeft { get; set; } = true;
-		public static bool autorotateToLandscapeRight { get; set; } = true;
-
-		public static void SetResolution(int width, int height, bool fullscreen)
-		{
-			Screen.width = width;
-			Screen.height = height;
-			fullScreen = fullscreen;
-		}
-
-		public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate)
-		{
-			SetResolution(width, height, fullscreen);
-		}
 
 		internal static void reset()
 		{
@@ -46,7 +29,6 @@ namespace UnityEngine
 
 	public static class SleepTimeout
 	{
-		public const int NeverSleep = -1;
 		public const int SystemSetting = -2;
 	}
 

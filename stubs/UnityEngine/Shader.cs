@@ -8,9 +8,6 @@ namespace UnityEngine
 	{
 		private static readonly Dictionary<string, Shader> byName = new Dictionary<string, Shader>();
 
-		/// <summary>Limit on shader level of detail for all shaders.</summary>
-		public static int globalMaximumLOD = int.MaxValue;
-
 		/// <summary>Limit on this shader's level of detail.</summary>
 		public int maximumLOD = int.MaxValue;
 

@@ -7,9 +7,6 @@ namespace UnityEngine
 		private Transform[] boneList = new Transform[0];
 
 		public Mesh sharedMesh;
-		public Transform rootBone;
-		public SkinQuality quality = SkinQuality.Auto;
-		public bool updateWhenOffscreen;
 
 		/// <summary>A copy of the bones; assign a new array to change them.</summary>
 		public Transform[] bones
@@ -22,13 +19,5 @@ namespace UnityEngine
 		{
 			return sharedMesh;
 		}
-	}
-
-	public enum SkinQuality
-	{
-		Auto = 0,
-		Bone1 = 1,
-		Bone2 = 2,
-		Bone4 = 4
 	}
 }

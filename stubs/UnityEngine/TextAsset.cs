@@ -16,10 +16,6 @@ namespace UnityEngine
 			this.data = data ?? new byte[0];
 		}
 
-		public TextAsset(string text) : this(Encoding.UTF8.GetBytes(text ?? ""))
-		{
-		}
-
 		public byte[] bytes
 		{
 			get { return (byte[])data.Clone(); }

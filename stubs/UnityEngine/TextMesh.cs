@@ -6,17 +6,12 @@ namespace UnityEngine
 	public class TextMesh : Component
 	{
 		public string text = "";
-		public Font font;
 		public int fontSize;
-		public FontStyle fontStyle = FontStyle.Normal;
 		public Color color = Color.white;
 		public TextAnchor anchor = TextAnchor.UpperLeft;
 		public TextAlignment alignment = TextAlignment.Left;
 		public float characterSize = 1f;
 		public float lineSpacing = 1f;
-		public float offsetZ;
-		public float tabSize = 4f;
-		public bool richText = true;
 
 		/// <summary>An estimate of the text's box in its own space (no glyphs are known here): a line is
 		/// fontSize / 10 units high (fontSize 0: the font's 13) times characterSize and lineSpacing, a character half
@@ -56,13 +51,5 @@ namespace UnityEngine
 		Left = 0,
 		Center = 1,
 		Right = 2
-	}
-
-	public enum FontStyle
-	{
-		Normal = 0,
-		Bold = 1,
-		Italic = 2,
-		BoldAndItalic = 3
 	}
 }

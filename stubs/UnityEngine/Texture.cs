@@ -8,9 +8,6 @@ namespace UnityEngine
 		internal int texHeight;
 
 		public TextureWrapMode wrapMode = TextureWrapMode.Repeat;
-		public FilterMode filterMode = FilterMode.Bilinear;
-		public int anisoLevel = 1;
-		public float mipMapBias;
 
 		public virtual int width
 		{
@@ -29,12 +26,5 @@ namespace UnityEngine
 	{
 		Repeat = 0,
 		Clamp = 1
-	}
-
-	public enum FilterMode
-	{
-		Point = 0,
-		Bilinear = 1,
-		Trilinear = 2
 	}
 }

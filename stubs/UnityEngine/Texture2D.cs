@@ -9,8 +9,6 @@ namespace UnityEngine
 	public class Texture2D : Texture
 	{
 		private Color[] pixels;
-		private TextureFormat texFormat;
-		private bool mipChain;
 
 		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true)
 		{
@@ -23,13 +21,7 @@ namespace UnityEngine
 			}
 			texWidth = width;
 			texHeight = height;
-			texFormat = format;
-			mipChain = mipmap;
 			pixels = new Color[width * height];
-		}
-
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap, bool linear) : this(width, height, format, mipmap)
-		{
 		}
 
 		public override int width
@@ -42,26 +34,6 @@ namespace UnityEngine
 		{
 			get { return texHeight; }
 			set { throw new InvalidOperationException("Texture2D height can not be set; use Resize"); }
-		}
-
-		public TextureFormat format
-		{
-			get { return texFormat; }
-		}
-
-		public int mipmapCount
-		{
-			get
-			{
-				if(!mipChain) {
-					return 1;
-				}
-				int n = 1;
-				for(int s = Math.Max(texWidth, texHeight); s > 1; s >>= 1) {
-					n++;
-				}
-				return n;
-			}
 		}
 
 		private int wrap(int v, int size)
@@ -106,77 +78,6 @@ namespace UnityEngine
 			return Color.Lerp(bottom, top, ty);
 		}
 
-		public Color[] GetPixels()
-		{
-			return (Color[])pixels.Clone();
-		}
-
-		public Color[] GetPixels(int miplevel)
-		{
-			return GetPixels();
-		}
-
-		public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
-		{
-			checkBlock(x, y, blockWidth, blockHeight);
-			Color[] block = new Color[blockWidth * blockHeight];
-			for(int j = 0; j < blockHeight; j++) {
-				Array.Copy(pixels, (y + j) * texWidth + x, block, j * blockWidth, blockWidth);
-			}
-			return block;
-		}
-
-		public void SetPixels(Color[] colors)
-		{
-			if(colors == null || colors.Length != pixels.Length) {
-				throw new ArgumentException("SetPixels: array size does not match the texture");
-			}
-			Array.Copy(colors, pixels, pixels.Length);
-		}
-
-		public void SetPixels(Color[] colors, int miplevel)
-		{
-			SetPixels(colors);
-		}
-
-		public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
-		{
-			checkBlock(x, y, blockWidth, blockHeight);
-			if(colors == null || colors.Length < blockWidth * blockHeight) {
-				throw new ArgumentException("SetPixels: array too small for the block");
-			}
-			for(int j = 0; j < blockHeight; j++) {
-				Array.Copy(colors, j * blockWidth, pixels, (y + j) * texWidth + x, blockWidth);
-			}
-		}
-
-		private void checkBlock(int x, int y, int blockWidth, int blockHeight)
-		{
-			if(x < 0 || y < 0 || blockWidth < 0 || blockHeight < 0 || x + blockWidth > texWidth || y + blockHeight > texHeight) {
-				throw new ArgumentException("Texture2D: block " + x + "," + y + " " + blockWidth + "x" + blockHeight
-					+ " lies outside the " + texWidth + "x" + texHeight + " texture");
-			}
-		}
-
-		public Color32[] GetPixels32()
-		{
-			Color32[] result = new Color32[pixels.Length];
-			for(int i = 0; i < pixels.Length; i++) {
-				result[i] = pixels[i];
-			}
-			return result;
-		}
-
-		public void SetPixels32(Color32[] colors)
-		{
-			if(colors == null || colors.Length != pixels.Length) {
-				throw new ArgumentException("SetPixels32: array size does not match the texture");
-			}
-			for(int i = 0; i < pixels.Length; i++) {
-				pixels[i] = colors[i];
-			}
-		}
-
 		/// <summary>Uploads the pixels to the graphics card in Unity; nothing to do here.</summary>
 		public void Apply()
 		{
@@ -190,22 +91,6 @@ namespace UnityEngine
 		{
 		}
 
-		/// <summary>New size; the pixels become blank.</summary>
-		public bool Resize(int width, int height)
-		{
-			texWidth = width;
-			texHeight = height;
-			pixels = new Color[width * height];
-			return true;
-		}
-
-		public bool Resize(int width, int height, TextureFormat format, bool hasMipMap)
-		{
-			texFormat = format;
-			mipChain = hasMipMap;
-			return Resize(width, height);
-		}
-
 		/// <summary>Copies a rectangle of the screen to (destX, destY). Nothing is drawn here, so the screen
 		/// reads as opaque black.</summary>
 		public void ReadPixels(Rect source, int destX, int destY)
@@ -217,11 +102,6 @@ namespace UnityEngine
 					SetPixel(destX + i, destY + j, Color.black);
 				}
 			}
-		}
-
-		public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps)
-		{
-			ReadPixels(source, destX, destY);
 		}
 
 		/// <summary>The pixels as a PNG file (RGBA, 8 bits a channel).</summary>
@@ -274,11 +154,6 @@ namespace UnityEngine
 				}
 			}
 			return true;
-		}
-
-		public bool LoadImage(byte[] data, bool markNonReadable)
-		{
-			return LoadImage(data);
 		}
 	}
 

@@ -14,15 +14,9 @@ namespace UnityEngine
 		public static float timeSinceLevelLoad { get; private set; }
 		public static float fixedTime { get; private set; }
 		public static int frameCount { get; private set; }
-		public static int renderedFrameCount { get { return frameCount; } }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float maximumDeltaTime { get; set; } = 0.3333333f;
 		public static int captureFramerate { get; set; }
-
-		public static float smoothDeltaTime
-		{
-			get { return deltaTime; }
-		}
 
 		public static float timeScale
 		{

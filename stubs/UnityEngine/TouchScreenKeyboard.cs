@@ -19,7 +19,6 @@ namespace UnityEngine
 		public string placeholder { get; private set; }
 
 		public static bool hideInput { get; set; }
-		public static bool isSupported { get { return true; } }
 
 		static TouchScreenKeyboard()
 		{
@@ -53,33 +52,6 @@ namespace UnityEngine
 		{
 			get { return keyboardText; }
 			set { keyboardText = value ?? ""; }
-		}
-
-		/// <summary>True while this keyboard is on the screen; setting false closes it (cancelled).</summary>
-		public bool active
-		{
-			get { return openKeyboard == this; }
-			set {
-				if(value) {
-					if(openKeyboard != this && !done) {
-						openKeyboard = this;
-					}
-				} else if(openKeyboard == this) {
-					openKeyboard = null;
-					wasCanceled = !done;
-				}
-			}
-		}
-
-		/// <summary>Any keyboard on the screen.</summary>
-		public static bool visible
-		{
-			get { return openKeyboard != null; }
-		}
-
-		public static Rect area
-		{
-			get { return visible ? new Rect(0f, 0f, Screen.width, Screen.height * 0.4f) : new Rect(0f, 0f, 0f, 0f); }
 		}
 
 		// ---- feeding ----

@@ -23,28 +23,4 @@ namespace UnityEngine
 	public sealed class WaitForEndOfFrame : YieldInstruction
 	{
 	}
-
-	/// <summary>Waits until the next fixed update (the next frame here).</summary>
-	public sealed class WaitForFixedUpdate : YieldInstruction
-	{
-	}
-
-	public abstract class CustomYieldInstruction : IEnumerator
-	{
-		public abstract bool keepWaiting { get; }
-
-		public object Current
-		{
-			get { return null; }
-		}
-
-		public bool MoveNext()
-		{
-			return keepWaiting;
-		}
-
-		public void Reset()
-		{
-		}
-	}
 }

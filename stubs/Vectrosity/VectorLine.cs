@@ -6,12 +6,9 @@ namespace Vectrosity
 {
 	public class VectorLine
 	{
-		private static Camera lineCamera;
-
 		/// <summary>The camera lines are drawn for.</summary>
 		public static void SetCamera(Camera camera)
 		{
-			lineCamera = camera;
 		}
 	}
 }

@@ -179,6 +179,36 @@ public class ActorTests : GameTest
 		Assert.True(player.getCharacterController().isGrounded);
 	}
 
+	/// <summary>
+	/// With the on-screen stick turned off in the options, a tap on the ground walks the player to the
+	/// tapped point (SwipeLook) and it stops there; with the stick on, the default, a tap does not walk.
+	/// </summary>
+	[Fact]
+	public void tapOnTheGroundWalksThePlayerThereWhenTheStickIsOff()
+	{
+		PlayerPrefs.SetInt(MyGameMgr.OPTION_VIRTUAL_BUTTONS, 0);
+		startWorld();
+		Vector3 start = player.myTransform.position;
+		Ray ray = Camera.main.ScreenPointToRay(new Vector3(512, 300, 0));
+		float distance;
+		Assert.True(new Plane(Vector3.up, start).Raycast(ray, out distance));
+		Vector3 target = ray.GetPoint(distance);
+		Assert.True(Vector3.Distance(start, target) > 3, "target " + target);
+
+		play("tap 512 300");
+		Assert.True(PlayerInterface.instance.autoMoveToPos);
+		play("frames 60");
+		Assert.False(PlayerInterface.instance.autoMoveToPos);
+		Vector3 end = player.myTransform.position;
+		end.y = target.y;
+		Assert.True(Vector3.Distance(end, target) < 0.7f, "walked to " + end + ", tapped " + target);
+
+		MyGameMgr.optionVirtualButtons = true;
+		play("tap 512 200", "frames 30");
+		Assert.False(PlayerInterface.instance.autoMoveToPos);
+		Assert.Equal(end.z, player.myTransform.position.z, 3);
+	}
+
 	[Fact]
 	public void attackingNpcRunsUpToThePlayer()
 	{

@@ -89,4 +89,34 @@ public class StartTests : GameTest
 		Assert.NotNull(PlayerDataMgr.instance.questMgr.getQuestInstance("Q0_main"));
 		Assert.True(Vector3.Distance(pos, actor.transform.position) < 0.01f);
 	}
+
+	/// <summary>
+	/// Continuing after game over: a game is saved, the player dies, the game-over panel shows, and
+	/// Continue loads the most recent save, with the player back alive where it was saved.
+	/// </summary>
+	[Fact]
+	public void continuingAfterGameOverPutsThePlayerBackAsSaved()
+	{
+		Player.sceneBuilder = SceneSetup.build;
+		Application.LoadLevel(GameConfig.DEBUG_GAME_START_SCENE);
+		play("frames 30");
+		GameActor actor = PlayerInterface.instance.currentActor;
+		Vector3 saved = actor.myTransform.position;
+		GameState.saveGame(FileMgr.instance.getNewSaveFilename());
+		actor.getCharacterController().Move(new Vector3(5, 0, 3));
+		actor.setCurrentHealth(0);
+		output.GetStringBuilder().Clear();
+		play("frames 10", "screen");
+		string log = output.ToString();
+		Assert.Contains("text \"You have died.\"", log);
+		Assert.Contains("text \"Continue\"", log);
+		Assert.DoesNotContain("BtnAttack", log);
+
+		// Continue
+		play("tap 384 353", "frames 150");
+		Assert.Equal(GameConfig.DEBUG_GAME_START_SCENE, Application.loadedLevelName);
+		Assert.Equal(MyGameMgr.GlobalState.PLAY, MyGameMgr.globalState);
+		Assert.False(actor.isDead);
+		Assert.True(Vector3.Distance(saved, actor.myTransform.position) < 0.01f, "at " + actor.myTransform.position);
+	}
 }
