@@ -347,7 +347,9 @@ public class ActorStateMgr : GameBehaviour
 		if(actor.isDead && getCurrentStateId() != ActorState.StateId.DEAD) {
 			setCurrentStateId(ActorState.StateId.DEAD);
 		}
-		if(CutScene.cutSceneIsRunning && getCurrentStateId() != ActorState.StateId.GREET) {
+		// A scene holds every state but the ones it runs: the greeting's dialog, and walking where a
+		// scene event sends the NPC (EvtNpcMoveToPlayer). Fights wait: no one is hurt during a scene.
+		if(CutScene.cutSceneIsRunning && getCurrentStateId() != ActorState.StateId.GREET && getCurrentStateId() != ActorState.StateId.MOVE_TO_POS) {
 			return;
 		}
 		switch(getCurrentStateId()) {
@@ -479,9 +481,18 @@ public class ActorStateMgr : GameBehaviour
 		return homePos;
 	}
 
+	/// <summary>
+	/// Walks to the data's position; within the data's range of it (a range of 0: on it) the NPC has
+	/// arrived and stays where it is, so one sent to the player stops beside the player.
+	/// </summary>
 	protected void updateMoveToPos()
 	{
-		setSeekPos(getDataPos(currentState.data));
+		vScratch = getDataPos(currentState.data);
+		if(currentState.data != null && currentState.data.range > 0 && actor.isInRangePosition(vScratch, currentState.data.range)) {
+			stopMoving();
+		}else{
+			setSeekPos(vScratch);
+		}
 		if(currentState.data != null && currentState.data.duration > 0 && currentState.getTimeInState() > currentState.data.duration) {
 			readyState();
 		}

@@ -4,7 +4,9 @@ using UnityEngine;
 /// <summary>
 /// Runs a GameModel's Mecanim actions (hits, dodges, parries, using things) by crossfading to the
 /// animator state named after the ActionID, keeps the action's timing, and feeds the actor's state
-/// (moving, sneaking, swimming, ...) to the animator parameters every frame.
+/// (moving, sneaking, swimming, ...) to the animator parameters every frame. The engine stand-in's
+/// states have no clips, so this sends the model the events their clips carried, at the clip's
+/// times: an attack's start and release, and the release of the talent the action was run for.
 /// </summary>
 [RequireComponent(typeof(Animator))]
 public class AnimatorGameModel : MonoBehaviour
@@ -85,6 +87,20 @@ public class AnimatorGameModel : MonoBehaviour
 	protected float timeLastAction = -1000.0f;
 	protected float timeActionDone = -1000.0f;
 
+	/// <summary>
+	/// The timing of an action whose model has no clip tagged with the action's name.
+	/// </summary>
+	protected static readonly AnimConfig defaultAnimConfig = new AnimConfig(null);
+	/// <summary>
+	/// The action whose events are still to be sent (NONE: none), when, and whether it releases a
+	/// talent.
+	/// </summary>
+	protected ActionID eventAction = ActionID.NONE;
+	protected float timeEventReady;
+	protected float timeEventRelease;
+	protected bool eventReadySent;
+	protected bool eventReleasesTalent;
+
 	protected Transform tIKTarget;
 	protected float timeIKStart;
 	protected Vector3 vIKTime;
@@ -124,10 +140,64 @@ public class AnimatorGameModel : MonoBehaviour
 		timeLastAction = Time.time;
 		animator.speed = 1;
 		animator.CrossFade(actionId.ToString(), blendTime);
-		// The action lasts as long as its clip when the state has one, else its default time.
+		// The action lasts as long as its clip when the state has one, else as the model's clip
+		// tagged with the action's name (e.g. "attack") says, else its default time.
+		AnimConfig animConfig = (gameModel != null) ? gameModel.getAnimByTag(actionId.ToString().ToLower()) : null;
 		float length = animator.GetCurrentAnimatorStateInfo(0).length;
-		timeActionDone = Time.time + ((length > 0.0f) ? length : getActionTime(actionId));
+		timeActionDone = Time.time + ((length > 0.0f) ? length : ((animConfig != null) ? animConfig.finishTime : getActionTime(actionId)));
+		if (animConfig != null)
+		{
+			gameModel.playAnimSound(animConfig.name);
+		}
+		else
+		{
+			animConfig = defaultAnimConfig;
+		}
+		// A talent being prepared runs its action (TalentActivation.onPrepare); the action's
+		// release releases it.
+		eventAction = actionId;
+		timeEventReady = Time.time + animConfig.readyTime;
+		timeEventRelease = Time.time + animConfig.releaseTime;
+		eventReadySent = false;
+		eventReleasesTalent = gameModel != null && gameModel.actor != null && gameModel.actor.isActivatingTalent();
 		return true;
+	}
+
+	/// <summary>
+	/// Sends the running action's events once their time comes, as its clip would: an attack starts
+	/// (GameModel.onAttackStart) at its ready time and is released (onAttackRelease) at its release
+	/// time, when also the talent it was run for is released (onTalentRelease). Another action, or a
+	/// reset, drops the events not yet sent.
+	/// </summary>
+	protected void sendActionEvents()
+	{
+		if (eventAction == ActionID.NONE)
+		{
+			return;
+		}
+		string slotName = Inventory.EquipSlot.PRIMARY.ToString();
+		if (!eventReadySent && Time.time >= timeEventReady)
+		{
+			eventReadySent = true;
+			if (eventAction == ActionID.Attack)
+			{
+				gameObject.SendMessage("onAttackStart", slotName, SendMessageOptions.DontRequireReceiver);
+			}
+		}
+		if (eventReadySent && Time.time >= timeEventRelease)
+		{
+			// Cleared first: what the events set off may run another action.
+			ActionID actionId = eventAction;
+			eventAction = ActionID.NONE;
+			if (actionId == ActionID.Attack)
+			{
+				gameObject.SendMessage("onAttackRelease", slotName, SendMessageOptions.DontRequireReceiver);
+			}
+			if (eventReleasesTalent)
+			{
+				gameObject.SendMessage("onTalentRelease", SendMessageOptions.DontRequireReceiver);
+			}
+		}
 	}
 
 	/// <summary>
@@ -193,6 +263,7 @@ public class AnimatorGameModel : MonoBehaviour
 	{
 		currentAction = ActionID.NONE;
 		timeActionDone = Time.time;
+		eventAction = ActionID.NONE;
 		tIKTarget = null;
 		ikWeight = 0;
 		if (animator == null)
@@ -253,6 +324,7 @@ public class AnimatorGameModel : MonoBehaviour
 
 	void Update()
 	{
+		sendActionEvents();
 		updateParams();
 		updateIK();
 	}

@@ -16,6 +16,8 @@ public class ActorTests : GameTest
 	const string DATA_QUESTS = "<Quests><Quest id='T_quest' name='Test Quest' autoComplete='true'>"
 		+ "<Step name='kill'><Condition type='KILL' sData='T_bandit' nData='1'/></Step>"
 		+ "</Quest></Quests>";
+	const string DATA_TALENTS = "<Talents><Talent id='T_heal' name='Test Heal' tag='Test' targetType='Self' effectId='Heal'"
+		+ " minPower='10' maxPower='10' cooldown='1' action='Cast'><TalentLevel/></Talent></Talents>";
 
 	GameActor player;
 
@@ -24,14 +26,10 @@ public class ActorTests : GameTest
 	/// </summary>
 	void startWorld()
 	{
-		Player.sceneBuilder = SceneSetup.build;
-		Application.LoadLevel(GameConfig.DEBUG_GAME_START_SCENE);
-		Player.runFrames(3);
+		player = loadWorld();
 		DefinitionLoader.parseItemXML(DATA_ITEMS);
 		DefinitionLoader.parseNpcXML(DATA_NPCS);
 		DefinitionLoader.parseQuestXML(DATA_QUESTS);
-		player = PlayerInterface.instance.currentActor;
-		Assert.NotNull(player);
 		player.primaryFaction = FactionMgr.FactionId.PLAYER;
 		player.level = 1;
 		player.xp = 0;
@@ -207,6 +205,29 @@ public class ActorTests : GameTest
 		play("tap 512 200", "frames 30");
 		Assert.False(PlayerInterface.instance.autoMoveToPos);
 		Assert.Equal(end.z, player.myTransform.position.z, 3);
+	}
+
+	/// <summary>
+	/// A talent with an action, used from an action wheel button, runs its action on the model and
+	/// takes effect only when the action releases it.
+	/// </summary>
+	[Fact]
+	public void talentFromTheActionWheelIsReleasedByItsActionAndHeals()
+	{
+		startWorld();
+		DefinitionLoader.parseTalentXML(DATA_TALENTS);
+		Assert.True(player.talentMgr.increaseTalentRank("T_heal"));
+		int hurt = player.getMaxHealth() - 15;
+		player.setCurrentHealth(hurt);
+		SimpleGUIElement button = PlayerInterface.instance.actionWheel.actionButtons[0];
+		PlayerInterface.instance.actionWheel.configureElement(button, PlayerInterface.PlayerCommand.Ability, "T_heal");
+		button.GetComponent<BtnActorAction>().onEvent(button);
+		Assert.True(player.isActivatingTalent());
+		Assert.False(player.gameModel.animatorGameModel.isActionReadyState());
+		Assert.Equal(hurt, player.currentHealth);
+		Player.runFrames(15);
+		Assert.False(player.isActivatingTalent());
+		Assert.Equal(hurt + 10, player.currentHealth);
 	}
 
 	[Fact]

@@ -20,25 +20,11 @@ public class CutSceneTests : GameTest
 
 	GameActor player;
 
-	/// <summary>
-	/// Player.reset sends no OnDestroy, so a scene cut short by an earlier test still holds the game.
-	/// </summary>
-	public CutSceneTests()
-	{
-		CutScene.cutSceneIsRunning = false;
-		CutScene.currentCutScene = null;
-		Tutorial.currentTutorial = null;
-	}
-
 	void startWorld()
 	{
-		Player.sceneBuilder = SceneSetup.build;
-		Application.LoadLevel(GameConfig.DEBUG_GAME_START_SCENE);
-		Player.runFrames(3);
+		player = loadWorld();
 		DefinitionLoader.parseItemXML(DATA_ITEMS);
 		DefinitionLoader.parseQuestXML(DATA_QUESTS);
-		player = PlayerInterface.instance.currentActor;
-		Assert.NotNull(player);
 	}
 
 	GameObject addStep(GameObject scene, string name)

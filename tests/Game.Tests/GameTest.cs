@@ -22,6 +22,14 @@ public abstract class GameTest : IDisposable
 		Directory.CreateDirectory(saveDir);
 		oldOut = Console.Out;
 		Console.SetOut(output);
+		restart();
+	}
+
+	/// <summary>
+	/// A fresh start of the program on the same save folder.
+	/// </summary>
+	protected void restart()
+	{
 		Player.reset(saveDir);
 		resetGameStatics();
 	}
@@ -51,6 +59,19 @@ public abstract class GameTest : IDisposable
 				rerun.Invoke(null, null);
 			}
 		}
+	}
+
+	/// <summary>
+	/// Loads the debug start world through the project's scene setup and gives the player's actor.
+	/// </summary>
+	protected GameActor loadWorld()
+	{
+		Player.sceneBuilder = SceneSetup.build;
+		Application.LoadLevel(GameConfig.DEBUG_GAME_START_SCENE);
+		Player.runFrames(3);
+		GameActor actor = PlayerInterface.instance.currentActor;
+		Assert.NotNull(actor);
+		return actor;
 	}
 
 	/// <summary>

@@ -12,11 +12,7 @@ public class PanelTests : GameTest
 
 	void startWorld()
 	{
-		Player.sceneBuilder = SceneSetup.build;
-		Application.LoadLevel(GameConfig.DEBUG_GAME_START_SCENE);
-		Player.runFrames(3);
-		player = PlayerInterface.instance.currentActor;
-		Assert.NotNull(player);
+		player = loadWorld();
 		// Stations and beds ignore activations in the first second of play.
 		Player.runFrames(31);
 	}

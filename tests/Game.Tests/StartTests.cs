@@ -6,26 +6,6 @@ using Xunit;
 public class StartTests : GameTest
 {
 	/// <summary>
-	/// The game's statics that the first session leaves changed, set back to the values a started
-	/// program has (Player.reset drops the objects without OnDestroy).
-	/// </summary>
-	class ProgramStart : GameMgr
-	{
-		public static void clear()
-		{
-			listGb.Clear();
-			listGbNeedInit.Clear();
-			isPaused = false;
-			runUpdate = true;
-			MyGameMgr.globalState = MyGameMgr.GlobalState.MAIN_MENU;
-			CutScene.currentCutScene = null;
-			CutScene.cutSceneIsRunning = false;
-			Tutorial.currentTutorial = null;
-			GameConfig.clearLinkTarget();
-		}
-	}
-
-	/// <summary>
 	/// Plays a command file from tests/Game.Tests/Data as the start reads it.
 	/// </summary>
 	static void playFile(string name)
@@ -71,8 +51,7 @@ public class StartTests : GameTest
 		Assert.Equal(2, Directory.GetFiles(saveDir, "*.sav").Length);
 
 		// A fresh start of the program on the same save folder.
-		Player.reset(saveDir);
-		ProgramStart.clear();
+		restart();
 		output.GetStringBuilder().Clear();
 		playFile("start_loadgame.txt");
 		log = output.ToString();
@@ -97,10 +76,8 @@ public class StartTests : GameTest
 	[Fact]
 	public void continuingAfterGameOverPutsThePlayerBackAsSaved()
 	{
-		Player.sceneBuilder = SceneSetup.build;
-		Application.LoadLevel(GameConfig.DEBUG_GAME_START_SCENE);
+		GameActor actor = loadWorld();
 		play("frames 30");
-		GameActor actor = PlayerInterface.instance.currentActor;
 		Vector3 saved = actor.myTransform.position;
 		GameState.saveGame(FileMgr.instance.getNewSaveFilename());
 		actor.getCharacterController().Move(new Vector3(5, 0, 3));

@@ -15,11 +15,7 @@ public class WorldTests : GameTest
 
 	void startWorld()
 	{
-		Player.sceneBuilder = SceneSetup.build;
-		Application.LoadLevel(GameConfig.DEBUG_GAME_START_SCENE);
-		Player.runFrames(3);
-		player = PlayerInterface.instance.currentActor;
-		Assert.NotNull(player);
+		player = loadWorld();
 		Player.runFrames(31);
 	}
 
