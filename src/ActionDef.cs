@@ -169,10 +169,14 @@ public class ActionDef : ConditionalDataDef
 			{
 				if (cs != null)
 				{
-					// The event is queued only if the reset succeeds. Otherwise nothing happens
-					// for the quest start.
+					// Queued before the next dialog options, or next when none follow.
 					if (cs.resetAppendIndexDialogOptions())
 					{
+						cs.appendEvent(EvtQuest.create(s, null));
+					}
+					else
+					{
+						cs.resetAppendIndex();
 						cs.appendEvent(EvtQuest.create(s, null));
 					}
 				}
@@ -226,6 +230,11 @@ public class ActionDef : ConditionalDataDef
 					if(cs.resetAppendIndexDialogOptions())
 					{
 						// Add quest complete event to override active steps.
+						cs.appendEvent(EvtQuest.create(s, actionData2, true));
+					}
+					else
+					{
+						cs.resetAppendIndex();
 						cs.appendEvent(EvtQuest.create(s, actionData2, true));
 					}
 				}

@@ -24,7 +24,7 @@ public class ActorControllerFlyer : ActorControllerDefault
             return;
         }
 
-        if (!isAtSeekPos())
+        if (!isAtSeekPosWithHeight())
         {
             if (!pathFound)
             {
@@ -47,8 +47,8 @@ public class ActorControllerFlyer : ActorControllerDefault
         }
         else
         { // at seek position
-            // Arrival is checked horizontally, so climbing stops once the actor is within 0.6
-            // units above or below seekPos.
+            // Arrival is checked in 3D, so climbing stops once the actor is within 0.6 units of
+            // seekPos.
             m_actor.moveY = 0;
         }
 

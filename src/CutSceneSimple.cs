@@ -53,8 +53,8 @@ public class CutSceneSimple : CutScene
 
     	foreach (GameObject obj in sortingList)
     	{	
-    		// Unlike final events, this collects steps from each object's children as well.
-    		CutSceneEventSimple[] components = obj.GetComponentsInChildren<CutSceneEventSimple>();
+    		// Only the object's own steps: its children are in sortingList themselves.
+    		CutSceneEventSimple[] components = obj.GetComponents<CutSceneEventSimple>();
     		for (int j = 0; j < components.Length; j++)
     		{
         		if (components[j].hasMultiple() == true)

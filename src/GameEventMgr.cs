@@ -216,8 +216,7 @@ public class GameEventMgr {
                 evt.combatResult = CombatEvent.CombatResult.Hit;//Hit						
             }
 
-            // Damage is rolled against the attacker's current target, not necessarily actorHit.
-            evt.setBaseDamage(damageRoll(evt.itemInstance, evt.srcActor, evt.srcActor.actorTarget));
+            evt.setBaseDamage(damageRoll(evt.itemInstance, evt.srcActor, actorHit));
 
 			//critical multiplier
 			if(evt.combatResult == CombatEvent.CombatResult.Critical){

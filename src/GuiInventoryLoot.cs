@@ -219,6 +219,7 @@ public class GuiInventoryLoot : GuiInventory
                     // Add the item (which copies it) and then clone any enchantments
                     ItemInstance takenItem = PlayerInterface.instance.currentActor.inventory.addItemInstance(item.def);
                     takenItem.cloneEnchantments(item);
+                    takenItem.isStolen = itemsTakenAreStolen;
                 }
                 // Remove the original item from the loot
                 inventoryToDisplay.removeItemInstance(item);
@@ -256,6 +257,10 @@ public class GuiInventoryLoot : GuiInventory
                 playTakeSound();
             }
         }                
+        else if(elem.elemData1 == "ConfirmLootWorld")
+        {
+            ((LootWorld)elem.getDataObject()).takeItem();
+        }
     }
     
     //==============================================================================

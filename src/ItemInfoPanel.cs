@@ -122,8 +122,7 @@ public class ItemInfoPanel : SimpleEventHandler, ContainerListener
         
         if( item.enchantment != null )
         {
-            // Uses the item's talentLevel, not a level from the enchantment.
-            setIconAndLabel(getNextIconElement(), TalentDefMgr.getTalentDef(item.enchantment.talentId), item.def.talentLevel );
+            setIconAndLabel(getNextIconElement(), TalentDefMgr.getTalentDef(item.enchantment.talentId), item.enchantment.talentLevel );
         }
         
         myContainer.show(true);

@@ -34,8 +34,7 @@ public class ItemEnchantment
     /// </summary>
     public bool isExpired() 
     {
-        // At exactly gameTickExpire this still returns false, so expiry starts on the tick after.
-        if (MyGameMgr.gameTick > gameTickExpire) 
+        if (MyGameMgr.gameTick >= gameTickExpire) 
         {
             return true;
         }

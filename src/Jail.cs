@@ -40,7 +40,7 @@ public class Jail : MonoBehaviour {
 		PlayerInterface.instance.currentActor.inventory.clearStolenItems ();
 		// Lockpicks and the cell key are removed even when there is no chest, so the player cannot
 		// free themselves.
-		PlayerInterface.instance.currentActor.inventory.clearItemId ("Lockpick");
+		PlayerInterface.instance.currentActor.inventory.clearItemId ("I714"); // Lockpick
 		PlayerInterface.instance.currentActor.inventory.clearItemId ("JailCellKey");
 		if (this.chest != null) {
 			// Items are moved to the chest before clearing, so nothing is lost; without a chest

@@ -50,7 +50,7 @@ public class WorldTarget : GameBehaviourPersistent
         GameMgr.registerGameBehaviour(this);
 
         // Destruction is checked in Awake, before listeners register, so a target already
-        // destroyed disappears at once and later skips restore.
+        // destroyed disappears at once.
         if (MyGameMgr.globalState == MyGameMgr.GlobalState.PLAY)
         {
             DataTable dataTable = getDataTable();
@@ -92,10 +92,6 @@ public class WorldTarget : GameBehaviourPersistent
 
     public override void onGameInit(InitLevel initLevel)
     {
-        // Destroyed targets skip restore, so their listeners never get onWorldTargetRestore.
-        if(isDestroyed)
-            return;
-
         if (initLevel == InitLevel.THREE)
         {
             restoreData();

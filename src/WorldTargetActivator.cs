@@ -35,8 +35,6 @@ public class WorldTargetActivator : WorldTargetListener
     public override void onWorldTargetRestore()
     {
         WorldTarget worldTarget = GetComponent<WorldTarget>();
-        // Restore only reaches listeners of targets that are not destroyed, so this check is false
-        // whenever it runs.
         if(worldTarget.hasBeenDestroyed())
         {
             doActivate();

@@ -1,0 +1,139 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Faults found in review of the first commit's actor, combat, inventory and GUI files, each shown in
+/// the job it breaks.
+/// </summary>
+public class Review2FaultTests : GameTest
+{
+	const string DATA_ITEMS = "<Items>"
+		+ "<Item id='R2_sword' name='Review Sword' type='LONG_BLADE' slot='PRIMARY' power='20' variance='0' range='2.5'><Prefab name='R2_blade' mount='Primary'/></Item>"
+		+ "</Items>";
+	const string DATA_NPCS = "<Npcs><Npc id='R2_bandit' name='Review Bandit' minLevel='5' maxLevel='5' autoLevelFactor='0' lootId=''/></Npcs>";
+
+	GameActor player;
+
+	void startWorld()
+	{
+		player = loadWorld();
+		DefinitionLoader.parseItemXML(DATA_ITEMS);
+		DefinitionLoader.parseNpcXML(DATA_NPCS);
+		// The sword's equip prefab, as the project's item prefabs carry an ItemModel.
+		Resources.newPrefab(ItemDefMgr.RESOURCE_BASE_EQUIP + "R2_blade").AddComponent<ItemModel>();
+		player.primaryFaction = FactionMgr.FactionId.PLAYER;
+		player.level = 1;
+		player.equipItem(player.inventory.addItemInstance(ItemDefMgr.getItemDef("R2_sword")));
+		Player.runFrames(2);
+	}
+
+	GameActorNpc spawnBandit(Vector3 offset)
+	{
+		GameObject obj = new GameObject("R2_bandit");
+		obj.SetActive(false);
+		obj.layer = MyGameMgr.LAYER_ACTOR;
+		obj.transform.position = player.myTransform.position + offset;
+		CharacterController cc = obj.AddComponent<CharacterController>();
+		cc.radius = 0.25f;
+		cc.height = 1.8f;
+		cc.center = new Vector3(0, 0.9f, 0);
+		obj.AddComponent<ActorStateMgr>();
+		GameActorNpc npc = obj.AddComponent<GameActorNpc>();
+		obj.AddComponent<ActorControllerDefault>();
+		npc.npcId = "R2_bandit";
+		npc.defaultModelId = player.defaultModelId;
+		npc.primaryFaction = FactionMgr.FactionId.BANDIT;
+		obj.SetActive(true);
+		Player.runFrames(2);
+		return npc;
+	}
+
+	/// <summary>
+	/// An area swing hits an NPC the player has not targeted: the damage is rolled against that NPC's
+	/// armor (GameEventMgr.onAttackHit), not against the attacker's (empty) target.
+	/// </summary>
+	[Fact]
+	public void areaSwingRollsDamageAgainstTheActorItHits()
+	{
+		startWorld();
+		GameActorNpc npc = spawnBandit(player.myTransform.forward * 1.5f);
+		player.actorTarget = null;
+		// Level 10 against the bandit's armor 15 gives the top ratio of 1.5; no armor gives 1.
+		player.level = 10;
+		ItemInstance sword = player.inventory.getEquippedItem(Inventory.EquipSlot.PRIMARY);
+		Vector2 range;
+		GameEventMgr.getDamageRange(sword, player, npc, out range);
+		Vector2 untargeted;
+		GameEventMgr.getDamageRange(sword, player, null, out untargeted);
+		Assert.Equal(30, (int)range.x);
+		Assert.Equal(20, (int)untargeted.x);
+
+		int before = npc.currentHealth;
+		player.onAttackStart(Inventory.EquipSlot.PRIMARY);
+		player.onAttackAreaRelease(Inventory.EquipSlot.PRIMARY, 0, new List<GameActor>());
+		int taken = before - npc.currentHealth;
+		// The unarmed bandit can neither parry nor block; a critical doubles the hit.
+		Assert.True(taken == 30 || taken == 60, "damage " + taken + ", range " + range);
+	}
+
+	/// <summary>
+	/// A chest whose items are someone else's: what the player takes from it in the loot window is
+	/// stolen (GuiInventoryLoot hands on the flag LootChest configures it with).
+	/// </summary>
+	[Fact]
+	public void itemsTakenFromAChestOfStolenGoodsAreStolen()
+	{
+		player = loadWorld();
+		Player.runFrames(31);
+		GameObject go = new GameObject("Shop Chest");
+		go.SetActive(false);
+		go.transform.position = player.myTransform.position + Vector3.forward;
+		go.AddComponent<BoxCollider>();
+		LootChest chest = go.AddComponent<LootChest>();
+		chest.unlockConditions = new ConditionDef[0];
+		chest.lootId = "Wolf";
+		chest.itemsTakenAreStolen = true;
+		go.SetActive(true);
+		Player.runFrames(2);
+
+		chest.SendMessage(SwipeLook.MSG_ACTIVATE);
+		Player.runFrames(2);
+		GuiInventoryLoot loot = GuiInventoryLoot.instanceLoot;
+		SimpleGUIContainer list = loot.GetComponent<SimpleGUIContainer>();
+		list.setSelection(list.getChildren().Find(e => e.getDataObject() is ItemInstance && ((ItemInstance)e.getDataObject()).def.id == "I901_wolf_pelt"));
+		loot.onEvent(loot.btnTake);
+
+		ItemInstance pelt = player.inventory.findItembyId("I901_wolf_pelt");
+		Assert.NotNull(pelt);
+		Assert.True(pelt.isStolen);
+	}
+
+	/// <summary>
+	/// A weapon's enchantment: the item details list it with the enchantment's own talent level
+	/// (ItemInfoPanel.showItemInfo), not the weapon's, and it ends on the tick it expires at
+	/// (ItemEnchantment.isExpired: "at (or past)").
+	/// </summary>
+	[Fact]
+	public void enchantmentShowsItsOwnLevelAndEndsOnItsExpiryTick()
+	{
+		startWorld();
+		ItemInstance sword = player.inventory.getEquippedItem(Inventory.EquipSlot.PRIMARY);
+		ItemEnchantment enchantment = new ItemEnchantment();
+		enchantment.enchantName = "Mighty Oil";
+		enchantment.talentId = "power_attack";
+		enchantment.talentLevel = 1;
+		enchantment.resetDuration(90);
+		sword.setEnchantment(enchantment);
+
+		ItemInfoPanel.instance.showItemInfo(sword, GuiInventory.GOLD_FACTOR_SELL);
+		Assert.Equal("Power Attack 1", ItemInfoPanel.instance.elemIcon2.getTextElement().text);
+
+		MyGameMgr.gameTick = enchantment.gameTickExpire - 1;
+		player.onGameTick();
+		Assert.NotNull(sword.enchantment);
+		MyGameMgr.gameTick = enchantment.gameTickExpire;
+		player.onGameTick();
+		Assert.Null(sword.enchantment);
+	}
+}

@@ -1,0 +1,129 @@
+using System;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Faults found by review in world objects, looting, the jail and the game manager: each case fails
+/// before its mend.
+/// </summary>
+public class Review3FaultTests : GameTest
+{
+	GameActor player;
+
+	void startWorld()
+	{
+		player = loadWorld();
+		Player.runFrames(31);
+	}
+
+	/// <summary>
+	/// Adds a component with its fields as a scene file gives them (arrays and strings never null).
+	/// </summary>
+	static T place<T>(GameObject go) where T : Component
+	{
+		T c = go.AddComponent<T>();
+		for (Type t = typeof(T); t != typeof(MonoBehaviour); t = t.BaseType) {
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly)) {
+				if (f.IsInitOnly || f.GetValue(c) != null) {
+					continue;
+				}
+				if (f.FieldType.IsArray) {
+					f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+				} else if (f.FieldType == typeof(string)) {
+					f.SetValue(c, "");
+				}
+			}
+		}
+		return c;
+	}
+
+	static GameObject placeObject(string name, Vector3 pos)
+	{
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		go.transform.position = pos;
+		go.AddComponent<BoxCollider>().size = new Vector3(3, 3, 1);
+		return go;
+	}
+
+	/// <summary>
+	/// Sent to jail without a jail chest, the player still loses the lockpicks (the item the locks
+	/// ask for), so the cell cannot be picked.
+	/// </summary>
+	[Fact]
+	public void jailWithoutAChestTakesTheLockpicks()
+	{
+		startWorld();
+		Jail jail = place<Jail>(new GameObject("Jail"));
+		player.inventory.addItemInstance(ItemDefMgr.getItemDef("I714"));
+
+		jail.onSendToJail();
+		Assert.Equal(0, player.inventory.getItemCount("I714"));
+	}
+
+	/// <summary>
+	/// Stealing an item lying in the world asks first; confirming takes it, marked stolen.
+	/// </summary>
+	[Fact]
+	public void confirmingToStealAWorldItemTakesIt()
+	{
+		startWorld();
+		LootWorld ring = place<LootWorld>(placeObject("ring", player.myTransform.position + Vector3.right));
+		ring.itemId = "I13_silver_ring";
+		ring.isStealing = true;
+		ring.gameObject.SetActive(true);
+		Player.runFrames(2);
+
+		ring.SendMessage(SwipeLook.MSG_ACTIVATE);
+		Assert.True(GuiConfirmDialog.instance.isDialogEnabled());
+		Assert.Equal(0, player.inventory.getItemCount("I13_silver_ring"));
+		GuiConfirmDialog.instance.onEvent(GuiConfirmDialog.instance.btnOK);
+		Assert.Equal(1, player.inventory.getItemCount("I13_silver_ring"));
+		Assert.True(player.inventory.findItembyId("I13_silver_ring").isStolen);
+		Assert.False(ring.gameObject.activeSelf);
+	}
+
+	/// <summary>
+	/// A target destroyed in a saved game comes back destroyed, and its activator shows again the
+	/// object that the destruction uncovered.
+	/// </summary>
+	[Fact]
+	public void destroyedTargetsActivatorShowsItsObjectAgainAfterLoad()
+	{
+		startWorld();
+		Vector3 pos = player.myTransform.position + new Vector3(0, 0, 6);
+		GameObject bridge = new GameObject("Bridge");
+		bridge.SetActive(false);
+		WorldTarget wall = placeWall(pos, bridge);
+		Player.runFrames(2);
+		wall.onHit(pos, GameEventMgr.DamageType.Fire);
+		Assert.False(wall.gameObject.activeSelf);
+		Assert.True(bridge.activeSelf);
+
+		GameState.saveGame("review3");
+		UnityEngine.Object.Destroy(wall.gameObject);
+		UnityEngine.Object.Destroy(bridge);
+		Player.runFrames(1);
+		Assert.True(GameState.loadGame("review3"));
+		// The scene places the wall and its hidden bridge again.
+		GameObject bridge2 = new GameObject("Bridge");
+		bridge2.SetActive(false);
+		WorldTarget again = placeWall(pos, bridge2);
+		Player.runFrames(2);
+		Assert.False(again.gameObject.activeSelf);
+		Assert.True(bridge2.activeSelf);
+	}
+
+	static WorldTarget placeWall(Vector3 pos, GameObject bridge)
+	{
+		GameObject go = placeObject("Wall", pos);
+		// The activator wakes first: a target that wakes destroyed switches its object off, and
+		// components after it then do not wake.
+		place<WorldTargetActivator>(go).objToActivate = bridge;
+		WorldTarget target = place<WorldTarget>(go);
+		target.hitsToDestroy = 1;
+		go.SetActive(true);
+		return target;
+	}
+}
