@@ -296,8 +296,8 @@ public class SceneSetup
 	}
 
 	/// <summary>
-	/// Prefabs the code loads by path: the GUI's text styles and the actor models named in
-	/// Resources/Data/actorModels.
+	/// Prefabs the code loads by path: the GUI's text styles, the actor models named in
+	/// Resources/Data/actorModels and the equipped items' models.
 	/// </summary>
 	protected static void registerPrefabs()
 	{
@@ -320,6 +320,13 @@ public class SceneSetup
 			GameObject body = new GameObject("Body");
 			body.transform.parent = model.transform;
 			body.AddComponent<SkinnedMeshRenderer>();
+		}
+		// what an equipped item shows on the model (the Prefab names in Resources/Data/itemsDatabase)
+		string[] equips = { "shortSword", "longSword", "battleAxe", "huntingBow", "oakStaff", "ironHelm", "woodenShield" };
+		foreach (string prefabName in equips) {
+			if (Resources.Load(ItemDefMgr.RESOURCE_BASE_EQUIP + prefabName) == null) {
+				Resources.newPrefab(ItemDefMgr.RESOURCE_BASE_EQUIP + prefabName).AddComponent<ItemModel>();
+			}
 		}
 		if (Resources.Load("particles/LevelUp") == null) {
 			Resources.newPrefab("particles/LevelUp");

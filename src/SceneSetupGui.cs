@@ -242,7 +242,8 @@ public class SceneSetupGui
 	}
 
 	/// <summary>
-	/// The in-game menu: the tabs (resume, main menu), the game page (save) and the list of saves.
+	/// The in-game menu: the tabs (resume, main menu), the game page (save), the list of saves and
+	/// the options page with its toggles.
 	/// </summary>
 	protected static void buildGameMenu()
 	{
@@ -274,9 +275,15 @@ public class SceneSetupGui
 		fixedButton(side.gameObject, "BtnCancel", "Cancel", "Cancel", new Vector2(0.0f, 0.6f), list.gameObject);
 		hideAll(side);
 
-		SimpleGUIContainer options = container("OptionsGame", "GuiOptionsGame", new Vector2(0.35f, 0.3f), new Vector2(0.3f, 0.4f));
+		SimpleGUIContainer options = container("OptionsGame", "GuiOptionsGame", new Vector2(0.35f, 0.2f), new Vector2(0.3f, 0.65f));
 		options.gameObject.AddComponent<GuiOptionsPanel>();
-		button(options.gameObject, "BtnApply", "Apply", "Done", new Vector2(0.3f, 0.1f), 0, null).gameObject.AddComponent<BtnApplyOptions>();
+		// Each toggle keeps its setting in PlayerPrefs and labels itself with the current value.
+		button(options.gameObject, "BtnLightingQuality", "LightingQuality", "", new Vector2(0.3f, 0.07f), 0, null).gameObject.AddComponent<BtnLightingQualityToggle>();
+		button(options.gameObject, "BtnDetailLevel", "DetailLevel", "", new Vector2(0.3f, 0.07f), 1, null).gameObject.AddComponent<BtnDetailLevelToggle>();
+		button(options.gameObject, "BtnActionStyle", "ActionStyle", "", new Vector2(0.3f, 0.07f), 2, null).gameObject.AddComponent<BtnActionStyleToggle>();
+		button(options.gameObject, "BtnInvertY", "InvertY", "", new Vector2(0.3f, 0.07f), 3, null).gameObject.AddComponent<BtnInvertYToggle>();
+		button(options.gameObject, "BtnLanguage", "Language", "", new Vector2(0.3f, 0.07f), 4, null).gameObject.AddComponent<BtnLanguageToggle>();
+		button(options.gameObject, "BtnApply", "Apply", "Done", new Vector2(0.3f, 0.1f), 5, null).gameObject.AddComponent<BtnApplyOptions>();
 		hideAll(options);
 	}
 
@@ -415,7 +422,8 @@ public class SceneSetupGui
 		ItemInfoPanel info = panel.gameObject.AddComponent<ItemInfoPanel>();
 		info.quadBackground = fixedQuad(panel.gameObject, "Background", Vector2.zero, new Vector2(0.3f, 0.6f));
 		info.elemIcon = fixedQuad(panel.gameObject, "Icon", new Vector2(0.01f, 0.01f), new Vector2(0.06f, 0.08f));
-		info.txt = text(panel.gameObject, "Info", "", new Vector2(0.15f, 0.12f));
+		// under the icon: the panels place their action row at this text's left edge
+		info.txt = text(panel.gameObject, "Info", "", new Vector2(0.01f, 0.12f));
 		info.elemMiscText = text(panel.gameObject, "Misc", "", new Vector2(0.15f, 0.5f));
 		info.elemIcon2 = fixedQuad(panel.gameObject, "Icon2", new Vector2(0.01f, 0.3f), new Vector2(0.06f, 0.08f));
 		info.elemIcon3 = fixedQuad(panel.gameObject, "Icon3", new Vector2(0.01f, 0.38f), new Vector2(0.06f, 0.08f));
@@ -510,7 +518,8 @@ public class SceneSetupGui
 		trade.actionContainer = actionRow("TradeActions", MyGameMgr.TAG_GUI_TRADE);
 		trade.btnTake = actionButton("BtnBuy", DialogOption.CMD_BUY, "Buy", shop.gameObject);
 		trade.btnPut = actionButton("BtnSell", DialogOption.CMD_SELL, "Sell", shop.gameObject);
-		trade.elemTradeValue = fixedQuad(gui.gameObject, "TradeValue", Vector2.zero, new Vector2(0.12f, 0.07f));
+		// the price, laid out in the action row before Buy or Sell
+		trade.elemTradeValue = quad(gui.gameObject, "TradeValue", MyGameMgr.TAG_GUI_UNTAGGED, Vector2.zero, new Vector2(0.1f, 0.07f));
 		hideAll(trade.elemTradeValue);
 		trade.filterContainer = filterBar("TradeFilter", MyGameMgr.TAG_GUI_TRADE, new Vector2(0.05f, 0.88f));
 	}
@@ -739,7 +748,7 @@ public class SceneSetupGui
 	/// </summary>
 	protected static SimplePushButton actionButton(string name, string data, string label, GameObject handlerObj)
 	{
-		SimplePushButton btn = button(gui.gameObject, name, data, label, new Vector2(0.12f, 0.07f), 0, handlerObj);
+		SimplePushButton btn = button(gui.gameObject, name, data, label, new Vector2(0.1f, 0.07f), 0, handlerObj);
 		hideAll(btn);
 		return btn;
 	}

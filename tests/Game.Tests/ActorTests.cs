@@ -38,28 +38,11 @@ public class ActorTests : GameTest
 	}
 
 	/// <summary>
-	/// A bandit NPC as a spawner makes one: state manager, the NPC, then its controller.
+	/// A bandit NPC at this offset from the player.
 	/// </summary>
 	GameActorNpc spawnBandit(Vector3 offset)
 	{
-		GameObject obj = new GameObject("T_bandit");
-		obj.SetActive(false);
-		obj.layer = MyGameMgr.LAYER_ACTOR;
-		obj.transform.position = player.myTransform.position + offset;
-		CharacterController cc = obj.AddComponent<CharacterController>();
-		// Shaped as the player's: standing on its position.
-		cc.radius = 0.25f;
-		cc.height = 1.8f;
-		cc.center = new Vector3(0, 0.9f, 0);
-		obj.AddComponent<ActorStateMgr>();
-		GameActorNpc npc = obj.AddComponent<GameActorNpc>();
-		obj.AddComponent<ActorControllerDefault>();
-		npc.npcId = "T_bandit";
-		npc.defaultModelId = player.defaultModelId;
-		npc.primaryFaction = FactionMgr.FactionId.BANDIT;
-		obj.SetActive(true);
-		Player.runFrames(2);
-		return npc;
+		return placeNpc("T_bandit", player.myTransform.position + offset, FactionMgr.FactionId.BANDIT);
 	}
 
 	[Fact]

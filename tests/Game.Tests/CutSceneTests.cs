@@ -84,19 +84,7 @@ public class CutSceneTests : GameTest
 		questMgr.addQuest("T_quest");
 		Assert.True(questMgr.isStepActive("T_quest", "ask"));
 
-		GameObject obj = new GameObject("T_smith");
-		obj.SetActive(false);
-		obj.layer = MyGameMgr.LAYER_ACTOR;
-		obj.transform.position = player.myTransform.position + player.myTransform.forward * 2;
-		obj.AddComponent<CharacterController>();
-		obj.AddComponent<ActorStateMgr>();
-		GameActorNpc npc = obj.AddComponent<GameActorNpc>();
-		obj.AddComponent<ActorControllerDefault>();
-		npc.npcId = "T_smith";
-		npc.defaultModelId = player.defaultModelId;
-		npc.primaryFaction = FactionMgr.FactionId.PLAYER;
-		obj.SetActive(true);
-		Player.runFrames(2);
+		GameActorNpc npc = placeNpc("T_smith", player.myTransform.position + player.myTransform.forward * 2, FactionMgr.FactionId.PLAYER);
 		int gold = player.inventory.getGold();
 
 		// Talking to the NPC, as a tap on it does.

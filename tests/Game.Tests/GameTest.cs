@@ -75,6 +75,36 @@ public abstract class GameTest : IDisposable
 	}
 
 	/// <summary>
+	/// An NPC as a spawner makes one, at pos in the loaded world: state manager, the NPC, then its
+	/// controller, its CharacterController shaped as the player's (standing on its position) and its
+	/// model the player's. configure sets what more it needs before it wakes (e.g. merchantLootDefId);
+	/// it is then woken and given two frames.
+	/// </summary>
+	protected GameActorNpc placeNpc(string npcId, Vector3 pos, FactionMgr.FactionId faction, Action<GameActorNpc> configure = null)
+	{
+		GameObject obj = new GameObject(npcId);
+		obj.SetActive(false);
+		obj.layer = MyGameMgr.LAYER_ACTOR;
+		obj.transform.position = pos;
+		CharacterController cc = obj.AddComponent<CharacterController>();
+		cc.radius = 0.25f;
+		cc.height = 1.8f;
+		cc.center = new Vector3(0, 0.9f, 0);
+		obj.AddComponent<ActorStateMgr>();
+		GameActorNpc npc = obj.AddComponent<GameActorNpc>();
+		obj.AddComponent<ActorControllerDefault>();
+		npc.npcId = npcId;
+		npc.defaultModelId = PlayerInterface.instance.currentActor.defaultModelId;
+		npc.primaryFaction = faction;
+		if(configure != null) {
+			configure(npc);
+		}
+		obj.SetActive(true);
+		Player.runFrames(2);
+		return npc;
+	}
+
+	/// <summary>
 	/// Plays device commands as the start reads them, one a line.
 	/// </summary>
 	protected void play(params string[] commands)

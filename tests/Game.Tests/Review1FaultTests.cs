@@ -125,19 +125,7 @@ public class Review1FaultTests : GameTest
 			+ "<Dialog endDialog='true'><Section><Text>Thanks.</Text></Section></Dialog></Option></Dialog></Dialogs>");
 		DefinitionLoader.parseNpcXML("<Npcs><Npc id='T_smith' name='Test Smith' minLevel='1' maxLevel='1' lootId=''>"
 			+ "<DialogConfig id='T_hello'/></Npc></Npcs>");
-		GameObject obj = new GameObject("T_smith");
-		obj.SetActive(false);
-		obj.layer = MyGameMgr.LAYER_ACTOR;
-		obj.transform.position = player.myTransform.position + player.myTransform.forward * 2;
-		obj.AddComponent<CharacterController>();
-		obj.AddComponent<ActorStateMgr>();
-		GameActorNpc npc = obj.AddComponent<GameActorNpc>();
-		obj.AddComponent<ActorControllerDefault>();
-		npc.npcId = "T_smith";
-		npc.defaultModelId = player.defaultModelId;
-		npc.primaryFaction = FactionMgr.FactionId.PLAYER;
-		obj.SetActive(true);
-		Player.runFrames(2);
+		GameActorNpc npc = placeNpc("T_smith", player.myTransform.position + player.myTransform.forward * 2, FactionMgr.FactionId.PLAYER);
 		QuestMgr questMgr = PlayerDataMgr.instance.questMgr;
 
 		talk(npc, "Any work?");

@@ -28,27 +28,6 @@ public class Review2FaultTests : GameTest
 		Player.runFrames(2);
 	}
 
-	GameActorNpc spawnBandit(Vector3 offset)
-	{
-		GameObject obj = new GameObject("R2_bandit");
-		obj.SetActive(false);
-		obj.layer = MyGameMgr.LAYER_ACTOR;
-		obj.transform.position = player.myTransform.position + offset;
-		CharacterController cc = obj.AddComponent<CharacterController>();
-		cc.radius = 0.25f;
-		cc.height = 1.8f;
-		cc.center = new Vector3(0, 0.9f, 0);
-		obj.AddComponent<ActorStateMgr>();
-		GameActorNpc npc = obj.AddComponent<GameActorNpc>();
-		obj.AddComponent<ActorControllerDefault>();
-		npc.npcId = "R2_bandit";
-		npc.defaultModelId = player.defaultModelId;
-		npc.primaryFaction = FactionMgr.FactionId.BANDIT;
-		obj.SetActive(true);
-		Player.runFrames(2);
-		return npc;
-	}
-
 	/// <summary>
 	/// An area swing hits an NPC the player has not targeted: the damage is rolled against that NPC's
 	/// armor (GameEventMgr.onAttackHit), not against the attacker's (empty) target.
@@ -57,7 +36,7 @@ public class Review2FaultTests : GameTest
 	public void areaSwingRollsDamageAgainstTheActorItHits()
 	{
 		startWorld();
-		GameActorNpc npc = spawnBandit(player.myTransform.forward * 1.5f);
+		GameActorNpc npc = placeNpc("R2_bandit", player.myTransform.position + player.myTransform.forward * 1.5f, FactionMgr.FactionId.BANDIT);
 		player.actorTarget = null;
 		// Level 10 against the bandit's armor 15 gives the top ratio of 1.5; no armor gives 1.
 		player.level = 10;

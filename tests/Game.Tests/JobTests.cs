@@ -1,0 +1,156 @@
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Jobs of the in-game menus played as a user does: trading with the trader, spending attribute
+/// points, equipping from the inventory, the options and the way back to the main menu.
+/// </summary>
+public class JobTests : GameTest
+{
+	GameActor player;
+
+	/// <summary>
+	/// The debug world with the play GUI up, as the player's arrival in play shows it.
+	/// </summary>
+	void startWorld()
+	{
+		player = loadWorld();
+		SimpleGUI.instance.showElementsWithTag(MyGameMgr.TAG_GUI_GAME);
+		play("frames 30");
+	}
+
+	/// <summary>
+	/// Taps the centre of the first element that `screen` prints with this text (or this name).
+	/// </summary>
+	void tap(string label)
+	{
+		output.GetStringBuilder().Clear();
+		play("screen");
+		string screen = output.ToString();
+		Match m = Regex.Match(screen, "^  (?:text \" *" + Regex.Escape(label) + " *\"|" + Regex.Escape(label) + ") (\\d+) (\\d+) (\\d+) (\\d+)$", RegexOptions.Multiline);
+		Assert.True(m.Success, label + " is not on the screen:\n" + screen);
+		int x = int.Parse(m.Groups[1].Value) + int.Parse(m.Groups[3].Value) / 2;
+		int y = int.Parse(m.Groups[2].Value) + int.Parse(m.Groups[4].Value) / 2;
+		play("tap " + x + " " + y, "frames 3");
+	}
+
+	string screen()
+	{
+		output.GetStringBuilder().Clear();
+		play("screen");
+		return output.ToString();
+	}
+
+	[Fact]
+	public void buyingFromTheTraderCostsThePriceAndSellingPaysTheSellPrice()
+	{
+		startWorld();
+		// Brom the trader (N1_trader, selling his TraderStock) in front of the player.
+		GameActorNpc trader = placeNpc("N1_trader", player.myTransform.position + player.myTransform.forward * 2, FactionMgr.FactionId.PLAYER,
+			npc => npc.merchantLootDefId = "TraderStock");
+		Inventory inv = player.inventory;
+		inv.modifyGold(500);
+		int gold = inv.getGold();
+		int price = ItemDefMgr.getItemDef("I1_short_sword").getGoldValue();
+
+		// Talking to him, as a tap on him does: a merchant's talk opens his wares.
+		trader.getStateMgr().readyState(ActorState.StateId.GREET);
+		play("frames 30");
+		Assert.True(GuiInventoryTrade.instanceTrade.isTrading());
+		tap("Short Sword");
+		Assert.Contains("\"" + price + " gold\"", screen());
+		tap("Buy");
+		tap("OK");
+		Assert.Equal(gold - price, inv.getGold());
+		Assert.Equal(1, inv.getItemCount("I1_short_sword"));
+
+		// The sword is now in the backpack list beside his.
+		tap("Short Sword");
+		tap("Sell");
+		Assert.Equal(gold - price + (int)(price * GuiInventory.GOLD_FACTOR_SELL), inv.getGold());
+		Assert.Equal(0, inv.getItemCount("I1_short_sword"));
+
+		tap("Done");
+		play("frames 60");
+		Assert.False(CutScene.cutSceneIsRunning);
+	}
+
+	[Fact]
+	public void spendingAnAttributePointRaisesTheChosenAttribute()
+	{
+		startWorld();
+		AttributeMgr atts = player.attMgr;
+		// What a level gained gives.
+		atts.attributePointsToSpend = 2;
+		int agility = (int)atts.getAttribute(Attribute.AttributeId.AGILITY).getBaseValue();
+
+		tap("Menu");
+		tap("Stats");
+		tap("Attribute Points");
+		tap("AGILITY  " + agility);
+		tap("+");
+
+		Assert.Equal(agility + 1, (int)atts.getAttribute(Attribute.AttributeId.AGILITY).getBaseValue());
+		Assert.Equal(1, atts.attributePointsToSpend);
+		Assert.Contains("AGILITY  " + (agility + 1), screen());
+	}
+
+	[Fact]
+	public void equippingFromTheInventoryPanelPutsTheItemInItsSlot()
+	{
+		startWorld();
+		ItemInstance sword = player.inventory.addItemInstance(ItemDefMgr.getItemDef("I1_short_sword"));
+
+		tap("Inventory");
+		tap("Short Sword");
+		tap("Equip");
+
+		Assert.True(player.inventory.isEquipped(sword));
+		Assert.Contains("\"Unequip\"", screen());
+	}
+
+	[Fact]
+	public void anOptionToggledIsKeptAndAppliedWhenTheOptionsAreDone()
+	{
+		startWorld();
+		float shadows = QualitySettings.shadowDistance;
+
+		tap("Menu");
+		tap("Options");
+		// Lighting, at its default High
+		tap("High");
+		Assert.Contains("\"Very High\"", screen());
+		Assert.Equal((int)MyGameMgr.LightingQuality.Very_High, PlayerPrefs.GetInt(MyGameMgr.OPTION_LIGHTING_QUALITY, -1));
+		// Applied only as the options are left.
+		Assert.Equal(shadows, QualitySettings.shadowDistance);
+		tap("Done");
+		Assert.Equal(60, QualitySettings.shadowDistance);
+		Assert.Contains("\"Main Menu\"", screen());
+
+		// A fresh start on the same device keeps it.
+		restart();
+		loadWorld();
+		Assert.Equal(60, QualitySettings.shadowDistance);
+	}
+
+	[Fact]
+	public void mainMenuFromTheGameMenuGoesBackToTheOpeningAndTheMainMenu()
+	{
+		startWorld();
+		tap("Menu");
+		Assert.True(GameMgr.instance.isGamePaused());
+		tap("Main Menu");
+		play("frames 60");
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+		Assert.NotEqual(MyGameMgr.GlobalState.PLAY, MyGameMgr.globalState);
+		Assert.False(GameMgr.instance.isGamePaused());
+		Assert.DoesNotContain("BtnAttack", screen());
+
+		tap("Tap to begin . . .");
+		play("frames 10");
+		string menu = screen();
+		Assert.Contains("\"New Game\"", menu);
+		Assert.Contains("\"Load Game\"", menu);
+	}
+}
