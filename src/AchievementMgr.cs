@@ -2,10 +2,9 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Counts what the player has done (kills per NPC, dialogs seen, chests looted, switches used,
-/// flags) and unlocks the game's achievements when their counts are reached. Unlocks are reported
-/// to the platform's social service; a report it refuses stays pending and is sent again with the
-/// next report. Counts, unlocks and pending reports are kept with the player's data.
+/// Counts what the player has done (kills per NPC, kills the player took part in, dialogs seen,
+/// chests looted, switches used, flags, cut scenes played). The counts are kept with the player's
+/// data.
 /// </summary>
 public class AchievementMgr : MonoBehaviour
 {
@@ -18,54 +17,13 @@ public class AchievementMgr : MonoBehaviour
 		FLAG,
 	}
 
-	/// <summary>
-	/// One unlockable achievement: reached when the counter reaches target. A counter ending in "_"
-	/// counts how many different entries of that kind exist (e.g. chests looted).
-	/// </summary>
-	public class AchievementInfo
-	{
-		public string id;
-		public string name;
-		public string counterId;
-		public int target;
-
-		public AchievementInfo(string id, string name, string counterId, int target)
-		{
-			this.id = id;
-			this.name = name;
-			this.counterId = counterId;
-			this.target = target;
-		}
-	}
-
 	public static string COUNTER_PLAYER_KILLS = "PLAYER_KILLS";
-
-	public static AchievementInfo[] achievements = new AchievementInfo[] {
-		new AchievementInfo("ACH_FIRST_BLOOD", "First Blood", COUNTER_PLAYER_KILLS, 1),
-		new AchievementInfo("ACH_WARRIOR", "Warrior", COUNTER_PLAYER_KILLS, 25),
-		new AchievementInfo("ACH_SLAYER", "Slayer", COUNTER_PLAYER_KILLS, 100),
-		new AchievementInfo("ACH_BANDIT_BANE", "Bandit Bane", "KILL_Bandit", 10),
-		new AchievementInfo("ACH_CRYPT_CLEANER", "Crypt Cleaner", "KILL_SkeletonSwarm", 9),
-		new AchievementInfo("ACH_TREASURE_HUNTER", "Treasure Hunter", "LOOT_", 10),
-		new AchievementInfo("ACH_CONVERSATIONALIST", "Conversationalist", "DIALOG_", 25),
-	};
 
 	public static bool isSocialActive = false;
 
 	protected static string PROP_ACH_COUNT = "AchCount";
-	protected static string PROP_ACH_UNLOCKED = "AchUnlocked";
-	protected static string PROP_ACH_PENDING = "AchPending";
 
 	protected Dictionary<string, int> dictCounts = new Dictionary<string, int>();
-	protected List<string> listUnlocked = new List<string>();
-	protected List<string> listPendingReports = new List<string>();
-
-	void Awake()
-	{
-		dictCounts = new Dictionary<string, int>();
-		listUnlocked = new List<string>();
-		listPendingReports = new List<string>();
-	}
 
 	/// <summary>
 	/// Example: KILL and "Bandit" give "KILL_Bandit".
@@ -78,8 +36,8 @@ public class AchievementMgr : MonoBehaviour
 	public int getCount(string id)
 	{
 		int count;
-		if(dictCounts.TryGetValue(id, out count)) return count;
-		return 0;
+		dictCounts.TryGetValue(id, out count);
+		return count;
 	}
 
 	/// <summary>
@@ -90,15 +48,12 @@ public class AchievementMgr : MonoBehaviour
 		if(!Util.isValid(id)) return;
 		if(getCount(id) < 1) {
 			dictCounts[id] = 1;
-			checkUnlocks();
 		}
 	}
 
 	public void incrementAchievement(string id)
 	{
-		if(!Util.isValid(id)) return;
 		dictCounts[id] = getCount(id) + 1;
-		checkUnlocks();
 	}
 
 	public bool verifyAchievement(string id)
@@ -123,63 +78,9 @@ public class AchievementMgr : MonoBehaviour
 		incrementAchievement(COUNTER_PLAYER_KILLS);
 	}
 
-	protected int getCounterValue(string counterId)
-	{
-		if(counterId.EndsWith("_")) {
-			int n = 0;
-			foreach(KeyValuePair<string, int> entry in dictCounts) {
-				if(entry.Key.StartsWith(counterId) && entry.Value > 0) n++;
-			}
-			return n;
-		}
-		return getCount(counterId);
-	}
-
-	protected void checkUnlocks()
-	{
-		foreach(AchievementInfo info in achievements) {
-			if(!listUnlocked.Contains(info.id) && getCounterValue(info.counterId) >= info.target) {
-				unlock(info);
-			}
-		}
-	}
-
-	protected void unlock(AchievementInfo info)
-	{
-		listUnlocked.Add(info.id);
-		Debug.Log("Achievement unlocked: " + info.name);
-		if(GameEventLog.instance != null) {
-			GameEventLog.instance.onGameEvent("Achievement unlocked: " + info.name);
-		}
-		if(!listPendingReports.Contains(info.id)) {
-			listPendingReports.Add(info.id);
-		}
-		reportPending();
-	}
-
-	/// <summary>
-	/// Sends every pending unlock to the social service; each stays pending until the service
-	/// accepts it.
-	/// </summary>
-	public void reportPending()
-	{
-		foreach(string id in listPendingReports.ToArray()) {
-			string achievementId = id;
-			Social.ReportProgress(achievementId, 100.0, (bool success) => {
-				if(success) {
-					listPendingReports.Remove(achievementId);
-				}else{
-					Debug.Log("Achievement report refused: " + achievementId);
-				}
-			});
-		}
-	}
-
 	public void clear()
 	{
 		dictCounts.Clear();
-		listUnlocked.Clear();
-		listPendingReports.Clear();
 	}
 
 	protected string getBaseDataId(int index, string suffix)
@@ -196,8 +97,6 @@ public class AchievementMgr : MonoBehaviour
 			dt.setInt(getBaseDataId(i, "count"), entry.Value);
 			i++;
 		}
-		dt.setDataStringList(PROP_ACH_UNLOCKED, new DataStringList(listUnlocked));
-		dt.setDataStringList(PROP_ACH_PENDING, new DataStringList(listPendingReports));
 	}
 
 	public void loadData(DataTable dt)
@@ -205,12 +104,7 @@ public class AchievementMgr : MonoBehaviour
 		clear();
 		int count = dt.getInt(PROP_ACH_COUNT, 0);
 		for(int i = 0; i < count; i++) {
-			string id = dt.getString(getBaseDataId(i, "id"));
-			if(Util.isValid(id)) {
-				dictCounts[id] = dt.getInt(getBaseDataId(i, "count"), 0);
-			}
+			dictCounts[dt.getString(getBaseDataId(i, "id"))] = dt.getInt(getBaseDataId(i, "count"), 0);
 		}
-		listUnlocked.AddRange(dt.getDataStringList(PROP_ACH_UNLOCKED));
-		listPendingReports.AddRange(dt.getDataStringList(PROP_ACH_PENDING));
 	}
 }

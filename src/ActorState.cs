@@ -10,9 +10,7 @@ public class ActorState
 	{
 		GUARD,			// stays at its post, attacks enemies that come near
 		PATROL,			// walks its route points, attacks enemies that come near
-		WANDER,			// roams around its post, attacks enemies that come near
 		ATTACK,			// chases its target and fights it
-		FLEE,			// runs from its attacker
 		GREET,			// turns to the player and talks
 		MOVE_TO_POS,	// walks to a position and waits there
 		EXIT_WORLD,		// walks to a position and leaves the world

@@ -3,9 +3,8 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Runs an NPC's behaviour as states (see ActorState.StateId). The NPC starts in its default state
-/// (guard, patrol or wander), turns on enemies that come within aggroRange and on anyone who hurts
-/// it, chases and fights its target, flees when badly hurt if it is set to, and falls back to its
-/// default state when the fight is over. It steers through the ActorController beside it.
+/// (guard or patrol), turns on enemies that come within aggroRange and on anyone who hurts it, chases
+/// and fights its target, and falls back to its default state when the fight is over. It steers through the ActorController beside it.
 /// </summary>
 public class ActorStateMgr : GameBehaviour
 {
@@ -21,10 +20,6 @@ public class ActorStateMgr : GameBehaviour
 	public float aggroRange = 12.0f;
 	public float helpRange = 15.0f;
 	public float attackInterval = 2.0f;
-	/// <summary>
-	/// Flee when health falls below this percent of the maximum; 0 never flees.
-	/// </summary>
-	public float fleeHealthPercent = 0;
 
 	protected GameActor m_actor;
 	protected ActorController m_actorController;
@@ -40,9 +35,6 @@ public class ActorStateMgr : GameBehaviour
 
 	void Awake()
 	{
-		listCustomStateData = new List<CustomStateData>();
-		dictStateData = new Dictionary<ActorState.StateId, ActorStateDataSimple>();
-		dictWounds = new Dictionary<GameActor, int>();
 		GameMgr.registerGameBehaviour(this, 0.25f);
 		updateFrame = true;
 	}
@@ -137,7 +129,7 @@ public class ActorStateMgr : GameBehaviour
 	public bool isIdleState()
 	{
 		ActorState.StateId id = getCurrentStateId();
-		return id == ActorState.StateId.GUARD || id == ActorState.StateId.PATROL || id == ActorState.StateId.WANDER || id == ActorState.StateId.NONE;
+		return id == ActorState.StateId.GUARD || id == ActorState.StateId.PATROL || id == ActorState.StateId.NONE;
 	}
 
 	protected virtual void onEnterState(ActorState state)
@@ -173,7 +165,7 @@ public class ActorStateMgr : GameBehaviour
 	}
 
 	/// <summary>
-	/// Records who hurt the NPC and how much, and makes it fight back (or flee).
+	/// Records who hurt the NPC and how much, and makes it fight back.
 	/// </summary>
 	public void onHit(GameActor srcActor, int amt)
 	{
@@ -184,10 +176,7 @@ public class ActorStateMgr : GameBehaviour
 
 		ActorState.StateId id = getCurrentStateId();
 		if(id == ActorState.StateId.DEAD || id == ActorState.StateId.EXIT_WORLD || srcActor.isDead) return;
-		if(shouldFlee()) {
-			actor.actorTarget = srcActor;
-			if(id != ActorState.StateId.FLEE) readyState(ActorState.StateId.FLEE);
-		}else if(id != ActorState.StateId.ATTACK) {
+		if(id != ActorState.StateId.ATTACK) {
 			actor.actorTarget = srcActor;
 			readyState(ActorState.StateId.ATTACK);
 		}
@@ -219,7 +208,7 @@ public class ActorStateMgr : GameBehaviour
 		if(actor == null || actor.primaryFaction == FactionMgr.FactionId.NONE) return;
 		GameActor attacker = getWorstAttacker();
 		if(attacker == null || attacker.isDead) return;
-		foreach(GameActorNpc npc in GameActorNpc.listAllNpc.ToArray()) {
+		foreach(GameActorNpc npc in GameActorNpc.listAllNpc) {
 			if(npc == null || npc == actor || npc.isDead) continue;
 			if(npc.primaryFaction != actor.primaryFaction) continue;
 			if(!npc.isInRangePosition(actor.myTransform.position, helpRange)) continue;
@@ -228,12 +217,6 @@ public class ActorStateMgr : GameBehaviour
 			npc.actorTarget = attacker;
 			helper.readyState(ActorState.StateId.ATTACK);
 		}
-	}
-
-	protected bool shouldFlee()
-	{
-		if(fleeHealthPercent <= 0) return false;
-		return actor.currentHealth * 100.0f < fleeHealthPercent * actor.getMaxHealth();
 	}
 
 	/// <summary>
@@ -359,14 +342,8 @@ public class ActorStateMgr : GameBehaviour
 		case ActorState.StateId.PATROL:
 			updatePatrol();
 			break;
-		case ActorState.StateId.WANDER:
-			updateWander();
-			break;
 		case ActorState.StateId.ATTACK:
 			updateAttack();
-			break;
-		case ActorState.StateId.FLEE:
-			updateFlee();
 			break;
 		case ActorState.StateId.GREET:
 			updateGreet();
@@ -406,19 +383,6 @@ public class ActorStateMgr : GameBehaviour
 		}
 	}
 
-	protected void updateWander()
-	{
-		if(isAtSeekPos()) {
-			if(timeArrived < 0) timeArrived = Time.time;
-			if(Time.time - timeArrived >= 3.0f) {
-				float range = getStateRange(ActorState.StateId.WANDER, 5.0f);
-				Vector3 offset = Random.insideUnitSphere * range;
-				setSeekPos(homePos + new Vector3(offset.x, 0, offset.z));
-				timeArrived = -1;
-			}
-		}
-	}
-
 	/// <summary>
 	/// Chases the target until within weapon range, then attacks every attackInterval seconds. A
 	/// dead target, one that is no longer an enemy, or one that got three times aggroRange away ends
@@ -442,23 +406,6 @@ public class ActorStateMgr : GameBehaviour
 		}else{
 			setSeekPos(target.myTransform.position);
 		}
-	}
-
-	/// <summary>
-	/// Runs straight away from the target; once twice aggroRange away (or the target is gone) it
-	/// gives up and goes back to its default state.
-	/// </summary>
-	protected void updateFlee()
-	{
-		GameActor target = actor.actorTarget;
-		if(target == null || target.isDead || !actor.isInRangePosition(target.myTransform.position, aggroRange * 2)) {
-			actor.actorTarget = null;
-			readyState();
-			return;
-		}
-		vScratch = actor.myTransform.position - target.myTransform.position;
-		vScratch.y = 0;
-		setSeekPos(actor.myTransform.position + vScratch.normalized * 5.0f);
 	}
 
 	/// <summary>

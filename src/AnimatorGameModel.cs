@@ -421,17 +421,7 @@ public class AnimatorGameModel : MonoBehaviour
 	/// </summary>
 	public static ActionID convertActionID(string s)
 	{
-		if (s == null)
-		{
-			return ActionID.NONE;
-		}
-		foreach (ActionID id in Enum.GetValues(typeof(ActionID)))
-		{
-			if (string.Equals(s, id.ToString(), StringComparison.OrdinalIgnoreCase))
-			{
-				return id;
-			}
-		}
-		return ActionID.NONE;
+		ActionID id;
+		return Enum.TryParse(s, true, out id) ? id : ActionID.NONE;
 	}
 }

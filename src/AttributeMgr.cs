@@ -17,20 +17,12 @@ public class AttributeMgr : MonoBehaviour
 	protected List<AttributeModifier> listModifiers = new List<AttributeModifier>();
 	protected AttributeModifierInfo modInfo = new AttributeModifierInfo();
 
-	void Awake()
-	{
-		// Fresh collections for each component, so copies of an object never share them.
-		dictAttributes = new Dictionary<Attribute.AttributeId, Attribute>();
-		listModifiers = new List<AttributeModifier>();
-		modInfo = new AttributeModifierInfo();
-	}
-
 	/// <summary>
 	/// A modifier is held once however often it is added.
 	/// </summary>
 	public void addModifier(AttributeModifier modifier)
 	{
-		if(modifier != null && !listModifiers.Contains(modifier)) {
+		if(!listModifiers.Contains(modifier)) {
 			listModifiers.Add(modifier);
 		}
 	}

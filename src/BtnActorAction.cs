@@ -10,10 +10,6 @@ public class BtnActorAction : SimpleEventHandler
 
 	public override void onEvent(SimpleGUIElement elem)
 	{
-		if (command == PlayerInterface.PlayerCommand.None)
-		{
-			return;
-		}
 		PlayerInterface.instance.onPlayerCommand(command, elem.elemData1);
 	}
 }

@@ -25,20 +25,11 @@ public class BtnMeshModSlider : SimpleEventHandler
 	/// </summary>
 	public override void onShowElement(SimpleGUIElement elem)
 	{
-		if (listMods.Count == 0 || maxMod == minMod)
+		if (listMods.Count == 0)
 		{
 			return;
 		}
-		SimpleSlider slider = elem as SimpleSlider;
-		float t = Mathf.Clamp01((listMods[0].currentMod - minMod) / (maxMod - minMod));
-		if (slider != null)
-		{
-			slider.updateSlider(t);
-		}
-		else
-		{
-			elem.elemFloat = t;
-		}
+		((SimpleSlider)elem).updateSlider((listMods[0].currentMod - minMod) / (maxMod - minMod));
 	}
 
 	public override void onEvent(SimpleGUIElement elem)

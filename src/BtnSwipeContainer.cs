@@ -15,10 +15,6 @@ public class BtnSwipeContainer : SimpleEventHandler
 	public override void onEvent(SimpleGUIElement elem)
 	{
 		SimpleGUIContainer container = GetComponent<SimpleGUIContainer>();
-		if (container == null)
-		{
-			return;
-		}
 		isShown = !isShown;
 		container.animateToPositionGuiRelative2(isShown ? posShown : posHidden, 0.0f, animTime);
 	}

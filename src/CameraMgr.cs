@@ -17,7 +17,7 @@ public class CameraMgr : MonoBehaviour
 	public static CameraMgr instance;
 
 	/// <summary>
-	/// The main camera; when unset, the Camera on this object, else Camera.main.
+	/// The main camera; when unset, the Camera on this object.
 	/// </summary>
 	public Camera camMain;
 	/// <summary>
@@ -48,7 +48,10 @@ public class CameraMgr : MonoBehaviour
 		modes[(int)Mode.Third] = new CameraModeThird(this);
 		modes[(int)Mode.Free] = new CameraMode(this);
 		modes[(int)Mode.Ride] = new CameraModeRide(this);
-		findCamera();
+		if (camMain == null)
+		{
+			camMain = GetComponent<Camera>();
+		}
 	}
 
 	void OnDestroy()
@@ -59,27 +62,10 @@ public class CameraMgr : MonoBehaviour
 		}
 	}
 
-	protected void findCamera()
-	{
-		if (camMain == null)
-		{
-			camMain = GetComponent<Camera>();
-		}
-		if (camMain == null)
-		{
-			camMain = Camera.main;
-		}
-	}
-
 	public Transform tCamMain
 	{
 		get
 		{
-			findCamera();
-			if (camMain == null)
-			{
-				return null;
-			}
 			return camMain.transform;
 		}
 	}
@@ -120,10 +106,6 @@ public class CameraMgr : MonoBehaviour
 	/// </summary>
 	public void shakeCamera(Vector3 pos, float power, float duration)
 	{
-		if (tCamMain == null)
-		{
-			return;
-		}
 		float dist = Vector3.Distance(pos, tCamMain.position);
 		float scaledPower = power * Mathf.Clamp01(1.0f - dist / shakeMaxDistance);
 		if (scaledPower <= 0.0f)
@@ -154,10 +136,6 @@ public class CameraMgr : MonoBehaviour
 	/// </summary>
 	public void blendFromCurrent(float duration)
 	{
-		if (tCamMain == null)
-		{
-			return;
-		}
 		removeShake();
 		blending = true;
 		blendDuration = Mathf.Max(duration, 0.01f);
@@ -178,10 +156,6 @@ public class CameraMgr : MonoBehaviour
 
 	void LateUpdate()
 	{
-		if (tCamMain == null)
-		{
-			return;
-		}
 		removeShake();
 
 		if (blending)

@@ -26,10 +26,6 @@ public class CaptureRenderTex : MonoBehaviour
 	{
 		instance = this;
 		cam = GetComponent<Camera>();
-		if (cam == null)
-		{
-			cam = gameObject.AddComponent<Camera>();
-		}
 		cam.enabled = false;
 		rt = new RenderTexture(width, height, 16);
 		texCapture = new Texture2D(width, height);
@@ -49,30 +45,17 @@ public class CaptureRenderTex : MonoBehaviour
 	/// </summary>
 	public byte[] capture(Transform tView, bool includeGui, bool writeFile)
 	{
-		if (tView != null)
+		cam.transform.position = tView.position;
+		cam.transform.rotation = tView.rotation;
+		Camera camView = tView.GetComponent<Camera>();
+		if (camView != null)
 		{
-			cam.transform.position = tView.position;
-			cam.transform.rotation = tView.rotation;
-			Camera camView = tView.GetComponent<Camera>();
-			if (camView != null)
-			{
-				cam.fieldOfView = camView.fieldOfView;
-				cam.farClipPlane = camView.farClipPlane;
-			}
+			cam.fieldOfView = camView.fieldOfView;
+			cam.farClipPlane = camView.farClipPlane;
 		}
-		int mask = cullingMask;
-		for (int i = 0; i < 4; i++)
-		{
-			if (includeGui)
-			{
-				mask |= 1 << (MyGameMgr.LAYER_GUI0 + i);
-			}
-			else
-			{
-				mask &= ~(1 << (MyGameMgr.LAYER_GUI0 + i));
-			}
-		}
-		cam.cullingMask = mask;
+		// the four GUI layers from LAYER_GUI0
+		int guiLayers = 15 << MyGameMgr.LAYER_GUI0;
+		cam.cullingMask = includeGui ? (cullingMask | guiLayers) : (cullingMask & ~guiLayers);
 
 		RenderTexture rtOld = RenderTexture.active;
 		cam.targetTexture = rt;

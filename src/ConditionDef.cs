@@ -72,61 +72,46 @@ public class ConditionDef
 		return Mathf.Max(1, nData);
 	}
 
-	protected GameActor getPlayerActor()
-	{
-		if (PlayerInterface.instance != null && PlayerInterface.instance.currentActor != null)
-		{
-			return PlayerInterface.instance.currentActor;
-		}
-		if (PlayerDataMgr.instance != null)
-		{
-			return PlayerDataMgr.instance.mainActor;
-		}
-		return null;
-	}
-
 	protected bool checkState()
 	{
 		PlayerDataMgr pdm = PlayerDataMgr.instance;
-		GameActor actor;
+		if (pdm == null)
+		{
+			return false;
+		}
+		GameActor actor = (PlayerInterface.instance != null && PlayerInterface.instance.currentActor != null) ? PlayerInterface.instance.currentActor : pdm.mainActor;
 
 		switch (type)
 		{
 		case ConditionType.FLAG:
-			return pdm != null && pdm.achievementMgr != null
-				&& pdm.achievementMgr.verifyAchievement(sData, 1);
+			return pdm.achievementMgr.verifyAchievement(sData, 1);
 
 		case ConditionType.DIALOG:
-			return pdm != null && pdm.achievementMgr != null
-				&& pdm.achievementMgr.verifyAchievement(AchievementMgr.getAchievementUniqueId(AchievementMgr.AchType.DIALOG, sData), 1);
+			return pdm.achievementMgr.verifyAchievement(AchievementMgr.getAchievementUniqueId(AchievementMgr.AchType.DIALOG, sData), 1);
 
 		case ConditionType.KILL:
-			return pdm != null && pdm.achievementMgr != null
-				&& pdm.achievementMgr.verifyAchievement(AchievementMgr.getAchievementUniqueId(AchievementMgr.AchType.KILL, sData), getCount());
+			return pdm.achievementMgr.verifyAchievement(AchievementMgr.getAchievementUniqueId(AchievementMgr.AchType.KILL, sData), getCount());
 
 		case ConditionType.QUEST_STARTED:
-			return pdm != null && pdm.questMgr != null && pdm.questMgr.isStarted(sData);
+			return pdm.questMgr.isStarted(sData);
 
 		case ConditionType.QUEST_STEP_ACTIVE:
-			return pdm != null && pdm.questMgr != null && pdm.questMgr.isStepActive(sData, sData2);
+			return pdm.questMgr.isStepActive(sData, sData2);
 
 		case ConditionType.QUEST_ENDED:
-			return pdm != null && pdm.questMgr != null && pdm.questMgr.isEnded(sData);
+			return pdm.questMgr.isEnded(sData);
 
 		case ConditionType.QUEST_COMPLETED:
-			return pdm != null && pdm.questMgr != null && pdm.questMgr.isComplete(sData);
+			return pdm.questMgr.isComplete(sData);
 
 		case ConditionType.HAS_ITEM_WITH_ID:
-			actor = getPlayerActor();
-			return actor != null && actor.inventory != null && actor.inventory.findItembyId(sData) != null;
+			return actor.inventory.findItembyId(sData) != null;
 
 		case ConditionType.GATHER:
-			actor = getPlayerActor();
-			return actor != null && actor.inventory != null && actor.inventory.getTotalQuantity(sData) >= getCount();
+			return actor.inventory.getTotalQuantity(sData) >= getCount();
 
 		case ConditionType.LEVEL:
-			actor = getPlayerActor();
-			return actor != null && actor.level >= nData;
+			return actor.level >= nData;
 		}
 		return false;
 	}

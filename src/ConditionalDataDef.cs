@@ -8,10 +8,6 @@ public class ConditionalDataDef : DataDef
 {
 	protected List<ConditionDef> listConditions = new List<ConditionDef>();
 
-	public ConditionalDataDef()
-	{
-	}
-
 	public void addCondition(ConditionDef condition)
 	{
 		listConditions.Add(condition);

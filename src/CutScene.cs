@@ -69,9 +69,6 @@ public class CutScene : MonoBehaviour, DialogOptionListener
 	protected int appendIndex = 0;
 
 //  ==================================================
-	public CutScene() { }
-
-//  ==================================================
 	private void Update()
 	{
 		if (this.state == CutSceneState.RUNNING)
@@ -292,20 +289,12 @@ public class CutScene : MonoBehaviour, DialogOptionListener
 	/// </summary>
 	public void addEvent(CutSceneEvent evt)
 	{
-		if (evt == null)
-		{
-			return;
-		}
 		this.listEvents.Add(evt);
 	}
 
 //  ==================================================
 	public void addFinalEvent(CutSceneEvent evt)
 	{
-		if (evt == null)
-		{
-			return;
-		}
 		this.listFinalEvents.Add(evt);
 	}
 
@@ -316,10 +305,6 @@ public class CutScene : MonoBehaviour, DialogOptionListener
 	/// </summary>
 	public void appendEvent(CutSceneEvent evt)
 	{
-		if (evt == null)
-		{
-			return;
-		}
 		this.appendIndex = Mathf.Clamp(this.appendIndex, 0, this.listEvents.Count);
 		this.listEvents.Insert(this.appendIndex, evt);
 		this.appendIndex++;

@@ -33,14 +33,6 @@ public class DayCycleUtil
 	/// </summary>
 	public static Vector3 calcPos(float percentDay, Vector3[] vPos)
 	{
-		if (vPos == null || vPos.Length == 0)
-		{
-			return Vector3.zero;
-		}
-		if (vPos.Length == 1)
-		{
-			return vPos[0];
-		}
 		float p = percentDay - Mathf.Floor(percentDay);
 		float f = p * (vPos.Length - 1);
 		int index = Mathf.Min((int)f, vPos.Length - 2);

@@ -13,11 +13,7 @@ public class DynamicGuiTexture : MonoBehaviour
 
 	public static DynamicGuiTexture configure(GUITexture tex, float interval)
 	{
-		DynamicGuiTexture dyn = tex.gameObject.GetComponent<DynamicGuiTexture>();
-		if (dyn == null)
-		{
-			dyn = tex.gameObject.AddComponent<DynamicGuiTexture>();
-		}
+		DynamicGuiTexture dyn = tex.gameObject.AddComponent<DynamicGuiTexture>();
 		dyn.guiTex = tex;
 		dyn.interval = interval;
 		dyn.fitScreen();
@@ -26,14 +22,7 @@ public class DynamicGuiTexture : MonoBehaviour
 
 	public void fitScreen()
 	{
-		if (guiTex == null)
-		{
-			guiTex = GetComponent<GUITexture>();
-		}
-		if (guiTex != null)
-		{
-			guiTex.pixelInset = new Rect(-Screen.width * 0.5f, -Screen.height * 0.5f, Screen.width, Screen.height);
-		}
+		guiTex.pixelInset = new Rect(-Screen.width * 0.5f, -Screen.height * 0.5f, Screen.width, Screen.height);
 		timeNextCheck = Time.realtimeSinceStartup + interval;
 	}
 

@@ -35,42 +35,30 @@ public class EffectRequirement
 	}
 
 	/// <summary>
-	/// Looks at what the actor has equipped.
+	/// Looks at what the actor has equipped: a melee weapon in either hand, a ranged one in the
+	/// primary hand.
 	/// </summary>
 	public bool isMet(GameActor actor)
 	{
-		if (actor == null || actor.inventory == null)
-		{
-			return false;
-		}
 		ItemInstance primary = actor.inventory.getEquippedItem(Inventory.EquipSlot.PRIMARY);
 		ItemInstance secondary = actor.inventory.getEquippedItem(Inventory.EquipSlot.SECONDARY);
+		bool melee = (primary != null && primary.def.isMeleeWeapon()) || (secondary != null && secondary.def.isMeleeWeapon());
+		bool ranged = primary != null && primary.def.isRangedWeapon();
 		switch (type)
 		{
 		case RequirementType.WEAPON:
-			return isWeapon(primary, false, true) || isWeapon(primary, true, false) || isWeapon(secondary, false, true);
+			return melee || ranged;
 		case RequirementType.MELEE_WEAPON:
-			return isWeapon(primary, false, true) || isWeapon(secondary, false, true);
+			return melee;
 		case RequirementType.RANGED_WEAPON:
-			return isWeapon(primary, true, false);
-		case RequirementType.SHIELD:
-			return isShield(secondary) || isShield(actor.inventory.getEquippedItem(Inventory.EquipSlot.SHIELD));
+			return ranged;
 		}
-		return false;
-	}
-
-	protected static bool isWeapon(ItemInstance item, bool ranged, bool melee)
-	{
-		if (item == null || item.def == null)
-		{
-			return false;
-		}
-		return (ranged && item.def.isRangedWeapon()) || (melee && item.def.isMeleeWeapon());
+		return isShield(secondary) || isShield(actor.inventory.getEquippedItem(Inventory.EquipSlot.SHIELD));
 	}
 
 	protected static bool isShield(ItemInstance item)
 	{
-		return item != null && item.def != null && item.def.type == ItemDef.ItemType.SHIELD;
+		return item != null && item.def.type == ItemDef.ItemType.SHIELD;
 	}
 
 	/// <summary>

@@ -32,10 +32,8 @@ public class EvtAddItem : CutSceneEvent {
 		if (Util.isValid(itemId)) {
 			ItemDef def = ItemDefMgr.getItemDef(itemId);
 			if (def != null) {
-				// At least one item is given.
-				int n = Mathf.Max(1, quantity);
 				ItemInstance item = null;
-				for (int i = 0; i < n; i++) {
+				for (int i = 0; i < quantity; i++) {
 					item = actor.inventory.addItemInstance(def);
 				}
 				if (autoEquip && item != null) {
@@ -50,7 +48,7 @@ public class EvtAddItem : CutSceneEvent {
 	}
 
 	protected void report(string s) {
-		if (showMessage && GameEventLog.instance != null) {
+		if (showMessage) {
 			GameEventLog.instance.onGameEvent(s);
 		}
 	}

@@ -31,10 +31,7 @@ public class EvtCameraLookAtObject : CutSceneEvent {
 	/// Camera range in front of t (along its forward) at height, aimed at t's point at that height.
 	/// </summary>
 	public static void lookAt(Transform t, float height, float range) {
-		Transform tCam = EvtCameraPosition.getCameraTransform();
-		if (tCam == null || t == null) {
-			return;
-		}
+		Transform tCam = CameraMgr.instance.tCamMain;
 		Vector3 posLook = t.position + Vector3.up * height;
 		tCam.position = posLook + t.forward * range;
 		tCam.LookAt(posLook);

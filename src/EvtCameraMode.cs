@@ -16,9 +16,7 @@ public class EvtCameraMode : CutSceneEvent {
 	}
 
 	public override void onActivate(CutScene cs) {
-		if (CameraMgr.instance != null) {
-			CameraMgr.instance.cameraModeId = mode;
-		}
+		CameraMgr.instance.cameraModeId = mode;
 		setComplete();
 	}
 }

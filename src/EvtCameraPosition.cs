@@ -34,24 +34,8 @@ public class EvtCameraPosition : CutSceneEvent {
 		setComplete();
 	}
 
-	/// <summary>
-	/// The camera CameraMgr drives, else Camera.main's; null without a camera.
-	/// </summary>
-	public static Transform getCameraTransform() {
-		if (CameraMgr.instance != null && CameraMgr.instance.tCamMain != null) {
-			return CameraMgr.instance.tCamMain;
-		}
-		if (Camera.main != null) {
-			return Camera.main.transform;
-		}
-		return null;
-	}
-
 	public static void moveCamera(Transform tPos) {
-		Transform tCam = getCameraTransform();
-		if (tCam == null || tPos == null) {
-			return;
-		}
+		Transform tCam = CameraMgr.instance.tCamMain;
 		// A pan left on the camera would put it straight back.
 		Animation anim = tCam.GetComponent<Animation>();
 		if (anim != null) {

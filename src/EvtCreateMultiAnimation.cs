@@ -25,22 +25,11 @@ public class EvtCreateMultiAnimation : CutSceneEvent {
 		return evt;
 	}
 
-	/// <summary>
-	/// A missing key object (not active when the scene began) is left out.
-	/// </summary>
 	public void addDestKey(GameObject objDest, float time) {
-		if (objDest == null) {
-			Debug.Log("EvtCreateMultiAnimation " + animName + ": no key object for time " + time);
-			return;
-		}
 		listAnimInfo.Add(new MultiAnimInfo(objDest.transform, time));
 	}
 
 	public override void onActivate(CutScene cs) {
-		if (objToAnimate == null) {
-			setComplete();
-			return;
-		}
 		// The keys start at the object's pose when this step runs, not when the scene began.
 		if (objToAnimate.GetComponent<Animation>() == null) {
 			objToAnimate.AddComponent<Animation>();
@@ -55,18 +44,8 @@ public class EvtCreateMultiAnimation : CutSceneEvent {
 	}
 
 	public override void onUpdate(CutScene cs) {
-		Animation anim = objToAnimate == null ? null : objToAnimate.GetComponent<Animation>();
-		if (anim == null || !anim.IsPlaying(animName)) {
+		if (!objToAnimate.GetComponent<Animation>().IsPlaying(animName)) {
 			setComplete();
-		}
-	}
-
-	public override void onSkip(CutScene cs) {
-		// A skipped pan ends on its last key.
-		if (listAnimInfo.Count > 0 && objToAnimate != null) {
-			MultiAnimInfo last = listAnimInfo[listAnimInfo.Count - 1];
-			objToAnimate.transform.position = last.t.position;
-			objToAnimate.transform.rotation = last.t.rotation;
 		}
 	}
 }

@@ -17,7 +17,7 @@ public class EvtDialogOptions : CutSceneEvent {
 	}
 
 	public override void onActivate(CutScene cs) {
-		if (def == null || GuiDialogOptionPanel.instance == null) {
+		if (def == null) {
 			setComplete();
 			return;
 		}
@@ -32,14 +32,12 @@ public class EvtDialogOptions : CutSceneEvent {
 	}
 
 	public override void onUpdate(CutScene cs) {
-		if (GuiDialogOptionPanel.instance == null || GuiDialogOptionPanel.instance.isDone) {
+		if (GuiDialogOptionPanel.instance.isDone) {
 			setComplete();
 		}
 	}
 
 	public override void onDeactivate(CutScene cs) {
-		if (SimpleGUI.instance != null) {
-			SimpleGUI.instance.hideElementsWithTag(MyGameMgr.TAG_GUI_DIALOG_OPTIONS);
-		}
+		SimpleGUI.instance.hideElementsWithTag(MyGameMgr.TAG_GUI_DIALOG_OPTIONS);
 	}
 }

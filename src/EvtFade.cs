@@ -28,9 +28,7 @@ public class EvtFade : CutSceneEvent {
 		timeStart = Time.time;
 		isDark = false;
 		// The fade reports its start and end to the scene's object.
-		if (GuiFadeMgr.instance != null) {
-			GuiFadeMgr.instance.fadeOut(0, duration * 0.5f, cs.gameObject);
-		}
+		GuiFadeMgr.instance.fadeOut(0, duration * 0.5f, cs.gameObject);
 	}
 
 	public override void onUpdate(CutScene cs) {
@@ -55,9 +53,7 @@ public class EvtFade : CutSceneEvent {
 				EvtCameraPosition.moveCamera(go.transform);
 			}
 		}
-		if (GuiFadeMgr.instance != null) {
-			GuiFadeMgr.instance.fadeIn(0, duration * 0.5f, cs.gameObject);
-		}
+		GuiFadeMgr.instance.fadeIn(0, duration * 0.5f, cs.gameObject);
 	}
 
 	public override void onSkip(CutScene cs) {

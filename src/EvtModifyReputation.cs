@@ -17,7 +17,7 @@ public class EvtModifyReputation : CutSceneEvent {
 
 	public override void onActivate(CutScene cs) {
 		// Without an NPC there is no faction to change.
-		if (cs.currentNpc != null && FactionMgr.instance != null) {
+		if (cs.currentNpc != null) {
 			FactionMgr.instance.modifyFactionRating(FactionMgr.FactionId.PLAYER, cs.currentNpc.primaryFaction, amount);
 		}
 		setComplete();

@@ -29,7 +29,7 @@ public class EvtNpcMoveToPlayer : CutSceneEvent {
 		foreach (GameActorNpc found in EvtNpcState.findNpcs(npcName, false)) {
 			npc = found;
 		}
-		if (npc == null || player == null || npc.getStateMgr() == null) {
+		if (npc == null || npc.getStateMgr() == null) {
 			setComplete();
 			return;
 		}

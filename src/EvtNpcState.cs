@@ -52,9 +52,6 @@ public class EvtNpcState : CutSceneEvent {
 	public override void onActivate(CutScene cs) {
 		foreach (GameActorNpc npc in findNpcs(npcName, nameIsTag)) {
 			ActorStateMgr stateMgr = npc.getStateMgr();
-			if (stateMgr == null) {
-				continue;
-			}
 			stateMgr.setStateData(stateId, stateData);
 			if (processImmediately) {
 				stateMgr.readyState(stateId);

@@ -16,10 +16,6 @@ public class EvtNpcTrade : CutSceneEvent {
 	}
 
 	public override void onActivate(CutScene cs) {
-		if (npc == null || GuiInventoryTrade.instanceTrade == null) {
-			setComplete();
-			return;
-		}
 		GuiInventoryTrade.instanceTrade.initTrade(npc);
 		SimpleGUI.instance.showOnlyElementsWithTag(MyGameMgr.TAG_GUI_TRADE);
 	}
@@ -31,8 +27,6 @@ public class EvtNpcTrade : CutSceneEvent {
 	}
 
 	public override void onDeactivate(CutScene cs) {
-		if (SimpleGUI.instance != null) {
-			SimpleGUI.instance.hideElementsWithTag(MyGameMgr.TAG_GUI_TRADE);
-		}
+		SimpleGUI.instance.hideElementsWithTag(MyGameMgr.TAG_GUI_TRADE);
 	}
 }

@@ -18,9 +18,7 @@ public class EvtNpcTrain : CutSceneEvent {
 
 	public override void onActivate(CutScene cs) {
 		if (npc == null || !npc.isTrainer()) {
-			if (GameEventLog.instance != null) {
-				GameEventLog.instance.onGameEvent("There is nothing to learn here.");
-			}
+			GameEventLog.instance.onGameEvent("There is nothing to learn here.");
 			setComplete();
 			return;
 		}

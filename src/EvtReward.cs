@@ -48,8 +48,7 @@ public class EvtReward : EvtShowText {
 			return "You received " + amount + " gold.";
 		}
 		if (rewardType == RewardType.ITEM) {
-			ItemDef def = ItemDefMgr.getItemDef(itemId);
-			string itemName = (def == null) ? itemId : def.name;
+			string itemName = ItemDefMgr.getItemDef(itemId).name;
 			if (amount > 1) {
 				return "You received: " + itemName + " x" + amount;
 			}
@@ -61,9 +60,7 @@ public class EvtReward : EvtShowText {
 	public override void onActivate(CutScene cs) {
 		title = string.Empty;
 		txt = getRewardText();
-		if (GameEventLog.instance != null) {
-			GameEventLog.instance.onGameEvent(txt);
-		}
+		GameEventLog.instance.onGameEvent(txt);
 		base.onActivate(cs);
 	}
 }

@@ -18,12 +18,10 @@ public class EvtShowGui : CutSceneEvent {
 	}
 
 	public override void onActivate(CutScene cs) {
-		if (SimpleGUI.instance != null) {
-			if (hideOthers) {
-				SimpleGUI.instance.showOnlyElementsWithTag(guiTag);
-			} else {
-				SimpleGUI.instance.showElementsWithTag(guiTag);
-			}
+		if (hideOthers) {
+			SimpleGUI.instance.showOnlyElementsWithTag(guiTag);
+		} else {
+			SimpleGUI.instance.showElementsWithTag(guiTag);
 		}
 		setComplete();
 	}

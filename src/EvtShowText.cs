@@ -49,15 +49,9 @@ public class EvtShowText : CutSceneEvent {
 		if (duration <= 0) {
 			duration = Mathf.Max(MIN_DURATION, (txt == null ? 0 : txt.Length) * SECONDS_PER_CHAR);
 		}
-		if (SimpleGUI.instance != null) {
-			SimpleGUI.instance.showElementsWithTag(CutScene.TAG_GUI_CUT_SEQUENCE);
-		}
-		if (GuiCutSequence.instance != null) {
-			if (GuiCutSequence.instance.txtMain != null) {
-				GuiCutSequence.instance.txtMain.setTextAlignment(convertAlign(align));
-			}
-			GuiCutSequence.instance.showText(title, txt);
-		}
+		SimpleGUI.instance.showElementsWithTag(CutScene.TAG_GUI_CUT_SEQUENCE);
+		GuiCutSequence.instance.txtMain.setTextAlignment(convertAlign(align));
+		GuiCutSequence.instance.showText(title, txt);
 		AudioClip clip = chooseClip();
 		if (clip != null) {
 			playClip(clip);
@@ -79,26 +73,20 @@ public class EvtShowText : CutSceneEvent {
 	}
 
 	public override void onDeactivate(CutScene cs) {
-		if (GuiCutSequence.instance != null) {
-			GuiCutSequence.instance.hideText();
-		}
-		if (SimpleGUI.instance != null) {
-			SimpleGUI.instance.hideElementsWithTag(CutScene.TAG_GUI_CUT_SEQUENCE);
-		}
+		GuiCutSequence.instance.hideText();
+		SimpleGUI.instance.hideElementsWithTag(CutScene.TAG_GUI_CUT_SEQUENCE);
 		if (audioSource != null) {
 			audioSource.Stop();
 		}
 	}
 
 	protected AudioClip chooseClip() {
-		GameActor actor = PlayerDataMgr.instance == null ? null : PlayerDataMgr.instance.mainActor;
-		if (actor != null) {
-			if (audioClipTroll != null && actor.isTroll()) {
-				return audioClipTroll;
-			}
-			if (audioClipFemale != null && !actor.isMale()) {
-				return audioClipFemale;
-			}
+		GameActor actor = PlayerDataMgr.instance.mainActor;
+		if (audioClipTroll != null && actor.isTroll()) {
+			return audioClipTroll;
+		}
+		if (audioClipFemale != null && !actor.isMale()) {
+			return audioClipFemale;
 		}
 		return audioClip;
 	}

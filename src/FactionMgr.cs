@@ -35,33 +35,13 @@ public class FactionMgr : MonoBehaviour
 
 	protected static string PROP_FACTION_PREFIX = "Faction.";
 
-	private static FactionMgr myInstance;
+	public static FactionMgr instance;
 
 	protected Dictionary<int, int> dictRatings = new Dictionary<int, int>();
 
-	/// <summary>
-	/// The scene's FactionMgr, or one made on first use that lives across scenes.
-	/// </summary>
-	public static FactionMgr instance
-	{
-		get {
-			if(myInstance == null) {
-				myInstance = (FactionMgr)FindObjectOfType(typeof(FactionMgr));
-				if(myInstance == null) {
-					GameObject obj = new GameObject("FactionMgr");
-					myInstance = obj.AddComponent<FactionMgr>();
-					DontDestroyOnLoad(obj);
-				}
-			}
-			return myInstance;
-		}
-	}
-
 	void Awake()
 	{
-		myInstance = this;
-		dictRatings = new Dictionary<int, int>();
-		reset();
+		instance = this;
 	}
 
 	/// <summary>

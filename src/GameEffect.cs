@@ -52,7 +52,7 @@ public class GameEffect
 
 	public bool isEffect(string id)
 	{
-		return effectId != null && effectId.ToLower() == id.ToLower();
+		return string.Equals(effectId, id, System.StringComparison.OrdinalIgnoreCase);
 	}
 
 	/// <summary>

@@ -15,12 +15,10 @@ public class GameEffectMgr : MonoBehaviour, AttributeModifier
 	public List<GameEffect> listGameEffects { get; protected set; } = new List<GameEffect>();
 
 	protected GameActor actor;
-	protected bool changed;
 
 	void Awake()
 	{
 		actor = GetComponent<GameActor>();
-		listGameEffects = new List<GameEffect>();
 	}
 
 	public static void addListener(GameEffectListener listener)
@@ -61,7 +59,7 @@ public class GameEffectMgr : MonoBehaviour, AttributeModifier
 
 	protected void removeFlaggedEffects()
 	{
-		changed = false;
+		bool changed = false;
 		foreach(GameEffect gameEffect in listGameEffects.ToArray()) {
 			if(gameEffect.remove) {
 				gameEffect.onRemove();

@@ -10,7 +10,6 @@ public class GuiCraftRecipePanel : SimpleEventHandler,
 ContainerListener {
 
 	public SimpleText txtRecipeInfo;
-	public SimpleGUIContainer filterContainer;
 
 	protected SimpleGUIContainer myContainer = null;
 	protected SimpleGUIElement currentSelection = null;
@@ -24,9 +23,7 @@ ContainerListener {
 
 	void Awake() {
 		myContainer = gameObject.GetComponent(typeof (SimpleGUIContainer)) as SimpleGUIContainer;
-		if (myContainer != null) {
-			myContainer.setContainerListener(this);
-		}
+		myContainer.setContainerListener(this);
 	}
 
 	public void setStationAttributes(List<Attribute.AttributeId> atts) {
@@ -44,7 +41,6 @@ ContainerListener {
 
 	#region ContainerListener implementation
 	public void preShowContents(SimpleGUIContainer container) {
-		configFilterTarget();
 		clearFilter();
 		refreshContents();
 	}
@@ -62,16 +58,6 @@ ContainerListener {
 	}
 	#endregion
 
-	protected void configFilterTarget() {
-		// Every filter button of this panel filters this list.
-		if (filterContainer != null) {
-			BtnCraftingFilter[] filters = filterContainer.GetComponentsInChildren<BtnCraftingFilter>();
-			for (int i = 0; i < filters.Length; i++) {
-				filters[i].guiToFilter = this;
-			}
-		}
-	}
-
 	/// <summary>
 	/// The known recipes of the station's attributes and the filter, by product name.
 	/// </summary>
@@ -82,8 +68,6 @@ ContainerListener {
 			if (!recipeMgr.hasRecipe(recipe.itemId)) { continue; }
 			if (stationAtts.Count > 0 && !stationAtts.Contains(recipe.attId)) { continue; }
 			if (isFiltered && recipe.attId != filterAtt) { continue; }
-			// Recipes of items that are not defined cannot be made and are left out.
-			if (ItemDefMgr.getItemDef(recipe.itemId) == null) { continue; }
 			list.Add(recipe);
 		}
 		Util.InsertionSort(list, CompareRecipes);
@@ -103,10 +87,7 @@ ContainerListener {
 		foreach (RecipeDef recipe in getRecipesToShow()) {
 			ItemDef def = ItemDefMgr.getItemDef(recipe.itemId);
 			SimpleQuad quad = (SimpleQuad)myContainer.getGuiPoolElement();
-			Renderer rend = quad.GetComponent<Renderer>();
-			if (rend != null && rend.material != null) {
-				rend.material.mainTexture = def.getGuiIconTexture();
-			}
+			quad.GetComponent<Renderer>().material.mainTexture = def.getGuiIconTexture();
 			quad.elemData1 = "Select";
 			quad.setDataObject(recipe);
 			quad.setLabelText(def.name);
@@ -130,9 +111,6 @@ ContainerListener {
 	/// The selected recipe's skill and ingredients, each with the count the player holds.
 	/// </summary>
 	protected void showRecipeInfo() {
-		if (txtRecipeInfo == null) {
-			return;
-		}
 		RecipeDef recipe = getSelectedRecipe();
 		if (recipe == null) {
 			txtRecipeInfo.setText(string.Empty);
@@ -141,14 +119,9 @@ ContainerListener {
 		Inventory inv = PlayerInterface.instance.currentActor.inventory;
 		string s = ItemDefMgr.getItemDef(recipe.itemId).name + "\n" + Attribute.attInfo[recipe.attId].name + " " + recipe.minSkill;
 		foreach (RecipeDef.RecipeItem ingredient in recipe.listRecipeItems) {
-			s += "\n" + getItemName(ingredient.itemId) + " " + inv.getItemCount(ingredient.itemId) + "/" + ingredient.quantity;
+			s += "\n" + ItemDefMgr.getItemDef(ingredient.itemId).name + " " + inv.getItemCount(ingredient.itemId) + "/" + ingredient.quantity;
 		}
 		txtRecipeInfo.setText(s);
-	}
-
-	protected static string getItemName(string itemId) {
-		ItemDef def = ItemDefMgr.getItemDef(itemId);
-		return def == null ? itemId : def.name;
 	}
 
 	public override void onEvent(SimpleGUIElement elem) {
@@ -176,7 +149,7 @@ ContainerListener {
 		}
 		foreach (RecipeDef.RecipeItem ingredient in recipe.listRecipeItems) {
 			if (inv.getItemCount(ingredient.itemId) < ingredient.quantity) {
-				MyGameMgr.getInstance().showMessage("You need " + ingredient.quantity + " " + getItemName(ingredient.itemId) + ".");
+				MyGameMgr.getInstance().showMessage("You need " + ingredient.quantity + " " + ItemDefMgr.getItemDef(ingredient.itemId).name + ".");
 				return false;
 			}
 		}

@@ -23,9 +23,7 @@ public class GuiCraftStationPanel : SimpleEventHandler {
 	/// Called by a station before it shows the panel by tag; the recipe list fills when shown.
 	/// </summary>
 	public void config(CraftingStation.StationType type, List<Attribute.AttributeId> atts) {
-		if (txtStation != null) {
-			txtStation.setText(CraftingStation.getStationDesc(type));
-		}
+		txtStation.setText(CraftingStation.getStationDesc(type));
 		guiRecipes.setStationAttributes(atts);
 	}
 

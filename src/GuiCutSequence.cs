@@ -16,9 +16,6 @@ public class GuiCutSequence : SimpleEventHandler
 	public SimpleText txtTitle;
 	public SimpleText txtMain;
 
-	protected string currentTitle = string.Empty;
-	protected string currentText = string.Empty;
-
 	private void Awake()
 	{
 		instance = this;
@@ -26,16 +23,8 @@ public class GuiCutSequence : SimpleEventHandler
 
 	public void showText(string title, string txt)
 	{
-		currentTitle = (title == null) ? string.Empty : title;
-		currentText = (txt == null) ? string.Empty : txt;
-		if (txtTitle != null)
-		{
-			txtTitle.setText(currentTitle);
-		}
-		if (txtMain != null)
-		{
-			txtMain.setText(currentText);
-		}
+		txtTitle.setText(title);
+		txtMain.setText(txt);
 	}
 
 	public void hideText()
@@ -48,12 +37,12 @@ public class GuiCutSequence : SimpleEventHandler
 	/// </summary>
 	public string getText()
 	{
-		return currentText;
+		return txtMain.text;
 	}
 
 	public string getTitle()
 	{
-		return currentTitle;
+		return txtTitle.text;
 	}
 
 	public override void onEvent(SimpleGUIElement elem)

@@ -41,16 +41,12 @@ public class GuiReadPanel : SimpleEventHandler {
 		int count = getPageCount();
 		if (count == 0) {
 			txtPage.setText(string.Empty);
-			if (txtPageNumber != null) {
-				txtPageNumber.setText(string.Empty);
-			}
+			txtPageNumber.setText(string.Empty);
 			return;
 		}
 		string s = entryDef.listPages[pageIndex].getText();
 		txtPage.setText(s == null ? string.Empty : s);
-		if (txtPageNumber != null) {
-			txtPageNumber.setText((pageIndex + 1) + " / " + count);
-		}
+		txtPageNumber.setText((pageIndex + 1) + " / " + count);
 	}
 
 	public override void onEvent(SimpleGUIElement elem) {

@@ -32,12 +32,8 @@ public class GuiRestPanel : SimpleEventHandler {
 	}
 
 	protected void refreshText() {
-		if (txtHours != null) {
-			txtHours.setText("Rest for " + hours + (hours == 1 ? " hour" : " hours"));
-		}
-		if (txtTime != null) {
-			txtTime.setText(MyGameMgr.getTimeDesc(MyGameMgr.gameTick));
-		}
+		txtHours.setText("Rest for " + hours + (hours == 1 ? " hour" : " hours"));
+		txtTime.setText(MyGameMgr.getTimeDesc(MyGameMgr.gameTick));
 	}
 
 	public override void onEvent(SimpleGUIElement elem) {

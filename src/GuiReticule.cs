@@ -17,10 +17,6 @@ public class GuiReticule : MonoBehaviour
 
 	public void setTexture(int index)
 	{
-		GUITexture tex = GetComponent<GUITexture>();
-		if (tex != null && textures != null && index >= 0 && index < textures.Length)
-		{
-			tex.texture = textures[index];
-		}
+		GetComponent<GUITexture>().texture = textures[index];
 	}
 }

@@ -8,8 +8,8 @@ public class MeshInstance
 {
 	public int meshIndex;
 	public Vector3 pos;
-	public Quaternion rot = Quaternion.identity;
-	public float scale = 1.0f;
+	public Quaternion rot;
+	public float scale;
 
 	public MeshInstance(int meshIndex, Vector3 pos, Quaternion rot, float scale)
 	{

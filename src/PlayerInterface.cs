@@ -19,9 +19,6 @@ public class PlayerInterface : MonoBehaviour, ActorListener
 		Ability,
 		Attack,
 		Dodge,
-		Sneak,
-		Climb,
-		Dismount,
 	}
 
 	public static float MIN_CAMERA_DISTANCE = 1.5f;
@@ -93,10 +90,6 @@ public class PlayerInterface : MonoBehaviour, ActorListener
 
 	public Transform getCamControlTransform()
 	{
-		if(tCamControl == null) {
-			GameObject obj = GameObject.Find("CamControl");
-			if(obj != null) tCamControl = obj.transform;
-		}
 		return tCamControl;
 	}
 
@@ -178,9 +171,7 @@ public class PlayerInterface : MonoBehaviour, ActorListener
 	{
 		autoMoveToPos = false;
 		autoAttack = false;
-		if(currentActor != null) {
-			currentActor.moveDir = Vector3.zero;
-		}
+		currentActor.moveDir = Vector3.zero;
 	}
 
 	public void stopMovement()
@@ -193,7 +184,7 @@ public class PlayerInterface : MonoBehaviour, ActorListener
 	/// </summary>
 	public void onLook()
 	{
-		if(currentActor != null && currentActor.actorTarget != null) {
+		if(currentActor.actorTarget != null) {
 			currentActor.faceTargetPos();
 		}
 	}
@@ -203,7 +194,7 @@ public class PlayerInterface : MonoBehaviour, ActorListener
 	/// </summary>
 	public void readyActionWheel()
 	{
-		if(actionWheel == null || CutScene.cutSceneIsRunning) return;
+		if(CutScene.cutSceneIsRunning) return;
 		actionWheel.show(false);
 	}
 
@@ -214,15 +205,13 @@ public class PlayerInterface : MonoBehaviour, ActorListener
 	public void updateGuiIcons(bool immediate)
 	{
 		GameActor actor = currentActor;
-		if(actor == null) return;
 		bool canFight = !actor.isDead && !actor.isSwimming && !actor.isRiding;
-		setShown(actionBtn, canFight && !actor.isDead, immediate);
+		setShown(actionBtn, canFight, immediate);
 		setShown(btnDodge, canFight, immediate);
 	}
 
 	protected void setShown(SimpleGUIElement elem, bool shown, bool immediate)
 	{
-		if(elem == null) return;
 		if(shown) {
 			if(!elem.isEnabled) elem.show(immediate);
 		}else{
@@ -242,22 +231,13 @@ public class PlayerInterface : MonoBehaviour, ActorListener
 	public void onPlayerCommand(PlayerCommand cmd, string sData)
 	{
 		GameActor actor = currentActor;
-		if(actor == null || actor.isDead) return;
+		if(actor.isDead) return;
 		switch(cmd) {
 		case PlayerCommand.Attack:
 			commandAttack(actor);
 			break;
 		case PlayerCommand.Dodge:
 			actor.dodge();
-			break;
-		case PlayerCommand.Sneak:
-			actor.isSneaking = !actor.isSneaking;
-			break;
-		case PlayerCommand.Climb:
-			actor.climb();
-			break;
-		case PlayerCommand.Dismount:
-			if(actor.isRiding) actor.dismount(false);
 			break;
 		case PlayerCommand.Ability:
 			commandAbility(actor, sData);

@@ -13,11 +13,6 @@ public class QuestMgr : GameBehaviour
 
 	protected List<QuestInstance> listQuests = new List<QuestInstance>();
 
-	void Awake()
-	{
-		listQuests = new List<QuestInstance>();
-	}
-
 	void Start()
 	{
 		GameMgr.registerGameBehaviour(this);
@@ -89,7 +84,7 @@ public class QuestMgr : GameBehaviour
 		QuestInstance qi = getQuestInstance(questId);
 		if(qi == null || qi.isComplete) return;
 		qi.setComplete();
-		if(Util.isValid(qi.def.recipeId) && PlayerDataMgr.instance != null && PlayerDataMgr.instance.recipeMgr != null) {
+		if(Util.isValid(qi.def.recipeId)) {
 			PlayerDataMgr.instance.recipeMgr.addRecipe(qi.def.recipeId);
 		}
 		showMessage("Quest completed: " + qi.def.name);
@@ -134,7 +129,6 @@ public class QuestMgr : GameBehaviour
 
 	protected void giveRewards(QuestDef def)
 	{
-		if(PlayerDataMgr.instance == null) return;
 		GameActor actor = PlayerDataMgr.instance.mainActor;
 		if(def.gold > 0) {
 			actor.inventory.modifyGold(def.gold);
@@ -160,9 +154,7 @@ public class QuestMgr : GameBehaviour
 	protected void showMessage(string s)
 	{
 		Debug.Log(s);
-		if(GameEventLog.instance != null && MyGameMgr.getInstance() != null) {
-			GameEventLog.instance.onGameEvent(s, MyGameMgr.getInstance().iconTexQuest);
-		}
+		GameEventLog.instance.onGameEvent(s, MyGameMgr.getInstance().iconTexQuest);
 	}
 
 	public void clear()

@@ -11,17 +11,12 @@ public class RecipeMgr : MonoBehaviour
 
 	protected List<string> listRecipeIds = new List<string>();
 
-	void Awake()
-	{
-		listRecipeIds = new List<string>();
-	}
-
 	/// <summary>
 	/// A recipe is learnt once; learning it again does nothing.
 	/// </summary>
 	public void addRecipe(string itemId)
 	{
-		if(!Util.isValid(itemId) || listRecipeIds.Contains(itemId)) return;
+		if(listRecipeIds.Contains(itemId)) return;
 		listRecipeIds.Add(itemId);
 	}
 

@@ -90,10 +90,6 @@ public class RectLL
 	/// </summary>
 	public void merge(RectLL other)
 	{
-		if (other == null)
-		{
-			return;
-		}
 		float l = Mathf.Min(left, other.left);
 		float b = Mathf.Min(bottom, other.bottom);
 		float r = Mathf.Max(right, other.right);

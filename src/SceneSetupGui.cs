@@ -182,10 +182,8 @@ public class SceneSetupGui
 		actionBtn = fixedActorButton(objMenu, "BtnAttack", "Attack", new Vector2(0.85f, 0.75f), PlayerInterface.PlayerCommand.Attack);
 		btnDodge = fixedActorButton(objMenu, "BtnDodge", "Dodge", new Vector2(0.7f, 0.85f), PlayerInterface.PlayerCommand.Dodge);
 		btnInventory = fixedButton(objMenu, "BtnInventory", "Inventory", "Inventory", new Vector2(0.02f, 0.02f), objMenu);
-		stick = quad(objMenu, "Stick", MyGameMgr.TAG_GUI_GAME, new Vector2(0.05f, 0.7f), new Vector2(0.15f, 0.2f));
-		stick.useAutoLayout = false;
-		elemCompass = quad(objMenu, "Compass", MyGameMgr.TAG_GUI_GAME, new Vector2(0.4f, 0.02f), new Vector2(0.2f, 0.05f));
-		elemCompass.useAutoLayout = false;
+		stick = fixedQuad(objMenu, "Stick", new Vector2(0.05f, 0.7f), new Vector2(0.15f, 0.2f));
+		elemCompass = fixedQuad(objMenu, "Compass", new Vector2(0.4f, 0.02f), new Vector2(0.2f, 0.05f));
 		hideAll(hud);
 
 		SimpleGUIContainer wheel = container("ActionButtons", MyGameMgr.TAG_GUI_GAME, new Vector2(0.3f, 0.88f), new Vector2(0.4f, 0.1f));
@@ -296,8 +294,7 @@ public class SceneSetupGui
 		panel.layoutMode = SimpleGUIContainer.LayoutMode.FIXED;
 		panel.guiLayer = 2;
 		GuiConfirmDialog dialog = panel.gameObject.AddComponent<GuiConfirmDialog>();
-		dialog.elemBackground = quad(panel.gameObject, "Background", GuiConfirmDialog.TAG_GUI_CONFIRM, Vector2.zero, new Vector2(0.4f, 0.3f));
-		dialog.elemBackground.useAutoLayout = false;
+		dialog.elemBackground = fixedQuad(panel.gameObject, "Background", Vector2.zero, new Vector2(0.4f, 0.3f));
 		dialog.txtConfirmMsg = text(panel.gameObject, "Msg", "", new Vector2(0.2f, 0.05f));
 		dialog.btnOK = fixedButton(panel.gameObject, "BtnOK", "OK", "OK", new Vector2(0.02f, 0.18f), panel.gameObject);
 		dialog.btnCancel = fixedButton(panel.gameObject, "BtnCancel", "Cancel", "Cancel", new Vector2(0.2f, 0.18f), panel.gameObject);
@@ -787,8 +784,7 @@ public class SceneSetupGui
 	/// </summary>
 	protected static SimpleQuad screenshotQuad(GameObject parent, Vector2 relPos)
 	{
-		SimpleQuad q = quad(parent, "Screenshot", parent.tag, relPos, new Vector2(0.26f, 0.2f));
-		q.useAutoLayout = false;
+		SimpleQuad q = fixedQuad(parent, "Screenshot", relPos, new Vector2(0.26f, 0.2f));
 		q.mat = new Material(Shader.Find("Unlit/Texture"));
 		q.mat.mainTexture = new Texture2D(256, 192);
 		return q;

@@ -27,12 +27,7 @@ public class SimpleButton : SimpleQuad
 
 	public override void processController()
 	{
-		if (controlBtnPress == InputHandler.ControllerInput.None || InputHandler.instance == null)
-		{
-			return;
-		}
-		ControllerInputInfo info;
-		if (InputHandler.instance.mapControllerInput.TryGetValue(controlBtnPress, out info) && info.getButtonDownConsume())
+		if (controlBtnPress != InputHandler.ControllerInput.None && InputHandler.instance.mapControllerInput[controlBtnPress].getButtonDownConsume())
 		{
 			simulatePress();
 		}
@@ -40,7 +35,7 @@ public class SimpleButton : SimpleQuad
 
 	public override bool processTouchButtonSpecial(InputHandler.TouchButtonSpecial btn)
 	{
-		if (touchButtonSpecial != InputHandler.TouchButtonSpecial.None && touchButtonSpecial == btn)
+		if (touchButtonSpecial == btn)
 		{
 			simulatePress();
 			return true;

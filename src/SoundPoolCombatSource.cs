@@ -32,10 +32,6 @@ public class SoundPoolCombatSource
 	public AudioClip[] clipsPain = new AudioClip[0];
 	public AudioClip[] clipsDie = new AudioClip[0];
 
-	public SoundPoolCombatSource()
-	{
-	}
-
 	public SoundPoolCombatSource(PoolId poolId)
 	{
 		this.poolId = poolId;

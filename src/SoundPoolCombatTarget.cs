@@ -46,11 +46,6 @@ public class SoundPoolCombatTarget
 
 	public void playPoolClip(GameObject obj, EventId eventId)
 	{
-		playPoolClip(obj, eventId, 0.0f);
-	}
-
-	public void playPoolClip(GameObject obj, EventId eventId, float delay)
-	{
-		SoundPoolMgr.instance.playRandomClip(obj, getClips(eventId), delay);
+		SoundPoolMgr.instance.playRandomClip(obj, getClips(eventId), 0.0f);
 	}
 }

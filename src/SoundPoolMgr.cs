@@ -105,7 +105,7 @@ public class SoundPoolMgr : MonoBehaviour
 	{
 		if (listSources.Count == 0)
 		{
-			for (int i = 0; i < Mathf.Max(1, pooledSourceCount); i++)
+			for (int i = 0; i < pooledSourceCount; i++)
 			{
 				GameObject obj = new GameObject("SoundPoolSource" + i);
 				obj.transform.parent = transform;

@@ -47,16 +47,9 @@ public class StringTable
 		stm.writeStringTable(ht);
 	}
 
-	/// <summary>
-	/// A missing file gives an empty table.
-	/// </summary>
 	public static StringTable loadFromTextFile(string filename)
 	{
 		StringTable st = new StringTable();
-		if (!File.Exists(filename))
-		{
-			return st;
-		}
 		foreach (string line in File.ReadAllLines(filename, Encoding.UTF8))
 		{
 			if (line.Length == 0)
@@ -91,7 +84,7 @@ public class StringTable
 	/// </summary>
 	public void ensureKey(string key)
 	{
-		if (key != null && !dictStrings.ContainsKey(key))
+		if (!dictStrings.ContainsKey(key))
 		{
 			dictStrings.Add(key, string.Empty);
 		}
@@ -103,7 +96,7 @@ public class StringTable
 	public string get(string key)
 	{
 		string s;
-		if (key != null && dictStrings.TryGetValue(key, out s) && s != null)
+		if (key != null && dictStrings.TryGetValue(key, out s))
 		{
 			return s;
 		}

@@ -36,7 +36,7 @@ public class TalentDefMgr {
 	/// A null or empty id returns null quietly. An unknown id logs and returns null.
 	/// </summary>
 	public static TalentDef getTalentDef( string id ) {
-		if( id == null || id == string.Empty ) {
+		if( !Util.isValid( id ) ) {
 			return null;
 		}
 
@@ -62,7 +62,7 @@ public class TalentDefMgr {
 				def.parentTalentDef.listChildren.Add( def );
 			}
 			def.chainTalentDef = null;
-			if( def.chainEffectId != null && def.chainEffectId != string.Empty ) {
+			if( Util.isValid( def.chainEffectId ) ) {
 				def.chainTalentDef = getTalentDef( def.chainEffectId );
 			}
 		}
@@ -72,7 +72,7 @@ public class TalentDefMgr {
 	/// The icon texture under the item icon folder; null for no icon.
 	/// </summary>
 	public static Texture getGuiIconTexture( string iconName ) {
-		if( iconName == null || iconName == string.Empty ) {
+		if( !Util.isValid( iconName ) ) {
 			return null;
 		}
 		return Resources.Load( ItemDefMgr.RESOURCE_BASE_ICONS + iconName ) as Texture;

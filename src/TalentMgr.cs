@@ -14,11 +14,6 @@ public class TalentMgr : MonoBehaviour, AttributeModifier
 
 	protected Dictionary<string, TalentInstance> dictTalents = new Dictionary<string, TalentInstance>();
 
-	void Awake()
-	{
-		dictTalents = new Dictionary<string, TalentInstance>();
-	}
-
 	/// <summary>
 	/// Never null for a known talent: one not trained yet is returned at rank 0, so its cooldown
 	/// can still be tracked. Null for an unknown id.
@@ -67,9 +62,7 @@ public class TalentMgr : MonoBehaviour, AttributeModifier
 	{
 		foreach(TalentInstance ti in dictTalents.Values) {
 			if(ti.rank < 1 || !ti.talentDef.isPassive()) continue;
-			TalentLevel tl = ti.getTalentLevel();
-			if(tl == null) continue;
-			foreach(AttEffect attEffect in tl.listTalentEffects) {
+			foreach(AttEffect attEffect in ti.getTalentLevel().listTalentEffects) {
 				if(attEffect.attId == modInfo.attId) {
 					modInfo.applyMod(attEffect.amount);
 				}
@@ -112,7 +105,7 @@ public class TalentMgr : MonoBehaviour, AttributeModifier
 		for(int i = 0; i < count; i++) {
 			TalentInstance ti = getTalentInstance(dt.getString(getBaseDataId(i, "id")));
 			if(ti != null) {
-				ti.rank = Mathf.Clamp(dt.getInt(getBaseDataId(i, "rank"), 1), 0, ti.talentDef.talentLevels.Count);
+				ti.rank = dt.getInt(getBaseDataId(i, "rank"), 1);
 			}
 		}
 	}

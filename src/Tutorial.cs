@@ -3,8 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Base of the tutorials: a list of steps (filled by each tutorial's Start) shown one after the
-/// other once shouldStartTutorial allows, or, with startOnTrigger, when the player walks into the
-/// tutorial's trigger collider and it allows. A step is shown until its condition is met, then the
+/// other once shouldStartTutorial allows. A step is shown until its condition is met, then the
 /// next follows. A finished tutorial is recorded under tutorialId and does not start again. One
 /// tutorial runs at a time, never during a cut scene.
 /// </summary>
@@ -19,7 +18,6 @@ public class Tutorial : MonoBehaviour
 	/// Id the finished tutorial is recorded under; the class name when left empty.
 	/// </summary>
 	public string tutorialId;
-	public bool startOnTrigger = false;
 	/// <summary>
 	/// Pointer shown at a step's hilight position; optional.
 	/// </summary>
@@ -42,7 +40,7 @@ public class Tutorial : MonoBehaviour
 	{
 		if (!isStarted)
 		{
-			if (!startOnTrigger && currentTutorial == null && shouldStartTutorial())
+			if (currentTutorial == null && shouldStartTutorial())
 			{
 				startTutorial();
 			}
@@ -59,22 +57,6 @@ public class Tutorial : MonoBehaviour
 		}
 	}
 
-	private void OnTriggerEnter(Collider other)
-	{
-		if (!startOnTrigger || isStarted || currentTutorial != null)
-		{
-			return;
-		}
-		if (PlayerInterface.instance == null || PlayerInterface.instance.currentActor == null || other.gameObject != PlayerInterface.instance.currentActor.gameObject)
-		{
-			return;
-		}
-		if (shouldStartTutorial())
-		{
-			startTutorial();
-		}
-	}
-
 	private void OnDestroy()
 	{
 		if (currentTutorial == this)
@@ -84,7 +66,7 @@ public class Tutorial : MonoBehaviour
 	}
 
 	/// <summary>
-	/// In a game, outside cut scenes, not started, not finished before.
+	/// In a game, outside cut scenes, not finished before.
 	/// </summary>
 	public virtual bool shouldStartTutorial()
 	{
@@ -96,11 +78,7 @@ public class Tutorial : MonoBehaviour
 		{
 			return false;
 		}
-		if (isStarted)
-		{
-			return false;
-		}
-		if (PlayerDataMgr.instance != null && PlayerDataMgr.instance.achievementMgr != null && PlayerDataMgr.instance.achievementMgr.verifyAchievement(tutorialId))
+		if (PlayerDataMgr.instance.achievementMgr.verifyAchievement(tutorialId))
 		{
 			return false;
 		}
@@ -147,10 +125,7 @@ public class Tutorial : MonoBehaviour
 		{
 			currentTutorial = null;
 		}
-		if (PlayerDataMgr.instance != null && PlayerDataMgr.instance.achievementMgr != null)
-		{
-			PlayerDataMgr.instance.achievementMgr.ensureAchievement(tutorialId);
-		}
+		PlayerDataMgr.instance.achievementMgr.ensureAchievement(tutorialId);
 	}
 
 	/// <summary>

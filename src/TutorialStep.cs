@@ -34,11 +34,7 @@ public class TutorialStep
 	public virtual void onBegin(Tutorial tutorial)
 	{
 		timeStart = Time.time;
-		MyGameMgr mgr = MyGameMgr.getInstance();
-		if (mgr != null && mgr.elemGameMessage != null)
-		{
-			mgr.showMessage(txt, duration);
-		}
+		MyGameMgr.getInstance().showMessage(txt, duration);
 		tutorial.showHilight(hasHilight, hilightPos);
 	}
 

@@ -16,7 +16,7 @@ public class TutorialStepShowGuiElement : TutorialStep
 
 	public override void onBegin(Tutorial tutorial)
 	{
-		if (elem != null && !elem.isEnabled)
+		if (!elem.isEnabled)
 		{
 			elem.show(false);
 		}

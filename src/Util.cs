@@ -38,14 +38,10 @@ public class Util
 	}
 
 	/// <summary>
-	/// Removes underscores, which separate the fields of a save description; null gives "".
+	/// Removes underscores, which separate the fields of a save description.
 	/// </summary>
 	public static string filterUnderscores(string s)
 	{
-		if (s == null)
-		{
-			return string.Empty;
-		}
 		return s.Replace("_", string.Empty);
 	}
 }

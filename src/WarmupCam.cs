@@ -22,10 +22,7 @@ public class WarmupCam : MonoBehaviour
 	{
 		instance = this;
 		cam = GetComponent<Camera>();
-		if (cam != null)
-		{
-			cam.enabled = false;
-		}
+		cam.enabled = false;
 	}
 
 	void OnDestroy()
@@ -38,10 +35,6 @@ public class WarmupCam : MonoBehaviour
 
 	public void warmUp()
 	{
-		if (cam == null || gameObject.activeInHierarchy == false)
-		{
-			return;
-		}
 		transform.position = posWarmup - Vector3.forward * distance;
 		transform.rotation = Quaternion.identity;
 		StartCoroutine(doWarmUp());

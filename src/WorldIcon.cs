@@ -13,16 +13,10 @@ public class WorldIcon : MonoBehaviour
 	public void setInfo(Texture tex, Color color, string caption)
 	{
 		Renderer rend = GetComponent<Renderer>();
-		if (rend != null)
-		{
-			rend.material.mainTexture = tex;
-			rend.material.color = color;
-		}
+		rend.material.mainTexture = tex;
+		rend.material.color = color;
 		TextMesh tm = GetComponentInChildren<TextMesh>();
-		if (tm != null)
-		{
-			tm.text = caption;
-			tm.color = color;
-		}
+		tm.text = caption;
+		tm.color = color;
 	}
 }

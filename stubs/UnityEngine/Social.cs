@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.Social and the UnityEngine.SocialPlatforms interfaces (the Unity engine cannot be had
-// here): the sign-in service of the platform, which never signs in: Authenticate and every report answer false,
-// and the achievement and leaderboard views show nothing.
+// here): the sign-in service of the platform, which never signs in: Authenticate answers false, and the
+// achievement view shows nothing.
 using System;
 
 namespace UnityEngine
@@ -12,14 +12,6 @@ namespace UnityEngine
 		public static SocialPlatforms.ILocalUser localUser
 		{
 			get { return user; }
-		}
-
-		/// <summary>Answers false: nothing is reported.</summary>
-		public static void ReportProgress(string achievementID, double progress, Action<bool> callback)
-		{
-			if(callback != null) {
-				callback(false);
-			}
 		}
 
 		public static void ShowAchievementsUI()
