@@ -258,9 +258,12 @@ public class ActorStateMgr : GameBehaviour
 	}
 
 	/// <summary>
-	/// One melee (or ranged) attack of the attacker on its target with the weapon in its primary
-	/// slot, by the combat rules of GameEventMgr. False when it cannot attack: no weapon, no living
-	/// target, out of weapon range, or stunned, frozen or knocked down.
+	/// Starts one melee (or ranged) attack of the attacker on its target with the weapon in its
+	/// primary slot: the model runs its Attack action, whose start and release events
+	/// (GameActor.onAttackStart/onAttackRelease) land the hit by the combat rules of GameEventMgr at
+	/// the action's release time. False when it cannot attack: no weapon (or none on the model), no
+	/// living target, out of weapon range, stunned, frozen or knocked down, or the model still busy
+	/// with an action.
 	/// </summary>
 	public static bool attackTarget(GameActor attacker)
 	{
@@ -270,17 +273,12 @@ public class ActorStateMgr : GameBehaviour
 		ItemInstance weapon = attacker.inventory.getEquippedItem(Inventory.EquipSlot.PRIMARY);
 		if(weapon == null || !weapon.def.isWeapon()) return false;
 		if(!GameEventMgr.isInWeaponRange(attacker, target)) return false;
+		GameModel model = attacker.gameModel;
+		if(model == null || model.animatorGameModel == null || model.getItemInstancePrefab(weapon) == null) return false;
 
+		if(!model.animatorGameModel.runAction(AnimatorGameModel.ActionID.Attack)) return false;
 		attacker.isCombatReady = true;
 		attacker.timeInCombat = Time.time + 7f;
-		attacker.recordAttackTime();
-		CombatEvent evt = new CombatEvent(attacker, weapon);
-		attacker.gameEffectMgr.onAttackStart(evt);
-		if(weapon.def.isRangedWeapon()) {
-			GameEventMgr.onAttackHit(evt, target);
-		}else{
-			GameEventMgr.onAttackRelease(evt, target);
-		}
 		return true;
 	}
 

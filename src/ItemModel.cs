@@ -42,9 +42,17 @@ public class ItemModel : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// The release lets go of the string; a ranged weapon's shot flies to the attacker's target and
+	/// hits it there (GameEventMgr.onAttackHit), as GameEventMgr.onAttackRelease only hits in melee.
+	/// </summary>
 	public void onAttackRelease()
 	{
 		releaseString();
+		if (evt != null && evt.itemInstance.def.isRangedWeapon() && evt.srcActor.actorTarget != null && !evt.srcActor.actorTarget.isDead)
+		{
+			GameEventMgr.onAttackHit(evt, evt.srcActor.actorTarget);
+		}
 	}
 
 	/// <summary>

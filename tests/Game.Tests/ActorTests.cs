@@ -9,7 +9,7 @@ using Xunit;
 public class ActorTests : GameTest
 {
 	const string DATA_ITEMS = "<Items>"
-		+ "<Item id='T_sword' name='Test Sword' type='LONG_BLADE' slot='PRIMARY' power='20' variance='0' range='2.5'/>"
+		+ "<Item id='T_sword' name='Test Sword' type='LONG_BLADE' slot='PRIMARY' power='20' variance='0' range='2.5'><Prefab name='T_blade' mount='Primary'/></Item>"
 		+ "<Item id='T_ring' name='Test Ring' type='GENERIC' slot='RING'><AttEffect att='STRENGTH' value='3'/></Item>"
 		+ "</Items>";
 	const string DATA_NPCS = "<Npcs><Npc id='T_bandit' name='Test Bandit' minLevel='5' maxLevel='5' autoLevelFactor='0' lootId=''/></Npcs>";
@@ -30,6 +30,8 @@ public class ActorTests : GameTest
 		DefinitionLoader.parseItemXML(DATA_ITEMS);
 		DefinitionLoader.parseNpcXML(DATA_NPCS);
 		DefinitionLoader.parseQuestXML(DATA_QUESTS);
+		// The sword's equip prefab, as the scene setup gives the data weapons theirs.
+		Resources.newPrefab(ItemDefMgr.RESOURCE_BASE_EQUIP + "T_blade").AddComponent<ItemModel>();
 		player.primaryFaction = FactionMgr.FactionId.PLAYER;
 		player.level = 1;
 		player.xp = 0;
@@ -57,6 +59,8 @@ public class ActorTests : GameTest
 		Vector2 range;
 		GameEventMgr.getDamageRange(player.inventory.getEquippedItem(Inventory.EquipSlot.PRIMARY), player, npc, out range);
 		Assert.True(ActorStateMgr.attackTarget(player));
+		// The hit lands at the Attack action's release.
+		Player.runFrames(15);
 		int taken = before - npc.currentHealth;
 		// A hit takes the rolled damage (twice that on a critical) unless the bandit parried.
 		Assert.True(taken == 0 || (taken >= (int)range.x && taken <= 2 * (int)range.y), "damage " + taken);
