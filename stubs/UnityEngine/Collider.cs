@@ -49,19 +49,7 @@ namespace UnityEngine
 				if(ReferenceEquals(t, null)) {
 					return new Bounds(lc, ls);
 				}
-				Vector3 le = ls * 0.5f;
-				Vector3 min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
-				Vector3 max = new Vector3(float.MinValue, float.MinValue, float.MinValue);
-				for(int i = 0; i < 8; i++) {
-					Vector3 corner = new Vector3(
-						lc.x + ((i & 1) == 0 ? -le.x : le.x),
-						lc.y + ((i & 2) == 0 ? -le.y : le.y),
-						lc.z + ((i & 4) == 0 ? -le.z : le.z));
-					Vector3 w = t.TransformPoint(corner);
-					min = Vector3.Min(min, w);
-					max = Vector3.Max(max, w);
-				}
-				return new Bounds((min + max) * 0.5f, max - min);
+				return t.localBoxToWorld(lc, ls * 0.5f);
 			}
 		}
 

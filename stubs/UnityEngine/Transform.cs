@@ -65,6 +65,25 @@ namespace UnityEngine
 			child.parentTransform = null;
 		}
 
+		/// <summary>
+		/// World axis-aligned bounds of a local box (center, extents) carried through this transform.
+		/// </summary>
+		internal Bounds localBoxToWorld(Vector3 lc, Vector3 le)
+		{
+			Vector3 min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
+			Vector3 max = new Vector3(float.MinValue, float.MinValue, float.MinValue);
+			for(int i = 0; i < 8; i++) {
+				Vector3 corner = new Vector3(
+					lc.x + ((i & 1) == 0 ? -le.x : le.x),
+					lc.y + ((i & 2) == 0 ? -le.y : le.y),
+					lc.z + ((i & 4) == 0 ? -le.z : le.z));
+				Vector3 w = TransformPoint(corner);
+				min = Vector3.Min(min, w);
+				max = Vector3.Max(max, w);
+			}
+			return new Bounds((min + max) * 0.5f, max - min);
+		}
+
 		/// <summary>This transform and every transform below it, parents before children.</summary>
 		internal List<Transform> subtree()
 		{
