@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Reflection;
 using System.Reflection.Emit;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -112,6 +113,53 @@ public abstract class GameTest : IDisposable
 		foreach(string command in commands) {
 			Program.runCommand(command);
 		}
+	}
+
+	/// <summary>
+	/// Adds a component with its fields as a scene file gives them: arrays, strings and [Serializable] classes
+	/// are never null; [NonSerialized] fields are left as the engine leaves them.
+	/// </summary>
+	protected static T place<T>(GameObject go) where T : Component
+	{
+		T c = go.AddComponent<T>();
+		for (Type t = typeof(T); t != typeof(MonoBehaviour); t = t.BaseType) {
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly)) {
+				Type ft = f.FieldType;
+				if (f.IsInitOnly || f.IsNotSerialized || f.GetValue(c) != null) {
+					continue;
+				}
+				if (ft.IsArray) {
+					f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+				} else if (ft == typeof(string)) {
+					f.SetValue(c, "");
+				} else if (ft.IsSerializable && !ft.IsAbstract && !typeof(UnityEngine.Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null) {
+					f.SetValue(c, Activator.CreateInstance(ft));
+				}
+			}
+		}
+		return c;
+	}
+
+	/// <summary>
+	/// Taps the centre of the first element that `screen` prints with this text (or this name).
+	/// </summary>
+	protected void tap(string label)
+	{
+		output.GetStringBuilder().Clear();
+		play("screen");
+		string screen = output.ToString();
+		Match m = Regex.Match(screen, "^  (?:text \" *" + Regex.Escape(label) + " *\"|" + Regex.Escape(label) + ") (\\d+) (\\d+) (\\d+) (\\d+)$", RegexOptions.Multiline);
+		Assert.True(m.Success, label + " is not on the screen:\n" + screen);
+		int x = int.Parse(m.Groups[1].Value) + int.Parse(m.Groups[3].Value) / 2;
+		int y = int.Parse(m.Groups[2].Value) + int.Parse(m.Groups[4].Value) / 2;
+		play("tap " + x + " " + y, "frames 3");
+	}
+
+	protected string screen()
+	{
+		output.GetStringBuilder().Clear();
+		play("screen");
+		return output.ToString();
 	}
 
 	public virtual void Dispose()

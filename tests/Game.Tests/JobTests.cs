@@ -20,28 +20,6 @@ public class JobTests : GameTest
 		play("frames 30");
 	}
 
-	/// <summary>
-	/// Taps the centre of the first element that `screen` prints with this text (or this name).
-	/// </summary>
-	void tap(string label)
-	{
-		output.GetStringBuilder().Clear();
-		play("screen");
-		string screen = output.ToString();
-		Match m = Regex.Match(screen, "^  (?:text \" *" + Regex.Escape(label) + " *\"|" + Regex.Escape(label) + ") (\\d+) (\\d+) (\\d+) (\\d+)$", RegexOptions.Multiline);
-		Assert.True(m.Success, label + " is not on the screen:\n" + screen);
-		int x = int.Parse(m.Groups[1].Value) + int.Parse(m.Groups[3].Value) / 2;
-		int y = int.Parse(m.Groups[2].Value) + int.Parse(m.Groups[4].Value) / 2;
-		play("tap " + x + " " + y, "frames 3");
-	}
-
-	string screen()
-	{
-		output.GetStringBuilder().Clear();
-		play("screen");
-		return output.ToString();
-	}
-
 	[Fact]
 	public void buyingFromTheTraderCostsThePriceAndSellingPaysTheSellPrice()
 	{

@@ -17,27 +17,6 @@ public class Review3FaultTests : GameTest
 		Player.runFrames(31);
 	}
 
-	/// <summary>
-	/// Adds a component with its fields as a scene file gives them (arrays and strings never null).
-	/// </summary>
-	static T place<T>(GameObject go) where T : Component
-	{
-		T c = go.AddComponent<T>();
-		for (Type t = typeof(T); t != typeof(MonoBehaviour); t = t.BaseType) {
-			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly)) {
-				if (f.IsInitOnly || f.GetValue(c) != null) {
-					continue;
-				}
-				if (f.FieldType.IsArray) {
-					f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
-				} else if (f.FieldType == typeof(string)) {
-					f.SetValue(c, "");
-				}
-			}
-		}
-		return c;
-	}
-
 	static GameObject placeObject(string name, Vector3 pos)
 	{
 		GameObject go = new GameObject(name);

@@ -38,31 +38,6 @@ public class WorldTests : GameTest
 		return t;
 	}
 
-	/// <summary>
-	/// Adds a component with its fields as a scene file gives them: arrays, strings and [Serializable] classes
-	/// are never null.
-	/// </summary>
-	static T place<T>(GameObject go) where T : Component
-	{
-		T c = go.AddComponent<T>();
-		for (Type t = typeof(T); t != typeof(MonoBehaviour); t = t.BaseType) {
-			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly)) {
-				Type ft = f.FieldType;
-				if (f.IsInitOnly || f.GetValue(c) != null) {
-					continue;
-				}
-				if (ft.IsArray) {
-					f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
-				} else if (ft == typeof(string)) {
-					f.SetValue(c, "");
-				} else if (ft.IsSerializable && !ft.IsAbstract && !typeof(UnityEngine.Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null) {
-					f.SetValue(c, Activator.CreateInstance(ft));
-				}
-			}
-		}
-		return c;
-	}
-
 	static GameObject box(GameObject go, Vector3 size, bool trigger)
 	{
 		BoxCollider b = go.AddComponent<BoxCollider>();
