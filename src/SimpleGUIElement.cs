@@ -393,8 +393,15 @@ public class SimpleGUIElement : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// Translates the label again after LanguageMgr.setCurrentLanguage.
+	/// </summary>
 	public virtual void onLangChange()
 	{
+		if (textLabel != null)
+		{
+			textLabel.onLangChange();
+		}
 	}
 
 	public virtual void setClipRect(Vector4 clipRect)
