@@ -44,6 +44,12 @@ public class CutSceneMenu : CutScene
 		this.addEvent(EvtCameraMode.create(CameraMgr.Mode.Free));
 		this.addEvent(EvtCameraPosition.create("CameraPosition"));
 		
+		// Until a language has been picked (a first start), its choice comes before the tap.
+		if (PlayerPrefs.GetInt(LanguageMgr.FLAG_PICKED_LANG, 0) == 0)
+		{
+			this.addEvent(EvtWaitForLang.create("GuiLanguage", null));
+		}
+		
 		EvtWaitForTap evtWaitForTap = EvtWaitForTap.create("                        Tap to begin . . . ", "MainMenuCamPath");
 		// Keys every 12 seconds: CameraView1 at 24s through CameraView14 at 180s, then
 		// CameraPosition at 192s, so the path ends at the position set above.

@@ -46,6 +46,7 @@ public class SceneSetupGui
 
 		buildBackgroundFade();
 		buildCutSequence();
+		buildLanguageChoice();
 		buildMainMenu();
 		buildCharacterCreation();
 		buildGame();
@@ -89,6 +90,19 @@ public class SceneSetupGui
 		tapAnywhere.useAutoLayout = false;
 		handler.txtTitle = text(panel.gameObject, "Title", "", new Vector2(0.5f, 0.65f));
 		handler.txtMain = text(panel.gameObject, "Text", "", new Vector2(0.5f, 0.8f));
+	}
+
+	/// <summary>
+	/// The language choice of a first start (EvtWaitForLang): a button for each language, sending
+	/// its code to BtnLanguageChoose.
+	/// </summary>
+	protected static void buildLanguageChoice()
+	{
+		SimpleGUIContainer panel = container("ChooseLanguage", "GuiLanguage", new Vector2(0.35f, 0.15f), new Vector2(0.3f, 0.7f));
+		for (int i = 0; i < LanguageMgr.Languages.Length; i++) {
+			button(panel.gameObject, "BtnLanguage" + i, LanguageMgr.Languages[i], LanguageMgr.LanguageDesc[i], new Vector2(0.3f, 0.1f), i, null).gameObject.AddComponent<BtnLanguageChoose>();
+		}
+		hideAll(panel);
 	}
 
 	/// <summary>

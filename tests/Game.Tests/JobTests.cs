@@ -112,6 +112,29 @@ public class JobTests : GameTest
 		Assert.Equal(60, QualitySettings.shadowDistance);
 	}
 
+	/// <summary>
+	/// Options, Language: each tap switches to the next language, and the labels on screen are
+	/// translated again at once; a restart keeps the choice.
+	/// </summary>
+	[Fact]
+	public void theLanguageToggledInTheOptionsTranslatesTheLabelsAtOnceAndIsKept()
+	{
+		startWorld();
+		tap("Menu");
+		tap("Options");
+		tap("English");
+		string options = screen();
+		Assert.Contains("\"Deutsch\"", options);
+		Assert.Contains("\"Fertig\"", options);
+		Assert.Contains("\"Optionen\"", options);
+		tap("Deutsch");
+		Assert.Contains("\"Hecho\"", screen());
+
+		restart();
+		startWorld();
+		Assert.Contains("\"Menú\"", screen());
+	}
+
 	[Fact]
 	public void mainMenuFromTheGameMenuGoesBackToTheOpeningAndTheMainMenu()
 	{
@@ -125,6 +148,8 @@ public class JobTests : GameTest
 		Assert.False(GameMgr.instance.isGamePaused());
 		Assert.DoesNotContain("BtnAttack", screen());
 
+		// No language was picked yet on this device.
+		tap("English");
 		tap("Tap to begin . . .");
 		play("frames 10");
 		string menu = screen();

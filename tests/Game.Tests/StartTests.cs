@@ -26,6 +26,28 @@ public class StartTests : GameTest
 	}
 
 	/// <summary>
+	/// A first start (no save folder) asks for the language: Deutsch gives "Tap to begin" and the
+	/// main menu in German, and a second start goes straight to "Tap to begin", in German.
+	/// </summary>
+	[Fact]
+	public void aFirstStartAsksForTheLanguageAndTheMenuFollowsIt()
+	{
+		Program.run(new StringReader("frames 60\n"));
+		tap("Deutsch");
+		tap("Tippen zum Starten . . .");
+		play("frames 10");
+		string menu = screen();
+		Assert.Contains("\"Neues Spiel\"", menu);
+		Assert.Contains("\"Spiel laden\"", menu);
+
+		restart();
+		Program.run(new StringReader("frames 60\n"));
+		string opening = screen();
+		Assert.Contains("Tippen zum Starten . . .", opening);
+		Assert.DoesNotContain("Deutsch", opening);
+	}
+
+	/// <summary>
 	/// The job from the start: tap to begin, new game, the character creation panels in turn,
 	/// the Intro scene with the chosen race, class and name, a save from the in-game menu; after quit
 	/// and a fresh start the main menu's game list shows the save and loading it restores the player.
