@@ -14,7 +14,6 @@ public class AchievementMgr : MonoBehaviour
 		DIALOG,
 		LOOT,
 		SWITCH,
-		FLAG,
 	}
 
 	public static string COUNTER_PLAYER_KILLS = "PLAYER_KILLS";

@@ -7,14 +7,14 @@ using UnityEngine;
 public class ActorModel : ActorModelLegacy
 {
 	/// <summary>
-	/// Also takes the model's animation set from the actor model data by the model's id, its name
-	/// (see GameActor.modelId): the sounds and moves that go with its animations, and its clips
-	/// indexed by tag, whose timing (AnimConfig) the actions take.
+	/// Also takes the model's animation set from the actor model data by the model's id, the name
+	/// of the prefab it was made from (see GameActor.modelId): the sounds and moves that go with its
+	/// animations, and its clips indexed by tag, whose timing (AnimConfig) the actions take.
 	/// </summary>
 	public override void init()
 	{
 		base.init();
-		modelDef = ActorModelDefMgr.getActorModelDef(name);
+		modelDef = ActorModelDefMgr.getActorModelDef(name.Replace("(Clone)", string.Empty));
 		clearTagIndex();
 		if(modelDef == null) {
 			return;

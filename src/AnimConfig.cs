@@ -13,9 +13,7 @@ public class AnimConfig
 	public enum HitDir
 	{
 		LEFT,
-		RIGHT,
-		UP,
-		DOWN
+		RIGHT
 	}
 
 	public string name;

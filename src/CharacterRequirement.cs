@@ -1,15 +1,13 @@
 using System;
 
 /// <summary>
-/// What a character needs before a talent can be learned: a level (nData), an attribute (sData) of
-/// at least nData, or another talent (sData) trained to rank nData.
+/// What a character needs before a talent can be learned: another talent (sData) trained to rank
+/// nData.
 /// </summary>
 public class CharacterRequirement
 {
 	public enum RequirementType
 	{
-		LEVEL,
-		ATTRIBUTE,
 		TALENT
 	}
 

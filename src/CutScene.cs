@@ -278,12 +278,6 @@ public class CutScene : MonoBehaviour, DialogOptionListener
 	}
 
 //  ==================================================
-	public CutSceneEvent getCurrentEvent()
-	{
-		return this.currentEvent;
-	}
-
-//  ==================================================
 	/// <summary>
 	/// Queues the event at the end of the events.
 	/// </summary>

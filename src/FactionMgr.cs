@@ -24,7 +24,6 @@ public class FactionMgr : MonoBehaviour
 		UNDEAD,
 		TROLL,
 		MONSTER,
-		WILDLIFE,
 		LAST
 	}
 

@@ -92,8 +92,8 @@ public class GameActor : Actor, InventoryListener
             obj.transform.localRotation = Quaternion.identity;
             gameModel = obj.GetComponent<GameModel>();
             obj.transform.localPosition = gameModel.modelOffset;
-            gameModel.name = value;
             gameModel.initGameModel(this);
+            gameModel.name = value;
             gameModel.attachEquippedItems();
             // The new model is registered as an inventory listener so it sees later equip changes.
             // The layer is chosen from the player and NPC model layers.

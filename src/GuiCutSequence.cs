@@ -32,19 +32,6 @@ public class GuiCutSequence : SimpleEventHandler
 		showText(string.Empty, string.Empty);
 	}
 
-	/// <summary>
-	/// The text shown now; empty when hidden.
-	/// </summary>
-	public string getText()
-	{
-		return txtMain.text;
-	}
-
-	public string getTitle()
-	{
-		return txtTitle.text;
-	}
-
 	public override void onEvent(SimpleGUIElement elem)
 	{
 		if (CutScene.currentCutScene == null)

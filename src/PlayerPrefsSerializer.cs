@@ -1,4 +1,3 @@
-#pragma warning disable SYSLIB0011 // BinaryFormatter: obsolete on .NET, kept as written
 using UnityEngine;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;

@@ -38,11 +38,6 @@ public class QuestInstance
 		return listActiveSteps.Contains(stepName);
 	}
 
-	public bool isStepComplete(string stepName)
-	{
-		return listCompletedSteps.Contains(stepName);
-	}
-
 	/// <summary>
 	/// Activates a step beside those already active; an ended quest is opened again by it.
 	/// </summary>

@@ -127,8 +127,9 @@ public class SimpleGUI : MonoBehaviour {
         this.transform.rotation = Quaternion.identity;
         this.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
 
-        // isAndroidTv makes Android Java calls, so it is asked only inside the Android player.
-        if (Application.platform == RuntimePlatform.Android && this.isAndroidTv()) {
+        // isAndroidTv makes Android Java calls with no platform check, so Awake relies on running
+        // inside the Android player.
+        if (this.isAndroidTv()) {
             Debug.Log("Android TV detected");
             SimpleText.buttonImageFactor = 0.075f;
         }

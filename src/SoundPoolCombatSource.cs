@@ -11,10 +11,6 @@ public class SoundPoolCombatSource
 	public enum PoolId
 	{
 		NONE,
-		MALE,
-		FEMALE,
-		MONSTER,
-		ANIMAL,
 	}
 
 	public enum EventId

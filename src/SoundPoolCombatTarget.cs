@@ -11,10 +11,6 @@ public class SoundPoolCombatTarget
 	public enum PoolId
 	{
 		NONE,
-		FLESH,
-		ARMOR,
-		WOOD,
-		STONE,
 	}
 
 	public enum EventId
@@ -25,10 +21,6 @@ public class SoundPoolCombatTarget
 
 	public PoolId poolId = PoolId.NONE;
 	public AudioClip[] clipsHit = new AudioClip[0];
-
-	public SoundPoolCombatTarget()
-	{
-	}
 
 	public SoundPoolCombatTarget(PoolId poolId)
 	{

@@ -27,8 +27,6 @@ public class TalentDef
 	public string tag;
 
 	public TalentDef parentTalentDef;
-	public List<TalentDef> listChildren = new List<TalentDef>();
-	public TalentDef chainTalentDef;
 	public Vector2 relPos;
 	public string iconName;
 

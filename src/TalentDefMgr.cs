@@ -50,22 +50,10 @@ public class TalentDefMgr {
 	}
 
 	/// <summary>
-	/// Run once all talent files are loaded: each talent is listed as a child of its parent, and
-	/// a talent with a chain effect id is linked to that talent (unknown ids are logged).
+	/// Run once all talent files are loaded. The parser gives each talent its parent as it reads it,
+	/// and nothing reads more of a talent's lineage, so nothing is left to pair.
 	/// </summary>
 	public static void connectTalentElements() {
-		foreach( TalentDef def in dictTalentDef.Values ) {
-			def.listChildren.Clear();
-		}
-		foreach( TalentDef def in dictTalentDef.Values ) {
-			if( def.parentTalentDef != null ) {
-				def.parentTalentDef.listChildren.Add( def );
-			}
-			def.chainTalentDef = null;
-			if( Util.isValid( def.chainEffectId ) ) {
-				def.chainTalentDef = getTalentDef( def.chainEffectId );
-			}
-		}
 	}
 
 	/// <summary>

@@ -39,11 +39,6 @@ public class TalentMgr : MonoBehaviour, AttributeModifier
 		return 0;
 	}
 
-	public bool hasTalent(string talentId)
-	{
-		return getTalentRank(talentId) > 0;
-	}
-
 	/// <summary>
 	/// Raises the talent one rank, up to its number of levels. Points are not spent here; the
 	/// caller decides what training costs. Returns false at max rank or for an unknown talent.

@@ -140,16 +140,6 @@ public class Tutorial : MonoBehaviour
 		return listSteps[currentStepIndex];
 	}
 
-	public int getCurrentStepIndex()
-	{
-		return currentStepIndex;
-	}
-
-	public bool isTutorialDone()
-	{
-		return isDone;
-	}
-
 	/// <summary>
 	/// Puts the hilight pointer at a position relative to the screen (0..1), or hides it.
 	/// </summary>

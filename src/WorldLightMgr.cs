@@ -80,23 +80,11 @@ public class WorldLightMgr : MonoBehaviour
     }
 
     /// <summary>
-    /// Applies worldLightMode to the outdoor lights. Callers set worldLightMode directly, so a
-    /// change is also applied on the next Update.
+    /// Applies worldLightMode to the outdoor lights.
     /// </summary>
     public void updateLighting()
     {
         setLightMode(worldLightMode);
-        appliedLightMode = worldLightMode;
-    }
-
-    protected WorldLightMode appliedLightMode;
-
-    private void Update()
-    {
-        if (worldLightMode != appliedLightMode)
-        {
-            updateLighting();
-        }
     }
 
     protected void setLightState(Light[] lights, bool b)

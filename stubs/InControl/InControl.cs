@@ -17,25 +17,19 @@ namespace InControl
 	public class InputDevice
 	{
 		/// <summary>The placeholder device for when none is active.</summary>
-		public static readonly InputDevice Null = new InputDevice("None");
+		public static readonly InputDevice Null = new InputDevice();
 
 		private readonly Dictionary<InputControlType, InputControl> controls = new Dictionary<InputControlType, InputControl>();
 
-		public string Name { get; private set; }
 		/// <summary>Whether a known profile matched the device (the Null device is not one).</summary>
 		public bool IsKnown { get; private set; }
-
-		public InputDevice(string name)
-		{
-			Name = name;
-		}
 
 		/// <summary>The control of that type (a control that is never pressed when the device lacks it).</summary>
 		public InputControl GetControl(InputControlType controlType)
 		{
 			InputControl c;
 			if(!controls.TryGetValue(controlType, out c)) {
-				c = new InputControl(controlType);
+				c = new InputControl();
 				controls[controlType] = c;
 			}
 			return c;
@@ -62,13 +56,6 @@ namespace InControl
 	/// <summary>One button or axis of a device. Nothing moves it here: it reads 0 and is never pressed.</summary>
 	public class InputControl
 	{
-		public InputControlType Target { get; private set; }
-
-		public InputControl(InputControlType target)
-		{
-			Target = target;
-		}
-
 		public float Value { get { return 0f; } }
 		public bool IsPressed { get { return Value != 0f; } }
 		public bool WasPressed { get { return false; } }
@@ -82,21 +69,8 @@ namespace InControl
 
 	public enum InputControlType
 	{
-		None = 0,
-		LeftStickUp,
-		LeftStickDown,
-		LeftStickLeft,
-		LeftStickRight,
 		LeftStickButton,
-		RightStickUp,
-		RightStickDown,
-		RightStickLeft,
-		RightStickRight,
 		RightStickButton,
-		DPadUp,
-		DPadDown,
-		DPadLeft,
-		DPadRight,
 		LeftTrigger,
 		RightTrigger,
 		LeftBumper,
@@ -105,15 +79,9 @@ namespace InControl
 		Action2,
 		Action3,
 		Action4,
-		Back = 100,
+		Back,
 		Start,
-		Select,
-		System,
-		Options,
-		Pause,
-		Menu,
-		Home,
-		LeftStickX = 200,
+		LeftStickX,
 		LeftStickY,
 		RightStickX,
 		RightStickY,

@@ -11,7 +11,6 @@ namespace UnityEngine
 		private static RuntimePlatform runningPlatform = RuntimePlatform.LinuxPlayer;
 
 		public static string loadedLevelName { get; private set; } = "";
-		public static int loadedLevel { get; private set; }
 
 		public static bool isEditor
 		{
@@ -75,10 +74,9 @@ namespace UnityEngine
 			return op;
 		}
 
-		internal static void setLoadedLevel(string name, int index)
+		internal static void setLoadedLevel(string name)
 		{
 			loadedLevelName = name;
-			loadedLevel = index < 0 ? 0 : index;
 		}
 
 		/// <summary>Ends the Player loop (sets Player.quitRequested); OnApplicationQuit is sent at the end of the frame.</summary>
@@ -105,7 +103,6 @@ namespace UnityEngine
 		{
 			savePath = persistentPath;
 			loadedLevelName = "";
-			loadedLevel = 0;
 			targetFrameRate = -1;
 			runningPlatform = RuntimePlatform.LinuxPlayer;
 		}

@@ -61,7 +61,6 @@ namespace UnityEngine
 				GameObject dst = new GameObject(src.name, true);
 				dst.layer = src.layer;
 				dst.tag = src.tag;
-				dst.isStatic = src.isStatic;
 				map[src] = dst;
 				map[t] = dst.transform;
 				if(t != original.transform) {

@@ -8,13 +8,5 @@ namespace UnityEngine
 		{
 			return false;
 		}
-
-		public static void Label(Rect position, string text)
-		{
-		}
-
-		public static void Label(Rect position, Texture image)
-		{
-		}
 	}
 }

@@ -76,8 +76,6 @@ namespace UnityEngine
 			set { ownTag = value ?? "Untagged"; }
 		}
 
-		public bool isStatic { get; set; }
-
 		public bool activeSelf
 		{
 			get { return selfActive; }

@@ -139,7 +139,6 @@ namespace UnityEngine
 				Touch t = new Touch();
 				t.fingerId = 0;
 				t.position = f.touchPos;
-				t.rawPosition = f.touchPos;
 				t.phase = f.phase;
 				t.deltaTime = Time.deltaTime;
 				t.pressure = 1f;

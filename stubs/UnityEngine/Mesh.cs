@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Mesh (the Unity engine cannot be had here): vertex, colour, uv and triangle arrays as
-// set, with real bounds and normals recalculation; nothing is drawn.
+// set, with real bounds; nothing is drawn.
 using System;
 
 namespace UnityEngine
@@ -7,10 +7,7 @@ namespace UnityEngine
 	public class Mesh : Object
 	{
 		private Vector3[] meshVertices = new Vector3[0];
-		private Vector3[] meshNormals = new Vector3[0];
-		private Vector4[] meshTangents = new Vector4[0];
 		private Vector2[] meshUv = new Vector2[0];
-		private Vector2[] meshUv2 = new Vector2[0];
 		private Color[] meshColors = new Color[0];
 		private int[][] subMeshes = new int[][] { new int[0] };
 		private Bounds meshBounds;
@@ -28,10 +25,7 @@ namespace UnityEngine
 			Mesh m = new Mesh();
 			m.name = name + " Instance";
 			m.meshVertices = (Vector3[])meshVertices.Clone();
-			m.meshNormals = (Vector3[])meshNormals.Clone();
-			m.meshTangents = (Vector4[])meshTangents.Clone();
 			m.meshUv = (Vector2[])meshUv.Clone();
-			m.meshUv2 = (Vector2[])meshUv2.Clone();
 			m.meshColors = (Color[])meshColors.Clone();
 			m.subMeshes = new int[subMeshes.Length][];
 			for(int i = 0; i < subMeshes.Length; i++) {
@@ -149,10 +143,7 @@ namespace UnityEngine
 		public void Clear()
 		{
 			meshVertices = new Vector3[0];
-			meshNormals = new Vector3[0];
-			meshTangents = new Vector4[0];
 			meshUv = new Vector2[0];
-			meshUv2 = new Vector2[0];
 			meshColors = new Color[0];
 			subMeshes = new int[][] { new int[0] };
 			meshBounds = new Bounds(Vector3.zero, Vector3.zero);

@@ -13,9 +13,6 @@ namespace UnityEngine
 		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
 		public const int AllLayers = ~0;
 
-		public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
-		/// <summary>Whether queries report trigger colliders by default (Unity's default: they do).</summary>
-		public static bool queriesHitTriggers { get; set; } = true;
 
 		private static readonly List<Collider> colliders = new List<Collider>();
 		private static int deadColliders;
@@ -46,8 +43,6 @@ namespace UnityEngine
 			colliders.Clear();
 			deadColliders = 0;
 			contacts.Clear();
-			gravity = new Vector3(0f, -9.81f, 0f);
-			queriesHitTriggers = true;
 		}
 
 		/// <summary>Colliders that take part now (enabled, on active objects), in order of creation.</summary>
@@ -72,7 +67,7 @@ namespace UnityEngine
 				return false;
 			}
 			if(c.isTrigger) {
-				return q == QueryTriggerInteraction.Collide || (q == QueryTriggerInteraction.UseGlobal && queriesHitTriggers);
+				return q == QueryTriggerInteraction.Collide || q == QueryTriggerInteraction.UseGlobal;
 			}
 			return true;
 		}

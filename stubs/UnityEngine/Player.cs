@@ -18,9 +18,6 @@ namespace UnityEngine
 		/// returns, so it may wire fields between objects in any order.</summary>
 		public static Action<string> sceneBuilder;
 
-		/// <summary>Scene names in build order, for LoadLevel(int) and Application.loadedLevel.</summary>
-		public static List<string> sceneNames = new List<string>();
-
 		/// <summary>Set by Application.Quit.</summary>
 		public static bool quitRequested;
 
@@ -237,8 +234,7 @@ namespace UnityEngine
 					go.destroyNow();
 				}
 			}
-			Application.setLoadedLevel(name, sceneNames.IndexOf(name));
-			Time.levelLoaded();
+			Application.setLoadedLevel(name);
 			if(sceneBuilder != null) {
 				// As when Unity loads a scene file: every object of the scene exists before any Awake.
 				building = true;
@@ -261,10 +257,10 @@ namespace UnityEngine
 			} else {
 				Debug.Log("Scene " + name + " is unknown (no scene setup): loaded empty");
 			}
-			int index = Application.loadedLevel;
+			// The scripts that take the level's index never read it: they are handed 0.
 			foreach(MonoBehaviour b in liveBehaviours()) {
 				if(!b.destroyed && b.gameObject.activeInHierarchy) {
-					Messages.call(b, "OnLevelWasLoaded", index, true);
+					Messages.call(b, "OnLevelWasLoaded", 0, true);
 				}
 			}
 		}

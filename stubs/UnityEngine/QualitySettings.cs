@@ -21,23 +21,11 @@ namespace UnityEngine
 
 		public static int pixelLightCount { get; set; } = 2;
 		public static float shadowDistance { get; set; } = 40f;
-		public static int shadowCascades { get; set; }
-		public static int antiAliasing { get; set; }
-		public static int vSyncCount { get; set; } = 1;
-		public static int masterTextureLimit { get; set; }
-		public static float lodBias { get; set; } = 1f;
-		public static int maximumLODLevel { get; set; }
 
 		internal static void reset()
 		{
 			pixelLightCount = 2;
 			shadowDistance = 40f;
-			shadowCascades = 0;
-			antiAliasing = 0;
-			vSyncCount = 1;
-			masterTextureLimit = 0;
-			lodBias = 1f;
-			maximumLODLevel = 0;
 		}
 	}
 }

@@ -1,18 +1,12 @@
-// Stand-in for UnityEngine.RuntimePlatform and UnityEngine.SystemLanguage (the Unity engine cannot be had here).
+// Stand-in for UnityEngine.RuntimePlatform (the Unity engine cannot be had here).
 namespace UnityEngine
 {
 	public enum RuntimePlatform
 	{
-		OSXEditor = 0,
 		OSXPlayer = 1,
 		WindowsPlayer = 2,
-		OSXWebPlayer = 3,
-		OSXDashboardPlayer = 4,
-		WindowsWebPlayer = 5,
-		WindowsEditor = 7,
 		IPhonePlayer = 8,
 		Android = 11,
-		LinuxPlayer = 13,
-		WebGLPlayer = 17
+		LinuxPlayer = 13
 	}
 }

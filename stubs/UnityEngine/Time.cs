@@ -8,15 +8,9 @@ namespace UnityEngine
 
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
-		public static float unscaledTime { get; private set; }
-		public static float unscaledDeltaTime { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
-		public static float timeSinceLevelLoad { get; private set; }
-		public static float fixedTime { get; private set; }
 		public static int frameCount { get; private set; }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float maximumDeltaTime { get; set; } = 0.3333333f;
-		public static int captureFramerate { get; set; }
 
 		public static float timeScale
 		{
@@ -35,16 +29,7 @@ namespace UnityEngine
 			frameCount++;
 			deltaTime = frameSeconds * scale;
 			time += deltaTime;
-			fixedTime = time;
-			timeSinceLevelLoad += deltaTime;
-			unscaledDeltaTime = frameSeconds;
-			unscaledTime += frameSeconds;
 			realtimeSinceStartup += frameSeconds;
-		}
-
-		internal static void levelLoaded()
-		{
-			timeSinceLevelLoad = 0f;
 		}
 
 		internal static void reset()
@@ -52,15 +37,9 @@ namespace UnityEngine
 			scale = 1f;
 			time = 0f;
 			deltaTime = 0f;
-			unscaledTime = 0f;
-			unscaledDeltaTime = 0f;
 			realtimeSinceStartup = 0f;
-			timeSinceLevelLoad = 0f;
-			fixedTime = 0f;
 			frameCount = 0;
 			fixedDeltaTime = 0.02f;
-			maximumDeltaTime = 0.3333333f;
-			captureFramerate = 0;
 		}
 	}
 }

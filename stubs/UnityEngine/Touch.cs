@@ -7,7 +7,6 @@ namespace UnityEngine
 		public int fingerId { get; set; }
 		/// <summary>Screen pixels, Y up from the bottom.</summary>
 		public Vector2 position { get; set; }
-		public Vector2 rawPosition { get; set; }
 		/// <summary>Movement since the finger's previous frame.</summary>
 		public Vector2 deltaPosition { get; set; }
 		public float deltaTime { get; set; }

@@ -12,13 +12,6 @@ namespace UnityEngine
 		private string keyboardText;
 
 		public bool done { get; private set; }
-		public bool wasCanceled { get; private set; }
-		public TouchScreenKeyboardType type { get; private set; }
-		public bool multiline { get; private set; }
-		public bool secure { get; private set; }
-		public string placeholder { get; private set; }
-
-		public static bool hideInput { get; set; }
 
 		static TouchScreenKeyboard()
 		{
@@ -35,16 +28,8 @@ namespace UnityEngine
 		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType = TouchScreenKeyboardType.Default,
 			bool autocorrection = true, bool multiline = false, bool secure = false, bool alert = false, string textPlaceholder = "")
 		{
-			if(openKeyboard != null) {
-				openKeyboard.wasCanceled = true;
-			}
-			TouchScreenKeyboard k = new TouchScreenKeyboard(text);
-			k.type = keyboardType;
-			k.multiline = multiline;
-			k.secure = secure;
-			k.placeholder = textPlaceholder;
-			openKeyboard = k;
-			return k;
+			openKeyboard = new TouchScreenKeyboard(text);
+			return openKeyboard;
 		}
 
 		/// <summary>The text typed so far.</summary>
@@ -78,22 +63,11 @@ namespace UnityEngine
 		{
 			openKeyboard = null;
 			pendingText = null;
-			hideInput = false;
 		}
 	}
 
 	public enum TouchScreenKeyboardType
 	{
-		Default = 0,
-		ASCIICapable = 1,
-		NumbersAndPunctuation = 2,
-		URL = 3,
-		NumberPad = 4,
-		PhonePad = 5,
-		NamePhonePad = 6,
-		EmailAddress = 7,
-		NintendoNetworkAccount = 8,
-		Social = 9,
-		Search = 10
+		Default = 0
 	}
 }

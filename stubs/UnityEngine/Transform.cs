@@ -18,8 +18,6 @@ namespace UnityEngine
 		{
 		}
 
-		public bool hasChanged { get; set; }
-
 		// ---- tree ----
 
 		public Transform parent
@@ -55,7 +53,6 @@ namespace UnityEngine
 				Vector3 ps = ReferenceEquals(parentTransform, null) ? Vector3.one : parentTransform.lossyScale;
 				localScl = new Vector3(div(scale.x, ps.x), div(scale.y, ps.y), div(scale.z, ps.z));
 			}
-			hasChanged = true;
 			Player.refreshActivation(gameObject);
 		}
 
@@ -170,19 +167,19 @@ namespace UnityEngine
 		public Vector3 localPosition
 		{
 			get { return localPos; }
-			set { localPos = value; hasChanged = true; }
+			set { localPos = value; }
 		}
 
 		public Quaternion localRotation
 		{
 			get { return localRot; }
-			set { localRot = value; hasChanged = true; }
+			set { localRot = value; }
 		}
 
 		public Vector3 localScale
 		{
 			get { return localScl; }
-			set { localScl = value; hasChanged = true; }
+			set { localScl = value; }
 		}
 
 		// ---- world values ----

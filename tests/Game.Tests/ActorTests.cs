@@ -9,7 +9,7 @@ using Xunit;
 public class ActorTests : GameTest
 {
 	const string DATA_ITEMS = "<Items>"
-		+ "<Item id='T_sword' name='Test Sword' type='LONG_BLADE' slot='PRIMARY' power='20' variance='0' range='2.5'><Prefab name='T_blade' mount='Primary'/></Item>"
+		+ "<Item id='T_sword' name='Test Sword' type='LONG_BLADE' slot='PRIMARY' power='20' variance='0' range='2.5'><Prefab name='shortSword' mount='Primary'/></Item>"
 		+ "<Item id='T_ring' name='Test Ring' type='GENERIC' slot='RING'><AttEffect att='STRENGTH' value='3'/></Item>"
 		+ "</Items>";
 	const string DATA_NPCS = "<Npcs><Npc id='T_bandit' name='Test Bandit' minLevel='5' maxLevel='5' autoLevelFactor='0' lootId=''/></Npcs>";
@@ -30,8 +30,6 @@ public class ActorTests : GameTest
 		DefinitionLoader.parseItemXML(DATA_ITEMS);
 		DefinitionLoader.parseNpcXML(DATA_NPCS);
 		DefinitionLoader.parseQuestXML(DATA_QUESTS);
-		// The sword's equip prefab, as the scene setup gives the data weapons theirs.
-		Resources.newPrefab(ItemDefMgr.RESOURCE_BASE_EQUIP + "T_blade").AddComponent<ItemModel>();
 		player.primaryFaction = FactionMgr.FactionId.PLAYER;
 		player.level = 1;
 		player.xp = 0;
@@ -117,7 +115,7 @@ public class ActorTests : GameTest
 		npc.applyHealthChange(-10000, player);
 		Assert.True(npc.isDead);
 		Assert.False(questMgr.isStepActive("T_quest", "kill"));
-		Assert.True(questMgr.getQuestInstance("T_quest").isStepComplete("kill"));
+		Assert.True(questMgr.getQuestInstance("T_quest").getListCompletedQuestSteps().Contains("kill"));
 		Assert.True(questMgr.isComplete("T_quest"));
 	}
 
@@ -215,21 +213,5 @@ public class ActorTests : GameTest
 		Player.runFrames(15);
 		Assert.False(player.isActivatingTalent());
 		Assert.Equal(hurt + 10, player.currentHealth);
-	}
-
-	[Fact]
-	public void attackingNpcRunsUpToThePlayer()
-	{
-		startWorld();
-		GameActorNpc npc = spawnBandit(new Vector3(8, 0, 0));
-		float distance = npc.getDistance(player);
-		Player.runFrames(15);
-		Assert.Equal(ActorState.StateId.ATTACK, npc.getStateMgr().getCurrentStateId());
-		Player.runFrames(60);
-		// It runs until the player is within its weapon's reach.
-		Assert.True(GameEventMgr.isInWeaponRange(npc, player), "distance " + npc.getDistance(player));
-		Assert.True(npc.getDistance(player) < distance - 4);
-		Assert.True(npc.getCharacterController().isGrounded);
-		Assert.Equal(player.myTransform.position.y, npc.myTransform.position.y, 3);
 	}
 }

@@ -92,14 +92,13 @@ public class CutSceneTests : GameTest
 		Assert.True(CutScene.cutSceneIsRunning);
 		Assert.Same(npc, CutSceneDialog.instance.currentNpc);
 		Player.runFrames(20);
-		Assert.Equal("Hello there.", GuiCutSequence.instance.getText());
-		Assert.Equal("Test Smith", GuiCutSequence.instance.getTitle());
+		Assert.Contains("Hello there.", screen());
+		Assert.Contains("Test Smith", screen());
 		// A tap on the text goes on to the options.
 		GuiCutSequence.instance.onEvent(null);
 		Player.runFrames(3);
 
 		GuiDialogOptionPanel panel = GuiDialogOptionPanel.instance;
-		Assert.IsType<EvtDialogOptions>(CutSceneDialog.instance.getCurrentEvent());
 		SimpleGUIElement btnWork = null;
 		foreach (SimpleGUIElement elem in panel.GetComponent<SimpleGUIContainer>().getChildren()) {
 			if (elem.elemData1 == "DialogOption" && ((DialogOption)elem.getDataObject()).getText() == "Any work?") {
@@ -113,14 +112,13 @@ public class CutSceneTests : GameTest
 		panel.onEvent(btnWork);
 		Assert.Equal(gold + 50, player.inventory.getGold());
 		Player.runFrames(3);
-		Assert.Equal("Fetch my hammer.", GuiCutSequence.instance.getText());
+		Assert.Contains("Fetch my hammer.", screen());
 		GuiCutSequence.instance.onEvent(null);
 		Player.runFrames(3);
-		Assert.Equal("You received 50 gold.", GuiCutSequence.instance.getText());
+		Assert.Contains("You received 50 gold.", screen());
 		GuiCutSequence.instance.onEvent(null);
 		Player.runFrames(3);
 		Assert.True(questMgr.isStepActive("T_quest", "fetch"));
-		Assert.IsType<EvtDialogOptions>(CutSceneDialog.instance.getCurrentEvent());
 
 		panel.onEvent(panel.elemBye);
 		Player.runFrames(60);
@@ -135,15 +133,14 @@ public class CutSceneTests : GameTest
 		startWorld();
 		TutorialFishing tutorial = new GameObject("T_tutorial").AddComponent<TutorialFishing>();
 		Player.runFrames(2);
-		Assert.Equal(0, tutorial.getCurrentStepIndex());
-		Assert.Equal("You can catch fish and use them in recipes.", tutorial.getCurrentStep().txt);
+		Assert.Contains("You can catch fish and use them in recipes.", screen());
 		Player.runFrames((int)(TutorialStep.DEFAULT_DURATION * 30) - 10);
-		Assert.Equal(0, tutorial.getCurrentStepIndex());
+		Assert.Contains("You can catch fish and use them in recipes.", screen());
 		Player.runFrames(12);
-		Assert.Equal(1, tutorial.getCurrentStepIndex());
+		Assert.Contains("Equip your fishing pole", screen());
 
 		Player.runFrames((int)(TutorialStep.DEFAULT_DURATION * 30) * 2 + 5);
-		Assert.True(tutorial.isTutorialDone());
+		Assert.Null(tutorial.getCurrentStep());
 		Assert.True(PlayerDataMgr.instance.achievementMgr.verifyAchievement("TutorialFishing"));
 	}
 }

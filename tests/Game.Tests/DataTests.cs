@@ -45,7 +45,7 @@ public class DataTests : GameTest
 		Assert.Equal(5, ClassDefMgr.getCharClasses("trollMale").Count);
 		Assert.Contains("Warrior", ClassDefMgr.getCharClassDef("Warrior").abilityGroups);
 		TalentDef riposte = TalentDefMgr.getTalentDef("riposte");
-		Assert.Contains(riposte, riposte.parentTalentDef.listChildren);
+		Assert.Same(TalentDefMgr.getTalentDef("parry"), riposte.parentTalentDef);
 		Assert.True(TalentDefMgr.getTalentDef("parry").isPassive());
 		foreach(string model in new string[] { "humanMale", "humanFemale", "elfMale", "elfFemale", "trollMale" }) {
 			Assert.NotNull(ActorModelDefMgr.getActorModelDef(model));

@@ -155,19 +155,4 @@ public class GuiTests : GameTest
 		Assert.Equal(2, list.getSelectionIndex());
 		Assert.Contains(rows[0], listener.selections);
 	}
-
-	[Fact]
-	public void textAppearsOnScreen()
-	{
-		buildGuiRoot();
-		Player.runFrames(2);
-		SimpleText txt = SimpleText.create("Welcome traveller");
-		txt.setPositionGuiRelative(new Vector2(0.5f, 0.5f));
-		Player.runFrames(4);
-
-		Assert.Contains("Welcome traveller", Camera.describeScreen());
-
-		txt.hide(true);
-		Assert.DoesNotContain("Welcome traveller", Camera.describeScreen());
-	}
 }

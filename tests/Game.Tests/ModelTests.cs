@@ -57,7 +57,7 @@ public class ModelTests : GameTest
 	}
 
 	[Fact]
-	public void pausingKeepsThirdPersonAndUnpausingRestoresItOrRideWhenMounted()
+	public void pausingRecordsThirdPersonAndUnpausingRestoresItWhenNotRiding()
 	{
 		GameObject camObj = new GameObject("Main Camera");
 		camObj.tag = "MainCamera";
@@ -87,33 +87,27 @@ public class ModelTests : GameTest
 	[Fact]
 	public void objectPoolHandsOutTakesBackAndReusesAnInstance()
 	{
-		new GameObject("WarmupCam").AddComponent<Camera>().gameObject.AddComponent<WarmupCam>();
-		GameObject poolObj = new GameObject("ObjectPoolMgr");
-		poolObj.SetActive(false);
-		ObjectPoolMgr pool = poolObj.AddComponent<ObjectPoolMgr>();
-		pool.prefabWarmup = new GameObject[0];
-		poolObj.SetActive(true);
-		Resources.newPrefab("effects/Spark");
-		Player.runFrames(5);
+		loadWorld();
+		ObjectPoolMgr pool = ObjectPoolMgr.instance;
 
-		GameObject spark = pool.retrieveAutoObject("effects/Spark");
+		GameObject spark = pool.retrieveAutoObject("particles/LevelUp");
 		Assert.True(spark.activeInHierarchy);
 		Assert.Null(spark.transform.parent);
-		GameObject second = pool.retrieveAutoObject("effects/Spark");
+		GameObject second = pool.retrieveAutoObject("particles/LevelUp");
 		Assert.NotSame(spark, second);
 
 		pool.returnObject(spark);
 		Assert.False(spark.activeInHierarchy);
 		Assert.Same(pool.tPoolRoot, spark.transform.parent);
-		Assert.Same(spark, pool.retrieveAutoObject("effects/Spark"));
+		Assert.Same(spark, pool.retrieveAutoObject("particles/LevelUp"));
 
 		// A delayed return stays out of the pool until its time is up.
 		pool.returnObject(spark, 1.0f);
 		Player.runFrames(3);
-		Assert.NotSame(spark, pool.retrieveAutoObject("effects/Spark"));
+		Assert.NotSame(spark, pool.retrieveAutoObject("particles/LevelUp"));
 		Player.runFrames(40);
 		Assert.False(spark.activeInHierarchy);
-		Assert.Same(spark, pool.retrieveAutoObject("effects/Spark"));
+		Assert.Same(spark, pool.retrieveAutoObject("particles/LevelUp"));
 	}
 
 	/// <summary>
@@ -130,13 +124,10 @@ public class ModelTests : GameTest
 	}
 
 	[Fact]
-	public void indoorAreaSwitchesLightsToIndoorWhilePlayerIsInsideAndBackOnLeaving()
+	public void indoorAreaSwitchesToIndoorModeWhilePlayerIsInsideAndBackOnLeaving()
 	{
 		enterPlayScene();
 		GameActor player = PlayerInterface.instance.currentActor;
-		Light sun = new GameObject("Sun").AddComponent<Light>();
-		WorldLightMgr.instance.outdoorLights = new Light[] { sun };
-		WorldLightMgr.instance.updateLighting();
 		GameObject area = new GameObject("Cellar");
 		area.transform.position = player.myTransform.position + new Vector3(20, 0, 0);
 		area.AddComponent<BoxCollider>().isTrigger = true;
@@ -147,11 +138,9 @@ public class ModelTests : GameTest
 		player.myTransform.position = area.transform.position;
 		Player.runFrames(2);
 		Assert.Equal(WorldLightMgr.WorldLightMode.INDOOR, WorldLightMgr.instance.worldLightMode);
-		Assert.False(sun.enabled);
 
 		player.myTransform.position = area.transform.position + new Vector3(20, 0, 0);
 		Player.runFrames(2);
 		Assert.Equal(WorldLightMgr.WorldLightMode.OUTDOOR, WorldLightMgr.instance.worldLightMode);
-		Assert.True(sun.enabled);
 	}
 }

@@ -46,7 +46,7 @@ public class StartTests : GameTest
 		Assert.Equal("Aria", actor.name);
 		Assert.Equal("elfFemale", actor.modelId);
 		Assert.Equal("Mage", actor.classId);
-		Assert.True(actor.talentMgr.hasTalent("fireball"));
+		Assert.True(actor.talentMgr.getTalentRank("fireball") > 0);
 		Vector3 pos = actor.transform.position;
 		Assert.Equal(2, Directory.GetFiles(saveDir, "*.sav").Length);
 
@@ -64,7 +64,7 @@ public class StartTests : GameTest
 		Assert.Equal("Aria", actor.name);
 		Assert.Equal("elfFemale", actor.modelId);
 		Assert.Equal("Mage", actor.classId);
-		Assert.True(actor.talentMgr.hasTalent("fireball"));
+		Assert.True(actor.talentMgr.getTalentRank("fireball") > 0);
 		Assert.NotNull(PlayerDataMgr.instance.questMgr.getQuestInstance("Q0_main"));
 		Assert.True(Vector3.Distance(pos, actor.transform.position) < 0.01f);
 	}

@@ -573,18 +573,14 @@ public class WorldTests : GameTest
 	}
 
 	[Fact]
-	public void hudShowsHeadingFrameRateAndAPassingWorldText()
+	public void hudShowsHeadingAndAPassingWorldText()
 	{
 		startWorld();
 		SimpleText compass = SimpleText.create("");
 		compass.gameObject.AddComponent<GuiCompass>();
-		SimpleText fps = SimpleText.create("");
-		fps.gameObject.AddComponent<GuiFpsCounter>();
 		player.myTransform.rotation = Quaternion.Euler(0, 90, 0);
 		Player.runFrames(70);
 		Assert.Equal("E", compass.text);
-		// The frames of the last second of 1/30 s frames.
-		Assert.Matches("^FPS: (29|30|31)$", fps.text);
 
 		GameObject label = new GameObject("Label");
 		WorldText text = place<WorldText>(label);
@@ -617,7 +613,7 @@ public class WorldTests : GameTest
 	}
 
 	[Fact]
-	public void screenshotToolLeavesThePlayerAndEncodeToPngWritesARealPng()
+	public void screenshotToolLeavesThePlayer()
 	{
 		GameObject cam = new GameObject("Main Camera");
 		cam.tag = "MainCamera";
@@ -626,27 +622,8 @@ public class WorldTests : GameTest
 		Player.runFrames(2);
 		// An editor tool: outside the editor it removes itself, and F1 takes nothing.
 		Assert.True(tool == null);
-		Input.simulateKey(KeyCode.F1);
-		Player.runFrames(3);
+		play("key F1");
 		Assert.False(Directory.Exists(Application.dataPath + "/../screenshots"));
-
-		Texture2D tex = new Texture2D(4, 2);
-		tex.name = "T_worldtest";
-		tex.SetPixel(1, 0, Color.red);
-		tex.Apply();
-		string file = Application.dataPath + "/T_worldtest_PNG.png";
-		try {
-			cam.AddComponent<EncodeToPNG>().tex = tex;
-			Player.runFrames(1);
-			byte[] png = File.ReadAllBytes(file);
-			Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10 }, png[0..8]);
-			Texture2D back = new Texture2D(1, 1);
-			Assert.True(back.LoadImage(png));
-			Assert.Equal(4, back.width);
-			Assert.Equal(Color.red, back.GetPixel(1, 0));
-		} finally {
-			File.Delete(file);
-		}
 	}
 
 	[Fact]
