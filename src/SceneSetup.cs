@@ -211,8 +211,14 @@ public class SceneSetup
 		mgr.iconCraft = new Texture2D(4, 4);
 		mgr.iconTexNpc = new Texture2D(4, 4);
 		mgr.iconTexZone = new Texture2D(4, 4);
+		mgr.clipRunGrass = new AudioClip[] { new AudioClip() };
+		mgr.clipRunSand = new AudioClip[] { new AudioClip() };
+		mgr.clipRunRock = new AudioClip[] { new AudioClip() };
+		mgr.clipRunWood = new AudioClip[] { new AudioClip() };
+		mgr.clipRunWater = new AudioClip[] { new AudioClip() };
 		objMgr.AddComponent<MusicMgr>();
 		objMgr.AddComponent<SoundPoolMgr>();
+		objMgr.AddComponent<MaterialPoolMgr>();
 		objMgr.AddComponent<FactionMgr>();
 		objMgr.AddComponent<CutSceneDialog>();
 		objMgr.AddComponent<WorldLightMgr>().outdoorLights = new Light[0];
@@ -316,10 +322,27 @@ public class SceneSetup
 			GameObject model = Resources.newPrefab(GameModel.RESOURCE_BASE + modelId);
 			model.AddComponent<Animator>();
 			model.AddComponent<AnimatorGameModel>();
-			model.AddComponent<GameModel>();
+			GameModel gameModel = model.AddComponent<GameModel>();
+			gameModel.footsteps = true;
 			GameObject body = new GameObject("Body");
 			body.transform.parent = model.transform;
-			body.AddComponent<SkinnedMeshRenderer>();
+			// the slot that body armour's material replaces
+			body.AddComponent<SkinnedMeshRenderer>().sharedMaterial = new Material(Shader.Find("Diffuse"));
+			// the bone a ledge climb asks the animator for, holding the hand's mount, and the other
+			// mounts that items and particles attach to
+			Transform hand = newChild(model.transform, "RightHand", new Vector3(0.3f, 1.0f, 0));
+			gameModel.mountPrimary = newChild(hand, "Primary", Vector3.zero);
+			gameModel.mountSecondary = newChild(model.transform, "Secondary", new Vector3(-0.3f, 1.0f, 0));
+			gameModel.mountHead = newChild(model.transform, "Head", new Vector3(0, 1.7f, 0));
+		}
+		// what body armour puts on the model (the Material names in Resources/Data/itemsDatabase)
+		string[] armour = { "leatherVest" };
+		foreach (string matName in armour) {
+			if (Resources.Load(GameModel.MATERIAL_RESOURCE_DIR + matName) == null) {
+				Material mat = new Material(Shader.Find("Diffuse"));
+				mat.name = matName;
+				Resources.register(GameModel.MATERIAL_RESOURCE_DIR + matName, mat);
+			}
 		}
 		// what an equipped item shows on the model (the Prefab names in Resources/Data/itemsDatabase)
 		string[] equips = { "shortSword", "longSword", "battleAxe", "huntingBow", "oakStaff", "ironHelm", "woodenShield" };
@@ -348,6 +371,17 @@ public class SceneSetup
 		obj.transform.position = pos;
 		obj.transform.rotation = rot;
 		return obj;
+	}
+
+	/// <summary>
+	/// A blank child of parent at localPos.
+	/// </summary>
+	protected static Transform newChild(Transform parent, string name, Vector3 localPos)
+	{
+		Transform t = new GameObject(name).transform;
+		t.parent = parent;
+		t.localPosition = localPos;
+		return t;
 	}
 
 	/// <summary>

@@ -86,6 +86,32 @@ public class JobTests : GameTest
 
 		Assert.True(player.inventory.isEquipped(sword));
 		Assert.Contains("\"Unequip\"", screen());
+		// The sword hangs on the model's Primary mount (the right hand), not at the scene root.
+		Transform mount = player.gameModel.getItemInstancePrefab(sword).transform.parent;
+		Assert.Equal("Primary", mount.name);
+		Assert.True(mount.IsChildOf(player.gameModel.transform));
+	}
+
+	[Fact]
+	public void bodyArmourFromTheInventoryPanelChangesArmorAndTheInventoryReopens()
+	{
+		startWorld();
+		player.inventory.addItemInstance(ItemDefMgr.getItemDef("I10_leather_vest"));
+		int armor = (int)player.inventory.getTotalArmor();
+
+		tap("Inventory");
+		tap("Leather Vest");
+		tap("Equip");
+		Assert.Contains("\"Armor: " + (armor + 2) + "\"", screen());
+		Assert.StartsWith("leatherVest", player.gameModel.getSkinnedMeshRenderer().sharedMaterial.name);
+		tap("Unequip");
+		Assert.Contains("\"Armor: " + armor + "\"", screen());
+
+		tap("Equip");
+		tap("Resume");
+		tap("Inventory");
+		Assert.Contains("\"Armor: " + (armor + 2) + "\"", screen());
+		Assert.Empty(Debug.errors);
 	}
 
 	[Fact]

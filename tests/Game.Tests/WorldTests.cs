@@ -462,6 +462,32 @@ public class WorldTests : GameTest
 	}
 
 	[Fact]
+	public void aTapOnALedgeAheadClimbsItAndThePlayerWalksOnFromItsTop()
+	{
+		startWorld();
+		// A wall 2.5 high just ahead of the player, facing its way, whose top is the ledge.
+		GameObject wall = box(placeObject("Ledge", player.myTransform.position + player.myTransform.forward * 1.6f + Vector3.up * 1.25f), Vector3.one, false);
+		wall.transform.rotation = player.myTransform.rotation;
+		wall.transform.localScale = new Vector3(4, 2.5f, 2);
+		wall.layer = MyGameMgr.LAYER_CLIMBABLE;
+		wall.AddComponent<MeshRenderer>();
+		place<ClimbableLedge>(wall);
+		wall.SetActive(true);
+		Player.runFrames(2);
+
+		tap("Ledge");
+		play("frames 120");
+		float top = wall.GetComponent<Collider>().bounds.max.y;
+		Assert.False(player.isClimbing);
+		Assert.Equal(GameActor.DEFAULT_GRAVITY, player.gravity);
+		Assert.Equal(top, player.myTransform.position.y, 3);
+		Vector3 onLedge = player.myTransform.position;
+		play("key W", "key W", "key W");
+		Assert.True(Vector3.Distance(onLedge, player.myTransform.position) > 0.3f);
+		Assert.Equal(top, player.myTransform.position.y, 3);
+	}
+
+	[Fact]
 	public void conditionalObjectAppearsOnceTheConditionHolds()
 	{
 		startWorld();
@@ -570,6 +596,28 @@ public class WorldTests : GameTest
 			Assert.Same(expected, source.clip);
 			Assert.True(source.isPlaying);
 		}
+	}
+
+	[Fact]
+	public void aWalkingPlayersFootstepPlaysTheClipOfTheGroundsKind()
+	{
+		startWorld();
+		play("key W", "key W");
+		// The walk animation's event.
+		player.gameModel.SendMessage("onFootstep");
+		AudioSource steps = player.gameModel.transform.Find("Footsteps").GetComponent<AudioSource>();
+		Assert.Same(MyGameMgr.getInstance().clipRunGrass[0], steps.clip);
+		Assert.True(steps.isPlaying);
+
+		// A wooden floor under the player, a little above the ground.
+		GameObject floor = box(placeObject("Floor", player.myTransform.position - Vector3.up * 0.15f), new Vector3(4, 0.5f, 4), false);
+		floor.layer = MyGameMgr.LAYER_WORLD;
+		floor.tag = MyGameMgr.TAG_FOOTSTEPS_WOOD;
+		floor.SetActive(true);
+		play("key W");
+		player.gameModel.SendMessage("onFootstep");
+		Assert.Same(MyGameMgr.getInstance().clipRunWood[0], steps.clip);
+		Assert.Empty(Debug.errors);
 	}
 
 	[Fact]
