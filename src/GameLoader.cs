@@ -38,6 +38,8 @@ public class GameLoader : MonoBehaviour {
 			GameMgr.setRunUpdate(true);
 			
 			WorldLightMgr.instance.worldLightMode = WorldLightMgr.WorldLightMode.OUTDOOR;
+			// The menu left the camera free; play follows the player (Third, or Ride when riding).
+			MyGameMgr.getInstance().popCameraMode();
 			
 			MyGameMgr.getInstance().loadScene(PlayerDataMgr.instance.currentScene);
 		}

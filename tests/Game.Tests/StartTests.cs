@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -67,6 +68,41 @@ public class StartTests : GameTest
 		Assert.True(actor.talentMgr.hasTalent("fireball"));
 		Assert.NotNull(PlayerDataMgr.instance.questMgr.getQuestInstance("Q0_main"));
 		Assert.True(Vector3.Distance(pos, actor.transform.position) < 0.01f);
+	}
+
+	/// <summary>
+	/// Whether the screen shows the player's Body in the main camera's view.
+	/// </summary>
+	bool mainCameraSeesBody()
+	{
+		return Regex.IsMatch(screen(), "^camera Main Camera .*\n(?:  .*\n)*?  Body \\d+ \\d+ \\d+ \\d+$", RegexOptions.Multiline);
+	}
+
+	[Fact]
+	public void afterLoadGameTheMainCameraShowsThePlayerAndFollowsAWalk()
+	{
+		loadWorld();
+		play("frames 30");
+		GameState.saveGame(FileMgr.instance.getNewSaveFilename());
+		restart();
+		Program.run(new StringReader("frames 60\n"));
+		tap("Tap to begin . . .");
+		tap("Load Game");
+		tap("Player / Day 1, Noon");
+		tap("Load");
+		play("frames 300");
+		Assert.Equal(MyGameMgr.GlobalState.PLAY, MyGameMgr.globalState);
+		Assert.True(mainCameraSeesBody());
+
+		Vector3 start = PlayerDataMgr.instance.mainActor.myTransform.position;
+		Vector3 camStart = Camera.main.transform.position;
+		for (int i = 0; i < 10; i++) {
+			play("key W");
+		}
+		Vector3 walked = PlayerDataMgr.instance.mainActor.myTransform.position - start;
+		Assert.True(walked.magnitude > 1.0f);
+		Assert.True(mainCameraSeesBody());
+		Assert.True(Vector3.Distance(walked, Camera.main.transform.position - camStart) < 0.1f);
 	}
 
 	/// <summary>
