@@ -43,7 +43,8 @@ public class Program
 	}
 
 	/// <summary>
-	/// Runs one device command: tap X Y, drag X1 Y1 X2 Y2, key NAME, text WORDS, frames N, screen or quit.
+	/// Runs one device command: tap X Y, drag X1 Y1 X2 Y2, rdrag X1 Y1 X2 Y2, wheel N, key NAME, text WORDS,
+	/// frames N, pause, resume, screen or quit.
 	/// </summary>
 	public static void runCommand(string line)
 	{
@@ -59,8 +60,12 @@ public class Program
 				Input.simulateTap(num(parts[1]), num(parts[2]));
 				break;
 			case "drag":
-				Input.simulateDrag(num(parts[1]), num(parts[2]), num(parts[3]), num(parts[4]));
+			case "rdrag":
+				Input.simulateDrag(num(parts[1]), num(parts[2]), num(parts[3]), num(parts[4]), cmd == "rdrag" ? 1 : 0);
 				frames += 10;
+				break;
+			case "wheel":
+				Input.simulateWheel(num(parts[1]));
 				break;
 			case "key":
 				Input.simulateKey((KeyCode)Enum.Parse(typeof(KeyCode), parts[1], true));
@@ -70,6 +75,14 @@ public class Program
 				break;
 			case "frames":
 				frames = int.Parse(parts[1], CultureInfo.InvariantCulture);
+				break;
+			case "pause":
+				// the device sends the app to the background: a paused app runs no frames
+				Player.sendApplicationPause(true);
+				frames = 0;
+				break;
+			case "resume":
+				Player.sendApplicationPause(false);
 				break;
 			case "screen":
 				Console.Write(Camera.describeScreen());

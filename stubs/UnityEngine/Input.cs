@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.Input (the Unity engine cannot be had here): touches, mouse, keys, axes and buttons
-// as a device would report them, fed by simulated events (simulateTap, simulateDrag, simulateKey) that play out
-// over the next frames. Screen pixels, Y up from the bottom, as in Unity.
+// as a device would report them, fed by simulated events (simulateTap, simulateDrag, simulateWheel, simulateKey)
+// that play out over the next frames. Screen pixels, Y up from the bottom, as in Unity.
 using System;
 using System.Collections.Generic;
 
@@ -15,6 +15,8 @@ namespace UnityEngine
 		private const float MULTI_TAP_DISTANCE = 25f;
 		/// <summary>Unity's default sensitivity of the "Mouse X"/"Mouse Y" axes (per pixel moved).</summary>
 		private const float MOUSE_AXIS_SENSITIVITY = 0.1f;
+		/// <summary>What "Mouse ScrollWheel" reads for one step of the wheel.</summary>
+		private const float WHEEL_STEP = 0.1f;
 
 		/// <summary>What the device shows in one frame.</summary>
 		private class FrameState
@@ -25,6 +27,7 @@ namespace UnityEngine
 			public bool isTap;
 			public bool hasMouse;
 			public Vector3 mousePos;
+			public float wheel;
 			public readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
 		}
 
@@ -35,6 +38,7 @@ namespace UnityEngine
 		private static HashSet<KeyCode> released = new HashSet<KeyCode>();
 		private static Vector3 mousePos;
 		private static Vector3 mouseDelta;
+		private static float wheelDelta;
 		private static Touch[] touchList = new Touch[0];
 		// the finger currently down, for deltaPosition and tapCount
 		private static Vector2 lastTouchPos;
@@ -77,23 +81,38 @@ namespace UnityEngine
 
 		/// <summary>A finger drag (and left-button mouse drag) from (x1, y1) to (x2, y2): Began at the start,
 		/// DRAG_MOVE_FRAMES Moved frames along the line, Ended at the end; the mouse button is held until the
-		/// Ended frame.</summary>
-		public static void simulateDrag(float x1, float y1, float x2, float y2)
+		/// Ended frame. With button 1 a right-button mouse drag, without a touch: the mouse is first moved to
+		/// the start, so that the button is held only over the drag's own movement.</summary>
+		public static void simulateDrag(float x1, float y1, float x2, float y2, int button = 0)
 		{
+			if(button != 0) {
+				FrameState move = new FrameState();
+				move.hasMouse = true;
+				move.mousePos = new Vector3(x1, y1, 0f);
+				queue.Add(move);
+			}
 			for(int i = 0; i <= DRAG_MOVE_FRAMES + 1; i++) {
 				float k = Math.Min(1f, (float)i / DRAG_MOVE_FRAMES);
 				Vector2 p = new Vector2(x1 + (x2 - x1) * k, y1 + (y2 - y1) * k);
 				FrameState f = new FrameState();
-				f.hasTouch = true;
+				f.hasTouch = button == 0;
 				f.phase = i == 0 ? TouchPhase.Began : (i <= DRAG_MOVE_FRAMES ? TouchPhase.Moved : TouchPhase.Ended);
 				f.touchPos = p;
 				f.hasMouse = true;
 				f.mousePos = new Vector3(p.x, p.y, 0f);
 				if(i <= DRAG_MOVE_FRAMES) {
-					f.held.Add(KeyCode.Mouse0);
+					f.held.Add(mouseKey(button));
 				}
 				queue.Add(f);
 			}
+		}
+
+		/// <summary>The mouse wheel turned by steps (positive away from the user) in one frame.</summary>
+		public static void simulateWheel(float steps)
+		{
+			FrameState f = new FrameState();
+			f.wheel = steps * WHEEL_STEP;
+			queue.Add(f);
 		}
 
 		/// <summary>A key pressed for one frame (down and held that frame, up the next).</summary>
@@ -135,6 +154,7 @@ namespace UnityEngine
 				mousePos = f.mousePos;
 			}
 			mouseDelta = mousePos - oldMouse;
+			wheelDelta = f.wheel;
 			if(f.hasTouch) {
 				Touch t = new Touch();
 				t.fingerId = 0;
@@ -177,6 +197,7 @@ namespace UnityEngine
 			released = new HashSet<KeyCode>();
 			mousePos = Vector3.zero;
 			mouseDelta = Vector3.zero;
+			wheelDelta = 0f;
 			touchList = new Touch[0];
 			lastTouchPos = Vector2.zero;
 			currentTapCount = 0;
@@ -239,7 +260,8 @@ namespace UnityEngine
 		// ---- axes and buttons (Unity's default Input Manager set-up) ----
 
 		/// <summary>Horizontal/Vertical from the arrow and WASD keys (-1, 0 or 1), Mouse X/Y from the mouse's
-		/// movement this frame; an axis that is not set up (a game pad's, with none attached) reads 0.</summary>
+		/// movement this frame, Mouse ScrollWheel from the wheel's turn this frame; an axis that is not set up (a
+		/// game pad's, with none attached) reads 0.</summary>
 		public static float GetAxis(string axisName)
 		{
 			switch(axisName) {
@@ -251,6 +273,8 @@ namespace UnityEngine
 					return mouseDelta.x * MOUSE_AXIS_SENSITIVITY;
 				case "Mouse Y":
 					return mouseDelta.y * MOUSE_AXIS_SENSITIVITY;
+				case "Mouse ScrollWheel":
+					return wheelDelta;
 				default:
 					return 0f;
 			}

@@ -139,6 +139,19 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
+	public void pausingTheAppInPlayWritesTheAutosaveThatTheLoadListShows()
+	{
+		startWorld();
+		play("pause", "resume");
+		tap("Menu");
+		tap("Main Menu");
+		play("frames 60");
+		tap("Tap to begin . . .");
+		tap("Load Game");
+		Assert.Contains("(Auto Save)", screen());
+	}
+
+	[Fact]
 	public void mainMenuFromTheGameMenuGoesBackToTheOpeningAndTheMainMenu()
 	{
 		startWorld();

@@ -116,6 +116,20 @@ public class ModelTests : GameTest
 		Assert.Same(spark, pool.retrieveAutoObject("effects/Spark"));
 	}
 
+	[Fact]
+	public void aRightButtonDragTurnsTheViewAndAWheelStepZoomsIn()
+	{
+		GameActor player = loadWorld();
+		play("frames 30");
+		Vector3 facing = Camera.main.transform.forward;
+		play("rdrag 400 400 600 400");
+		Assert.True(Vector3.Angle(facing, Camera.main.transform.forward) > 30);
+
+		float distance = Vector3.Distance(Camera.main.transform.position, player.myTransform.position);
+		play("wheel 1", "frames 30");
+		Assert.True(Vector3.Distance(Camera.main.transform.position, player.myTransform.position) < distance - 0.2f);
+	}
+
 	/// <summary>
 	/// Enters a play scene as the game does: MyGameMgr, CameraMgr, MusicMgr, WorldLightMgr and
 	/// PlayerInterface with the player (CharacterController, tag Player) come from the scene setup.
