@@ -258,16 +258,11 @@ namespace UnityEngine
 
 		// ---- axes and buttons (Unity's default Input Manager set-up) ----
 
-		/// <summary>Horizontal/Vertical from the arrow and WASD keys (-1, 0 or 1), Mouse X/Y from the mouse's
-		/// movement this frame, Mouse ScrollWheel from the wheel's turn this frame; an axis that is not set up (a
-		/// game pad's, with none attached) reads 0.</summary>
+		/// <summary>Mouse X/Y from the mouse's movement this frame, Mouse ScrollWheel from the wheel's turn this
+		/// frame; an axis that is not set up (a game pad's, with none attached) reads 0.</summary>
 		public static float GetAxis(string axisName)
 		{
 			switch(axisName) {
-				case "Horizontal":
-					return keyAxis(KeyCode.RightArrow, KeyCode.D, KeyCode.LeftArrow, KeyCode.A);
-				case "Vertical":
-					return keyAxis(KeyCode.UpArrow, KeyCode.W, KeyCode.DownArrow, KeyCode.S);
 				case "Mouse X":
 					return mouseDelta.x * MOUSE_AXIS_SENSITIVITY;
 				case "Mouse Y":
@@ -279,66 +274,20 @@ namespace UnityEngine
 			}
 		}
 
-		private static float keyAxis(KeyCode pos1, KeyCode pos2, KeyCode neg1, KeyCode neg2)
-		{
-			float v = 0f;
-			if(held.Contains(pos1) || held.Contains(pos2)) {
-				v += 1f;
-			}
-			if(held.Contains(neg1) || held.Contains(neg2)) {
-				v -= 1f;
-			}
-			return v;
-		}
-
-		private static KeyCode[] buttonKeys(string buttonName)
-		{
-			switch(buttonName) {
-				case "Fire1": return new KeyCode[] { KeyCode.LeftControl, KeyCode.Mouse0 };
-				case "Fire2": return new KeyCode[] { KeyCode.LeftAlt, KeyCode.Mouse1 };
-				case "Fire3": return new KeyCode[] { KeyCode.LeftShift, KeyCode.Mouse2 };
-				case "Jump": return new KeyCode[] { KeyCode.Space };
-				case "Submit": return new KeyCode[] { KeyCode.Return, KeyCode.KeypadEnter, KeyCode.Space };
-				case "Cancel": return new KeyCode[] { KeyCode.Escape };
-				default: return new KeyCode[0];
-			}
-		}
-
+		/// <summary>The buttons asked for are a game pad's, and none is attached: never pressed.</summary>
 		public static bool GetButton(string buttonName)
 		{
-			foreach(KeyCode k in buttonKeys(buttonName)) {
-				if(held.Contains(k)) {
-					return true;
-				}
-			}
 			return false;
 		}
 
 		public static bool GetButtonDown(string buttonName)
 		{
-			bool any = false;
-			foreach(KeyCode k in buttonKeys(buttonName)) {
-				if(pressed.Contains(k)) {
-					any = true;
-				} else if(held.Contains(k)) {
-					return false;
-				}
-			}
-			return any;
+			return false;
 		}
 
 		public static bool GetButtonUp(string buttonName)
 		{
-			bool any = false;
-			foreach(KeyCode k in buttonKeys(buttonName)) {
-				if(held.Contains(k)) {
-					return false;
-				}
-				if(released.Contains(k)) {
-					any = true;
-				}
-			}
-			return any;
+			return false;
 		}
 	}
 }
