@@ -115,7 +115,7 @@ public class ActorTests : GameTest
 		npc.applyHealthChange(-10000, player);
 		Assert.True(npc.isDead);
 		Assert.False(questMgr.isStepActive("T_quest", "kill"));
-		Assert.True(questMgr.getQuestInstance("T_quest").getListCompletedQuestSteps().Contains("kill"));
+		Assert.Contains("kill", questMgr.getQuestInstance("T_quest").getListCompletedQuestSteps());
 		Assert.True(questMgr.isComplete("T_quest"));
 	}
 

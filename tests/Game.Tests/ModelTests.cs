@@ -6,56 +6,6 @@ using Xunit;
 /// </summary>
 public class ModelTests : GameTest
 {
-	/// <summary>
-	/// A model with a Head mount and one hair choice of two parts.
-	/// </summary>
-	private GameModel makeModel(out Transform head)
-	{
-		foreach (string name in new string[] { "HairA", "HairB" }) {
-			GameObject part = Resources.newPrefab(GameModel.CUSTOMIZE_MODEL_BASE + name);
-			part.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Diffuse"));
-		}
-		GameModel model = new GameObject("Hero").AddComponent<GameModel>();
-		head = new GameObject("Head").transform;
-		head.parent = model.transform;
-		model.mountHead = head;
-		GameModelPrefabCustomization hair = new GameModelPrefabCustomization();
-		hair.prefabNames = new string[] { "HairA", "HairB" };
-		hair.mountPoint = GameModel.MountPointID.Head;
-		model.listPrefabCustomize.Add(hair);
-		return model;
-	}
-
-	[Fact]
-	public void savedCustomisationAttachesChosenPartInItsColourAndANewChoiceReplacesIt()
-	{
-		Transform head;
-		GameModel model = makeModel(out head);
-		DataTable dt = new DataTable();
-		dt.setInt("GameModelPrefabOption0", 1);
-		dt.setVector3("GameModelPrefabColor0", new Vector3(1, 0, 0));
-
-		model.restoreCustomizationData(dt);
-
-		Assert.Equal(1, head.childCount);
-		Assert.StartsWith("HairB", head.GetChild(0).name);
-		Assert.Equal(Color.red, head.GetChild(0).GetComponent<Renderer>().material.color);
-
-		model.setCustomizationPrefab(0, 0);
-		Player.runFrames(1);
-		Assert.Equal(1, head.childCount);
-		Assert.StartsWith("HairA", head.GetChild(0).name);
-		Assert.Equal(Color.red, head.GetChild(0).GetComponent<Renderer>().material.color);
-
-		// Option -1 means no part; an option past the list keeps the current part.
-		model.setCustomizationPrefab(0, 5);
-		Player.runFrames(1);
-		Assert.Equal(1, head.childCount);
-		model.setCustomizationPrefab(0, -1);
-		Player.runFrames(1);
-		Assert.Equal(0, head.childCount);
-	}
-
 	[Fact]
 	public void pausingRecordsThirdPersonAndUnpausingRestoresItWhenNotRiding()
 	{

@@ -136,18 +136,22 @@ public class PanelTests : GameTest
 	public void karmaIsGrantedOnlyForAPurchaseTheStoreAnswersPaid()
 	{
 		startWorld();
-		GuiPanelBuyKarma buy = new GameObject("buyKarma").AddComponent<GuiPanelBuyKarma>();
+		SimpleGUI.instance.showElementsWithTag(MyGameMgr.TAG_GUI_GAME);
 		int karma = GuiInventoryTradeSpecial.getKarma();
+		tap("Menu");
+		tap("Shop");
+		tap("Get Karma");
 
-		press(buy, "BuyKarma", 0);
+		tap("1000 Karma");
 		Assert.Equal(karma, GuiInventoryTradeSpecial.getKarma());
 		Assert.Equal("Purchase not completed", gameMessage());
 
 		StoreBilling.markPaid(IAPMgr.instance.productIds[0]);
-		press(buy, "BuyKarma", 0);
+		tap("1000 Karma");
 		Assert.Equal(karma + IAPMgr.instance.productKarma[0], GuiInventoryTradeSpecial.getKarma());
 		// The mark served one purchase: the next is unpaid again.
-		press(buy, "BuyKarma", 0);
+		tap("Get Karma");
+		tap("1000 Karma");
 		Assert.Equal(karma + IAPMgr.instance.productKarma[0], GuiInventoryTradeSpecial.getKarma());
 	}
 }
