@@ -49,14 +49,17 @@ public class WorldTarget : GameBehaviourPersistent
     {
         GameMgr.registerGameBehaviour(this);
 
-        // Destruction is checked in Awake, before listeners register, so a target already
-        // destroyed disappears at once.
+        // Destruction is checked in Awake, so a target already destroyed disappears at once. The
+        // listeners on its object would not wake once it is off, so they are registered here and
+        // still hear the restore.
         if (MyGameMgr.globalState == MyGameMgr.GlobalState.PLAY)
         {
             DataTable dataTable = getDataTable();
 
             if (canDestroy() && dataTable.getBool(PROP_DESTROYED, false))
             {
+                foreach (WorldTargetListener listener in gameObject.GetComponents<WorldTargetListener>())
+                    addListener(listener);
                 GameUtil.setActiveState(this.gameObject, false);
                 isDestroyed = true;
             }

@@ -97,11 +97,9 @@ public class Review3FaultTests : GameTest
 	static WorldTarget placeWall(Vector3 pos, GameObject bridge)
 	{
 		GameObject go = placeObject("Wall", pos);
-		// The activator wakes first: a target that wakes destroyed switches its object off, and
-		// components after it then do not wake.
-		place<WorldTargetActivator>(go).objToActivate = bridge;
 		WorldTarget target = place<WorldTarget>(go);
 		target.hitsToDestroy = 1;
+		place<WorldTargetActivator>(go).objToActivate = bridge;
 		go.SetActive(true);
 		return target;
 	}
