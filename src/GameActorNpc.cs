@@ -139,6 +139,13 @@ public class GameActorNpc : GameActor
                 }
             }
 
+			// Armed from its loot: a ranged weapon when it carries one, else its melee gear.
+			if(inventory.hasRangedWeapon()){
+				equipRanged();
+			}else{
+				equipMelee();
+			}
+
             attMgr.addModifier(talentMgr);
             attMgr.addModifier(gameEffectMgr);
 			speedFactor = 1;

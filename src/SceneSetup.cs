@@ -321,8 +321,8 @@ public class SceneSetup
 			body.transform.parent = model.transform;
 			body.AddComponent<SkinnedMeshRenderer>();
 		}
-		// what an equipped item shows on the model (the Prefab names in Resources/Data/itemsDatabase)
-		string[] equips = { "shortSword", "longSword", "battleAxe", "huntingBow", "oakStaff", "ironHelm", "woodenShield" };
+		// what an equipped item shows on the model (the Prefab names in Resources/Data/items*)
+		string[] equips = { "shortSword", "longSword", "battleAxe", "huntingBow", "oakStaff", "ironHelm", "woodenShield", "wolfBite" };
 		foreach (string prefabName in equips) {
 			if (Resources.Load(ItemDefMgr.RESOURCE_BASE_EQUIP + prefabName) == null) {
 				Resources.newPrefab(ItemDefMgr.RESOURCE_BASE_EQUIP + prefabName).AddComponent<ItemModel>();

@@ -94,6 +94,28 @@ public class ActorTests : GameTest
 		Assert.Equal(ActorState.StateId.GUARD, stateMgr.getCurrentStateId());
 	}
 
+	/// <summary>
+	/// Bandits arm themselves from their loot, so once they turn on the player they hit, until the
+	/// player dies and the game-over panel offers to continue.
+	/// </summary>
+	[Fact]
+	public void banditsInAttackHitThePlayerUntilThePlayerDies()
+	{
+		startWorld();
+		for (int i = 0; i < 3; i++) {
+			placeNpc("N3_bandit", player.myTransform.position + new Vector3(3 + i, 0, 2), FactionMgr.FactionId.BANDIT);
+		}
+		int health = player.currentHealth;
+		play("frames 60");
+		Assert.True(player.currentHealth < health);
+
+		play("frames 600");
+		Assert.True(player.isDead);
+		string log = screen();
+		Assert.Contains("text \"You have died.\"", log);
+		Assert.Contains("text \"Continue\"", log);
+	}
+
 	[Fact]
 	public void equippingAnItemChangesItsAttributeAndUnequippingRestoresIt()
 	{

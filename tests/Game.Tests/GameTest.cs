@@ -87,10 +87,7 @@ public abstract class GameTest : IDisposable
 		obj.SetActive(false);
 		obj.layer = MyGameMgr.LAYER_ACTOR;
 		obj.transform.position = pos;
-		CharacterController cc = obj.AddComponent<CharacterController>();
-		cc.radius = 0.25f;
-		cc.height = 1.8f;
-		cc.center = new Vector3(0, 0.9f, 0);
+		addActorController(obj);
 		obj.AddComponent<ActorStateMgr>();
 		GameActorNpc npc = obj.AddComponent<GameActorNpc>();
 		obj.AddComponent<ActorControllerDefault>();
@@ -103,6 +100,18 @@ public abstract class GameTest : IDisposable
 		obj.SetActive(true);
 		Player.runFrames(2);
 		return npc;
+	}
+
+	/// <summary>
+	/// An NPC's CharacterController shaped as the player's, standing on the object's position.
+	/// </summary>
+	protected static CharacterController addActorController(GameObject obj)
+	{
+		CharacterController cc = obj.AddComponent<CharacterController>();
+		cc.radius = 0.25f;
+		cc.height = 1.8f;
+		cc.center = new Vector3(0, 0.9f, 0);
+		return cc;
 	}
 
 	/// <summary>
@@ -153,6 +162,15 @@ public abstract class GameTest : IDisposable
 		int x = int.Parse(m.Groups[1].Value) + int.Parse(m.Groups[3].Value) / 2;
 		int y = int.Parse(m.Groups[2].Value) + int.Parse(m.Groups[4].Value) / 2;
 		play("tap " + x + " " + y, "frames 3");
+	}
+
+	/// <summary>
+	/// Taps the actor where the main camera shows it, a unit above its feet.
+	/// </summary>
+	protected void tap(GameActor actor)
+	{
+		Vector3 p = Camera.main.WorldToScreenPoint(actor.myTransform.position + Vector3.up);
+		play("tap " + (int)p.x + " " + (int)p.y, "frames 3");
 	}
 
 	protected string screen()

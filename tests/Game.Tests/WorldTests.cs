@@ -190,7 +190,7 @@ public class WorldTests : GameTest
 		loot.onEvent(loot.btnTake);
 
 		Assert.Equal(pelts + 1, player.inventory.getItemCount("I901_wolf_pelt"));
-		Assert.DoesNotContain(list.getChildren(), e => e.isEnabled && e.getDataObject() is ItemInstance);
+		Assert.DoesNotContain(list.getChildren(), e => e.isEnabled && e.getDataObject() is ItemInstance && ((ItemInstance)e.getDataObject()).def.id == "I901_wolf_pelt");
 	}
 
 	[Fact]
@@ -224,18 +224,20 @@ public class WorldTests : GameTest
 	}
 
 	/// <summary>
-	/// A wolf as the npcs prefabs are made: a state manager, the NPC, then its controller.
+	/// A wolf as the npcs prefabs are made: its character controller, a state manager, the NPC (a
+	/// monster, with the wolf model), then its controller.
 	/// </summary>
 	GameObject wolfPrefab()
 	{
 		GameObject prefab = Resources.newPrefab("npcs/T_wolf");
 		prefab.layer = MyGameMgr.LAYER_ACTOR;
-		prefab.AddComponent<CharacterController>();
+		addActorController(prefab);
 		prefab.AddComponent<ActorStateMgr>();
 		GameActorNpc npc = prefab.AddComponent<GameActorNpc>();
 		prefab.AddComponent<ActorControllerDefault>();
 		npc.npcId = "N2_wolf";
-		npc.defaultModelId = player.defaultModelId;
+		npc.defaultModelId = "wolf";
+		npc.primaryFaction = FactionMgr.FactionId.MONSTER;
 		return prefab;
 	}
 
@@ -268,6 +270,34 @@ public class WorldTests : GameTest
 		area.gameObject.SetActive(true);
 		Player.runFrames(5 * 61);
 		Assert.Equal(3, countWolves());
+	}
+
+	/// <summary>
+	/// A spawner's wolf arms itself with its bite: a second tap attacks it (an unarmed NPC would be
+	/// greeted), and it fights back until it dies.
+	/// </summary>
+	[Fact]
+	public void spawnedWolfTappedTwiceIsAttackedUntilItDies()
+	{
+		startWorld();
+		player.primaryFaction = FactionMgr.FactionId.PLAYER;
+		player.equipItem(player.inventory.addItemInstance(ItemDefMgr.getItemDef("I1_short_sword")));
+		SimpleGUI.instance.showElementsWithTag(MyGameMgr.TAG_GUI_GAME);
+		SpawnNpc spawner = place<SpawnNpc>(placeObject("WolfDen", player.myTransform.position + player.myTransform.forward * 4));
+		spawner.spawns = new GameObject[] { wolfPrefab() };
+		spawner.gameObject.SetActive(true);
+		Player.runFrames(3);
+		GameActor wolf = spawner.getSpawnedActor();
+
+		tap(wolf);
+		tap(wolf);
+		for (int i = 0; i < 20 && !wolf.isDead; i++) {
+			play("frames 30");
+			tap(wolf);
+		}
+		Assert.True(wolf.isDead);
+		// It bit back.
+		Assert.True(player.currentHealth < player.getMaxHealth());
 	}
 
 	[Fact]
