@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// One effect of a talent level on an actor for a number of game ticks: the level's attribute
 /// effects while it lasts, and by its effect id damage, healing or mana (at once, or every tick when
-/// it has a duration), stealth, a bonus to the bearer's hits or a shield that absorbs damage.
+/// it has a duration), stealth, a bonus to the bearer's hits, a shield that absorbs damage or the
+/// opening of the lock being picked.
 /// </summary>
 public class GameEffect
 {
@@ -13,6 +14,7 @@ public class GameEffect
 	public static string EFFECT_STEALTH = "Stealth";
 	public static string EFFECT_ATTACK_BONUS = "AttackBonus";
 	public static string EFFECT_ABSORB = "Absorb";
+	public static string EFFECT_LOCKPICK = "Lockpick";
 
 	public GameActor srcActor;
 	public GameActor actor;
@@ -72,6 +74,10 @@ public class GameEffect
 	{
 		if(isEffect(EFFECT_STEALTH)) {
 			if(actor != null) actor.isSneaking = true;
+		}
+		// A pick used on no lock (e.g. from the inventory) opens nothing.
+		if(isEffect(EFFECT_LOCKPICK) && KeyLock.currentLock != null) {
+			KeyLock.currentLock.onLockpickRelease(actor);
 		}
 		if(!hasDuration()) {
 			applyPower();

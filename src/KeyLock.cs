@@ -251,6 +251,21 @@ public class KeyLock : GameBehaviourPersistent
     }
 
     /// <summary>
+    /// The lockpick talent's release (at the end of the Use action): the lock being picked opens and
+    /// the pick is used up. Impossible locks never get this far (see tryActivate).
+    /// </summary>
+    public void onLockpickRelease(GameActor actor)
+    {
+        currentLock = null;
+        lockLevel = LockLevel.Unlocked;
+        actor.inventory.consumeItemInstance(findLockpick(actor));
+        if (SwipeLook.instance.isLookTarget(gameObject))
+        {
+            SwipeLook.instance.updateLookIcon();
+        }
+    }
+
+    /// <summary>
     /// Returns true only when the object has no KeyLock or its lock is open. A key unlock also
     /// returns false, so the caller goes ahead on the next activation.
     /// </summary>

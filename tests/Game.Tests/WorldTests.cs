@@ -169,6 +169,42 @@ public class WorldTests : GameTest
 		Assert.True(door.isOpen);
 	}
 
+	/// <summary>
+	/// A locked chest in front of the player, tapped where its look icon shows: without a pick it
+	/// asks for one, an Impossible lock refuses, and a pick opens an Average lock at the end of the
+	/// Use action and is used up.
+	/// </summary>
+	[Fact]
+	public void tappingALockedChestWithALockpickOpensIt()
+	{
+		startWorld();
+		SimpleGUI.instance.showElementsWithTag(MyGameMgr.TAG_GUI_GAME);
+		GameObject go = box(placeObject("Old Chest", player.myTransform.position + player.myTransform.forward * 1.2f), Vector3.one, false);
+		go.layer = MyGameMgr.LAYER_ACTIVATABLE;
+		place<LootChest>(go).lootId = "Chest";
+		KeyLock keyLock = place<KeyLock>(go);
+		go.SetActive(true);
+		Player.runFrames(2);
+
+		tap("WorldIcon");
+		Assert.Equal("You need a lockpick.", gameMessage());
+		player.inventory.addItemInstance(ItemDefMgr.getItemDef("I714"));
+		keyLock.lockLevel = KeyLock.LockLevel.Impossible;
+		tap("WorldIcon");
+		play("frames 10");
+		Assert.Equal("The door is sealed.", gameMessage());
+		Assert.Equal(1, player.inventory.getItemCount("I714"));
+
+		keyLock.lockLevel = KeyLock.LockLevel.Average;
+		Assert.Contains("text \"Old Chest / (Locked)\"", screen());
+		tap("WorldIcon");
+		Assert.Equal("Locked (Average)", keyLock.getDesc());
+		play("frames 10");
+		Assert.False(keyLock.isLocked());
+		Assert.Equal(0, player.inventory.getItemCount("I714"));
+		Assert.Contains("text \"Old Chest\"", screen());
+	}
+
 	[Fact]
 	public void takingFromAnOpenedChestMovesItsLootToTheInventory()
 	{
