@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Shows the training GUI (tag GuiTraining) for a trainer and waits until it has been closed, i.e.
-/// none of its elements is shown any more. An NPC that trains nothing says so.
+/// none of its elements is shown any more; then the talk goes on. An NPC that trains nothing says
+/// so.
 /// </summary>
 public class EvtNpcTrain : CutSceneEvent {
 	protected GameActorNpc npc;
@@ -22,6 +23,7 @@ public class EvtNpcTrain : CutSceneEvent {
 			setComplete();
 			return;
 		}
+		GuiTraining.instanceTraining.initTraining(npc);
 		SimpleGUI.instance.showOnlyElementsWithTag(MyGameMgr.TAG_GUI_TRAINING);
 	}
 
@@ -31,6 +33,11 @@ public class EvtNpcTrain : CutSceneEvent {
 			if (elem != null && elem.isEnabled) {
 				return;
 			}
+		}
+		// Closed: the talk goes on with the trainer's current dialog.
+		DialogDef def = DialogDefMgr.getDialogDef(npc.getNpcDef().getCurrentDialogId());
+		if (def != null) {
+			def.createCutSceneEvents(cs, npc, false, true);
 		}
 		setComplete();
 	}

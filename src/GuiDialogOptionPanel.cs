@@ -13,6 +13,7 @@ public class GuiDialogOptionPanel: SimpleEventHandler, ContainerListener, Dialog
 	
 	public SimpleGUIElement elemBye;
 	public SimpleGUIElement elemTrade;
+	public SimpleGUIElement elemTrain;
 	
 	public GUIEffect btnEffectActivate;
 	public GUIEffect btnEffectDeactivate;
@@ -289,6 +290,14 @@ public class GuiDialogOptionPanel: SimpleEventHandler, ContainerListener, Dialog
 		
 		if (elemBye.tag == MyGameMgr.TAG_GUI_DIALOG_OPTIONS) {
 			elemBye.show();
+		}
+		
+		// Train is shown for a trainer, as Bye is.
+		if (CutSceneDialog.instance.currentNpc != null && CutSceneDialog.instance.currentNpc.isTrainer()) {
+			elemTrain.tag = MyGameMgr.TAG_GUI_DIALOG_OPTIONS;
+			elemTrain.show();
+		} else {
+			elemTrain.tag = MyGameMgr.TAG_GUI_UNTAGGED;
 		}
 		
 		// Layout runs last so that the pooled buttons, and Bye when enabled, are placed in

@@ -58,6 +58,7 @@ public class SceneSetupGui
 		buildItemInfo();
 		buildInventory();
 		buildTrade();
+		buildTraining();
 		buildTradeSpecial();
 		buildStats();
 		buildGameOver();
@@ -319,7 +320,7 @@ public class SceneSetupGui
 	}
 
 	/// <summary>
-	/// The NPC dialog's options (pooled buttons), with Bye and Trade shown by the panel itself.
+	/// The NPC dialog's options (pooled buttons), with Bye, Trade and Train shown by the panel itself.
 	/// </summary>
 	protected static void buildDialogOptions()
 	{
@@ -335,6 +336,9 @@ public class SceneSetupGui
 		options.elemTrade = button(gui.gameObject, "BtnTrade", "Trade", "Trade", new Vector2(0.15f, 0.07f), 0, panel.gameObject);
 		options.elemTrade.relPos = new Vector2(0.8f, 0.7f);
 		options.elemTrade.isEnabled = false;
+		options.elemTrain = button(gui.gameObject, "BtnTrain", "Train", "Train", new Vector2(0.15f, 0.07f), 0, panel.gameObject);
+		options.elemTrain.relPos = new Vector2(0.8f, 0.6f);
+		options.elemTrain.isEnabled = false;
 	}
 
 	/// <summary>
@@ -519,6 +523,22 @@ public class SceneSetupGui
 		trade.elemTradeValue = quad(gui.gameObject, "TradeValue", MyGameMgr.TAG_GUI_UNTAGGED, Vector2.zero, new Vector2(0.1f, 0.07f));
 		hideAll(trade.elemTradeValue);
 		trade.filterContainer = filterBar("TradeFilter", MyGameMgr.TAG_GUI_TRADE, new Vector2(0.05f, 0.88f));
+	}
+
+	/// <summary>
+	/// Training with a trainer (GuiTraining, shown by EvtNpcTrain): the attributes he teaches with the
+	/// player's values, and Done.
+	/// </summary>
+	protected static void buildTraining()
+	{
+		SimpleGUIContainer list = listContainer("Training", MyGameMgr.TAG_GUI_TRAINING, new Vector2(0.05f, 0.15f), new Vector2(0.4f, 0.7f));
+		GuiTraining training = list.gameObject.AddComponent<GuiTraining>();
+		hideAll(list);
+		SimpleGUIContainer title = container("TrainingTitle", MyGameMgr.TAG_GUI_TRAINING, new Vector2(0.05f, 0.02f), new Vector2(0.9f, 0.1f));
+		title.layoutMode = SimpleGUIContainer.LayoutMode.FIXED;
+		training.txtTitle = text(title.gameObject, "Title", "", new Vector2(0.45f, 0.02f));
+		fixedButton(title.gameObject, "BtnDone", "Done", "Done", new Vector2(0.75f, 0.0f), list.gameObject);
+		hideAll(title);
 	}
 
 	/// <summary>

@@ -54,6 +54,40 @@ public class JobTests : GameTest
 		Assert.False(CutScene.cutSceneIsRunning);
 	}
 
+	/// <summary>
+	/// Brom teaches Alchemy up to 20: his talk shows Train; in the training panel a tap on Alchemy
+	/// asks to buy a point, OK raises it by one for 10 gold a point of the new value, at 20 he
+	/// refuses and says why, and Done goes back to the talk.
+	/// </summary>
+	[Fact]
+	public void trainingWithATrainerRaisesTheAttributeForItsPriceUpToHisMax()
+	{
+		startWorld();
+		GameActorNpc brom = placeNpc("N1_trader", player.myTransform.position + player.myTransform.forward * 2, FactionMgr.FactionId.PLAYER);
+		player.attMgr.setAttribute(Attribute.AttributeId.ALCHEMY, 19);
+		player.inventory.modifyGold(500);
+		int gold = player.inventory.getGold();
+
+		tap(brom);
+		tap(brom);
+		play("frames 30");
+		tap("TapAnywhere");
+		play("frames 30");
+		tap("Train");
+		tap("Alchemy  19");
+		Assert.Contains("\"Train Alchemy to 20 for 200 gold?\"", screen());
+		tap("OK");
+		Assert.Equal(20, player.attMgr.getAttributeValueInt(Attribute.AttributeId.ALCHEMY));
+		Assert.Equal(gold - 200, player.inventory.getGold());
+
+		tap("Alchemy  20");
+		Assert.Contains("\"Brom can teach no more than 20 Alchemy.\"", screen());
+		Assert.Equal(gold - 200, player.inventory.getGold());
+		tap("Done");
+		play("frames 30");
+		Assert.Contains("Welcome to my shop", screen());
+	}
+
 	[Fact]
 	public void spendingAnAttributePointRaisesTheChosenAttribute()
 	{
