@@ -325,6 +325,8 @@ public class SceneSetupGui
 	{
 		SimpleGUIContainer panel = container("DialogOptions", MyGameMgr.TAG_GUI_DIALOG_OPTIONS, new Vector2(0.25f, 0.45f), new Vector2(0.5f, 0.45f));
 		panel.prefabPoolGuiElement = (GameObject)Resources.Load(PREFAB_LIST_BUTTON);
+		// each option button sends its tap to the panel
+		panel.prefabPoolGuiElement.GetComponent<SimplePushButton>().objHandler = panel.gameObject;
 		GuiDialogOptionPanel options = panel.gameObject.AddComponent<GuiDialogOptionPanel>();
 		hideAll(panel);
 		options.quadBackground = quad(gui.gameObject, "DialogBackground", MyGameMgr.TAG_GUI_UNTAGGED, new Vector2(0.25f, 0.45f), new Vector2(0.5f, 0.45f));

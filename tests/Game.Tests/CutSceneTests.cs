@@ -74,6 +74,15 @@ public class CutSceneTests : GameTest
 		Assert.Equal(1, player.inventory.getItemCount("T_key"));
 	}
 
+	/// <summary>
+	/// A tap on the NPC where the main camera shows it: the first targets him, the next greets him.
+	/// </summary>
+	void tapOn(GameActor npc)
+	{
+		Vector3 p = Camera.main.WorldToScreenPoint(npc.myTransform.position + Vector3.up);
+		play("tap " + (int)p.x + " " + (int)p.y, "frames 3");
+	}
+
 	[Fact]
 	public void dialogOptionGivesItsGoldAndQuestStepThenByeEndsTheTalk()
 	{
@@ -87,46 +96,75 @@ public class CutSceneTests : GameTest
 		GameActorNpc npc = placeNpc("T_smith", player.myTransform.position + player.myTransform.forward * 2, FactionMgr.FactionId.PLAYER);
 		int gold = player.inventory.getGold();
 
-		// Talking to the NPC, as a tap on it does.
-		npc.getStateMgr().readyState(ActorState.StateId.GREET);
+		tapOn(npc);
+		tapOn(npc);
 		Assert.True(CutScene.cutSceneIsRunning);
 		Assert.Same(npc, CutSceneDialog.instance.currentNpc);
-		Player.runFrames(20);
-		Assert.Equal("Hello there.", GuiCutSequence.instance.getText());
-		Assert.Equal("Test Smith", GuiCutSequence.instance.getTitle());
+		play("frames 20");
+		string talk = screen();
+		Assert.Contains("\"Hello there.\"", talk);
+		Assert.Contains("\"Test Smith\"", talk);
 		// A tap on the text goes on to the options.
-		GuiCutSequence.instance.onEvent(null);
-		Player.runFrames(3);
+		play("tap 512 384");
 
-		GuiDialogOptionPanel panel = GuiDialogOptionPanel.instance;
-		Assert.IsType<EvtDialogOptions>(CutSceneDialog.instance.getCurrentEvent());
-		SimpleGUIElement btnWork = null;
-		foreach (SimpleGUIElement elem in panel.GetComponent<SimpleGUIContainer>().getChildren()) {
-			if (elem.elemData1 == "DialogOption" && ((DialogOption)elem.getDataObject()).getText() == "Any work?") {
-				btnWork = elem;
-			}
-		}
-		Assert.NotNull(btnWork);
-		Assert.True(btnWork.isEnabled);
-
-		// What the option button sends when tapped.
-		panel.onEvent(btnWork);
+		tap("Any work?");
 		Assert.Equal(gold + 50, player.inventory.getGold());
-		Player.runFrames(3);
-		Assert.Equal("Fetch my hammer.", GuiCutSequence.instance.getText());
-		GuiCutSequence.instance.onEvent(null);
-		Player.runFrames(3);
-		Assert.Equal("You received 50 gold.", GuiCutSequence.instance.getText());
-		GuiCutSequence.instance.onEvent(null);
-		Player.runFrames(3);
+		Assert.Contains("\"Fetch my hammer.\"", screen());
+		play("tap 512 384");
+		Assert.Contains("\"You received 50 gold.\"", screen());
+		play("tap 512 384");
 		Assert.True(questMgr.isStepActive("T_quest", "fetch"));
-		Assert.IsType<EvtDialogOptions>(CutSceneDialog.instance.getCurrentEvent());
 
-		panel.onEvent(panel.elemBye);
-		Player.runFrames(60);
+		tap("Bye");
+		play("frames 60");
 		Assert.False(CutScene.cutSceneIsRunning);
 		Assert.Equal(CutSceneState.WAITING, CutSceneDialog.instance.state);
 		Assert.True(PlayerDataMgr.instance.achievementMgr.verifyAchievement("DIALOG_T_hello"));
+	}
+
+	/// <summary>
+	/// Brom's options from Resources/Data, each tapped: his work starts the wolf quest, a drink is
+	/// refused without 5 gold and costs 5 with it, and the wolves' hand-in pays 50 gold and 2 potions.
+	/// </summary>
+	[Fact]
+	public void tappedTraderOptionsStartHisQuestPourADrinkForGoldAndPayTheHandIn()
+	{
+		startWorld();
+		GameActorNpc trader = placeNpc("N1_trader", player.myTransform.position + player.myTransform.forward * 2, FactionMgr.FactionId.PLAYER);
+		QuestMgr quests = PlayerDataMgr.instance.questMgr;
+		Inventory inv = player.inventory;
+		inv.modifyGold(-inv.getGold());
+
+		tapOn(trader);
+		tapOn(trader);
+		play("frames 20");
+		Assert.Contains("\"Welcome to my shop, traveller. What can I do for you?\"", screen());
+		play("tap 512 384");
+		tap("Do you have any work for me?");
+		Assert.Contains("\"Wolves have been killing my sheep. Kill three of them and come back to me.\"", screen());
+		play("tap 512 384");
+		Assert.True(quests.isStarted("Q1_wolves"));
+		tap("Pour me a drink. (Pay 5 gold)");
+		Assert.Contains("\"Not enough gold\"", screen());
+		// It shows for 3 seconds, and the talk ends.
+		play("frames 120");
+		Assert.False(CutScene.cutSceneIsRunning);
+
+		// Three wolves killed, as their deaths count them; and some gold.
+		for (int i = 0; i < 3; i++) {
+			PlayerDataMgr.instance.achievementMgr.incrementAchievement("KILL_N2_wolf");
+		}
+		quests.onNpcKilled("N2_wolf");
+		inv.modifyGold(12);
+		tapOn(trader);
+		play("frames 20", "tap 512 384");
+		tap("Pour me a drink. (Pay 5 gold)");
+		Assert.Equal(7, inv.getGold());
+		play("tap 512 384", "tap 512 384");
+		tap("The wolves are dead.");
+		Assert.True(quests.isComplete("Q1_wolves"));
+		Assert.Equal(57, inv.getGold());
+		Assert.Equal(2, inv.getItemCount("I240"));
 	}
 
 	[Fact]
