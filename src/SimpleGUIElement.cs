@@ -478,7 +478,12 @@ public class SimpleGUIElement : MonoBehaviour
 		Vector3 world = myCam.ScreenToWorldPoint(new Vector3(screenPos.x, screenPos.y, getDepth()));
 		world += getAnchorToPivot();
 		myTransform.position = world;
-		calcScreenRect();
+		// the elements below moved with it: their rects first, as a container's rect is made from them
+		SimpleGUIElement[] moved = GetComponentsInChildren<SimpleGUIElement>(true);
+		for (int i = moved.Length - 1; i >= 0; i--)
+		{
+			moved[i].calcScreenRect();
+		}
 		positionLabel();
 	}
 

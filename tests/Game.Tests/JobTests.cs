@@ -4,7 +4,8 @@ using Xunit;
 
 /// <summary>
 /// Jobs of the in-game menus played as a user does: trading with the trader, spending attribute
-/// points, equipping from the inventory, the options and the way back to the main menu.
+/// points, equipping and using from the inventory, the karma shop, the options and the way back to
+/// the main menu.
 /// </summary>
 public class JobTests : GameTest
 {
@@ -86,6 +87,36 @@ public class JobTests : GameTest
 
 		Assert.True(player.inventory.isEquipped(sword));
 		Assert.Contains("\"Unequip\"", screen());
+	}
+
+	[Fact]
+	public void useTappedOnAPotionDrinksIt()
+	{
+		startWorld();
+		player.inventory.addItemInstance(ItemDefMgr.getItemDef("I240"));
+		player.currentHealth = 1;
+
+		tap("Inventory");
+		tap("Simple Potion of Healing");
+		// its talent row lowers the action row under the item's details
+		tap("Use");
+
+		Assert.Equal(0, player.inventory.getItemCount("I240"));
+		Assert.True(player.currentHealth > 1);
+	}
+
+	[Fact]
+	public void purchaseInTheKarmaShopWithoutKarmaAsksForMore()
+	{
+		startWorld();
+		tap("Menu");
+		tap("Shop");
+		tap("Minor Potion of Healing");
+		tap("200 Karma");
+
+		Assert.Contains("\"You need more Karma to purchase that item.\"", screen());
+		Assert.Equal(0, GuiInventoryTradeSpecial.getKarma());
+		Assert.Equal(0, player.inventory.getItemCount("I250"));
 	}
 
 	[Fact]
