@@ -344,10 +344,11 @@ public class SceneSetupGui
 	/// </summary>
 	protected static void buildLoot()
 	{
-		SimpleGUIContainer loot = listContainer("Loot", MyGameMgr.TAG_GUI_LOOT, new Vector2(0.05f, 0.15f), new Vector2(0.4f, 0.7f));
+		SimpleGUIContainer loot = listContainer("Loot", MyGameMgr.TAG_GUI_LOOT, new Vector2(0.05f, 0.15f), new Vector2(0.3f, 0.7f));
 		GuiInventoryLoot guiLoot = loot.gameObject.AddComponent<GuiInventoryLoot>();
 		hideAll(loot);
-		guiLoot.containerBackpack = listContainer("LootBackpack", MyGameMgr.TAG_GUI_LOOT, new Vector2(0.55f, 0.15f), new Vector2(0.4f, 0.7f));
+		// left of the item details, where Take and Put are placed
+		guiLoot.containerBackpack = listContainer("LootBackpack", MyGameMgr.TAG_GUI_LOOT, new Vector2(0.38f, 0.15f), new Vector2(0.3f, 0.7f));
 		hideAll(guiLoot.containerBackpack);
 		SimpleGUIContainer title = container("LootTitle", MyGameMgr.TAG_GUI_LOOT, new Vector2(0.05f, 0.02f), new Vector2(0.9f, 0.1f));
 		title.layoutMode = SimpleGUIContainer.LayoutMode.FIXED;

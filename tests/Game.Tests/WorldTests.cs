@@ -170,27 +170,29 @@ public class WorldTests : GameTest
 	}
 
 	[Fact]
-	public void takingFromAnOpenedChestMovesItsLootToTheInventory()
+	public void takeFromAChestMovesItsItemToTheInventoryStolenAndPutMovesOneBack()
 	{
 		startWorld();
 		LootChest chest = place<LootChest>(box(placeObject("Old Chest", player.myTransform.position + Vector3.forward), Vector3.one, false));
 		chest.lootId = "Wolf";
+		chest.itemsTakenAreStolen = true;
 		chest.gameObject.SetActive(true);
+		// a backpack with something in it, listed beside the chest's
+		player.inventory.addItemInstance(ItemDefMgr.getItemDef("I240"));
 		Player.runFrames(2);
 		int pelts = player.inventory.getItemCount("I901_wolf_pelt");
 
 		activate(chest);
 		Player.runFrames(2);
-		GuiInventoryLoot loot = GuiInventoryLoot.instanceLoot;
-		SimpleGUIContainer list = loot.GetComponent<SimpleGUIContainer>();
-		Assert.True(list.isEnabled);
-		SimpleGUIElement pelt = list.getChildren().Find(e => e.getDataObject() is ItemInstance && ((ItemInstance)e.getDataObject()).def.id == "I901_wolf_pelt");
-		Assert.NotNull(pelt);
-		list.setSelection(pelt);
-		loot.onEvent(loot.btnTake);
-
+		tap("Wolf Pelt");
+		tap("Take");
 		Assert.Equal(pelts + 1, player.inventory.getItemCount("I901_wolf_pelt"));
-		Assert.DoesNotContain(list.getChildren(), e => e.isEnabled && e.getDataObject() is ItemInstance);
+		Assert.True(player.inventory.findItembyId("I901_wolf_pelt").isStolen);
+
+		tap("Simple Potion of Healing");
+		tap("Put");
+		Assert.Equal(0, player.inventory.getItemCount("I240"));
+		Assert.Equal(1, chest.GetComponent<Inventory>().getItemCount("I240"));
 	}
 
 	[Fact]
