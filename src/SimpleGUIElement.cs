@@ -199,6 +199,11 @@ public class SimpleGUIElement : MonoBehaviour
 		{
 			elem.transform.parent = transform;
 		}
+		// a pooled entry handed out again was hidden with its last list: it shows in a shown one
+		if (isEnabled && !elem.isEnabled)
+		{
+			elem.show();
+		}
 	}
 
 	public virtual bool isContainer()

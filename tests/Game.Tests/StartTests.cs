@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -67,6 +68,29 @@ public class StartTests : GameTest
 		Assert.True(actor.talentMgr.hasTalent("fireball"));
 		Assert.NotNull(PlayerDataMgr.instance.questMgr.getQuestInstance("Q0_main"));
 		Assert.True(Vector3.Distance(pos, actor.transform.position) < 0.01f);
+	}
+
+	/// <summary>
+	/// The main menu's list of saves, opened, left and opened again, shows every save both times.
+	/// </summary>
+	[Fact]
+	public void loadGameOpenedASecondTimeListsEverySaveAgain()
+	{
+		loadWorld();
+		for (int i = 0; i < 3; i++) {
+			GameState.saveGame(FileMgr.instance.getNewSaveFilename());
+		}
+		restart();
+		Program.run(new StringReader("frames 60"));
+		tap("Tap to begin . . .");
+		tap("Load Game");
+		play("frames 10");
+		Assert.Equal(3, Regex.Matches(screen(), "^  LoadGameList_ListEntry ", RegexOptions.Multiline).Count);
+
+		tap("Back");
+		tap("Load Game");
+		play("frames 10");
+		Assert.Equal(3, Regex.Matches(screen(), "^  LoadGameList_ListEntry ", RegexOptions.Multiline).Count);
 	}
 
 	/// <summary>
