@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// The in-game menu's buttons: Menu pauses the game and shows the menu tabs with the game page,
 /// SaveGame shows the list of saves, Resume goes back to play and MainMenu returns to the main menu;
-/// Inventory (also the portrait in play), Stats, IncreaseAtts and Shop show those pages with the tabs.
+/// Inventory (also the portrait in play), Stats, IncreaseAtts and Shop show those pages with the tabs;
+/// Map (the compass in play) pauses the game and shows the local map.
 /// </summary>
 public class GuiGameMenu : SimpleEventHandler
 {
@@ -20,6 +21,11 @@ public class GuiGameMenu : SimpleEventHandler
 	public static string TAG_GUI_INVENTORY = "GuiInventory";
 	public static string TAG_GUI_STATS = "GuiStats";
 	public static string TAG_GUI_INCREASE_ATTS = "GuiIncreaseAtts";
+
+	/// <summary>
+	/// Tag of the local map (GuiMapLocalOverlay), opened by the compass in play.
+	/// </summary>
+	public static string TAG_GUI_MAP = "GuiMap";
 
 	public override void onEvent(SimpleGUIElement elem)
 	{
@@ -45,6 +51,11 @@ public class GuiGameMenu : SimpleEventHandler
 			SimpleGUI.instance.showOnlyElementsWithTags(GuiCommon.TAG_GUI_MENU_TABS, TAG_GUI_INCREASE_ATTS);
 		} else if (elem.elemData1 == "Shop") {
 			SimpleGUI.instance.showOnlyElementsWithTags(GuiCommon.TAG_GUI_MENU_TABS, MyGameMgr.TAG_GUI_TRADE_SPECIAL);
+		} else if (elem.elemData1 == "Map") {
+			if (!GameMgr.instance.isGamePaused()) {
+				GameMgr.instance.pauseGame();
+			}
+			SimpleGUI.instance.showOnlyElementsWithTag(TAG_GUI_MAP);
 		} else if (elem.elemData1 == "MainMenu") {
 			MyGameMgr.getInstance().returnToMainMenu();
 		}

@@ -183,7 +183,12 @@ public class SceneSetupGui
 		btnDodge = fixedActorButton(objMenu, "BtnDodge", "Dodge", new Vector2(0.7f, 0.85f), PlayerInterface.PlayerCommand.Dodge);
 		btnInventory = fixedButton(objMenu, "BtnInventory", "Inventory", "Inventory", new Vector2(0.02f, 0.02f), objMenu);
 		stick = fixedQuad(objMenu, "Stick", new Vector2(0.05f, 0.7f), new Vector2(0.15f, 0.2f));
-		elemCompass = fixedQuad(objMenu, "Compass", new Vector2(0.4f, 0.02f), new Vector2(0.2f, 0.05f));
+		// the compass turns with the player, its heading written over it; a tap on it opens the map
+		SimplePushButton compass = fixedButton(objMenu, "Compass", "Map", null, new Vector2(0.465f, 0.02f), objMenu);
+		compass.size = new Vector2(0.07f, 0.093f);
+		compass.gameObject.AddComponent<GuiCompassMap>();
+		elemCompass = compass;
+		text(objMenu, "Heading", "", new Vector2(0.5f, 0.05f)).gameObject.AddComponent<GuiCompass>();
 		hideAll(hud);
 
 		SimpleGUIContainer wheel = container("ActionButtons", MyGameMgr.TAG_GUI_GAME, new Vector2(0.3f, 0.88f), new Vector2(0.4f, 0.1f));
@@ -304,18 +309,26 @@ public class SceneSetupGui
 	}
 
 	/// <summary>
-	/// The local map overlay; PlayerDataMgr gives it the map of a loaded game.
+	/// The local map overlay (opened by the compass) with Done back to play; PlayerDataMgr gives it
+	/// the map of a loaded game.
 	/// </summary>
 	protected static void buildMapOverlay()
 	{
 		SimpleGUIContainer panel = container("MapOverlay", "GuiMap", new Vector2(0.2f, 0.1f), new Vector2(0.6f, 0.8f));
 		panel.layoutMode = SimpleGUIContainer.LayoutMode.FIXED;
+		// the place names it lists over the map
+		panel.prefabPoolGuiElement = (GameObject)Resources.Load(PREFAB_LIST_ENTRY);
 		GuiMapLocalOverlay overlay = panel.gameObject.AddComponent<GuiMapLocalOverlay>();
 		overlay.mapElem = quad(panel.gameObject, "Map", "GuiMap", Vector2.zero, new Vector2(0.6f, 0.8f));
 		overlay.playerElem = quad(panel.gameObject, "MapPlayer", "GuiMap", Vector2.zero, new Vector2(0.02f, 0.02f));
 		overlay.questMarkerElem = quad(panel.gameObject, "MapQuest", "GuiMap", Vector2.zero, new Vector2(0.02f, 0.02f));
 		overlay.elemTime = text(panel.gameObject, "MapTime", "", new Vector2(0.3f, 0.75f));
 		hideAll(panel);
+		// apart from the map, which moves to centre the player
+		SimpleGUIContainer buttons = container("MapButtons", "GuiMap", new Vector2(0.85f, 0.02f), new Vector2(0.15f, 0.1f));
+		buttons.layoutMode = SimpleGUIContainer.LayoutMode.FIXED;
+		fixedButton(buttons.gameObject, "BtnMapDone", "Resume", "Done", Vector2.zero, objGameMenu);
+		hideAll(buttons);
 	}
 
 	/// <summary>

@@ -4,8 +4,8 @@ using Xunit;
 
 /// <summary>
 /// Jobs of the in-game menus played as a user does: trading with the trader, spending attribute
-/// points, equipping and using from the inventory, the karma shop, the options and the way back to
-/// the main menu.
+/// points, equipping and using from the inventory, the karma shop, the compass and its map, the
+/// options and the way back to the main menu.
 /// </summary>
 public class JobTests : GameTest
 {
@@ -117,6 +117,23 @@ public class JobTests : GameTest
 		Assert.Contains("\"You need more Karma to purchase that item.\"", screen());
 		Assert.Equal(0, GuiInventoryTradeSpecial.getKarma());
 		Assert.Equal(0, player.inventory.getItemCount("I250"));
+	}
+
+	[Fact]
+	public void compassShowsTheHeadingAndATapOnItOpensTheLocalMapUntilDone()
+	{
+		startWorld();
+		Assert.Contains("text \"N\" ", screen());
+		player.myTransform.rotation = Quaternion.Euler(0, 90, 0);
+		play("frames 15");
+		Assert.Contains("text \"E\" ", screen());
+
+		tap("Compass");
+		string map = screen();
+		Assert.Contains("MapPlayer", map);
+		Assert.DoesNotContain("BtnAttack", map);
+		tap("Done");
+		Assert.Contains("BtnAttack", screen());
 	}
 
 	[Fact]
