@@ -169,7 +169,7 @@ public class SceneSetupGui
 
 	/// <summary>
 	/// The play GUI (tag GuiGame): menu button, action wheel and buttons, movement stick, compass,
-	/// game message, event log and the swipe-to-look area.
+	/// frame counter, game message, event log and the swipe-to-look area.
 	/// </summary>
 	protected static void buildGame()
 	{
@@ -189,6 +189,7 @@ public class SceneSetupGui
 		compass.gameObject.AddComponent<GuiCompassMap>();
 		elemCompass = compass;
 		text(objMenu, "Heading", "", new Vector2(0.5f, 0.05f)).gameObject.AddComponent<GuiCompass>();
+		text(objMenu, "Fps", "", new Vector2(0.92f, 0.11f)).gameObject.AddComponent<GuiFpsCounter>();
 		hideAll(hud);
 
 		SimpleGUIContainer wheel = container("ActionButtons", MyGameMgr.TAG_GUI_GAME, new Vector2(0.3f, 0.88f), new Vector2(0.4f, 0.1f));

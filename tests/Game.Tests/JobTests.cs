@@ -5,7 +5,7 @@ using Xunit;
 /// <summary>
 /// Jobs of the in-game menus played as a user does: trading with the trader, spending attribute
 /// points, equipping and using from the inventory, the karma shop, the compass and its map, the
-/// options and the way back to the main menu.
+/// frame counter, the options and the way back to the main menu.
 /// </summary>
 public class JobTests : GameTest
 {
@@ -134,6 +134,15 @@ public class JobTests : GameTest
 		Assert.DoesNotContain("BtnAttack", map);
 		tap("Done");
 		Assert.Contains("BtnAttack", screen());
+	}
+
+	[Fact]
+	public void theHudShowsTheFramesOfTheLastSecond()
+	{
+		startWorld();
+		Match fps = Regex.Match(screen(), "text \"FPS: (\\d+)\"");
+		Assert.True(fps.Success);
+		Assert.InRange(int.Parse(fps.Groups[1].Value), 25, 35);
 	}
 
 	[Fact]
