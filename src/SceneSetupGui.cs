@@ -377,8 +377,9 @@ public class SceneSetupGui
 	}
 
 	/// <summary>
-	/// The panels that world objects open: crafting at a station, resting at a bed, reading a book,
-	/// the play GUI's floating status texts; and the store manager the karma panel buys through.
+	/// The panels that world objects open: crafting at a station (with its recipe filters), resting
+	/// at a bed, reading a book, the play GUI's floating status texts; and the store manager the karma
+	/// panel buys through.
 	/// </summary>
 	protected static void buildStationPanels()
 	{
@@ -391,6 +392,14 @@ public class SceneSetupGui
 		recipePanel.txtRecipeInfo = text(station.gameObject, "RecipeInfo", "", new Vector2(0.2f, 0.1f));
 		fixedButton(station.gameObject, "BtnCraft", "Craft", "Craft", new Vector2(0.0f, 0.6f), recipes.gameObject);
 		fixedButton(station.gameObject, "BtnClose", "Close", "Close", new Vector2(0.2f, 0.6f), station.gameObject);
+		// the recipe filters: all, or the recipes of one skill
+		string[] filterAtts = { string.Empty, "ALCHEMY", "COOKING" };
+		string[] filterLabels = { "All", "Alchemy", "Cooking" };
+		for (int i = 0; i < filterAtts.Length; i++) {
+			SimplePushButton filter = fixedButton(station.gameObject, "BtnFilter" + filterLabels[i], filterAtts[i], filterLabels[i], new Vector2(0.13f * i, 0.5f), null);
+			filter.size = new Vector2(0.12f, 0.07f);
+			filter.gameObject.AddComponent<BtnCraftingFilter>().guiToFilter = recipePanel;
+		}
 		stationPanel.guiRecipes = recipePanel;
 		hideAll(station);
 		hideAll(recipes);

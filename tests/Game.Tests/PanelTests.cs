@@ -91,6 +91,19 @@ public class PanelTests : GameTest
 	}
 
 	[Fact]
+	public void aCraftingFilterShowsOnlyItsKindOfRecipeAndAllShowsThemAgain()
+	{
+		startWorld();
+		openWorkTableAtHealingPotion();
+		Assert.Contains("\"Simple Potion of Healing\"", screen());
+
+		tap("Cooking");
+		Assert.DoesNotContain("\"Simple Potion of Healing\"", screen());
+		tap("All");
+		Assert.Contains("\"Simple Potion of Healing\"", screen());
+	}
+
+	[Fact]
 	public void readingABookShowsItsTextPageByPage()
 	{
 		startWorld();
