@@ -126,9 +126,7 @@ public class PanelChooseClass : SimpleEventHandler, ContainerListener
 		if (curSelection == null) {
 			print ("Selection is null");
 		}
-		// Next does not check for a selection, so pressing it before choosing a class fails on the
-		// null getCurrentSelection().
-		if (elem.elemData1 == "Next") {
+		if (elem.elemData1 == "Next" && curSelection != null) {
 			PlayerDataMgr.instance.mainActor.classId = getCurrentSelection ().elemData1;
 			// The talent groups are cleared before the class groups are added, so going back and
 			// picking another class does not stack the groups of both classes.

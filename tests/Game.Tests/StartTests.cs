@@ -71,6 +71,27 @@ public class StartTests : GameTest
 	}
 
 	/// <summary>
+	/// Next on the class step before a class is chosen stays on the step; once one is chosen it goes on.
+	/// </summary>
+	[Fact]
+	public void classNextWaitsForAChoiceThenGoesOn()
+	{
+		Program.run(new StringReader("frames 60"));
+		tap("Tap to begin . . .");
+		tap("New Game");
+		play("frames 120");
+		tap("Half-Elf Female");
+		tap("Next");
+
+		tap("Next");
+		Assert.DoesNotContain("Exception", output.ToString());
+		tap("Mage");
+		tap("Next");
+		Assert.Equal("Mage", PlayerDataMgr.instance.mainActor.classId);
+		Assert.DoesNotContain("\"Mage\"", screen());
+	}
+
+	/// <summary>
 	/// The main menu's list of saves, opened, left and opened again, shows every save both times.
 	/// </summary>
 	[Fact]
