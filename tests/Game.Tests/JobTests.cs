@@ -4,7 +4,8 @@ using Xunit;
 
 /// <summary>
 /// Jobs of the in-game menus played as a user does: trading with the trader, spending attribute
-/// points, equipping from the inventory, the options and the way back to the main menu.
+/// points, equipping and using from the inventory, the karma shop, the compass and its map, the
+/// frame counter, the options and the way back to the main menu.
 /// </summary>
 public class JobTests : GameTest
 {
@@ -146,6 +147,62 @@ public class JobTests : GameTest
 		tap("Inventory");
 		Assert.Contains("\"Armor: " + (armor + 2) + "\"", screen());
 		Assert.Empty(Debug.errors);
+	}
+
+	[Fact]
+	public void useTappedOnAPotionDrinksIt()
+	{
+		startWorld();
+		player.inventory.addItemInstance(ItemDefMgr.getItemDef("I240"));
+		player.currentHealth = 1;
+
+		tap("Inventory");
+		tap("Simple Potion of Healing");
+		// its talent row lowers the action row under the item's details
+		tap("Use");
+
+		Assert.Equal(0, player.inventory.getItemCount("I240"));
+		Assert.True(player.currentHealth > 1);
+	}
+
+	[Fact]
+	public void purchaseInTheKarmaShopWithoutKarmaAsksForMore()
+	{
+		startWorld();
+		tap("Menu");
+		tap("Shop");
+		tap("Minor Potion of Healing");
+		tap("200 Karma");
+
+		Assert.Contains("\"You need more Karma to purchase that item.\"", screen());
+		Assert.Equal(0, GuiInventoryTradeSpecial.getKarma());
+		Assert.Equal(0, player.inventory.getItemCount("I250"));
+	}
+
+	[Fact]
+	public void compassShowsTheHeadingAndATapOnItOpensTheLocalMapUntilDone()
+	{
+		startWorld();
+		Assert.Contains("text \"N\" ", screen());
+		player.myTransform.rotation = Quaternion.Euler(0, 90, 0);
+		play("frames 15");
+		Assert.Contains("text \"E\" ", screen());
+
+		tap("Compass");
+		string map = screen();
+		Assert.Contains("MapPlayer", map);
+		Assert.DoesNotContain("BtnAttack", map);
+		tap("Done");
+		Assert.Contains("BtnAttack", screen());
+	}
+
+	[Fact]
+	public void theHudShowsTheFramesOfTheLastSecond()
+	{
+		startWorld();
+		Match fps = Regex.Match(screen(), "text \"FPS: (\\d+)\"");
+		Assert.True(fps.Success);
+		Assert.InRange(int.Parse(fps.Groups[1].Value), 25, 35);
 	}
 
 	[Fact]
