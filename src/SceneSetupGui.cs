@@ -184,7 +184,7 @@ public class SceneSetupGui
 
 	/// <summary>
 	/// The play GUI (tag GuiGame): menu button, action wheel and buttons, movement stick, compass,
-	/// game message, event log and the swipe-to-look area.
+	/// frame counter, game message, event log and the swipe-to-look area.
 	/// </summary>
 	protected static void buildGame()
 	{
@@ -198,7 +198,13 @@ public class SceneSetupGui
 		btnDodge = fixedActorButton(objMenu, "BtnDodge", "Dodge", new Vector2(0.7f, 0.85f), PlayerInterface.PlayerCommand.Dodge);
 		btnInventory = fixedButton(objMenu, "BtnInventory", "Inventory", "Inventory", new Vector2(0.02f, 0.02f), objMenu);
 		stick = fixedQuad(objMenu, "Stick", new Vector2(0.05f, 0.7f), new Vector2(0.15f, 0.2f));
-		elemCompass = fixedQuad(objMenu, "Compass", new Vector2(0.4f, 0.02f), new Vector2(0.2f, 0.05f));
+		// the compass turns with the player, its heading written over it; a tap on it opens the map
+		SimplePushButton compass = fixedButton(objMenu, "Compass", "Map", null, new Vector2(0.465f, 0.02f), objMenu);
+		compass.size = new Vector2(0.07f, 0.093f);
+		compass.gameObject.AddComponent<GuiCompassMap>();
+		elemCompass = compass;
+		text(objMenu, "Heading", "", new Vector2(0.5f, 0.05f)).gameObject.AddComponent<GuiCompass>();
+		text(objMenu, "Fps", "", new Vector2(0.92f, 0.11f)).gameObject.AddComponent<GuiFpsCounter>();
 		hideAll(hud);
 
 		SimpleGUIContainer wheel = container("ActionButtons", MyGameMgr.TAG_GUI_GAME, new Vector2(0.3f, 0.88f), new Vector2(0.4f, 0.1f));
@@ -319,18 +325,26 @@ public class SceneSetupGui
 	}
 
 	/// <summary>
-	/// The local map overlay; PlayerDataMgr gives it the map of a loaded game.
+	/// The local map overlay (opened by the compass) with Done back to play; PlayerDataMgr gives it
+	/// the map of a loaded game.
 	/// </summary>
 	protected static void buildMapOverlay()
 	{
 		SimpleGUIContainer panel = container("MapOverlay", "GuiMap", new Vector2(0.2f, 0.1f), new Vector2(0.6f, 0.8f));
 		panel.layoutMode = SimpleGUIContainer.LayoutMode.FIXED;
+		// the place names it lists over the map
+		panel.prefabPoolGuiElement = (GameObject)Resources.Load(PREFAB_LIST_ENTRY);
 		GuiMapLocalOverlay overlay = panel.gameObject.AddComponent<GuiMapLocalOverlay>();
 		overlay.mapElem = quad(panel.gameObject, "Map", "GuiMap", Vector2.zero, new Vector2(0.6f, 0.8f));
 		overlay.playerElem = quad(panel.gameObject, "MapPlayer", "GuiMap", Vector2.zero, new Vector2(0.02f, 0.02f));
 		overlay.questMarkerElem = quad(panel.gameObject, "MapQuest", "GuiMap", Vector2.zero, new Vector2(0.02f, 0.02f));
 		overlay.elemTime = text(panel.gameObject, "MapTime", "", new Vector2(0.3f, 0.75f));
 		hideAll(panel);
+		// apart from the map, which moves to centre the player
+		SimpleGUIContainer buttons = container("MapButtons", "GuiMap", new Vector2(0.85f, 0.02f), new Vector2(0.15f, 0.1f));
+		buttons.layoutMode = SimpleGUIContainer.LayoutMode.FIXED;
+		fixedButton(buttons.gameObject, "BtnMapDone", "Resume", "Done", Vector2.zero, objGameMenu);
+		hideAll(buttons);
 	}
 
 	/// <summary>
@@ -340,6 +354,8 @@ public class SceneSetupGui
 	{
 		SimpleGUIContainer panel = container("DialogOptions", MyGameMgr.TAG_GUI_DIALOG_OPTIONS, new Vector2(0.25f, 0.45f), new Vector2(0.5f, 0.45f));
 		panel.prefabPoolGuiElement = (GameObject)Resources.Load(PREFAB_LIST_BUTTON);
+		// each option button sends its tap to the panel
+		panel.prefabPoolGuiElement.GetComponent<SimplePushButton>().objHandler = panel.gameObject;
 		GuiDialogOptionPanel options = panel.gameObject.AddComponent<GuiDialogOptionPanel>();
 		hideAll(panel);
 		options.quadBackground = quad(gui.gameObject, "DialogBackground", MyGameMgr.TAG_GUI_UNTAGGED, new Vector2(0.25f, 0.45f), new Vector2(0.5f, 0.45f));
@@ -360,10 +376,11 @@ public class SceneSetupGui
 	/// </summary>
 	protected static void buildLoot()
 	{
-		SimpleGUIContainer loot = listContainer("Loot", MyGameMgr.TAG_GUI_LOOT, new Vector2(0.05f, 0.15f), new Vector2(0.4f, 0.7f));
+		SimpleGUIContainer loot = listContainer("Loot", MyGameMgr.TAG_GUI_LOOT, new Vector2(0.05f, 0.15f), new Vector2(0.3f, 0.7f));
 		GuiInventoryLoot guiLoot = loot.gameObject.AddComponent<GuiInventoryLoot>();
 		hideAll(loot);
-		guiLoot.containerBackpack = listContainer("LootBackpack", MyGameMgr.TAG_GUI_LOOT, new Vector2(0.55f, 0.15f), new Vector2(0.4f, 0.7f));
+		// left of the item details, where Take and Put are placed
+		guiLoot.containerBackpack = listContainer("LootBackpack", MyGameMgr.TAG_GUI_LOOT, new Vector2(0.38f, 0.15f), new Vector2(0.3f, 0.7f));
 		hideAll(guiLoot.containerBackpack);
 		SimpleGUIContainer title = container("LootTitle", MyGameMgr.TAG_GUI_LOOT, new Vector2(0.05f, 0.02f), new Vector2(0.9f, 0.1f));
 		title.layoutMode = SimpleGUIContainer.LayoutMode.FIXED;
@@ -378,8 +395,9 @@ public class SceneSetupGui
 	}
 
 	/// <summary>
-	/// The panels that world objects open: crafting at a station, resting at a bed, reading a book,
-	/// the play GUI's floating status texts; and the store manager the karma panel buys through.
+	/// The panels that world objects open: crafting at a station (with its recipe filters), resting
+	/// at a bed, reading a book, the play GUI's floating status texts; and the store manager the karma
+	/// panel buys through.
 	/// </summary>
 	protected static void buildStationPanels()
 	{
@@ -392,6 +410,14 @@ public class SceneSetupGui
 		recipePanel.txtRecipeInfo = text(station.gameObject, "RecipeInfo", "", new Vector2(0.2f, 0.1f));
 		fixedButton(station.gameObject, "BtnCraft", "Craft", "Craft", new Vector2(0.0f, 0.6f), recipes.gameObject);
 		fixedButton(station.gameObject, "BtnClose", "Close", "Close", new Vector2(0.2f, 0.6f), station.gameObject);
+		// the recipe filters: all, or the recipes of one skill
+		string[] filterAtts = { string.Empty, "ALCHEMY", "COOKING" };
+		string[] filterLabels = { "All", "Alchemy", "Cooking" };
+		for (int i = 0; i < filterAtts.Length; i++) {
+			SimplePushButton filter = fixedButton(station.gameObject, "BtnFilter" + filterLabels[i], filterAtts[i], filterLabels[i], new Vector2(0.13f * i, 0.5f), null);
+			filter.size = new Vector2(0.12f, 0.07f);
+			filter.gameObject.AddComponent<BtnCraftingFilter>().guiToFilter = recipePanel;
+		}
 		stationPanel.guiRecipes = recipePanel;
 		hideAll(station);
 		hideAll(recipes);

@@ -129,6 +129,52 @@ public class StartTests : GameTest
 	}
 
 	/// <summary>
+	/// Next on the class step before a class is chosen stays on the step; once one is chosen it goes on.
+	/// </summary>
+	[Fact]
+	public void classNextWaitsForAChoiceThenGoesOn()
+	{
+		Program.run(new StringReader("frames 60"));
+		tap("English");
+		tap("Tap to begin . . .");
+		tap("New Game");
+		play("frames 120");
+		tap("Half-Elf Female");
+		tap("Next");
+
+		tap("Next");
+		Assert.DoesNotContain("Exception", output.ToString());
+		tap("Mage");
+		tap("Next");
+		Assert.Equal("Mage", PlayerDataMgr.instance.mainActor.classId);
+		Assert.DoesNotContain("\"Mage\"", screen());
+	}
+
+	/// <summary>
+	/// The main menu's list of saves, opened, left and opened again, shows every save both times.
+	/// </summary>
+	[Fact]
+	public void loadGameOpenedASecondTimeListsEverySaveAgain()
+	{
+		loadWorld();
+		for (int i = 0; i < 3; i++) {
+			GameState.saveGame(FileMgr.instance.getNewSaveFilename());
+		}
+		restart();
+		Program.run(new StringReader("frames 60"));
+		tap("English");
+		tap("Tap to begin . . .");
+		tap("Load Game");
+		play("frames 10");
+		Assert.Equal(3, Regex.Matches(screen(), "^  LoadGameList_ListEntry ", RegexOptions.Multiline).Count);
+
+		tap("Back");
+		tap("Load Game");
+		play("frames 10");
+		Assert.Equal(3, Regex.Matches(screen(), "^  LoadGameList_ListEntry ", RegexOptions.Multiline).Count);
+	}
+
+	/// <summary>
 	/// Continuing after game over: a game is saved, the player dies, the game-over panel shows, and
 	/// Continue loads the most recent save, with the player back alive where it was saved.
 	/// </summary>
