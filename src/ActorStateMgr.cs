@@ -8,11 +8,6 @@ using System.Collections.Generic;
 /// </summary>
 public class ActorStateMgr : GameBehaviour
 {
-	/// <summary>
-	/// Seconds a corpse stays before it is removed, once the player is not near it.
-	/// </summary>
-	public static float DEAD_REMOVE_SECONDS = 120.0f;
-
 	public ActorState.StateId defaultStateId = ActorState.StateId.GUARD;
 	public BasicStateData[] basicStateData;
 	public List<CustomStateData> listCustomStateData = new List<CustomStateData>();
@@ -25,12 +20,10 @@ public class ActorStateMgr : GameBehaviour
 	protected ActorController m_actorController;
 	protected ActorState currentState;
 	protected Dictionary<ActorState.StateId, ActorStateDataSimple> dictStateData = new Dictionary<ActorState.StateId, ActorStateDataSimple>();
-	protected Dictionary<GameActor, int> dictWounds = new Dictionary<GameActor, int>();
 	protected Vector3 homePos;
 	protected bool homeSet;
 	protected int routeIndex;
 	protected float timeArrived = -1;
-	protected bool deadRemoveStarted;
 	protected Vector3 vScratch;
 
 	void Awake()
@@ -120,7 +113,7 @@ public class ActorStateMgr : GameBehaviour
 		if(getCurrentStateId() == ActorState.StateId.DEAD && stateId != ActorState.StateId.DEAD) {
 			return;
 		}
-		if(actor != null && actor.isDead && stateId != ActorState.StateId.DEAD) {
+		if(actor.isDead && stateId != ActorState.StateId.DEAD) {
 			return;
 		}
 		setCurrentStateId(stateId);
@@ -138,7 +131,7 @@ public class ActorStateMgr : GameBehaviour
 		switch(state.id) {
 		case ActorState.StateId.GREET:
 			GameActor player = PlayerInterface.instance.currentActor;
-			if(player != null && actor != null) {
+			if(player != null) {
 				actor.actorTarget = player;
 				actor.facePos(player.myTransform.position);
 			}
@@ -148,7 +141,6 @@ public class ActorStateMgr : GameBehaviour
 			}
 			break;
 		case ActorState.StateId.DEAD:
-			deadRemoveStarted = false;
 			stopMoving();
 			break;
 		case ActorState.StateId.PATROL:
@@ -159,21 +151,17 @@ public class ActorStateMgr : GameBehaviour
 
 	protected virtual void onExitState(ActorState state)
 	{
-		if(state.id == ActorState.StateId.GREET && actor != null && actor.actorTarget != null && !actor.isEnemy(actor.actorTarget)) {
+		if(state.id == ActorState.StateId.GREET && actor.actorTarget != null && !actor.isEnemy(actor.actorTarget)) {
 			actor.actorTarget = null;
 		}
 	}
 
 	/// <summary>
-	/// Records who hurt the NPC and how much, and makes it fight back.
+	/// Makes the NPC fight back against who hurt it.
 	/// </summary>
 	public void onHit(GameActor srcActor, int amt)
 	{
-		if(srcActor == null || actor == null || srcActor == actor || actor.isDead) return;
-		int wounds;
-		dictWounds.TryGetValue(srcActor, out wounds);
-		dictWounds[srcActor] = wounds + Mathf.Abs(amt);
-
+		if(srcActor == null || srcActor == actor || actor.isDead) return;
 		ActorState.StateId id = getCurrentStateId();
 		if(id == ActorState.StateId.DEAD || id == ActorState.StateId.EXIT_WORLD || srcActor.isDead) return;
 		if(id != ActorState.StateId.ATTACK) {
@@ -183,30 +171,13 @@ public class ActorStateMgr : GameBehaviour
 	}
 
 	/// <summary>
-	/// The actor that did this NPC the most harm, else the player.
-	/// </summary>
-	public GameActor getWorstAttacker()
-	{
-		GameActor worst = null;
-		int most = 0;
-		foreach(KeyValuePair<GameActor, int> entry in dictWounds) {
-			if(entry.Key != null && !entry.Key.isDead && entry.Value > most) {
-				worst = entry.Key;
-				most = entry.Value;
-			}
-		}
-		if(worst == null) worst = PlayerInterface.instance.currentActor;
-		return worst;
-	}
-
-	/// <summary>
 	/// Living NPCs of the same faction within helpRange that are not busy fighting turn on this
-	/// NPC's worst attacker.
+	/// NPC's attacker.
 	/// </summary>
 	public void callForHelp()
 	{
-		if(actor == null || actor.primaryFaction == FactionMgr.FactionId.NONE) return;
-		GameActor attacker = getWorstAttacker();
+		if(actor.primaryFaction == FactionMgr.FactionId.NONE) return;
+		GameActor attacker = actor.actorTarget;
 		if(attacker == null || attacker.isDead) return;
 		foreach(GameActorNpc npc in GameActorNpc.listAllNpc) {
 			if(npc == null || npc == actor || npc.isDead) continue;
@@ -228,8 +199,7 @@ public class ActorStateMgr : GameBehaviour
 	}
 
 	/// <summary>
-	/// The nearest enemy within range that the NPC can see (a sneaking one only from half the
-	/// range), or null.
+	/// The nearest enemy within range, or null.
 	/// </summary>
 	public GameActor findEnemy(float range)
 	{
@@ -245,12 +215,7 @@ public class ActorStateMgr : GameBehaviour
 		foreach(GameActor other in candidates) {
 			if(other == null || other == actor || !actor.isEnemy(other)) continue;
 			float dist = Vector3.Distance(actor.myTransform.position, other.myTransform.position);
-			float maxDist = other.isSneaking ? range * 0.5f : range;
-			if(dist > maxDist || dist > bestDist) continue;
-			vScratch = other.myTransform.position - actor.myTransform.position;
-			if(dist > 0.1f && Physics.Raycast(actor.myTransform.position + Vector3.up, vScratch.normalized, dist, MyGameMgr.layerMaskWorld)) {
-				continue;
-			}
+			if(dist > bestDist) continue;
 			best = other;
 			bestDist = dist;
 		}
@@ -290,7 +255,7 @@ public class ActorStateMgr : GameBehaviour
 
 	protected void stopMoving()
 	{
-		if(actor != null && actor.myTransform != null) setSeekPos(actor.myTransform.position);
+		if(actor.myTransform != null) setSeekPos(actor.myTransform.position);
 	}
 
 	protected bool isAtSeekPos()
@@ -305,7 +270,7 @@ public class ActorStateMgr : GameBehaviour
 	/// </summary>
 	public override void onUpdate()
 	{
-		if(actor == null || actor.isDead || CutScene.cutSceneIsRunning) return;
+		if(actor.isDead || CutScene.cutSceneIsRunning) return;
 		if(isIdleState() && isAggressive()) {
 			GameActor enemy = findEnemy(getStateRange(getCurrentStateId(), aggroRange));
 			if(enemy != null) {
@@ -317,7 +282,7 @@ public class ActorStateMgr : GameBehaviour
 
 	public override void onFrame()
 	{
-		if(actor == null || actor.myTransform == null) return;
+		if(actor.myTransform == null) return;
 		if(!homeSet) {
 			homePos = actor.myTransform.position;
 			homeSet = true;
@@ -351,9 +316,6 @@ public class ActorStateMgr : GameBehaviour
 			break;
 		case ActorState.StateId.EXIT_WORLD:
 			updateExitWorld();
-			break;
-		case ActorState.StateId.DEAD:
-			updateDead();
 			break;
 		}
 	}
@@ -457,20 +419,5 @@ public class ActorStateMgr : GameBehaviour
 				npc.removeFromWorld();
 			}
 		}
-	}
-
-	/// <summary>
-	/// The corpse is removed after DEAD_REMOVE_SECONDS, once the player is more than 10 units
-	/// away.
-	/// </summary>
-	protected void updateDead()
-	{
-		if(deadRemoveStarted) return;
-		if(currentState.getTimeInState() < DEAD_REMOVE_SECONDS) return;
-		GameActor player = PlayerInterface.instance != null ? PlayerInterface.instance.currentActor : null;
-		if(player != null && actor.isInRangePosition(player.myTransform.position, 10)) return;
-		deadRemoveStarted = true;
-		actor.notifyStartDeadRemove();
-		actor.notifyFinishDeadRemove();
 	}
 }

@@ -85,10 +85,6 @@ public class CutScene : MonoBehaviour, DialogOptionListener
 	private void OnTriggerEnter(Collider other)
 	{
 		// Needs a trigger collider on this object; only the player starts the scene.
-		if (GameMgr.instance == null || PlayerInterface.instance == null || PlayerInterface.instance.currentActor == null)
-		{
-			return;
-		}
 		if (other.gameObject != PlayerInterface.instance.currentActor.gameObject)
 		{
 			return;
