@@ -9,7 +9,7 @@ using Xunit;
 public class Review2FaultTests : GameTest
 {
 	const string DATA_ITEMS = "<Items>"
-		+ "<Item id='R2_sword' name='Review Sword' type='LONG_BLADE' slot='PRIMARY' power='20' variance='0' range='2.5'><Prefab name='R2_blade' mount='Primary'/></Item>"
+		+ "<Item id='R2_sword' name='Review Sword' type='LONG_BLADE' slot='PRIMARY' power='20' variance='0' range='2.5'><Prefab name='shortSword' mount='Primary'/></Item>"
 		+ "</Items>";
 	const string DATA_NPCS = "<Npcs><Npc id='R2_bandit' name='Review Bandit' minLevel='5' maxLevel='5' autoLevelFactor='0' lootId=''/></Npcs>";
 
@@ -20,8 +20,6 @@ public class Review2FaultTests : GameTest
 		player = loadWorld();
 		DefinitionLoader.parseItemXML(DATA_ITEMS);
 		DefinitionLoader.parseNpcXML(DATA_NPCS);
-		// The sword's equip prefab, as the project's item prefabs carry an ItemModel.
-		Resources.newPrefab(ItemDefMgr.RESOURCE_BASE_EQUIP + "R2_blade").AddComponent<ItemModel>();
 		player.primaryFaction = FactionMgr.FactionId.PLAYER;
 		player.level = 1;
 		player.equipItem(player.inventory.addItemInstance(ItemDefMgr.getItemDef("R2_sword")));

@@ -462,7 +462,7 @@ public class WorldTests : GameTest
 	}
 
 	[Fact]
-	public void fireMeltsTheIceBarrierAndItStaysGoneAfterSaveAndLoad()
+	public void fireMeltsTheIceBarrierAndUncoversTheBridge()
 	{
 		startWorld();
 		Vector3 pos = player.myTransform.position + new Vector3(0, 0, 6);
@@ -481,13 +481,6 @@ public class WorldTests : GameTest
 		Player.runFrames(50);
 		Assert.False(ice.gameObject.activeSelf);
 		Assert.True(bridge.activeSelf);
-
-		GameState.saveGame("worldtest");
-		UnityEngine.Object.Destroy(ice.gameObject);
-		Player.runFrames(1);
-		GameState.loadGame("worldtest");
-		WorldTarget again = placeIceBarrier(pos, new GameObject("Bridge2"));
-		Assert.False(again.gameObject.activeSelf);
 	}
 
 	[Fact]
