@@ -63,9 +63,10 @@ public class ActorTests : GameTest
 		// A hit takes the rolled damage (twice that on a critical) unless the bandit parried.
 		Assert.True(taken == 0 || (taken >= (int)range.x && taken <= 2 * (int)range.y), "damage " + taken);
 
+		SimpleGUI.instance.showElementsWithTag(MyGameMgr.TAG_GUI_GAME);
 		for(int i = 0; i < 60 && !npc.isDead; i++) {
-			PlayerInterface.instance.onPlayerCommand(PlayerInterface.PlayerCommand.Attack);
-			Player.runFrames(31);
+			tap("Attack");
+			play("frames 23");
 		}
 		Assert.True(npc.isDead);
 		// Killing a level 5 NPC at level 1 gives 200 XP, exactly what level 2 needs.
@@ -228,7 +229,8 @@ public class ActorTests : GameTest
 		player.setCurrentHealth(hurt);
 		SimpleGUIElement button = PlayerInterface.instance.actionWheel.actionButtons[0];
 		PlayerInterface.instance.actionWheel.configureElement(button, PlayerInterface.PlayerCommand.Ability, "T_heal");
-		button.GetComponent<BtnActorAction>().onEvent(button);
+		SimpleGUI.instance.showElementsWithTag(MyGameMgr.TAG_GUI_GAME);
+		tap(button.name);
 		Assert.True(player.isActivatingTalent());
 		Assert.False(player.gameModel.animatorGameModel.isActionReadyState());
 		Assert.Equal(hurt, player.currentHealth);

@@ -33,8 +33,9 @@ public class JobTests : GameTest
 		int gold = inv.getGold();
 		int price = ItemDefMgr.getItemDef("I1_short_sword").getGoldValue();
 
-		// Talking to him, as a tap on him does: a merchant's talk opens his wares.
-		trader.getStateMgr().readyState(ActorState.StateId.GREET);
+		// A first tap targets him, a second talks to him: a merchant's talk opens his wares.
+		tap(trader);
+		tap(trader);
 		play("frames 30");
 		Assert.True(GuiInventoryTrade.instanceTrade.isTrading());
 		tap("Short Sword");

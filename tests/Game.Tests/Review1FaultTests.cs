@@ -81,29 +81,18 @@ public class Review1FaultTests : GameTest
 	}
 
 	/// <summary>
-	/// Talks to the NPC, as a tap on it does, picks the option with that text and taps through to
-	/// the end of the talk.
+	/// Talks to the NPC targeted by a first tap: a tap on him, a tap on his text on to the options,
+	/// the option with that text, and a tap on the closing text ends the talk.
 	/// </summary>
 	void talk(GameActorNpc npc, string optionText)
 	{
-		npc.getStateMgr().readyState(ActorState.StateId.GREET);
-		Player.runFrames(20);
-		GuiCutSequence.instance.onEvent(null);
-		Player.runFrames(3);
-		GuiDialogOptionPanel panel = GuiDialogOptionPanel.instance;
-		SimpleGUIElement btn = null;
-		foreach (SimpleGUIElement elem in panel.GetComponent<SimpleGUIContainer>().getChildren()) {
-			if (elem.elemData1 == "DialogOption" && elem.isEnabled && ((DialogOption)elem.getDataObject()).getText() == optionText) {
-				btn = elem;
-			}
-		}
-		Assert.NotNull(btn);
-		panel.onEvent(btn);
-		for (int i = 0; i < 10 && CutScene.cutSceneIsRunning; i++) {
-			Player.runFrames(10);
-			GuiCutSequence.instance.onEvent(null);
-		}
-		Player.runFrames(60);
+		tap(npc);
+		play("frames 20");
+		tap("TapAnywhere");
+		tap(optionText);
+		play("frames 10");
+		tap("TapAnywhere");
+		play("frames 60");
 		Assert.False(CutScene.cutSceneIsRunning);
 	}
 
@@ -128,6 +117,8 @@ public class Review1FaultTests : GameTest
 		GameActorNpc npc = placeNpc("T_smith", player.myTransform.position + player.myTransform.forward * 2, FactionMgr.FactionId.PLAYER);
 		QuestMgr questMgr = PlayerDataMgr.instance.questMgr;
 
+		// A first tap targets him.
+		tap(npc);
 		talk(npc, "Any work?");
 		Assert.True(questMgr.isStarted("T_quest"));
 		talk(npc, "Done.");
