@@ -7,7 +7,7 @@ using Xunit;
 /// <summary>
 /// The objects a world scene places (gates, locks, chests, spawners, doorways, switches, water, ...) in the
 /// world that the project's scene setup builds, driven by the frame loop while the player's actor walks into
-/// their triggers and activates them as SwipeLook does (the onActivate message).
+/// their triggers and the player taps them where SwipeLook shows its look icon over them.
 /// </summary>
 public class WorldTests : GameTest
 {
@@ -55,9 +55,15 @@ public class WorldTests : GameTest
 		Player.runFrames(3);
 	}
 
-	static void activate(Component c)
+	/// <summary>
+	/// An inactive object standing just in front of the player with a box collider of this size, on the
+	/// layer of what the player activates: SwipeLook shows its WorldIcon, and a tap there activates it.
+	/// </summary>
+	GameObject placeActivatable(string name, Vector3 size)
 	{
-		c.SendMessage(SwipeLook.MSG_ACTIVATE);
+		GameObject go = box(placeObject(name, player.myTransform.position + player.myTransform.forward + Vector3.up * size.y / 2), size, false);
+		go.layer = MyGameMgr.LAYER_ACTIVATABLE;
+		return go;
 	}
 
 	static string gameMessage()
@@ -145,26 +151,27 @@ public class WorldTests : GameTest
 	public void lockedDoorRefusesWithoutTheKeyAndOpensWithIt()
 	{
 		startWorld();
-		Gate door = placeGate(player.myTransform.position + new Vector3(2, 0, 0));
+		Gate door = placeGate(player.myTransform.position + player.myTransform.forward * 1.2f);
+		door.gameObject.layer = MyGameMgr.LAYER_ACTIVATABLE;
 		KeyLock keyLock = place<KeyLock>(door.gameObject);
 		keyLock.keyItemId = "I902_cellar_key";
 		keyLock.consumeKey = true;
 		door.gameObject.SetActive(true);
 		Player.runFrames(2);
 
-		activate(door);
+		tap("WorldIcon");
 		Player.runFrames(40);
 		Assert.False(door.isOpen);
 		Assert.Equal("You need a lockpick or a key.", gameMessage());
 
 		player.inventory.addItemInstance(ItemDefMgr.getItemDef("I902_cellar_key"));
 		// The key turns in the lock and is used up; the next activation opens the door.
-		activate(door);
+		tap("WorldIcon");
 		Assert.False(keyLock.isLocked());
 		Assert.Equal(0, player.inventory.getItemCount("I902_cellar_key"));
 		Assert.False(door.isOpen);
 		Player.runFrames(40);
-		activate(door);
+		tap("WorldIcon");
 		Player.runFrames(35);
 		Assert.True(door.isOpen);
 	}
@@ -179,8 +186,7 @@ public class WorldTests : GameTest
 	{
 		startWorld();
 		SimpleGUI.instance.showElementsWithTag(MyGameMgr.TAG_GUI_GAME);
-		GameObject go = box(placeObject("Old Chest", player.myTransform.position + player.myTransform.forward * 1.2f), Vector3.one, false);
-		go.layer = MyGameMgr.LAYER_ACTIVATABLE;
+		GameObject go = placeActivatable("Old Chest", Vector3.one);
 		place<LootChest>(go).lootId = "Chest";
 		KeyLock keyLock = place<KeyLock>(go);
 		go.SetActive(true);
@@ -209,7 +215,7 @@ public class WorldTests : GameTest
 	public void takeFromAChestMovesItsItemToTheInventoryStolenAndPutMovesOneBack()
 	{
 		startWorld();
-		LootChest chest = place<LootChest>(box(placeObject("Old Chest", player.myTransform.position + Vector3.forward), Vector3.one, false));
+		LootChest chest = place<LootChest>(placeActivatable("Old Chest", Vector3.one));
 		chest.lootId = "Wolf";
 		chest.itemsTakenAreStolen = true;
 		chest.gameObject.SetActive(true);
@@ -218,8 +224,7 @@ public class WorldTests : GameTest
 		Player.runFrames(2);
 		int pelts = player.inventory.getItemCount("I901_wolf_pelt");
 
-		activate(chest);
-		Player.runFrames(2);
+		tap("WorldIcon");
 		tap("Wolf Pelt");
 		tap("Take");
 		Assert.Equal(pelts + 1, player.inventory.getItemCount("I901_wolf_pelt"));
@@ -235,26 +240,26 @@ public class WorldTests : GameTest
 	public void autoChestAndWorldItemGiveTheirLootOnce()
 	{
 		startWorld();
-		Vector3 pos = player.myTransform.position;
-		LootChestAuto chest = place<LootChestAuto>(box(placeObject("Chest", pos + Vector3.forward), Vector3.one, false));
+		LootChestAuto chest = place<LootChestAuto>(placeActivatable("Chest", Vector3.one));
 		chest.lootId = "Wolf";
 		chest.gameObject.SetActive(true);
-		LootWorld berry = place<LootWorld>(box(placeObject("berry", pos + Vector3.right), Vector3.one * 0.3f, false));
-		berry.itemId = "I18_red_berry";
-		berry.gameObject.SetActive(true);
 		Player.runFrames(2);
 		int pelts = player.inventory.getItemCount("I901_wolf_pelt");
 		int berries = player.inventory.getItemCount("I18_red_berry");
 
-		activate(chest);
+		tap("WorldIcon");
 		Player.runFrames(60);
 		Assert.Equal(pelts + 1, player.inventory.getItemCount("I901_wolf_pelt"));
 		Assert.True(chest.isOpen);
-		activate(chest);
-		Player.runFrames(60);
-		Assert.Equal(pelts + 1, player.inventory.getItemCount("I901_wolf_pelt"));
+		// Open, it is no longer offered to a tap.
+		Assert.DoesNotContain("WorldIcon", screen());
 
-		activate(berry);
+		walkTo(player.myTransform.position + new Vector3(10, 0, 0));
+		LootWorld berry = place<LootWorld>(placeActivatable("berry", Vector3.one * 0.3f));
+		berry.itemId = "I18_red_berry";
+		berry.gameObject.SetActive(true);
+		Player.runFrames(2);
+		tap("WorldIcon");
 		Assert.Equal(berries + 1, player.inventory.getItemCount("I18_red_berry"));
 		Assert.False(berry.gameObject.activeSelf);
 		berry.takeItem();
@@ -411,7 +416,7 @@ public class WorldTests : GameTest
 		platform.t = new Transform[] { marker("far", pos + new Vector3(10, 0, 0)), marker("near", pos) };
 		platform.gameObject.SetActive(true);
 
-		GameObject go = placeObject("Lever", player.myTransform.position + Vector3.forward);
+		GameObject go = placeActivatable("Lever", Vector3.one);
 		Transform handle = marker("Handle", go.transform.position);
 		MovingObjectSwitch lever = place<MovingObjectSwitch>(go);
 		lever.tTarget = new Transform[] { handle };
@@ -427,7 +432,7 @@ public class WorldTests : GameTest
 		Assert.Equal(pos, platform.transform.position);
 		Assert.False(light.activeSelf);
 
-		activate(lever);
+		tap("WorldIcon");
 		Player.runFrames(31);
 		Assert.True(lever.state);
 		Assert.Equal(go.transform.position + Vector3.up, handle.position);
@@ -436,7 +441,7 @@ public class WorldTests : GameTest
 		float moved = platform.transform.position.x - pos.x;
 		Assert.InRange(moved, 1.5f, 4f);
 
-		activate(lever);
+		tap("WorldIcon");
 		Player.runFrames(31);
 		Assert.False(lever.state);
 		Vector3 stopped = platform.transform.position;
@@ -488,12 +493,12 @@ public class WorldTests : GameTest
 	{
 		startWorld();
 		Vector3 pos = player.myTransform.position;
-		Climbable ladder = place<Climbable>(placeObject("Ladder", pos + Vector3.forward));
+		Climbable ladder = place<Climbable>(placeActivatable("Ladder", Vector3.one));
 		ladder.tStart = marker("LadderStart", pos + new Vector3(0, 0.5f, 0.8f));
 		ladder.tStart.rotation = Quaternion.Euler(0, 180, 0);
 		ladder.gameObject.SetActive(true);
 		Player.runFrames(2);
-		activate(ladder);
+		tap("WorldIcon");
 		Player.runFrames(3);
 		Assert.True(player.isClimbing);
 		Assert.Equal(ladder.tStart.rotation, player.myTransform.rotation);
@@ -598,7 +603,7 @@ public class WorldTests : GameTest
 	public void aMountNeedsItsDeedThenCarriesThePlayer()
 	{
 		startWorld();
-		GameObject go = placeObject("Horse", player.myTransform.position + new Vector3(3, 0, 0));
+		GameObject go = placeActivatable("Horse", Vector3.one);
 		GameModelRidable horse = place<GameModelRidable>(go);
 		horse.mountBack = marker("Saddle", go.transform.position + Vector3.up);
 		horse.mountBack.parent = go.transform;
@@ -607,13 +612,13 @@ public class WorldTests : GameTest
 		go.SetActive(true);
 		Player.runFrames(2);
 
-		activate(vehicle);
+		tap("WorldIcon");
 		Player.runFrames(30);
 		Assert.False(player.isRiding);
 		Assert.Equal("You need to purchase a deed.", gameMessage());
 
 		player.inventory.addItemInstance(ItemDefMgr.getItemDef("I902_cellar_key"));
-		activate(vehicle);
+		tap("WorldIcon");
 		Player.runFrames(30);
 		Assert.True(player.isRiding);
 		Assert.Equal(0, player.inventory.getItemCount("I902_cellar_key"));
