@@ -115,6 +115,22 @@ public abstract class GameTest : IDisposable
 	}
 
 	/// <summary>
+	/// An inactive object standing just in front of the player's actor with a box collider of this size,
+	/// on the layer of what the player activates: SwipeLook shows the WorldIcon over it, and a tap there
+	/// (tap("WorldIcon")) activates it.
+	/// </summary>
+	protected static GameObject placeActivatable(string name, Vector3 size)
+	{
+		Transform player = PlayerInterface.instance.currentActor.myTransform;
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		go.layer = MyGameMgr.LAYER_ACTIVATABLE;
+		go.transform.position = player.position + player.forward + Vector3.up * size.y / 2;
+		go.AddComponent<BoxCollider>().size = size;
+		return go;
+	}
+
+	/// <summary>
 	/// Plays device commands as the start reads them, one a line.
 	/// </summary>
 	protected void play(params string[] commands)

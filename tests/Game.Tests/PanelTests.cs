@@ -3,7 +3,7 @@ using Xunit;
 
 /// <summary>
 /// The crafting, reading, resting and karma panels in the world scene that the project's scene setup
-/// builds, reached the way the game reaches them: a station or bed activated, a book read from the
+/// builds, reached the way the player reaches them: a tap on a station or bed, a book read from the
 /// inventory, the karma panel's buy button.
 /// </summary>
 public class PanelTests : GameTest
@@ -17,36 +17,26 @@ public class PanelTests : GameTest
 		Player.runFrames(31);
 	}
 
-	/// <summary>
-	/// A button press as the GUI delivers it: the handler's onEvent with the button's data.
-	/// </summary>
-	static void press(SimpleEventHandler handler, string data, int elemInt = 0)
-	{
-		SimpleGUIElement btn = new GameObject("Btn" + data).AddComponent<SimpleGUIElement>();
-		btn.elemData1 = data;
-		btn.elemInt = elemInt;
-		handler.onEvent(btn);
-	}
-
 	static string gameMessage()
 	{
 		return MyGameMgr.getInstance().elemGameMessage.getTextElement().text;
 	}
 
 	/// <summary>
-	/// Opens the work table's panel and selects the healing potion's recipe in its list.
+	/// Opens the work table's panel with a tap on the table and selects the healing potion's recipe in
+	/// its list.
 	/// </summary>
-	GuiCraftRecipePanel openWorkTableAtHealingPotion()
+	void openWorkTableAtHealingPotion()
 	{
 		PlayerDataMgr.instance.recipeMgr.addRecipe("I240");
 		// The scene was loaded without a new game: the skill a new game starts with (initForNewNormalGame).
 		player.attMgr.setAttribute(Attribute.AttributeId.ALCHEMY, 1);
-		CraftingStation station = new GameObject("station").AddComponent<CraftingStation>();
+		CraftingStation station = place<CraftingStation>(placeActivatable("station", Vector3.one));
 		station.type = CraftingStation.StationType.WorkTable;
 		station.isLit = true;
+		station.gameObject.SetActive(true);
 		Player.runFrames(2);
-		station.SendMessage("onActivate");
-		Player.runFrames(2);
+		tap("WorldIcon");
 
 		GuiCraftRecipePanel recipes = GuiCraftStationPanel.instance.guiRecipes;
 		SimpleGUIContainer list = recipes.GetComponent<SimpleGUIContainer>();
@@ -55,8 +45,7 @@ public class PanelTests : GameTest
 		Assert.NotNull(entry);
 		// A cooking recipe is not listed at the work table.
 		Assert.DoesNotContain(list.getChildren(), e => e.getDataObject() is RecipeDef && ((RecipeDef)e.getDataObject()).attId == Attribute.AttributeId.COOKING);
-		list.setSelection(entry);
-		return recipes;
+		tap("Simple Potion of Healing");
 	}
 
 	[Fact]
@@ -68,7 +57,8 @@ public class PanelTests : GameTest
 		inv.addItemInstance(ItemDefMgr.getItemDef("I19_water_flask"));
 		int potions = inv.getItemCount("I240");
 
-		press(openWorkTableAtHealingPotion(), "Craft");
+		openWorkTableAtHealingPotion();
+		tap("Craft");
 
 		Assert.Equal(1, inv.getItemCount("I17_willow_leaf"));
 		Assert.Equal(0, inv.getItemCount("I19_water_flask"));
@@ -83,7 +73,8 @@ public class PanelTests : GameTest
 		inv.addItemInstances(ItemDefMgr.getItemDef("I17_willow_leaf"), 2);
 		int potions = inv.getItemCount("I240");
 
-		press(openWorkTableAtHealingPotion(), "Craft");
+		openWorkTableAtHealingPotion();
+		tap("Craft");
 
 		Assert.Equal("You need 1 Flask of Water.", gameMessage());
 		Assert.Equal(2, inv.getItemCount("I17_willow_leaf"));
@@ -107,20 +98,18 @@ public class PanelTests : GameTest
 	public void readingABookShowsItsTextPageByPage()
 	{
 		startWorld();
-		GuiInventoryEquip equip = Object.FindObjectOfType<GuiInventoryEquip>();
-		ItemInstance book = player.inventory.addItemInstance(ItemDefMgr.getItemDef("I900_book_aralon"));
-		SimpleGUI.instance.showOnlyElementsWithTags("GuiMenuTabs", equip.tag);
-		Player.runFrames(2);
-		SimpleGUIContainer list = equip.GetComponent<SimpleGUIContainer>();
-		list.setSelection(list.getChildren().Find(e => e.getDataObject() == book));
-		Assert.Equal("ReadItem", equip.btnAction.elemData1);
+		player.inventory.addItemInstance(ItemDefMgr.getItemDef("I900_book_aralon"));
+		SimpleGUI.instance.showElementsWithTag(MyGameMgr.TAG_GUI_GAME);
+		tap("Inventory");
+		tap("A History of Aralon");
+		Assert.Equal("ReadItem", Object.FindObjectOfType<GuiInventoryEquip>().btnAction.elemData1);
 
-		equip.onEvent(equip.btnAction);
+		tap("Read");
 
 		GuiReadPanel read = GuiReadPanel.instance;
 		Assert.StartsWith("A History of Aralon.", read.txtPage.text);
 		Assert.True(read.txtPage.isEnabled);
-		press(read, "NextPage");
+		tap(">");
 		Assert.StartsWith("The elves of the west", read.txtPage.text);
 	}
 
@@ -128,18 +117,16 @@ public class PanelTests : GameTest
 	public void restingMovesTheGameClockByTheChosenHoursAndHeals()
 	{
 		startWorld();
-		Bed bed = new GameObject("bed").AddComponent<Bed>();
+		place<Bed>(placeActivatable("bed", Vector3.one)).gameObject.SetActive(true);
 		Player.runFrames(2);
-		bed.SendMessage("onActivate");
-		Player.runFrames(2);
-		GuiRestPanel rest = GuiRestPanel.instance;
-		press(rest, "AddHour");
-		press(rest, "AddHour");
-		press(rest, "AddHour");
+		tap("WorldIcon");
+		tap("+");
+		tap("+");
+		tap("+");
 		player.currentHealth = 1;
 		int tick = MyGameMgr.gameTick;
 
-		press(rest, "Rest");
+		tap("Rest");
 
 		Assert.Equal(tick + 4 * MyGameMgr.getTicksPerHour(), MyGameMgr.gameTick);
 		Assert.True(player.currentHealth > 1);

@@ -63,23 +63,15 @@ public class Review2FaultTests : GameTest
 	{
 		player = loadWorld();
 		Player.runFrames(31);
-		GameObject go = new GameObject("Shop Chest");
-		go.SetActive(false);
-		go.transform.position = player.myTransform.position + Vector3.forward;
-		go.AddComponent<BoxCollider>();
-		LootChest chest = go.AddComponent<LootChest>();
-		chest.unlockConditions = new ConditionDef[0];
+		LootChest chest = place<LootChest>(placeActivatable("Shop Chest", Vector3.one));
 		chest.lootId = "Wolf";
 		chest.itemsTakenAreStolen = true;
-		go.SetActive(true);
+		chest.gameObject.SetActive(true);
 		Player.runFrames(2);
 
-		chest.SendMessage(SwipeLook.MSG_ACTIVATE);
-		Player.runFrames(2);
-		GuiInventoryLoot loot = GuiInventoryLoot.instanceLoot;
-		SimpleGUIContainer list = loot.GetComponent<SimpleGUIContainer>();
-		list.setSelection(list.getChildren().Find(e => e.getDataObject() is ItemInstance && ((ItemInstance)e.getDataObject()).def.id == "I901_wolf_pelt"));
-		loot.onEvent(loot.btnTake);
+		tap("WorldIcon");
+		tap("Wolf Pelt");
+		tap("Take");
 
 		ItemInstance pelt = player.inventory.findItembyId("I901_wolf_pelt");
 		Assert.NotNull(pelt);

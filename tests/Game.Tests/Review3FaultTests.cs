@@ -48,16 +48,16 @@ public class Review3FaultTests : GameTest
 	public void confirmingToStealAWorldItemTakesIt()
 	{
 		startWorld();
-		LootWorld ring = place<LootWorld>(placeObject("ring", player.myTransform.position + Vector3.right));
+		LootWorld ring = place<LootWorld>(placeActivatable("ring", Vector3.one * 0.3f));
 		ring.itemId = "I13_silver_ring";
 		ring.isStealing = true;
 		ring.gameObject.SetActive(true);
 		Player.runFrames(2);
 
-		ring.SendMessage(SwipeLook.MSG_ACTIVATE);
+		tap("WorldIcon");
 		Assert.True(GuiConfirmDialog.instance.isDialogEnabled());
 		Assert.Equal(0, player.inventory.getItemCount("I13_silver_ring"));
-		GuiConfirmDialog.instance.onEvent(GuiConfirmDialog.instance.btnOK);
+		tap("OK");
 		Assert.Equal(1, player.inventory.getItemCount("I13_silver_ring"));
 		Assert.True(player.inventory.findItembyId("I13_silver_ring").isStolen);
 		Assert.False(ring.gameObject.activeSelf);

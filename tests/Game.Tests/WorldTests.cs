@@ -55,17 +55,6 @@ public class WorldTests : GameTest
 		Player.runFrames(3);
 	}
 
-	/// <summary>
-	/// An inactive object standing just in front of the player with a box collider of this size, on the
-	/// layer of what the player activates: SwipeLook shows its WorldIcon, and a tap there activates it.
-	/// </summary>
-	GameObject placeActivatable(string name, Vector3 size)
-	{
-		GameObject go = box(placeObject(name, player.myTransform.position + player.myTransform.forward + Vector3.up * size.y / 2), size, false);
-		go.layer = MyGameMgr.LAYER_ACTIVATABLE;
-		return go;
-	}
-
 	static string gameMessage()
 	{
 		return MyGameMgr.getInstance().elemGameMessage.getTextElement().text;
