@@ -74,15 +74,6 @@ public class CutSceneTests : GameTest
 		Assert.Equal(1, player.inventory.getItemCount("T_key"));
 	}
 
-	/// <summary>
-	/// A tap on the NPC where the main camera shows it: the first targets him, the next greets him.
-	/// </summary>
-	void tapOn(GameActor npc)
-	{
-		Vector3 p = Camera.main.WorldToScreenPoint(npc.myTransform.position + Vector3.up);
-		play("tap " + (int)p.x + " " + (int)p.y, "frames 3");
-	}
-
 	[Fact]
 	public void dialogOptionGivesItsGoldAndQuestStepThenByeEndsTheTalk()
 	{
@@ -96,8 +87,8 @@ public class CutSceneTests : GameTest
 		GameActorNpc npc = placeNpc("T_smith", player.myTransform.position + player.myTransform.forward * 2, FactionMgr.FactionId.PLAYER);
 		int gold = player.inventory.getGold();
 
-		tapOn(npc);
-		tapOn(npc);
+		tap(npc);
+		tap(npc);
 		Assert.True(CutScene.cutSceneIsRunning);
 		Assert.Same(npc, CutSceneDialog.instance.currentNpc);
 		play("frames 20");
@@ -135,8 +126,8 @@ public class CutSceneTests : GameTest
 		Inventory inv = player.inventory;
 		inv.modifyGold(-inv.getGold());
 
-		tapOn(trader);
-		tapOn(trader);
+		tap(trader);
+		tap(trader);
 		play("frames 20");
 		Assert.Contains("\"Welcome to my shop, traveller. What can I do for you?\"", screen());
 		play("tap 512 384");
@@ -156,7 +147,7 @@ public class CutSceneTests : GameTest
 		}
 		quests.onNpcKilled("N2_wolf");
 		inv.modifyGold(12);
-		tapOn(trader);
+		tap(trader);
 		play("frames 20", "tap 512 384");
 		tap("Pour me a drink. (Pay 5 gold)");
 		Assert.Equal(7, inv.getGold());

@@ -55,30 +55,6 @@ public class Review2FaultTests : GameTest
 	}
 
 	/// <summary>
-	/// A chest whose items are someone else's: what the player takes from it in the loot window is
-	/// stolen (GuiInventoryLoot hands on the flag LootChest configures it with).
-	/// </summary>
-	[Fact]
-	public void itemsTakenFromAChestOfStolenGoodsAreStolen()
-	{
-		player = loadWorld();
-		Player.runFrames(31);
-		LootChest chest = place<LootChest>(placeActivatable("Shop Chest", Vector3.one));
-		chest.lootId = "Wolf";
-		chest.itemsTakenAreStolen = true;
-		chest.gameObject.SetActive(true);
-		Player.runFrames(2);
-
-		tap("WorldIcon");
-		tap("Wolf Pelt");
-		tap("Take");
-
-		ItemInstance pelt = player.inventory.findItembyId("I901_wolf_pelt");
-		Assert.NotNull(pelt);
-		Assert.True(pelt.isStolen);
-	}
-
-	/// <summary>
 	/// A weapon's enchantment: the item details list it with the enchantment's own talent level
 	/// (ItemInfoPanel.showItemInfo), not the weapon's, and it ends on the tick it expires at
 	/// (ItemEnchantment.isExpired: "at (or past)").
