@@ -64,27 +64,44 @@ public class Review3FaultTests : GameTest
 	}
 
 	/// <summary>
-	/// A target destroyed in a saved game comes back destroyed, and its activator shows again the
-	/// object that the destruction uncovered.
+	/// A target that a scene's event destroyed comes back destroyed in a saved game loaded after a
+	/// fresh start, and its activator shows again the object that the destruction uncovered.
 	/// </summary>
 	[Fact]
 	public void destroyedTargetsActivatorShowsItsObjectAgainAfterLoad()
 	{
 		startWorld();
+		SimpleGUI.instance.showElementsWithTag(MyGameMgr.TAG_GUI_GAME);
 		Vector3 pos = player.myTransform.position + new Vector3(0, 0, 6);
 		GameObject bridge = new GameObject("Bridge");
 		bridge.SetActive(false);
 		WorldTarget wall = placeWall(pos, bridge);
+		// The scene's trigger beside the player brings the wall down.
+		GameObject scene = placeObject("Collapse", player.myTransform.position + new Vector3(5, 0, 0));
+		scene.GetComponent<BoxCollider>().isTrigger = true;
+		place<CutSceneSimple>(scene);
+		GameObject step = new GameObject("Step01");
+		step.transform.parent = scene.transform;
+		place<EventDestroyWorldTarget>(step).targetsToDestroy = new WorldTarget[] { wall };
+		scene.SetActive(true);
 		Player.runFrames(2);
-		wall.onHit(pos, GameEventMgr.DamageType.Fire);
+		player.getCharacterController().Move(new Vector3(5, 0, 0));
+		play("frames 30");
 		Assert.False(wall.gameObject.activeSelf);
 		Assert.True(bridge.activeSelf);
 
-		GameState.saveGame("review3");
-		UnityEngine.Object.Destroy(wall.gameObject);
-		UnityEngine.Object.Destroy(bridge);
-		Player.runFrames(1);
-		Assert.True(GameState.loadGame("review3"));
+		tap("Menu");
+		tap("Save Game");
+		tap("[New Save]");
+		tap("Save");
+		restart();
+		Program.run(new System.IO.StringReader("frames 60"));
+		tap("English");
+		tap("Tap to begin . . .");
+		tap("Load Game");
+		tap("Player / Day 1, Noon");
+		tap("Load");
+		play("frames 150");
 		// The scene places the wall and its hidden bridge again.
 		GameObject bridge2 = new GameObject("Bridge");
 		bridge2.SetActive(false);
