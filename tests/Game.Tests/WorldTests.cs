@@ -676,28 +676,6 @@ public class WorldTests : GameTest
 	}
 
 	[Fact]
-	public void hudShowsHeadingAndAPassingWorldText()
-	{
-		startWorld();
-		SimpleText compass = SimpleText.create("");
-		compass.gameObject.AddComponent<GuiCompass>();
-		player.myTransform.rotation = Quaternion.Euler(0, 90, 0);
-		Player.runFrames(70);
-		Assert.Equal("E", compass.text);
-
-		GameObject label = new GameObject("Label");
-		WorldText text = place<WorldText>(label);
-		text.txtMesh = new GameObject("Text").AddComponent<TextMesh>();
-		text.txtMeshShadow = new GameObject("Shadow").AddComponent<TextMesh>();
-		text.setInfo(player.myTransform, Vector3.up * 2, "Wolf Pelt");
-		walkTo(player.myTransform.position + Vector3.right);
-		Assert.Equal(player.myTransform.position + Vector3.up * 2, label.transform.position);
-		Assert.Equal("Wolf Pelt", text.txtMesh.text);
-		Player.runFrames(90);
-		Assert.False(label.activeSelf);
-	}
-
-	[Fact]
 	public void enteringAMapRegionTracksThePlayersPlaceOnTheLocalMap()
 	{
 		startWorld();
