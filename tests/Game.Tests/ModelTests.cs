@@ -6,32 +6,23 @@ using Xunit;
 /// </summary>
 public class ModelTests : GameTest
 {
+	/// <summary>
+	/// The game menu pauses the game and Resume unpauses it: the play camera comes back as third
+	/// person, whatever mode it had (the player is not riding).
+	/// </summary>
 	[Fact]
-	public void pausingRecordsThirdPersonAndUnpausingRestoresItWhenNotRiding()
+	public void resumingFromTheGameMenuRestoresTheThirdPersonCamera()
 	{
-		GameObject camObj = new GameObject("Main Camera");
-		camObj.tag = "MainCamera";
-		camObj.AddComponent<Camera>();
-		CameraMgr cameraMgr = camObj.AddComponent<CameraMgr>();
-		PlayerInterface pi = new GameObject("PlayerInterface").AddComponent<PlayerInterface>();
-		GameObject heroObj = new GameObject("Hero");
-		heroObj.SetActive(false);
-		pi.currentActor = heroObj.AddComponent<GameActorPlayer>();
-		// Only the camera-mode memory of the game manager is used here, so it is never woken.
-		GameObject mgrObj = new GameObject("MyGameMgr");
-		mgrObj.SetActive(false);
-		MyGameMgr gameMgr = mgrObj.AddComponent<MyGameMgr>();
-
-		cameraMgr.cameraModeId = CameraMgr.Mode.First;
-		Assert.IsType<CameraModeFirst>(cameraMgr.cameraMode);
-		gameMgr.pushCameraMode();
-		cameraMgr.cameraModeId = CameraMgr.Mode.Free;
-		Assert.Equal(CameraMgr.Mode.Free, cameraMgr.cameraModeId);
-
-		gameMgr.popCameraMode();
-		Assert.Equal(CameraMgr.Mode.Third, cameraMgr.cameraModeId);
-		Assert.IsType<CameraModeThird>(cameraMgr.cameraMode);
-		Assert.Same(camObj.transform, cameraMgr.tCamMain);
+		loadWorld();
+		SimpleGUI.instance.showElementsWithTag(MyGameMgr.TAG_GUI_GAME);
+		play("frames 30");
+		CameraMgr.instance.cameraModeId = CameraMgr.Mode.First;
+		tap("Menu");
+		Assert.True(GameMgr.instance.isGamePaused());
+		tap("Resume");
+		Assert.False(GameMgr.instance.isGamePaused());
+		Assert.Equal(CameraMgr.Mode.Third, CameraMgr.instance.cameraModeId);
+		Assert.IsType<CameraModeThird>(CameraMgr.instance.cameraMode);
 	}
 
 	[Fact]
