@@ -51,19 +51,20 @@ public class ActorTests : GameTest
 		startWorld();
 		GameActorNpc npc = spawnBandit(player.myTransform.forward * 1.5f);
 		Assert.Equal(5, npc.level);
-		player.actorTarget = npc;
+		SimpleGUI.instance.showElementsWithTag(MyGameMgr.TAG_GUI_GAME);
+		tap(npc);
+		Assert.Same(npc, player.actorTarget);
 
 		int before = npc.currentHealth;
 		Vector2 range;
 		GameEventMgr.getDamageRange(player.inventory.getEquippedItem(Inventory.EquipSlot.PRIMARY), player, npc, out range);
-		Assert.True(ActorStateMgr.attackTarget(player));
+		tap("Attack");
 		// The hit lands at the Attack action's release.
-		Player.runFrames(15);
+		play("frames 7");
 		int taken = before - npc.currentHealth;
 		// A hit takes the rolled damage (twice that on a critical) unless the bandit parried.
 		Assert.True(taken == 0 || (taken >= (int)range.x && taken <= 2 * (int)range.y), "damage " + taken);
 
-		SimpleGUI.instance.showElementsWithTag(MyGameMgr.TAG_GUI_GAME);
 		for(int i = 0; i < 60 && !npc.isDead; i++) {
 			tap("Attack");
 			play("frames 23");
