@@ -115,6 +115,18 @@ public abstract class GameTest : IDisposable
 	}
 
 	/// <summary>
+	/// An inactive object at pos: its components wake when the caller activates it, after their fields are set,
+	/// as a loaded scene's objects do.
+	/// </summary>
+	protected static GameObject placeObject(string name, Vector3 pos)
+	{
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		go.transform.position = pos;
+		return go;
+	}
+
+	/// <summary>
 	/// An inactive object standing just in front of the player's actor with a box collider of this size,
 	/// on the layer of what the player activates: SwipeLook shows the WorldIcon over it, and a tap there
 	/// (tap("WorldIcon")) activates it.
@@ -122,10 +134,8 @@ public abstract class GameTest : IDisposable
 	protected static GameObject placeActivatable(string name, Vector3 size)
 	{
 		Transform player = PlayerInterface.instance.currentActor.myTransform;
-		GameObject go = new GameObject(name);
-		go.SetActive(false);
+		GameObject go = placeObject(name, player.position + player.forward + Vector3.up * size.y / 2);
 		go.layer = MyGameMgr.LAYER_ACTIVATABLE;
-		go.transform.position = player.position + player.forward + Vector3.up * size.y / 2;
 		go.AddComponent<BoxCollider>().size = size;
 		return go;
 	}

@@ -17,15 +17,6 @@ public class Review3FaultTests : GameTest
 		Player.runFrames(31);
 	}
 
-	static GameObject placeObject(string name, Vector3 pos)
-	{
-		GameObject go = new GameObject(name);
-		go.SetActive(false);
-		go.transform.position = pos;
-		go.AddComponent<BoxCollider>().size = new Vector3(3, 3, 1);
-		return go;
-	}
-
 	/// <summary>
 	/// Sent to jail without a jail chest, the player still loses the lockpicks (the item the locks
 	/// ask for), so the cell cannot be picked.
@@ -78,7 +69,9 @@ public class Review3FaultTests : GameTest
 		WorldTarget wall = placeWall(pos, bridge);
 		// The scene's trigger beside the player brings the wall down.
 		GameObject scene = placeObject("Collapse", player.myTransform.position + new Vector3(5, 0, 0));
-		scene.GetComponent<BoxCollider>().isTrigger = true;
+		BoxCollider trigger = scene.AddComponent<BoxCollider>();
+		trigger.size = new Vector3(3, 3, 1);
+		trigger.isTrigger = true;
 		place<CutSceneSimple>(scene);
 		GameObject step = new GameObject("Step01");
 		step.transform.parent = scene.transform;
@@ -114,6 +107,7 @@ public class Review3FaultTests : GameTest
 	static WorldTarget placeWall(Vector3 pos, GameObject bridge)
 	{
 		GameObject go = placeObject("Wall", pos);
+		go.AddComponent<BoxCollider>().size = new Vector3(3, 3, 1);
 		WorldTarget target = place<WorldTarget>(go);
 		target.hitsToDestroy = 1;
 		place<WorldTargetActivator>(go).objToActivate = bridge;

@@ -19,18 +19,6 @@ public class WorldTests : GameTest
 		Player.runFrames(31);
 	}
 
-	/// <summary>
-	/// An inactive object at pos: its components wake when the caller activates it, after their fields are set,
-	/// as a loaded scene's objects do.
-	/// </summary>
-	static GameObject placeObject(string name, Vector3 pos)
-	{
-		GameObject go = new GameObject(name);
-		go.SetActive(false);
-		go.transform.position = pos;
-		return go;
-	}
-
 	static Transform marker(string name, Vector3 pos)
 	{
 		Transform t = new GameObject(name).transform;
