@@ -248,8 +248,9 @@ public class SceneSetupGui
 		GameEventLog eventLog = log.gameObject.AddComponent<GameEventLog>();
 		eventLog.texEmpty = new Texture2D(4, 4);
 		eventLog.elemEvents = new SimpleGUIElement[3];
+		// One slot a line, each under the one before: GameEventLog slides a message in to its slot's place.
 		for (int i = 0; i < eventLog.elemEvents.Length; i++) {
-			eventLog.elemEvents[i] = quad(log.gameObject, "Event" + i, MyGameMgr.TAG_GUI_GAME, Vector2.zero, new Vector2(0.05f, 0.05f));
+			eventLog.elemEvents[i] = quad(log.gameObject, "Event" + i, MyGameMgr.TAG_GUI_GAME, new Vector2(0f, i * 0.06f), new Vector2(0.05f, 0.05f));
 		}
 		hideAll(log);
 

@@ -5,7 +5,7 @@ using Xunit;
 /// <summary>
 /// Jobs of the in-game menus played as a user does: trading with the trader, spending attribute
 /// points, equipping and using from the inventory, the karma shop, the compass and its map, the
-/// frame counter, the options and the way back to the main menu.
+/// frame counter, the event log, the options and the way back to the main menu.
 /// </summary>
 public class JobTests : GameTest
 {
@@ -204,6 +204,31 @@ public class JobTests : GameTest
 		Match fps = Regex.Match(screen(), "text \"FPS: (\\d+)\"");
 		Assert.True(fps.Success);
 		Assert.InRange(int.Parse(fps.Groups[1].Value), 25, 35);
+	}
+
+	/// <summary>
+	/// The event log shows each message on a line of its own: a wolf's pelt and bite, taken together
+	/// from an auto chest, stand one under the other, and slide away after their time.
+	/// </summary>
+	[Fact]
+	public void messagesArrivingTogetherShowOnTheirOwnLinesAndGoAfterTheirTime()
+	{
+		startWorld();
+		LootChestAuto chest = place<LootChestAuto>(placeActivatable("Chest", Vector3.one));
+		chest.lootId = "Wolf";
+		chest.gameObject.SetActive(true);
+		Player.runFrames(2);
+		tap("WorldIcon");
+		play("frames 60");
+		string log = screen();
+		Match pelt = Regex.Match(log, "text \"Wolf Pelt\" \\d+ (\\d+) \\d+ (\\d+)");
+		Match bite = Regex.Match(log, "text \"Wolf Bite\" \\d+ (\\d+)");
+		Assert.True(pelt.Success && bite.Success, log);
+		// The bite's line lies wholly below the pelt's.
+		Assert.True(int.Parse(bite.Groups[1].Value) + int.Parse(pelt.Groups[2].Value) <= int.Parse(pelt.Groups[1].Value), log);
+
+		play("frames 300");
+		Assert.DoesNotContain("Wolf", screen());
 	}
 
 	[Fact]
