@@ -87,10 +87,9 @@ public class ActionDef : ConditionalDataDef
 			}
 			for(int i = 0; i < amount; i++)
 			{
-				// The item is looked up in the main actor's inventory but consumed from the
-				// current actor's inventory.
+				// The item is looked up in and consumed from the current actor's inventory.
 				PlayerInterface.instance.currentActor.inventory.consumeItemInstance
-					(PlayerDataMgr.instance.mainActor.inventory.findItembyId(actionData));
+					(PlayerInterface.instance.currentActor.inventory.findItembyId(actionData));
 			}
 		}
 		else
