@@ -476,7 +476,10 @@ public class ActionWheel : SimpleGUIElement
         }
 
 
-        hideActionButtons();
+        if (!isEnabled)
+        {
+            hideActionButtons();
+        }
 
         calcScreenRect();
     }
