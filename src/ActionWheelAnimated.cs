@@ -462,10 +462,12 @@ public class ActionWheelAnimated : SimpleGUIElement
 
 
 
-        // This loop does not check isEnabled. It always runs the full 0.3 seconds before hiding
-        // the buttons.
+        // This loop stops without hiding the buttons if the wheel is shown again before the 0.3
+        // seconds have passed.
         while (!done)
         {
+            if (isEnabled) yield break; // shown again before we finished hiding
+
             t = timeElapsed / timeToHide;
             timeElapsed += SimpleGUI.instance.timeDeltaReal;
             if (t >= 1.0f)
