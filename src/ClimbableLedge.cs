@@ -119,7 +119,7 @@ public class ClimbableLedge : MonoBehaviour {
 			yield return null;
 		}
 		
-		done = false;
+		done = (actor.isClimbing == false);
 		// The pull-up gets its own 2 s limit. The animation state is reset only when the height is
 		// reached, not on timeout.
 		timeElapsed = 0f;
