@@ -316,7 +316,7 @@ public class ActionDef : ConditionalDataDef
 		} else if (actionId == ADD_XP)
 		{
 			// Update XP.
-			int rating = (int)float.Parse(actionData);
+			int rating = (int)float.Parse(actionData, System.Globalization.CultureInfo.InvariantCulture);
 			PlayerDataMgr.instance.mainActor.addPercentXP(rating);
 			// Add xp.
 			if (cs != null)

@@ -1200,7 +1200,7 @@ public class DefinitionLoader : MonoBehaviour
 			return defaultVal;
 		}
 
-		return float.Parse(s);
+		return float.Parse(s, System.Globalization.CultureInfo.InvariantCulture);
 	}
 	
 	/// <summary>
