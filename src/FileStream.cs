@@ -499,8 +499,8 @@ public class FileWriteStream
 	}
 		
 	/// <summary>
-	/// Only null, string, Vector3, Vector2, int, float, DataStringList and byte[] values get a type
-	/// tag. Anything else is only logged.
+	/// Only null, string, Vector3, Vector2, int, float, DataStringList and byte[] values get their own
+	/// type tag. Anything else is logged and written with the null tag, so it reads back as null.
 	/// </summary>
 	public void writePropertyTable(Hashtable ht)
 	{
@@ -564,6 +564,7 @@ public class FileWriteStream
 			else
 			{
 				MonoBehaviour.print(key+ " key - FileWriteStream Unknown (************************Type is: " + ie.Value.GetType());
+				this.writeByte(DataTable.TYPE_DATA_STRING_NULL);
 			}
 		}
 	}
