@@ -115,6 +115,7 @@ public class GameActorNpc : GameActor
 			attMgr.setAttribute(Attribute.AttributeId.NATURAL_ARMOR, 3*level);
 
 			// Values from the definition come last and override the level-based defaults.
+			if(def != null)
 			foreach(AttConfig ac in def.listAttConfig){
 				attMgr.setAttribute(ac.attId, ac.val);
 			}
@@ -126,7 +127,7 @@ public class GameActorNpc : GameActor
             currentMana = getMaxMana();
             setCurrentMana(currentMana);
 			
-			LootDef ld = LootDefMgr.getLootDef(getNpcDef().lootId);
+			LootDef ld = getNpcDef() != null ? LootDefMgr.getLootDef(getNpcDef().lootId) : null;
 
             if (ld != null)
             {
@@ -336,8 +337,9 @@ public class GameActorNpc : GameActor
 		DataTable dataTable = getDataTable();
 		if(dataTable == null){
 			LogMgr.log(MyGameMgr.LOG_DATA, "data table is null for game object: "+gameObject.name);
+			return;
 		}
-		// Runs even when the table is null; the check above only logs.
+		// Runs only when the table exists; the check above logs and returns.
 		dataTable.clear();
 		dataTable.setBool(GameActor.PROP_DEAD_REMOVED, true);
 		
