@@ -873,6 +873,8 @@ public class GameModel : ActorModel, InventoryListener
                 return mountHead;
             case MountPointID.Hair:
                 return mountHair;
+            case MountPointID.Jaw:
+                return mountJaw;
             case MountPointID.Beard:
                 return mountBeard;
             case MountPointID.Shield:
