@@ -137,9 +137,9 @@ public class GuiGameListSave: SimpleEventHandler, ContainerListener {
 		if (myContainer.isEnabled && currentSelection != null && results[0].isValid && results[0].stream != null) {
 			// make sure the selection is correct for the file we found
 			FileMgrResult fileResult = (FileMgrResult)currentSelection.getDataObject();
-			// The "[New Save]" entry never requests a file, so fileResult is non-null whenever
-			// this is reached through onSelect.
-			if (results[0].filename == fileResult.filename) {
+			// The "[New Save]" entry never requests a file, but the selection may have moved to
+			// it before this callback arrives, so fileResult can be null here.
+			if (fileResult != null && results[0].filename == fileResult.filename) {
 
                 DataMgr dataMgr = GameState.loadGameDataMgr(results[0].stream);
 				DataTable table = dataMgr.getDataTable(PlayerDataMgr.DATA_TABLE_NAME);
