@@ -845,9 +845,8 @@ public class ControllerInputInControl : ControllerInputInfo
     
     public override int getAxisDiscrete()
     {
-        // getAxis has already applied mapAxisRange, so this applies it a second time. With invert
-        // set, for example, the two negations cancel.
-        lastValue = mapAxisRange(getAxis());
+        // getAxis has already applied mapAxisRange.
+        lastValue = getAxis();
         
         if( Mathf.Abs(lastValue) < 0.5f )
         {
@@ -864,7 +863,7 @@ public class ControllerInputInControl : ControllerInputInfo
     
     public override int getAxisDiscreteWithInterval()
     {
-        lastValue = mapAxisRange(getAxis());
+        lastValue = getAxis();
         
         if( Mathf.Abs(lastValue) < 0.5f )
         {
