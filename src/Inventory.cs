@@ -756,6 +756,11 @@ public class Inventory : MonoBehaviour, AttributeModifier
         // Equipping an item from outside adds it to the inventory first, with an onItemAdded
         // event.
         ensureItemInstanceAdded(itemInstance);
+        EquipSlot previousSlot = getItemInstanceEquipSlot(itemInstance);
+        if (previousSlot != EquipSlot.NONE)
+        {
+            unequip(previousSlot);
+        }
         // Clearing the slot before the two-hand checks keeps slots.Add below from throwing on a
         // duplicate key.
         unequip(slot);
