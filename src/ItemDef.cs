@@ -395,7 +395,12 @@ public class ItemDef : DataDef
             }
 
             // Light items are worth more: power 1 and weight 2 gives 10 * 5 = 50. A weight of 0
-            // divides to infinity and the int cast becomes unpredictable.
+            // gets no weight adjustment and is valued as goldFactor * 10.
+            if (weight == 0)
+            {
+                return (int) (goldFactor * 10);
+            }
+
             return (int) (goldFactor * (10 / weight));
         }
     }
