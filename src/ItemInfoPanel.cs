@@ -55,6 +55,7 @@ public class ItemInfoPanel : SimpleEventHandler, ContainerListener
     public void showGoldInfo( Vector2 pos, int amount )
     {
         elemIcon.setLabelText(amount + " gold pieces");
+        txt.setText(string.Empty);
         elemMiscText.setText(string.Empty);
         
         elemIcon.GetComponent<Renderer>().material.mainTexture = MyGameMgr.getInstance().iconTexCoins;
