@@ -149,7 +149,7 @@ public class MeshModifier : MonoBehaviour {
 		// array, or indexing throws.
 		foreach (VertexInfo v in vertexInfo) {
 			if(useTransformForModDir)
-				verts [v.index] += transform.eulerAngles.normalized * currentMod * worldScaleFactor * v.weight;
+				verts [v.index] += (transform.localRotation * Vector3.forward) * currentMod * worldScaleFactor * v.weight;
 			else
 				verts [v.index] += v.modDir.normalized * currentMod * worldScaleFactor * v.weight;
 		}
