@@ -41,8 +41,6 @@ public class NodeStreamSorter : IComparer<Transform>
 		if (t2.gameObject.GetComponent<Renderer>() == null)
 			return -1;
 
-		if (t1.gameObject.GetComponent<Renderer>().bounds.SqrDistance(pos) > t2.gameObject.GetComponent<Renderer>().bounds.SqrDistance(pos))
-			return 1;
-		return -1;
+		return t1.gameObject.GetComponent<Renderer>().bounds.SqrDistance(pos).CompareTo(t2.gameObject.GetComponent<Renderer>().bounds.SqrDistance(pos));
 	}
 }
