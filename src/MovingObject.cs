@@ -83,7 +83,7 @@ public class MovingObject : GameBehaviourPersistent {
 		{
 		// The frame time is capped at 0.2 s, so a long frame at moveSpeed 1 moves at most 0.2
 		// units.
-		myTransform.position += dir.normalized * moveSpeed * Mathf.Min(.2f, Time.deltaTime);
+		myTransform.position += Vector3.ClampMagnitude(dir.normalized * moveSpeed * Mathf.Min(.2f, Time.deltaTime), dir.magnitude);
 
 		if(turnSpeed > 0)
 			myTransform.rotation = Quaternion.Slerp(myTransform.rotation, Quaternion.LookRotation(dir), Time.deltaTime * turnSpeed);

@@ -91,6 +91,10 @@ namespace UnityEngine
 			float dx = a.x - b.x, dy = a.y - b.y, dz = a.z - b.z;
 			return MathF.Sqrt(dx * dx + dy * dy + dz * dz);
 		}
+		public static Vector3 ClampMagnitude(Vector3 vector, float maxLength) {
+			float sqr = vector.sqrMagnitude;
+			return sqr > maxLength * maxLength ? vector * (maxLength / MathF.Sqrt(sqr)) : vector;
+		}
 		public static Vector3 Min(Vector3 lhs, Vector3 rhs) {
 			return new Vector3(Mathf.Min(lhs.x, rhs.x), Mathf.Min(lhs.y, rhs.y), Mathf.Min(lhs.z, rhs.z));
 		}
