@@ -22,6 +22,14 @@ public class MusicMgr : MonoBehaviour
 
 	protected AudioClip clipDefault;
 	protected AudioClip clipCurrent;
+	protected Coroutine fadeRoutine;
+	protected AudioClip clipFading;
+	protected float fadeTargetVolume;
+
+	private AudioClip targetClip()
+	{
+		return fadeRoutine != null ? clipFading : GetComponent<AudioSource>().clip;
+	}
 
 	void Awake()
 	{
@@ -38,16 +46,16 @@ public class MusicMgr : MonoBehaviour
 	{
 		// Remembers the track that was playing unless combat music is already on, so
 		// stopCombatMusic can return to it.
-		if (GetComponent<AudioSource>().clip != clipCombatMusic)
+		if (targetClip() != clipCombatMusic)
 		{
-			clipCurrent = GetComponent<AudioSource>().clip;
+			clipCurrent = targetClip();
 		}
 		setCurrentMusic(clipCombatMusic, false);
 	}
 
 	public void stopCombatMusic()
 	{
-		if (GetComponent<AudioSource>().clip == clipCombatMusic)
+		if (targetClip() == clipCombatMusic)
 		{
 			if (clipCurrent != null)
 			{
@@ -61,10 +69,15 @@ public class MusicMgr : MonoBehaviour
 		if (setDefault)
 			clipDefault = clip;
 
-		if (GetComponent<AudioSource>().clip == clip)
+		if (targetClip() == clip)
 			return;
 
-		StartCoroutine(doPlayClip(clip));
+		if (fadeRoutine != null)
+			StopCoroutine(fadeRoutine);
+		else
+			fadeTargetVolume = GetComponent<AudioSource>().volume;
+		clipFading = clip;
+		fadeRoutine = StartCoroutine(doPlayClip(clip));
 	}
 
 	/// <summary>
@@ -74,7 +87,7 @@ public class MusicMgr : MonoBehaviour
 	IEnumerator doPlayClip(AudioClip clip)
 	{
 		float startVolume = GetComponent<AudioSource>().volume;
-		float targetVolume = startVolume;
+		float targetVolume = fadeTargetVolume;
 
 		bool done = false;
 		float timeElapsed = 0.0f;
@@ -110,5 +123,6 @@ public class MusicMgr : MonoBehaviour
 			GetComponent<AudioSource>().volume = Mathf.Lerp(0.0f, targetVolume, t);
 			yield return null;
 		}
+		fadeRoutine = null;
 	}
 }
