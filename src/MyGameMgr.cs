@@ -704,9 +704,9 @@ public class MyGameMgr : GameMgr {
 	}
 	
 	public static float getSkillRatio(GameActor actor, Attribute.AttributeId attId) {
-		// Both operands are ints, so the division truncates before the result becomes a float. A
-		// value below the maximum gives 0. A level 0 actor has a maximum of 0, which throws.
-		return actor.attMgr.getAttributeValue(attId) / getMaxSkillLevel(actor.level);
+		// The value is converted to float before dividing, so a value below the maximum keeps its
+		// fraction. A level 0 actor has a maximum of 0, which gives a non-finite ratio.
+		return (float)actor.attMgr.getAttributeValue(attId) / getMaxSkillLevel(actor.level);
 	}
 	
 	
@@ -935,8 +935,10 @@ public class MyGameMgr : GameMgr {
 			yield return null;
 		}
 
-		progress.setProgress(0);
-		GameUtil.setActiveState(progress.gameObject, false);
+		if (progress != null) {
+			progress.setProgress(0);
+			GameUtil.setActiveState(progress.gameObject, false);
+		}
 		
 		Time.timeScale = 1;
 		
