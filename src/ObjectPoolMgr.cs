@@ -135,6 +135,7 @@ public class ObjectPoolMgr : MonoBehaviour {
 	public GameObject[] prefabWarmup;
 	
 	protected List<GameObject> listReturnPending = new List<GameObject>();
+	private int returnGeneration = 0;
 	
 	private void Awake() {
 		ObjectPoolMgr.instance = this;
@@ -207,8 +208,9 @@ public class ObjectPoolMgr : MonoBehaviour {
 		foreach (GameObject obj in temp) {
 			this.returnObject (obj);
 		}
-		// Coroutines already started for these objects keep running and will call returnObject
-		// again when their wait ends.
+		// Coroutines already started for these objects stop when their wait ends, without
+		// touching the objects again.
+		this.returnGeneration++;
 		this.listReturnPending.Clear ();
 	}
 	
@@ -545,12 +547,14 @@ public class ObjectPoolMgr : MonoBehaviour {
 	}
 
 	private IEnumerator returnPoolObject (GameObject objToReturn, float delay, float delayTurnOffEmitters) {
+		int generation = this.returnGeneration;
 		
 		// un-parent it
 		objToReturn.transform.parent = null;
 		
 		if (delayTurnOffEmitters > 0) {
 			yield return new WaitForSeconds(delayTurnOffEmitters);
+			if (generation != this.returnGeneration) yield break;
 		}
 		
 		// turn off old particle emitter
@@ -569,6 +573,7 @@ public class ObjectPoolMgr : MonoBehaviour {
 		if (delay-delayTurnOffEmitters > 0) {
 			// delay the return
 			yield return new WaitForSeconds (delay-delayTurnOffEmitters);
+			if (generation != this.returnGeneration) yield break;
 		}
 
 		this.returnObject (objToReturn);
@@ -583,11 +588,13 @@ public class ObjectPoolMgr : MonoBehaviour {
 	}
 	
 	private IEnumerator returnPoolObjectSaveParent (GameObject objToReturn, float delay, float delayTurnOffEmitters) {
+		int generation = this.returnGeneration;
 		
 		// Unlike returnPoolObject, the parent is kept during the wait. The object still ends up
 		// under tPoolRoot once returnObject runs.
 		if (delayTurnOffEmitters > 0) {
 			yield return new WaitForSeconds(delayTurnOffEmitters);
+			if (generation != this.returnGeneration) yield break;
 		}
 		
 		// turn off old particle emitter
@@ -603,6 +610,7 @@ public class ObjectPoolMgr : MonoBehaviour {
 		if (delay-delayTurnOffEmitters > 0) {
 			// delay the return
 			yield return new WaitForSeconds (delay-delayTurnOffEmitters);
+			if (generation != this.returnGeneration) yield break;
 		}
 		
 		this.returnObject (objToReturn);
@@ -617,6 +625,7 @@ public class ObjectPoolMgr : MonoBehaviour {
 	}
 
 	private IEnumerator returnPoolObject (GameObject objToReturn, float delay) {
+		int generation = this.returnGeneration;
 		
 		// un-parent it
 		objToReturn.transform.parent = null;
@@ -625,6 +634,7 @@ public class ObjectPoolMgr : MonoBehaviour {
 		if (delay > 0) {
 			// delay the return
 			yield return new WaitForSeconds (delay);
+			if (generation != this.returnGeneration) yield break;
 		}
 		
 		this.returnObject (objToReturn);
