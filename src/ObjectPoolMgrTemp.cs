@@ -9,6 +9,7 @@ public class ObjectPoolMgrTemp : MonoBehaviour
 
 	private Dictionary<string, ObjectPoolTemp> htPool = new Dictionary<string, ObjectPoolTemp>();
 	protected List<GameObject> listReturnPending = new List<GameObject>();
+	private int returnEpoch = 0;
 	
 	public Transform tPoolRoot;
 	public GameObject[] prefabWarmup;
@@ -88,6 +89,7 @@ public class ObjectPoolMgrTemp : MonoBehaviour
 		}
 		
 		listReturnPending.Clear();
+		++returnEpoch;
 	}
 
 	public ObjectPoolTemp createObjectPool(GameObject obj, int poolSize)
@@ -343,12 +345,16 @@ public class ObjectPoolMgrTemp : MonoBehaviour
 	
 	private IEnumerator returnPoolObject(GameObject objToReturn, float delay, float delayTurnOffEmitters)
 	{
+		int epoch = returnEpoch;
 		objToReturn.transform.parent = null;
 		
 		if (delayTurnOffEmitters > 0f)
 		{
 			yield return new WaitForSeconds(delayTurnOffEmitters);
 		}
+
+		if (epoch != returnEpoch)
+			yield break;
 
 		ParticleEmitter[] emitters = objToReturn.GetComponentsInChildren<ParticleEmitter>();
 		for (int index = 0; index < emitters.Length; ++index)
@@ -367,7 +373,8 @@ public class ObjectPoolMgrTemp : MonoBehaviour
 			yield return new WaitForSeconds(delay - delayTurnOffEmitters);
 		}
 		
-		returnObject(objToReturn);
+		if (epoch == returnEpoch)
+			returnObject(objToReturn);
 	}
 
 	public void returnObjectSaveParent(GameObject obj, float delay, float delayTurnOffEmitters)
@@ -380,10 +387,14 @@ public class ObjectPoolMgrTemp : MonoBehaviour
 	
 	private IEnumerator returnPoolObjectSaveParent(GameObject objToReturn, float delay, float delayTurnOffEmitters)
 	{
+		int epoch = returnEpoch;
 		if (delayTurnOffEmitters > 0f)
 		{
 			yield return new WaitForSeconds(delayTurnOffEmitters);
 		}
+
+		if (epoch != returnEpoch)
+			yield break;
 
 		ParticleEmitter[] emitters = objToReturn.GetComponentsInChildren<ParticleEmitter>();
 		for (int index = 0; index < emitters.Length; ++index)
@@ -402,7 +413,8 @@ public class ObjectPoolMgrTemp : MonoBehaviour
 			yield return new WaitForSeconds(delay - delayTurnOffEmitters);
 		}
 		
-		returnObject(objToReturn);
+		if (epoch == returnEpoch)
+			returnObject(objToReturn);
 	}
 
 	public void returnObject(GameObject obj, float delay)
@@ -415,6 +427,7 @@ public class ObjectPoolMgrTemp : MonoBehaviour
 
 	private IEnumerator returnPoolObject(GameObject objToReturn, float delay)
 	{
+		int epoch = returnEpoch;
 		objToReturn.transform.parent = null;
 		
 		if (delay > 0f)
@@ -422,7 +435,8 @@ public class ObjectPoolMgrTemp : MonoBehaviour
 			yield return new WaitForSeconds(delay);
 		}
 		
-		returnObject(objToReturn);
+		if (epoch == returnEpoch)
+			returnObject(objToReturn);
 	}
 
 	public static GameObject findRootObject(GameObject obj)
