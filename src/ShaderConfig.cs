@@ -149,6 +149,9 @@ public class ShaderConfig : MonoBehaviour {
 	}
 
 	public void setAlpha(float alpha) {
+		if(GetComponent<Renderer>() == null) {
+			return;
+		}
 		Material[] mats = GetComponent<Renderer>().materials;
 		for(int i = 0; i < mats.Length; i++) {
 			Color c = mats[i].color;
