@@ -127,9 +127,8 @@ public class SimpleGUI : MonoBehaviour {
         this.transform.rotation = Quaternion.identity;
         this.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
 
-        // isAndroidTv makes Android Java calls with no platform check, so Awake relies on running
-        // inside the Android player.
-        if (this.isAndroidTv()) {
+        // isAndroidTv makes Android Java calls, so it is only called inside the Android player.
+        if (Application.platform == RuntimePlatform.Android && this.isAndroidTv()) {
             Debug.Log("Android TV detected");
             SimpleText.buttonImageFactor = 0.075f;
         }
@@ -886,8 +885,8 @@ public class SimpleGUI : MonoBehaviour {
             }
         } else {
 
-            // Hover is tracked only while the button is up. With overlapping elements the last one
-            // in the list that contains the pointer, the lowest layer, ends as elemMouseOver.
+            // Hover is tracked only while the button is up. With overlapping elements the first one
+            // in the list that contains the pointer, the topmost layer, ends as elemMouseOver.
             foreach (SimpleGUIElement elem2 in this.listEventsElementsEnabled) {
                 if (!isModal || this.listElementsModal.Contains(elem2)) {
                     if (elem2.isInBounds(pos, 0)) {
@@ -900,6 +899,7 @@ public class SimpleGUI : MonoBehaviour {
                             }
                             this.elemMouseOver = elem2;
                         }
+                        break;
                     }
                 }
             }
