@@ -775,6 +775,7 @@ public class SimpleGUIContainer : SimpleGUIElement
         direction += getBorderScreenOffset();
         layoutStartX = myTransform.position.x;
         layoutStartY = myTransform.position.y;
+        layoutEndY = layoutStartY;
 
         float spaceX = relToScreen(new Vector2(vRelPadding.x, 0f)).x;
         float spaceY = relToScreen(new Vector2(0f, -vRelPadding.y)).y;
@@ -793,6 +794,11 @@ public class SimpleGUIContainer : SimpleGUIElement
                 continue;
             }
             elem.setPositionScreenAbsolute(direction);
+            float elemMinY = elem.getTransform().position.y - elem.getWorldSize().y;
+            if (elemMinY < layoutEndY)
+            {
+                layoutEndY = elemMinY;
+            }
             // Every cell advances by the widest child, so the columns stay aligned whatever the
             // element sizes.
             direction.x += maxDims.x;
@@ -815,8 +821,8 @@ public class SimpleGUIContainer : SimpleGUIElement
         position = 0; //reset our position
 
         minY = layoutStartY;
-        // layoutSizeY is not computed here, so it keeps whatever value an earlier layout or the
-        // inspector left in it.
+        // layoutSizeY spans from the layout start to the lowest bottom edge of any laid-out child.
+        layoutSizeY = layoutStartY - layoutEndY;
         maxY = layoutStartY + layoutSizeY;
 
     }
@@ -1168,6 +1174,7 @@ public class SimpleGUIContainer : SimpleGUIElement
             else
             {
                 m_meshPulse.setColor(Color.white);
+                StopCoroutine("doPulse");
                 StartCoroutine("doPulse");
             }
         }
@@ -1722,7 +1729,7 @@ public class SimpleGUIContainer : SimpleGUIElement
             }
             else
             {
-                destPos = new Vector3(layoutStartX + getSelection().transform.localPosition.x - getSelection().GetComponent<Renderer>().bounds.size.x, transform.position.y, transform.position.z);
+                destPos = clampScrollPos(new Vector3(layoutStartX - getSelection().transform.localPosition.x + getSelection().GetComponent<Renderer>().bounds.size.x, transform.position.y, transform.position.z));
             }
             myTransform.position = destPos;
         }
