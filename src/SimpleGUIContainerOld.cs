@@ -660,6 +660,7 @@ public class SimpleGUIContainerOld : SimpleGUIElement
 		{
 			grabbed = true;
 			targetScrollPos = myTransform.localPosition;
+			StopCoroutine("scrollContainer");
 			StartCoroutine("scrollContainer");
 		}
 		return true;
@@ -706,7 +707,6 @@ public class SimpleGUIContainerOld : SimpleGUIElement
 		if(this.scrollable)
 		{
 			grabbed = false;
-			StopCoroutine("scrollContainer");
 		}
 		print("container released");
 		return true;
