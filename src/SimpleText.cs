@@ -43,6 +43,8 @@ public class SimpleText : SimpleGUIElement
 
 	public bool noTranslate = false;
 
+	private Coroutine stutterRoutine = null;
+
 	protected string btnMatName = null;
 	/// <summary>
 	/// The untranslated key, kept so onLangChange can translate it again.
@@ -322,6 +324,11 @@ public class SimpleText : SimpleGUIElement
 		this.text = sSecondPass;
 
 		string finalStr = sSecondPass;
+		if (this.stutterRoutine != null)
+		{
+			StopCoroutine(this.stutterRoutine);
+			this.stutterRoutine = null;
+		}
 		if (this.delayStutter <= 0)
 		{
 			this.textMesh.text = finalStr;
@@ -344,7 +351,7 @@ public class SimpleText : SimpleGUIElement
 		{
 			// The coroutine gets the full text while the mesh is cleared, so nothing shows until
 			// the reveal begins.
-			StartCoroutine(doStutterText(this.text));
+			this.stutterRoutine = StartCoroutine(doStutterText(this.text));
 			this.setTextOnly(string.Empty);
 		}
 
