@@ -45,9 +45,16 @@ public class SlicedQuad : SimpleQuad
 
 	public override void calcScreenRect()
 	{
-		// Vertices 0 and 2 are taken as the first piece's lower-left and upper-right corners.
-		screenLL = myCam.WorldToScreenPoint(myTransform.TransformPoint(myVertices[0]));
-		screenUR = myCam.WorldToScreenPoint(myTransform.TransformPoint(myVertices[2]));
+		// The rect spans the lower-left and upper-right extents of all pieces' vertices.
+		Vector3 localMin = myVertices[0];
+		Vector3 localMax = myVertices[0];
+		for (int i = 1; i < myVertices.Length; i++)
+		{
+			localMin = Vector3.Min(localMin, myVertices[i]);
+			localMax = Vector3.Max(localMax, myVertices[i]);
+		}
+		screenLL = myCam.WorldToScreenPoint(myTransform.TransformPoint(localMin));
+		screenUR = myCam.WorldToScreenPoint(myTransform.TransformPoint(localMax));
 		r.Set(screenLL.x, screenLL.y, screenUR.x - screenLL.x, screenUR.y - screenLL.y);
 	}
 
