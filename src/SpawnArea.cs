@@ -195,6 +195,10 @@ public class SpawnArea : GameBehaviourPersistent
             }
         }
         //generate a random position within the bounds
+        if (GetComponent<Collider>() == null)
+        {
+            return transform.position;
+        }
         Vector3 pos = Vector3.zero;
         bool foundValidPos = false;
         float worldHeight = 0;
