@@ -781,9 +781,9 @@ public class SwipeLook : SimpleGUIElement {
                     }
                 } else if (hitInfo.collider.gameObject.layer == MyGameMgr.LAYER_WORLD) {
                     if (foundDestination) {
-                        // Uses the world hit only when it is farther than the plane hit, so the
+                        // Uses the world hit only when it is nearer than the plane hit, so the
                         // plane point is kept when it is nearer.
-                        if (scratchDistance1 < hitInfo.distance) {
+                        if (hitInfo.distance < scratchDistance1) {
                             vScratch = hitInfo.point;
                         }
                     } else {
