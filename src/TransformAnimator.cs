@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Drives a transform toward target position and scale, one update() call per frame.
+/// Drives a transform toward target position, scale and rotation, one update() call per frame.
 /// </summary>
 public class TransformAnimator
 {
@@ -92,6 +92,9 @@ public class TransformAnimator
 		{	
 			myTransform.localPosition = Vector3.Lerp(myTransform.localPosition, currentTargetPos, t);
 		}
+		// ROT
+		if(animRot)
+			myTransform.localRotation = Quaternion.Slerp(myTransform.localRotation, currentTargetRot, t);
 		
 		return !done;
 	}
