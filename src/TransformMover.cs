@@ -120,7 +120,7 @@ public class TransformMover : MonoBehaviour {
 				// Inside 1 unit the step scales with the remaining distance, e.g. 0.5 units left
 				// at speed 4 moves 2 units per second, easing in until within 0.3; no ground clamp
 				// here.
-				myTransform.position += dir  * (Vector3.Distance(pos, myTransform.position) * speed * Time.deltaTime);
+				myTransform.position += dir  * (Vector3.Distance(pos, tmpPos) * speed * Time.deltaTime);
 
 				if (Util.isValid(animMove)) {
 					GetComponent<Animation>().CrossFade(animMove);
