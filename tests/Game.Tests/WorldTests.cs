@@ -214,6 +214,23 @@ public class WorldTests : GameTest
 	}
 
 	[Fact]
+	public void theGoldOfAChestTappedAfterAnItemShowsNoneOfTheItemsInfo()
+	{
+		startWorld();
+		LootChest chest = place<LootChest>(placeActivatable("Old Chest", Vector3.one));
+		chest.lootId = "Wolf";
+		chest.gameObject.SetActive(true);
+		Player.runFrames(2);
+		chest.GetComponent<Inventory>().setGold(5);
+
+		tap("WorldIcon");
+		tap("Wolf Pelt");
+		Assert.Contains("Sell: 1 gold", screen());
+		tap("5 gold pieces");
+		Assert.DoesNotContain("Sell: 1 gold", screen());
+	}
+
+	[Fact]
 	public void autoChestAndWorldItemGiveTheirLootOnce()
 	{
 		startWorld();
@@ -426,6 +443,21 @@ public class WorldTests : GameTest
 		Assert.Equal(stopped, platform.transform.position);
 	}
 
+	[Fact]
+	public void aFastPlatformReachesItsWaypointAndTurnsBack()
+	{
+		startWorld();
+		Vector3 pos = player.myTransform.position + new Vector3(0, 0, 10);
+		MovingObject platform = place<MovingObject>(placeObject("Platform", pos));
+		platform.t = new Transform[] { marker("far", pos + new Vector3(2.1f, 0, 0)), marker("near", pos) };
+		// 0.2 a frame, more than the 0.05 within which a waypoint counts as reached: the eleventh
+		// step would pass the far waypoint by 0.1.
+		platform.moveSpeed = 6;
+		platform.gameObject.SetActive(true);
+		Player.runFrames(20);
+		Assert.InRange(platform.transform.position.x - pos.x, 0f, 1f);
+	}
+
 	/// <summary>
 	/// An ice barrier that needs a fire hit, and the bridge it uncovers.
 	/// </summary>
@@ -622,6 +654,24 @@ public class WorldTests : GameTest
 		Assert.Same(fight, music.clip);
 		Player.runFrames(8 * 30);
 		Assert.Same(town, music.clip);
+	}
+
+	[Fact]
+	public void aFightStartingWhileTheSceneMusicFadesInEndsBackOnItAtItsVolume()
+	{
+		startWorld();
+		AudioClip town = new AudioClip();
+		town.length = 300;
+		AudioClip fight = MusicMgr.instance.clipCombatMusic = new AudioClip();
+		fight.length = 300;
+		AudioSource music = MusicMgr.instance.GetComponent<AudioSource>();
+		float volume = music.volume;
+		// The fight starts on the next tick, while the scene's music is still fading in.
+		place<MusicConfig>(new GameObject("Music")).musicClip = town;
+		player.recordAttackTime();
+		Player.runFrames(12 * 30);
+		Assert.Same(town, music.clip);
+		Assert.Equal(volume, music.volume);
 	}
 
 	[Fact]
