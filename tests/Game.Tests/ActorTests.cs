@@ -111,9 +111,9 @@ public class ActorTests : GameTest
 
 		play("frames 600");
 		Assert.True(player.isDead);
-		string log = screen();
-		Assert.Contains("text \"You have died.\"", log);
-		Assert.Contains("text \"Continue\"", log);
+		string shown = screen();
+		Assert.Contains("text \"You have died.\"", shown);
+		Assert.Contains("text \"Continue\"", shown);
 	}
 
 	[Fact]

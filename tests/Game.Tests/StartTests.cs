@@ -49,7 +49,7 @@ public class StartTests : GameTest
 	}
 
 	/// <summary>
-	/// The job from the start: tap to begin, new game, the character creation panels in turn,
+	/// A new user's job from the start: tap to begin, new game, the character creation panels in turn,
 	/// the Intro scene with the chosen race, class and name, a save from the in-game menu; after quit
 	/// and a fresh start the main menu's game list shows the save and loading it restores the player.
 	/// </summary>

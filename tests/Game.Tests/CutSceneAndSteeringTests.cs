@@ -2,9 +2,10 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Faults found by review in cut scenes, dialogs and actor steering: each case fails before its mend.
+/// Cut scenes, dialogs and actor steering: a step on the scene object itself plays once, a flyer climbs
+/// to a perch above it, and options that end a talk still start or complete their quest.
 /// </summary>
-public class Review1FaultTests : GameTest
+public class CutSceneAndSteeringTests : GameTest
 {
 	const string DATA_ITEMS = "<Items><Item id='T_key' name='Test Key' type='GENERIC' slot='NONE'/></Items>";
 

@@ -4,10 +4,10 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Faults found by review in world objects, looting, the jail and the game manager: each case fails
-/// before its mend.
+/// The jail, stealing and world targets: the jail takes the lockpicks without a chest, a confirmed theft
+/// takes a world item, and a destroyed target's activator shows its object again after a load.
 /// </summary>
-public class Review3FaultTests : GameTest
+public class JailStealingAndDestroyedTargetTests : GameTest
 {
 	GameActor player;
 

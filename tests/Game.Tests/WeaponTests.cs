@@ -3,15 +3,15 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Faults found in review of the first commit's actor, combat, inventory and GUI files, each shown in
-/// the job it breaks.
+/// Weapons: an area swing rolls damage against the actor it hits, and an enchantment shows its own
+/// talent level and ends on its expiry tick.
 /// </summary>
-public class Review2FaultTests : GameTest
+public class WeaponTests : GameTest
 {
 	const string DATA_ITEMS = "<Items>"
-		+ "<Item id='R2_sword' name='Review Sword' type='LONG_BLADE' slot='PRIMARY' power='20' variance='0' range='2.5'><Prefab name='shortSword' mount='Primary'/></Item>"
+		+ "<Item id='T_sword' name='Test Sword' type='LONG_BLADE' slot='PRIMARY' power='20' variance='0' range='2.5'><Prefab name='shortSword' mount='Primary'/></Item>"
 		+ "</Items>";
-	const string DATA_NPCS = "<Npcs><Npc id='R2_bandit' name='Review Bandit' minLevel='5' maxLevel='5' autoLevelFactor='0' lootId=''/></Npcs>";
+	const string DATA_NPCS = "<Npcs><Npc id='T_bandit' name='Test Bandit' minLevel='5' maxLevel='5' autoLevelFactor='0' lootId=''/></Npcs>";
 
 	GameActor player;
 
@@ -22,7 +22,7 @@ public class Review2FaultTests : GameTest
 		DefinitionLoader.parseNpcXML(DATA_NPCS);
 		player.primaryFaction = FactionMgr.FactionId.PLAYER;
 		player.level = 1;
-		player.equipItem(player.inventory.addItemInstance(ItemDefMgr.getItemDef("R2_sword")));
+		player.equipItem(player.inventory.addItemInstance(ItemDefMgr.getItemDef("T_sword")));
 		Player.runFrames(2);
 	}
 
@@ -34,7 +34,7 @@ public class Review2FaultTests : GameTest
 	public void areaSwingRollsDamageAgainstTheActorItHits()
 	{
 		startWorld();
-		GameActorNpc npc = placeNpc("R2_bandit", player.myTransform.position + player.myTransform.forward * 1.5f, FactionMgr.FactionId.BANDIT);
+		GameActorNpc npc = placeNpc("T_bandit", player.myTransform.position + player.myTransform.forward * 1.5f, FactionMgr.FactionId.BANDIT);
 		player.actorTarget = null;
 		// Level 10 against the bandit's armor 15 gives the top ratio of 1.5; no armor gives 1.
 		player.level = 10;
