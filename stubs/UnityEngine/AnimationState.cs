@@ -58,8 +58,7 @@ namespace UnityEngine
 
 		internal bool endsByItself()
 		{
-			WrapMode w = effectiveWrap();
-			return w == WrapMode.Once;
+			return effectiveWrap() == WrapMode.Once;
 		}
 
 		/// <summary>Stops the state if it has run past its end (called before every read).</summary>

@@ -44,23 +44,23 @@ namespace UnityEngine
 
 		private static MethodInfo choose(MethodInfo[] candidates, object arg, bool hasArg)
 		{
-			MethodInfo none = null;
-			MethodInfo one = null;
+			MethodInfo noArgMethod = null;
+			MethodInfo oneArgMethod = null;
 			foreach(MethodInfo m in candidates) {
 				ParameterInfo[] ps = m.GetParameters();
 				if(ps.Length == 0) {
-					none = none ?? m;
-				} else if(one == null) {
+					noArgMethod = noArgMethod ?? m;
+				} else if(oneArgMethod == null) {
 					Type pt = ps[0].ParameterType;
 					if(arg == null ? !pt.IsValueType || Nullable.GetUnderlyingType(pt) != null : pt.IsInstanceOfType(arg)) {
-						one = m;
+						oneArgMethod = m;
 					}
 				}
 			}
 			if(hasArg && arg != null) {
-				return one ?? none;
+				return oneArgMethod ?? noArgMethod;
 			}
-			return none ?? one;
+			return noArgMethod ?? oneArgMethod;
 		}
 
 		/// <summary>Calls the message on a script (MonoBehaviour or ScriptableObject). A message returning
