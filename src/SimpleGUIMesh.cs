@@ -73,7 +73,7 @@ public class SimpleGUIMesh : SimpleGUIElement
 	}
 
 	/// <summary>
-	/// Makes room for numQuads quads and starts filling from the first.
+	/// Makes room for count quads and starts filling from the first.
 	/// </summary>
 	public void allocateQuads(int count)
 	{
