@@ -634,14 +634,22 @@ public class WorldTests : GameTest
 		Assert.Same(player, horse.actor);
 	}
 
+	/// <summary>
+	/// A music clip longer than any test runs.
+	/// </summary>
+	static AudioClip longClip()
+	{
+		AudioClip clip = new AudioClip();
+		clip.length = 300;
+		return clip;
+	}
+
 	[Fact]
 	public void sceneMusicPlaysAndCombatMusicComesAndGoes()
 	{
 		startWorld();
-		AudioClip town = new AudioClip();
-		town.length = 300;
-		AudioClip fight = MusicMgr.instance.clipCombatMusic = new AudioClip();
-		fight.length = 300;
+		AudioClip town = longClip();
+		AudioClip fight = MusicMgr.instance.clipCombatMusic = longClip();
 		place<MusicConfig>(new GameObject("Music")).musicClip = town;
 		Player.runFrames(65);
 		AudioSource music = MusicMgr.instance.GetComponent<AudioSource>();
@@ -660,10 +668,8 @@ public class WorldTests : GameTest
 	public void aFightStartingWhileTheSceneMusicFadesInEndsBackOnItAtItsVolume()
 	{
 		startWorld();
-		AudioClip town = new AudioClip();
-		town.length = 300;
-		AudioClip fight = MusicMgr.instance.clipCombatMusic = new AudioClip();
-		fight.length = 300;
+		AudioClip town = longClip();
+		MusicMgr.instance.clipCombatMusic = longClip();
 		AudioSource music = MusicMgr.instance.GetComponent<AudioSource>();
 		float volume = music.volume;
 		// The fight starts on the next tick, while the scene's music is still fading in.
