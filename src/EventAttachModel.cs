@@ -21,11 +21,11 @@ public class EventAttachModel : CutSceneEventSimple
 	public override CutSceneEvent createEvent()
 	{
 		// A named actor is found with GameObject.Find, which sees only active objects; a missing
-		// name leaves obj null and GetComponent throws. An empty name uses the main player actor.
+		// name leaves obj null and nothing is attached. An empty name uses the main player actor.
 		if (Util.isValid(this.actorName))
 		{
 			GameObject obj = GameObject.Find(this.actorName);
-			GameActor actor = obj.GetComponent<GameActor>();
+			GameActor actor = obj != null ? obj.GetComponent<GameActor>() : null;
 			return EvtAttachModel.create(actor, this.tObject, this.mountPoint);
 		}
 		

@@ -21,11 +21,11 @@ public class EventPlayAnimatorState : CutSceneEventSimple
 	public override CutSceneEvent createEvent()
 	{
 		// Order: actor name, then spawnNpcLink, then the main player actor. GameObject.Find sees
-		// only active objects; a name that finds nothing throws at GetComponent.
+		// only active objects; a name that finds nothing gives a step that animates nothing.
 		if (Util.isValid(this.actorNameToAnimate))
 		{
 			GameObject obj = GameObject.Find(this.actorNameToAnimate);
-			GameActor actor = obj.GetComponent<GameActor>();
+			GameActor actor = obj != null ? obj.GetComponent<GameActor>() : null;
 			if (actor != null)
 			{
 				return EvtPlayAnimatorState.create(actor, this.animName);

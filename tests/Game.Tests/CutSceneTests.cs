@@ -53,6 +53,9 @@ public class CutSceneTests : GameTest
 		addStep(scene, "Step03").AddComponent<EventAddItem>().itemId = "T_key";
 		addStep(scene, "Step02").AddComponent<EventActivate>().objTarget = door;
 		addStep(scene, "Step01").AddComponent<EventDelay>().duration = 1.0f;
+		// Steps naming an actor who is not in the scene do nothing.
+		addStep(scene, "Step00a").AddComponent<EventPlayAnimatorState>().actorNameToAnimate = "T_absent";
+		addStep(scene, "Step00b").AddComponent<EventAttachModel>().actorName = "T_absent";
 		scene.SetActive(true);
 
 		Player.runFrames(3);
