@@ -44,15 +44,15 @@ public class GuiConfirmDialog : SimpleEventHandler
 	}
 	
 	/* The button clicks will be received by this method, not by the original event handler.
-	 * This method will pass on the notification and then turn the dialog back off.
+	 * This method will turn the dialog back off and then pass on the notification.
 	 */
 	public override void onEvent (SimpleGUIElement elem)
 	{
-		// The caller's handler runs before the dialog hides and the modal state is cleared, so a
-		// handler that opens a new dialog will have it closed straight away.
-		evtHandler.onEvent (elem);
+		// The dialog hides and the modal state is cleared before the caller's handler runs, so a
+		// handler may open a new dialog.
 		SimpleGUI.instance.hideElementsWithTag (GuiConfirmDialog.TAG_GUI_CONFIRM);
 		SimpleGUI.instance.clearModal ();
+		evtHandler.onEvent (elem);
 	}
 	
 	// WARNING: If you pass a GameObject as a parameter to this class, then 
