@@ -307,6 +307,8 @@ public class SimpleGUIContainer : SimpleGUIElement
     {
         if (clipContents)
         {
+            calcScreenRect();
+            myClipRect = new Vector4(r.left, r.bottom, r.right, r.top);
             foreach (SimpleGUIElement elem in listChildren)
             {
                 elem.setClipRect(myClipRect);

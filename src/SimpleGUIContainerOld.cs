@@ -186,6 +186,8 @@ public class SimpleGUIContainerOld : SimpleGUIElement
 	{
 		if(this.clipContents)
 		{
+			calcScreenRect();
+			myClipRect = new Vector4(r.left, r.bottom, r.right, r.top);
 			foreach(SimpleGUIElement elem in this.listChildren)	// clip all children if clipContents = true
 				elem.setClipRect(myClipRect);
 		}
